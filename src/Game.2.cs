@@ -14,12 +14,12 @@ namespace cyberio
             string[] datachunks = data.Split('\x0001');
             if (datachunks.Length < 2)
             {
-                this.LogConsole("ERROR - Did not get enough sections of data");
+                LogConsole("ERROR - Did not get enough sections of data");
                 return;
             }
             else
             {
-                this.LogConsole("Got " + datachunks.Length + " name pack data sections");
+                LogConsole("Got " + datachunks.Length + " name pack data sections");
             }
             if (datachunks.Length > 8)
             {
@@ -393,7 +393,7 @@ namespace cyberio
             string strStream = file.ToString();
             string[] dataChunks = strStream.Split('\x0001');
 
-            this.LogConsole("Split data and got " + dataChunks.Length + " sections");
+            LogConsole("Split data and got " + dataChunks.Length + " sections");
 
 
             // Country data
@@ -535,7 +535,7 @@ namespace cyberio
                 }
                 else
                 {
-                    this.LogConsole("ERROR - populateStaticData() - continental cup " + chunkArr[0] + " was undefined when trying to add a default entrant");
+                    LogConsole("ERROR - populateStaticData() - continental cup " + chunkArr[0] + " was undefined when trying to add a default entrant");
                 }
             }
 
@@ -552,7 +552,7 @@ namespace cyberio
                 }
                 else
                 {
-                    this.LogConsole("ERROR - populateStaticData() - continental cup " + chunkArr[0] + " was undefined when trying to add a cup final stadium for it");
+                    LogConsole("ERROR - populateStaticData() - continental cup " + chunkArr[0] + " was undefined when trying to add a cup final stadium for it");
                 }
             }
 
@@ -825,7 +825,7 @@ namespace cyberio
             String strStream = file.ToString();
             string[] dataChunks = strStream.Split('\x0001');
 
-            this.LogConsole("Split data and got " + dataChunks.Length + " sections");
+            LogConsole("Split data and got " + dataChunks.Length + " sections");
 
             string[] chunks = dataChunks[8].Split('\x0002');
             int numManagers = chunks.Length;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Analytics;
-using Ionic.Crc;
-using Ionic.Zlib;
 using Facebook.Unity;
 using System.Linq;
 
@@ -550,7 +548,7 @@ public partial class Game	: MonoBehaviour
 		//do nothing
 	}
 	
-	public static void TrackEvent(string eventName, int playerid)
+	public static void TrackEvent(string eventName, int playerid = 0)
 	{
 		AppsFlyerPluginWrapper.TrackRichEvent(eventName, new Dictionary<string, string>() 
 		{ 

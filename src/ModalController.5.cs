@@ -292,7 +292,7 @@ namespace cyberio {
 
                 openPack(1);
             }
-            else if (Game.instance.freePackState == Game.PackState.PackUnavailable) {
+            else if (Game.instance.freePackState == Game.PackState.WaitForNextPack) {
                 string ttext = Translation.GetText("freepack-time");
                 // The toast text is expected to contain a "{n}" placeholder, which is filled with
                 // 4.

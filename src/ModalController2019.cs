@@ -4,7 +4,6 @@ namespace cyberio
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.UI;
-    using cyberio.UserData.Save;
 
     public partial class ModalController : MonoBehaviour
     {

@@ -1,4 +1,3 @@
-using Raccoon;
 using UnityEngine;
 using UnityEngine.UI;
 

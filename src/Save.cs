@@ -7,7 +7,6 @@ using System.Text;
 using UnityEngine;
 
 using SimpleJSON;
-using Ks.Sound;
 using System.Security.AccessControl;
 using UnityEngine.Analytics;
 using CielaSpike;

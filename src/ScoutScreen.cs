@@ -1,4 +1,4 @@
-using ES2;using System.Collections;using System.Collections.Generic;using System.Linq;using UnityEngine;using UnityEngine.SocialPlatforms;using UnityEngine.UI;using System;using System.Threading;using System.Reflection;using System.Text;using System.Text.RegularExpressions;using System.Globalization;using SimpleJSON;namespace cyberio{
+using System.Collections;using System.Collections.Generic;using System.Linq;using UnityEngine;using UnityEngine.SocialPlatforms;using UnityEngine.UI;using System;using System.Threading;using System.Reflection;using System.Text;using System.Text.RegularExpressions;using System.Globalization;using SimpleJSON;namespace cyberio{
 /// <summary>
 /// Screen for scouts and their reports. Report rows are cloned from a hidden "PlayerRow" template
 /// in each scroll panel and named after the report's searchid, so later updates can find them with

@@ -6,7 +6,6 @@ using Stopwatch = System.Diagnostics.Stopwatch;
 using TimeSpan = System.TimeSpan;
 using System.Linq;
 using UnityEngine.Networking;
-using Heatmap;
 
 
 // Put simulation into Unity UI

@@ -114,7 +114,7 @@ namespace cyberio
 
                 SetFogDensity();
                 PlayerPrefs.SetInt("MatchCameraAngle", currentCam);
-                ChangeView(MatchView.Pitch, animate: false);
+                ChangeView(MatchView.Pitch, false);
             }
 
             /// <summary>
@@ -656,10 +656,10 @@ namespace cyberio
 
                 if (match.matchStats.teams["home"].score > match.matchStats.teams["away"].score)
                 {
-                    return (!(homeAway == "home")) ? MatchResult.LOSS : MatchResult.WIN;
+                    return (!(homeAway == "home")) ? MatchResult.LOST : MatchResult.WON;
                 }
 
-                return (!(homeAway == "home")) ? MatchResult.WIN : MatchResult.LOSS;
+                return (!(homeAway == "home")) ? MatchResult.WON : MatchResult.LOST;
             }
 
             /// <summary>

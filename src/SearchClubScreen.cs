@@ -10,7 +10,6 @@ using G = Game;
 using CielaSpike;
 using UnityEngine.SceneManagement;
 using UnityEngine.Purchasing;
-using Newtonsoft.Json;
 using Facebook.Unity;
 using UnityEngine.EventSystems;
 

@@ -1,8 +1,3 @@
-using ES2;
-using Rewired;
-using Rewired.Integration.UnityUI;
-using Rewired.UI;
-using Rewired.UI.ControlMapper;
 using cyberio;
 using System;
 using System.Collections.Generic;
@@ -11,10 +6,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using UnityEngine.SceneManagement;
-using Text;
-using Tooltips;
 
 
 namespace cyberio {

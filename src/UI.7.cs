@@ -7,15 +7,6 @@ namespace cyberio
 {
     public partial class UI : MonoBehaviour
     {
-	    public enum SocialMedia {
-		    facebook,
-		    instagram,
-		    forum,
-		    youtube,
-		    twitter,
-		    games,
-            wiki
-	    };
 
 	    public enum SecondSideBars {
 		    ClubTabs = 0,

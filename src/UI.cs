@@ -1,18 +1,12 @@
-using Motivate.Analytics;
-using SM9;
-using TMPro;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Purchasing.Security;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
-using Purchasing.Common;
 using UnityEngine.Purchasing;
-using CYBERIO.Stores;
 
 namespace cyberio
 {

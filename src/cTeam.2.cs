@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace cyberio {
-    public class cTeam {
+    public partial class cTeam {
 
         public int slideDribbleCount;
 

@@ -240,7 +240,7 @@ namespace cyberio
                 // The forced-result mode applies only to fixtures that involve the managed club of
                 // user 0. It replaces every attribute: 15 against 10 for a win, or the reverse for
                 // a loss.
-                if (Game.debugForceResults != Game.DebugForceResults.DEFAULT)
+                if (Game.debugForceResults != Game.DebugForceResults.OFF)
                 {
                     int managedClubId = instance.ManagedClub[0].ClubID;
                     if (fixture.clubid[0] == managedClubId || fixture.clubid[1] == managedClubId)
