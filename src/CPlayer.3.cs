@@ -1019,13 +1019,13 @@ namespace cyberio
 
                 ball.player = null;
                 if (deflect)
-                    results = keeperDeflectBall();
+                    results = keeperDeflectBall(0);
                 else
                     results = selectKeeperAction();
             }
             else
             {
-                updateForm();
+                updateForm(1);
 
                 results = new cPlayResult
                 {

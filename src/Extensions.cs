@@ -42,6 +42,11 @@ namespace cyberio
 			return new DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddSeconds(EpochSeconds);
 		}
 
+		public static DateTime GetFirstOfMonthDate(this DateTime date)
+		{
+			return new DateTime(date.Year, date.Month, 1, 0, 0, 0);
+		}
+
 		/// <summary>
 		/// Rounds to the nearest multiple of span, with halves going up. For example, 10:07:30
 		/// rounded to 15 minutes gives 10:15. span must be non-zero. Kind is not kept.

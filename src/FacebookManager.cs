@@ -288,7 +288,7 @@ namespace cyberio
 					SocialMedia.transform.Find("Facebook").gameObject.SetActive(false);
 				}
 
-				Game Game = Game.instance;
+				Game game = Game.instance;
 
 				Helpers.ShowToast(Translation.GetText("daily-login-reward-claimed"));
 

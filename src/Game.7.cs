@@ -247,7 +247,7 @@ public partial class Game	: MonoBehaviour
 	/** 
 	 * Checks that the clubs in a match have enough available players for the fixture they're about to play. 
 	 */
-	public void MatchClubsSquadHealthCheck(short[] clubIds, int associationId, int competitionType, int competitionId) {
+	public void MatchClubsSquadHealthCheck(short[] clubIds, int associationId, int competitionType = 0, int competitionId = 0) {
 		
 		DateTime today = instance.CurrentDate;
 		
@@ -690,7 +690,7 @@ public class Generator : MonoBehaviour
 	{
 	}
 
-	public static int RespawnPlayer(int playerid, DateTime thedate, int age, int nationality, int respawnindex)
+	public static int RespawnPlayer(int playerid, DateTime thedate, int age, int nationality, int respawnindex = -1)
 	{
 		int oldseed = Game.instance.Random.GetSeed();
 		// Same seeding as RollThroughRespawns: (seed + player + age + nationality) * 1234 % 32768.

@@ -585,7 +585,7 @@ namespace cyberio
             
             this.ManagedClub[g_currUser].sacked = false;
 
-            cyberio.ManagedClub.NewBudgets(this.ManagedClub[g_currUser], boardGrowBudget: true);
+            cyberio.ManagedClub.NewBudgets(this.ManagedClub[g_currUser], takeover: true);
 
             Save.SaveData(Save.currentSlot, true);
         }

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using F = UnityEngine.GameObject;
-using G = Game;
+using G = cyberio.Game;
 using CielaSpike;
 using UnityEngine.SceneManagement;
 using UnityEngine.Purchasing;

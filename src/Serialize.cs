@@ -977,7 +977,7 @@ namespace cyberio
             ManagerDataID = int.Parse(fields[9]);
         }
 
-        public static string GetName(int ID)
+        public static string GetName(int ID = 0)
         {
             string mName = Translation.GetText("Squad-Manager");
 

@@ -950,6 +950,10 @@ namespace cyberio {
         public void SetPanel(GameObject newPanel) {
             panel = newPanel;
         }
+
+        public void SelectPlayerRow(int playerID) {
+            throw new NotImplementedException();
+        }
     }
 
 }

@@ -1,5 +1,31 @@
+using System;
+using System.Collections.Generic;
+
 namespace cyberio {
     public partial class StadiumStaticData {
+        public enum ROOF_TYPES {
+            NONE,
+            STANDARD
+        }
+
+        /// <summary>
+        /// Stadium layouts by club data ID; a club without one gets GetFallbackStadium. The
+        /// entries are not in src.
+        /// </summary>
+        public static Dictionary<int, StadiumBuilding> ALL_STADIUMS = new Dictionary<int, StadiumBuilding>();
+
+        public static StadiumBuilding GetFallbackStadium(short clubID) {
+            throw new NotImplementedException();
+        }
+
+        public static int GetStadiumPieceCapacity(int level, int pieceLocation) {
+            throw new NotImplementedException();
+        }
+
+        public static int GetStadiumPieceBuildDays(int level, int pieceLocation) {
+            throw new NotImplementedException();
+        }
+
         /// <summary>
         /// Byte arrays for stands and roof, kept by reference as they are passed in.
         /// </summary>

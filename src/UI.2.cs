@@ -15,6 +15,7 @@ using CielaSpike;
 
 namespace cyberio
 {
+    using Screen = Constants.Screen;
     public partial class UI : MonoBehaviour
     {
         IEnumerator ShowHideSidebar()

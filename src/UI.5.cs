@@ -633,7 +633,7 @@ namespace cyberio
                         // The price was fixed when the page was drawn, but the balance is read at
                         // click time. This only picks which modal to show, and the server's reply
                         // decides the outcome.
-                        if (Game.instance.smCredits >= takeoverPrice)
+                        if (Game.instance.SMCredits >= takeoverPrice)
                         {
                             ModalController.Instance().ShowConfirmModal(Translation.GetText("confirm"), Translation.GetText("takeover"), () =>
                             {

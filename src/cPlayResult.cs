@@ -15,6 +15,15 @@ namespace cyberio
 		public int action;												//the player's action eg bicyle kick
 		public int playerOnBall;
 		public bool backpass;
+
+		// Action codes of the decision options (cSoccerEngine.actions, as selectAction dispatches them).
+		public const int passTo = (int)cSoccerEngine.actions.PASS;
+		public const int crossToPos = (int)cSoccerEngine.actions.LONG_BALL;
+		public const int crossOppGoal = (int)cSoccerEngine.actions.CROSS;	// subAction: longBall's result counts as a cross
+		public const int spaceBall = (int)cSoccerEngine.actions.SPACE_BALL;
+		public const int clean = (int)cSoccerEngine.actions.HOLD_BALL;
+		public const int autoRemoveBall = (int)cSoccerEngine.actions.STANDOFF;
+		public const int catchBall = (int)cSoccerEngine.actions.CATCH_BALL;
 	};
 
 	/// <summary>

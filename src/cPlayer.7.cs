@@ -862,7 +862,7 @@ public partial class cPlayer {
 		}
 
 		var injurySeverity = i ;
-		var teamPlayers = soccerEngine.matchStats.teams[(int)tackledPlayer.team.homeAway].injIDs;
+		var teamPlayers = soccerEngine.matchStats.teams[tackledPlayer.team.homeAway].injIDs;
 		//Limit the number of injured players per team in a match
 		if (teamPlayers.Count > 1)
 			injurySeverity = 0 ;

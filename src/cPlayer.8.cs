@@ -76,7 +76,7 @@ namespace cyberio
 		{			
 			// Only the team in play makes these speculative runs, and only players with teamPos
 			// above 5 who are not on the ball.
-			if (match.teamInPlay == team.homeAway && teamPos > 5 && (match.engineState == match.enums.engineState.PLAY) && playerNum != match.playerOnBall)
+			if (match.teamInPlay == team.homeAway && teamPos > 5 && (match.engineState == cMatch.enums.engineState.PLAY) && playerNum != match.playerOnBall)
 			{
 				float gd = team.goalDirection;
 				List<float> dribChance = new List<float>(){ 0.0f, 0.03f, 0.06f };

@@ -145,7 +145,7 @@ namespace cyberio
 			return currForm;
 		}
 
-		public void updateForm(int type, bool success, float lostAdj = 1, float wonAdj = 1, float wonScore = 1)
+		public void updateForm(int type, bool success = true, float lostAdj = 1, float wonAdj = 1, float wonScore = 1)
 		{
 			// Only events whose type matches this player's type, as set by prepareNextState, count
 			// toward his form.
@@ -498,7 +498,7 @@ namespace cyberio
                     if (!wasOut)
                     {
                         v3d[] points = new v3d[] { posList[i - 1], vRelPos };
-                        cCollisionInfo collInfo = p3d.collidePoints(points, match.ball, index: 2, inGame: true, iterationTime: timeStep, t0: t - timeStep);
+                        cCollisionInfo collInfo = p3d.collidePoints(points, match.ball, 2, true, timeStep, t - timeStep);
                         if (collInfo != null)
                         {
                             if (player0 != null)
@@ -1066,7 +1066,7 @@ namespace cyberio
 					// indyTime marks where the kept run ends.
 					if (!cRun.chop(this.run, nextStateInterval))
 					{
-						this.clearIndependent(free: false, clearState: false);
+						this.clearIndependent(false, false);
                     }
                     else
 	                {

@@ -179,19 +179,19 @@ namespace cyberio
 			var currentStateInfo = soccerEngine.match.engineStateInfo;
 			// During a free-kick advance, the referee already positions for the state that
 			// follows.
-			if (currentState == match.enums.engineState.FREEKICK_ADVANCE)
+			if (currentState == cMatch.enums.engineState.FREEKICK_ADVANCE)
 			{
 				currentState = soccerEngine.match.nextEngineState;
 				currentStateInfo = soccerEngine.match.nextEngineStateInfo;
 			}
 			switch ( currentState ) {
-				case match.enums.engineState.PC_CELEB:
-				case match.enums.engineState.CORNER_CELEB:
-				case match.enums.engineState.FREEKICK_CELEB:
-				case match.enums.engineState.DIVE_CELEB:
-				case match.enums.engineState.HEADER_CELEB:
-				case match.enums.engineState.PENALTY_CELEB:
-				case match.enums.engineState.OWNGOAL_CELEB:
+				case cMatch.enums.engineState.PC_CELEB:
+				case cMatch.enums.engineState.CORNER_CELEB:
+				case cMatch.enums.engineState.FREEKICK_CELEB:
+				case cMatch.enums.engineState.DIVE_CELEB:
+				case cMatch.enums.engineState.HEADER_CELEB:
+				case cMatch.enums.engineState.PENALTY_CELEB:
+				case cMatch.enums.engineState.OWNGOAL_CELEB:
 					// Celebrations set state 1 only when the preceding foul was carded. Otherwise
 					// refState keeps its previous value.
 					if ( currentStateInfo != null && currentStateInfo.ContainsKey("foulEsi") ){
@@ -201,22 +201,22 @@ namespace cyberio
 						}
 					}
 					break;
-				case match.enums.engineState.TAKE_FREEKICK:
+				case cMatch.enums.engineState.TAKE_FREEKICK:
 					setRefState ( 1 );
 					break;
-				case match.enums.engineState.TAKE_DROP:
+				case cMatch.enums.engineState.TAKE_DROP:
 					setRefState ( 3 );
 					break;
-				case match.enums.engineState.TAKE_CORNER:
+				case cMatch.enums.engineState.TAKE_CORNER:
 					setRefState( 4 );
 					break;
-				case match.enums.engineState.TAKE_GOALKICK:
+				case cMatch.enums.engineState.TAKE_GOALKICK:
 					setRefState( 5 );
 					break;
-				case match.enums.engineState.TAKE_PC:
+				case cMatch.enums.engineState.TAKE_PC:
 					setRefState( 6 );
 					break;
-				case match.enums.engineState.CLEAR_PENALTY:
+				case cMatch.enums.engineState.CLEAR_PENALTY:
 					setRefState( 7 );
 					break;
 				default:
@@ -352,7 +352,7 @@ namespace cyberio
 		public static cFoulResult checkForFoul(cSoccerEngine soccerEngine, tackleTypes tackleType, cPlayer tackledPlayer, cPlayer interceptPlayer, float time, List<float> tacklerYCs){
 			
 			cMatch match = soccerEngine.match;
-			int cardState = match.enums.tackleOutcome.FOUL;
+			int cardState = cMatch.enums.tackleOutcome.FOUL;
 			int dangerLevel = 0;	// danger level for crowd reaction.
 			cTactics tac = match.getTeamTactics(match.teamInPlay, true);
 			cInstructions inst = tac.inst;
@@ -448,11 +448,11 @@ namespace cyberio
 				case 0:
 					break;
 				case 1:
-					cardState = match.enums.tackleOutcome.FOUL;
+					cardState = cMatch.enums.tackleOutcome.FOUL;
 					dangerLevel = 0;
 					break;
 				case 2:
-					cardState = match.enums.tackleOutcome.FOUL;
+					cardState = cMatch.enums.tackleOutcome.FOUL;
 					dangerLevel = 3;
 					break;
 				case 3:
@@ -460,19 +460,19 @@ namespace cyberio
 					// yellow.
 					if (tacklerYCs.Count > 0)
 					{
-						cardState = match.enums.tackleOutcome.YC_RC;
+						cardState = cMatch.enums.tackleOutcome.YC_RC;
 						dangerLevel = 5;
 					interceptPlayer.updateFormAddons( (int)cSoccerEngine.formAddonTypes.RED_CARD );
 					}
 					else
 					{
-						cardState = match.enums.tackleOutcome.YC;
+						cardState = cMatch.enums.tackleOutcome.YC;
 						dangerLevel = 4;
 						interceptPlayer.updateFormAddons( (int)cSoccerEngine.formAddonTypes.YELLOW_CARD );
 					}
 					break;
 				case 4:
-					cardState = match.enums.tackleOutcome.RC;
+					cardState = cMatch.enums.tackleOutcome.RC;
 					dangerLevel = 6;
 					interceptPlayer.updateFormAddons( (int)cSoccerEngine.formAddonTypes.RED_CARD );
 					break;
@@ -487,7 +487,7 @@ namespace cyberio
 			cMatch match = soccerEngine.match;
 
 			float ret = 0; 
-			if ( match.engineState == match.enums.engineState.GOAL_CELEB ||match.engineState == match.enums.engineState.PC_CELEB ||match.engineState == match.enums.engineState.CORNER_CELEB ||match.engineState == match.enums.engineState.FREEKICK_CELEB ||match.engineState == match.enums.engineState.TAKE_FREEKICK ||match.engineState == match.enums.engineState.TAKE_CORNER ||match.engineState == match.enums.engineState.TAKE_PC ||match.engineState == match.enums.engineState.TAKE_GOALKICK ||match.engineState == match.enums.engineState.TAKE_DROP)
+			if ( match.engineState == cMatch.enums.engineState.GOAL_CELEB ||match.engineState == cMatch.enums.engineState.PC_CELEB ||match.engineState == cMatch.enums.engineState.CORNER_CELEB ||match.engineState == cMatch.enums.engineState.FREEKICK_CELEB ||match.engineState == cMatch.enums.engineState.TAKE_FREEKICK ||match.engineState == cMatch.enums.engineState.TAKE_CORNER ||match.engineState == cMatch.enums.engineState.TAKE_PC ||match.engineState == cMatch.enums.engineState.TAKE_GOALKICK ||match.engineState == cMatch.enums.engineState.TAKE_DROP)
 			{
 				// In these states engineStateInfo must hold "team" and "playerNum", or the lookup
 				// or cast throws.

@@ -24,6 +24,11 @@ namespace cyberio
 		/// </summary>
 		public const float	goalY = 7.32f;
 		public const float	goalZ = 2.44f;
+		/// <summary>
+		/// x of the goal line, times goalDirection for the goal a team attacks.
+		/// </summary>
+		public const float	GOAL_X = pitchHalfLength;
+		public const float	gravity = meConst.BALL_GRAVITY;
 
 		//  PROPERTIES
 		public cPlaces	 places = new cPlaces();

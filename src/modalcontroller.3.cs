@@ -86,13 +86,13 @@ namespace cyberio {
             ShowCloudBackupModal (
                 Translation.GetText("save-to-cloud"),
                 Translation.GetText("backup-check"),
-                yesButtonAction: () => {
+                () => {
                     CloseModal();
                     UI.GetInstance().ShowGenericLoading();
                     Save.SaveData(Save.currentSlot, false);
                     Save.CopySaveToCloud(Save.currentSlot, 0);
                 },
-                noButtonAction: () => {
+                () => {
                     CloseModal();
                     // Declining exits when back was pressed or when this prompt came from the exit
                     // path.
@@ -116,13 +116,13 @@ namespace cyberio {
             ShowCloudBackupModal(
                 Translation.GetText("save-to-cloud"),
                 Translation.GetText("backup-check"),
-                yesButtonAction: () => {
+                () => {
                     CloseModal();
                     UI.GetInstance().ShowGenericLoading();
                     Save.SaveData(Save.currentSlot, false);
                     Save.CopySaveToCloud(Save.currentSlot, 0);
                 },
-                noButtonAction: () => {
+                () => {
                     CloseModal();
                     Game.instance.LoginResultAction();
                 }

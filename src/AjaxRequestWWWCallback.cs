@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace cyberio
+{
+    public delegate void AjaxRequestWWWCallback(WWW response);
+}

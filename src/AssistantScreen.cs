@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace cyberio
+{
+    public class AssistantScreen : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,15 @@
+namespace cyberio
+{
+    public enum CameraBehaviour
+    {
+        STATIC,
+        FOLLOW,
+        CORNER,
+        GOAL_KICK,
+        FREE_KICK,
+        PENALTY,
+        THROW_IN,
+        SHOT,
+        TV
+    }
+}

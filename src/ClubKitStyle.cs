@@ -1,0 +1,11 @@
+namespace cyberio
+{
+    public enum ClubKitStyle
+    {
+        Block,
+        Stripes,
+        Sleeves,
+        HalfHalf,
+        Hoops
+    }
+}

@@ -1,0 +1,7 @@
+namespace cyberio
+{
+    public class ClubScheduleInfo
+    {
+        public short HomeClubID;
+    }
+}

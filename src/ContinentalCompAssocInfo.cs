@@ -1,0 +1,8 @@
+namespace cyberio
+{
+    public class ContinentalCompAssocInfo
+    {
+        public int associd;
+        public int minteams;
+    }
+}

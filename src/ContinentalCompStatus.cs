@@ -1,0 +1,11 @@
+namespace cyberio
+{
+    public enum ContinentalCompStatus
+    {
+        NotInitialised,
+        GroupStage,
+        GroupStageComplete,
+        AwaitingPlayoffDraw,
+        AwaitingCupDraw
+    }
+}

@@ -1,0 +1,9 @@
+namespace cyberio
+{
+    public class CupTypeData
+    {
+        public string id;
+        public int rating;
+        public CupTypeID typeId;
+    }
+}

@@ -1,0 +1,4 @@
+namespace cyberio
+{
+    public delegate void FacebookCallback(bool success, object result);
+}

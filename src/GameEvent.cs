@@ -1,0 +1,8 @@
+namespace cyberio
+{
+    public class GameEvent
+    {
+        public int playerid;
+        public int time;
+    }
+}

@@ -1,0 +1,8 @@
+namespace cyberio
+{
+    public enum GameScreens
+    {
+        SHOP = 8,
+        BUY_FACILITIES = 45
+    }
+}

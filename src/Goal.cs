@@ -1,0 +1,9 @@
+namespace cyberio
+{
+    public class Goal
+    {
+        public int type;
+        public int playerid;
+        public int time;
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace cyberio
+{
+    public class IntValueCache
+    {
+        public DateTime date;
+        public int value;
+    }
+}

@@ -1,0 +1,8 @@
+namespace cyberio
+{
+    public class ManagerLevelReward
+    {
+        public int Credits;
+        public int ClubPoints;
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+namespace cyberio
+{
+    public class MatchPreviewScreen : MonoBehaviour
+    {
+        public void DrawMatchPreview()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

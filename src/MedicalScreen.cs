@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+namespace cyberio
+{
+    public class MedicalScreen : MonoBehaviour
+    {
+        public void RedrawAllUnlockedUnlockables()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

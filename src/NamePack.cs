@@ -1,0 +1,8 @@
+namespace cyberio
+{
+    public enum NamePack
+    {
+        DEFAULT = 11,
+        UltraWorld = 16
+    }
+}

@@ -1,0 +1,4 @@
+namespace cyberio
+{
+    public delegate void OnAmountChanged(double amount);
+}

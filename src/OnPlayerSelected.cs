@@ -1,0 +1,4 @@
+namespace cyberio
+{
+    public delegate void OnPlayerSelected(int playerID);
+}

@@ -1,0 +1,7 @@
+namespace cyberio
+{
+    public enum SCREENS
+    {
+        SEARCH_CLUB = 50
+    }
+}

@@ -1,0 +1,11 @@
+namespace cyberio
+{
+	/// <summary>
+	/// Set-piece kinds of a shot.
+	/// </summary>
+	public class SHOT_SPECIALS
+	{
+		public const int FREE_KICK = 1;
+		public const int PENALTY = 2;
+	}
+}

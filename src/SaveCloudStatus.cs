@@ -1,0 +1,9 @@
+namespace cyberio
+{
+    public enum SaveCloudStatus
+    {
+        UpToDate,
+        OutOfDate,
+        Offline
+    }
+}

@@ -1,0 +1,9 @@
+namespace cyberio
+{
+    public enum ScoutAssignmentError
+    {
+        InvalidPlayer,
+        PlayerCountryLocked,
+        ScoutUnavailable
+    }
+}

@@ -1,0 +1,7 @@
+namespace cyberio
+{
+    public enum ScreenNames
+    {
+        SHOPSCREEN = 8
+    }
+}

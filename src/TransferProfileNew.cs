@@ -1,0 +1,12 @@
+using System;
+
+namespace cyberio
+{
+    public class TransferProfileNew
+    {
+        public static void Init()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace cyberio
+{
+    public class UIScreens
+    {
+        public enum ScreenType
+        {
+            SHOP = 8
+        }
+    }
+}

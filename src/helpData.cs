@@ -1,0 +1,13 @@
+using System;
+
+namespace cyberio
+{
+    /// <summary>
+    /// The FAQ file "help" as read by JsonUtility (ModalController.ShowHelpText).
+    /// </summary>
+    [Serializable]
+    public class helpData
+    {
+        public paragraph[] array;
+    }
+}

@@ -1,0 +1,9 @@
+namespace cyberio
+{
+    public class static_config
+    {
+        public enum EventCategory { Game }
+
+        public enum EventAction { Change }
+    }
+}

@@ -1,0 +1,123 @@
+// Unity engine stand-in (runtime core): plain .NET versions of the engine types that src calls.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    // Host-facing API (not Unity's): what the Unity player would do, for the host program and the tests.
+    //   RegisterScene(buildIndex, name, build)  a scene: `build` makes its root objects (Awake/OnEnable run after it returns)
+    //   RegisterResource(path, asset)           an asset that Resources.Load(path) returns
+    //   Prefab(path, build) -> GameObject       builds a prefab (kept out of the scene, no messages) and registers it;
+    //                                           like Placeholder, its objects make missing children and components
+    //   Placeholder(name) -> GameObject         a new object in the scene that acts as a placeholder: Transform.Find
+    //                                           makes missing children, GetComponent adds missing components
+    //   LoadScene(buildIndex)                   loads a scene now (boot)
+    //   Frame() / Frames(n) / Wait(seconds)     runs frames; each advances game time by FrameTime (fixed, so runs repeat)
+    //   Run(action)                             runs host code (a click) as an event handler: exceptions are logged
+    //   Roots()                                 the live root objects of the loaded scene and DontDestroyOnLoad, in order
+    //   PathOf(go) / Find(path)                 "Root/Child/Grandchild" of an object, and the object at such a path
+    //   SetKey(key, down) / SetMouse(pos, button, down)   input state; nothing is pressed otherwise
+    //   QuitRequested                           Application.Quit() was called
+    //   Reset()                                 destroys everything, forgets scenes, resources, prefs cache, log handlers
+    //   Log                                     where Debug output goes (stderr unless set; null for none)
+    //   Identifier, Version, DeviceId, InternetReachability   plain settings (UNITY_APP_IDENTIFIER, UNITY_APP_VERSION,
+    //                                           UNITY_DEVICE_ID); Application.persistentDataPath is UNITY_PERSISTENT_DATA_PATH
+    public static class EngineHost
+    {
+        public static TextWriter Log = Console.Error;
+        public static string Identifier = Setting("UNITY_APP_IDENTIFIER", "com.example.game");
+        public static string Version = Setting("UNITY_APP_VERSION", "1.0");
+        public static string DeviceId = Setting("UNITY_DEVICE_ID", "0123456789abcdef0123456789abcdef");
+        public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static float FrameTime { get { return Engine.step; } set { Engine.step = value; } }
+        public static int FrameCount { get { return Engine.frameCount; } }
+        public static bool QuitRequested { get { return Engine.quitRequested; } }
+
+        static string Setting(string name, string fallback)
+        {
+            string v = Environment.GetEnvironmentVariable(name);
+            return string.IsNullOrEmpty(v) ? fallback : v;
+        }
+
+        public static void RegisterScene(int buildIndex, string name, Action build)
+        {
+            SceneManagement.SceneManager.Scenes[buildIndex] = new KeyValuePair<string, Action>(name, build);
+        }
+        public static void RegisterResource(string path, Object asset) { Resources.Registered[path] = asset; }
+
+        public static GameObject Prefab(string path, Action<GameObject> build)
+        {
+            GameObject root = NewAsset(Path.GetFileName(path), true);
+            Engine.BeginBatch();
+            try { build(root); }
+            finally { Engine.EndBatch(null); }
+            foreach (Transform t in root.tf.Descendants()) t.go.placeholder = true;
+            RegisterResource(path, root);
+            return root;
+        }
+        public static GameObject Placeholder(string name) { return new GameObject(name, true) { placeholder = true }; }
+        internal static GameObject NewAsset(string name, bool rect)
+        {
+            GameObject go = new GameObject(name, rect);
+            Engine.Roots.Remove(go);
+            go.sceneHandle = Engine.AssetScene;
+            return go;
+        }
+
+        public static void LoadScene(int buildIndex) { SceneManagement.SceneManager.LoadNow(buildIndex); }
+        public static void Frame() { Engine.Frame(); }
+        public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
+        public static void Wait(float seconds)
+        {
+            float end = Engine.time + seconds;
+            do Engine.Frame(); while (Engine.time < end - Engine.step * 0.001f);
+        }
+
+        // Runs host-side code such as a click as the engine runs an event handler: an exception is logged, not thrown.
+        public static void Run(Action action)
+        {
+            try { action(); }
+            catch (Exception e) { Engine.LogException(e); }
+        }
+
+        public static GameObject[] Roots() { return Engine.Roots.FindAll(g => !g.destroyed).ToArray(); }
+
+        public static string PathOf(GameObject go)
+        {
+            StringBuilder sb = new StringBuilder(go.name);
+            for (Transform t = go.transform.parent; t != null; t = t.parent) sb.Insert(0, t.name + "/");
+            return sb.ToString();
+        }
+        public static GameObject Find(string path)
+        {
+            int slash = path.IndexOf('/');
+            string first = slash < 0 ? path : path.Substring(0, slash);
+            foreach (GameObject root in Roots())
+                if (root.name == first)
+                {
+                    Transform t = slash < 0 ? root.transform : root.transform.FindExisting(path.Substring(slash + 1));
+                    if (t != null) return t.gameObject;
+                }
+            return null;
+        }
+
+        public static void SetKey(KeyCode key, bool down) { if (down) Input.held.Add((int)key); else Input.held.Remove((int)key); }
+        public static void SetMouse(Vector3 position, int button, bool down)
+        {
+            Input.mouse = position;
+            if (down) Input.held.Add(-1 - button); else Input.held.Remove(-1 - button);
+        }
+
+        public static void Reset()
+        {
+            Engine.Reset();
+            Resources.Reset();
+            SceneManagement.SceneManager.Reset();
+            PlayerPrefs.Reset();
+            Application.Reset();
+            Input.Reset();
+        }
+    }
+}

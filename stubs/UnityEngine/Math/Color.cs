@@ -1,0 +1,59 @@
+// Part of the Unity engine stand-in (stubs/UnityEngine).
+using System;
+
+namespace UnityEngine
+{
+	public struct Color : IEquatable<Color>
+	{
+		public float r, g, b, a;
+
+		public Color (float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public Color (float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
+
+		public static Color red { get { return new Color (1f, 0f, 0f, 1f); } }
+		public static Color green { get { return new Color (0f, 1f, 0f, 1f); } }
+		public static Color white { get { return new Color (1f, 1f, 1f, 1f); } }
+		public static Color black { get { return new Color (0f, 0f, 0f, 1f); } }
+		public static Color yellow { get { return new Color (1f, 0.921568632f, 0.0156862754f, 1f); } }
+		public static Color grey { get { return new Color (0.5f, 0.5f, 0.5f, 1f); } }
+		public static Color clear { get { return new Color (0f, 0f, 0f, 0f); } }
+
+		public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
+
+		public static Color operator + (Color a, Color b) { return new Color (a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
+		public static Color operator - (Color a, Color b) { return new Color (a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
+		public static Color operator * (Color a, Color b) { return new Color (a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
+		public static Color operator * (Color a, float b) { return new Color (a.r * b, a.g * b, a.b * b, a.a * b); }
+		public static Color operator * (float b, Color a) { return new Color (a.r * b, a.g * b, a.b * b, a.a * b); }
+		public static Color operator / (Color a, float b) { return new Color (a.r / b, a.g / b, a.b / b, a.a / b); }
+		public static bool operator == (Color lhs, Color rhs)
+		{
+			float dr = lhs.r - rhs.r, dg = lhs.g - rhs.g, db = lhs.b - rhs.b, da = lhs.a - rhs.a;
+			return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
+		}
+		public static bool operator != (Color lhs, Color rhs) { return !(lhs == rhs); }
+
+		public bool Equals (Color other) { return r.Equals (other.r) && g.Equals (other.g) && b.Equals (other.b) && a.Equals (other.a); }
+		public override bool Equals (object other) { return other is Color c && Equals (c); }
+		public override int GetHashCode () { return r.GetHashCode () ^ (g.GetHashCode () << 2) ^ (b.GetHashCode () >> 2) ^ (a.GetHashCode () >> 1); }
+		public override string ToString () { return string.Format ("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
+	}
+
+	public struct Color32
+	{
+		public byte r, g, b, a;
+
+		public Color32 (byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+		public static implicit operator Color32 (Color c)
+		{
+			return new Color32 (ToByte (c.r), ToByte (c.g), ToByte (c.b), ToByte (c.a));
+		}
+
+		public static implicit operator Color (Color32 c) { return new Color (c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
+
+		static byte ToByte (float f) { return (byte)Math.Round (Mathf.Clamp01 (f) * 255f); }
+
+		public override string ToString () { return string.Format ("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
+	}
+}
