@@ -5,7 +5,7 @@ namespace cyberio
 	/// </summary>
 	public class SHOT_SPECIALS
 	{
-		public const int FREE_KICK = 1;
-		public const int PENALTY = 2;
+		public const int FREE_KICK = 2;
+		public const int PENALTY = 3;
 	}
 }

@@ -14,7 +14,7 @@ namespace cyberio
 		public const int SHOT_FREEKICK = (int)cSoccerEngine.specialShotTypes.FREE_KICK;
 		public const int SHOT_PENALTY = (int)cSoccerEngine.specialShotTypes.PEN;
 		// The volley shot type that selectShotType picks.
-		public static readonly int SHOT_VOLLEY = SHOT_TYPES.VOLLEY_CEF;
+		public const int SHOT_VOLLEY = SHOT_TYPES.VOLLEY_CEF;
 
 		public const string TEAM_AWAY = "away";
 	}
