@@ -3,11 +3,18 @@ using UnityEngine;
 
 namespace cyberio
 {
+    /// <summary>
+    /// The background music of the menus and the match. No sound plays in this world: the controller
+    /// holds which music would play and whether it is on (PlayerPrefs "Music").
+    /// </summary>
     public class AudioController : MonoBehaviour
     {
         public enum SoundToPlay { MENU_BACKGROUND, MATCH_BACKGROUND }
 
         public static AudioController Instance;
+
+        public SoundToPlay backgroundMusic;
+        public bool musicOn;
 
         void Awake()
         {
@@ -16,7 +23,8 @@ namespace cyberio
 
         public void LoadBackgroundMusic(SoundToPlay sound)
         {
-            throw new NotImplementedException();
+            backgroundMusic = sound;
+            changeVolume(PlayerPrefs.GetInt("Music") == 1);
         }
 
         public void PlayButtonOnclick()
@@ -26,7 +34,7 @@ namespace cyberio
 
         public void changeVolume(bool on)
         {
-            throw new NotImplementedException();
+            musicOn = on;
         }
     }
 }

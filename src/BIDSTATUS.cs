@@ -1,5 +1,3 @@
-using System;
-
 namespace cyberio
 {
     /// <summary>
@@ -12,10 +10,14 @@ namespace cyberio
         // A contract offer awaiting its answer: a free-agent bid with a contract starts at 1
         // (Transfers.4.cs placeTransferBid), and 1 is the state Transfers.4.cs negotiates.
         public const int PENDING = 1;
-        // The other states are not tied to a number in src.
-        public static int ACCEPTED { get { throw new NotImplementedException(); } }
-        public static int COUNTEROFFER { get { throw new NotImplementedException(); } }
-        public static int UNPROCESSOFFERS { get { throw new NotImplementedException(); } }
-        public static int CONFIRMTRANSFER_announcebid { get { throw new NotImplementedException(); } }
+        // The selling club has accepted the bid (acceptTransferBid between other clubs, and the
+        // "Sending club has accepted our bid" state of processTransferBids).
+        public const int ACCEPTED = 3;
+        // Accepted by the club, the contract still to be confirmed (processTransferBids case 4).
+        public const int CONFIRMTRANSFER_announcebid = 4;
+        // Too low, with a suggested amount (rejectTransferBid reason 6).
+        public const int COUNTEROFFER = 6;
+        // Offers left open while rival bids arrive (processTransferBids case 15).
+        public const int UNPROCESSOFFERS = 15;
     }
 }

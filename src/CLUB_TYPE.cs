@@ -1,13 +1,11 @@
-using System;
-
 namespace cyberio
 {
     /// <summary>
-    /// Club size passed to Player.GenerateNewContractLengthForUnmanagedClub (Transfers.5.cs); the
-    /// value is not in src.
+    /// Club size passed to Player.GenerateNewContractLengthForUnmanagedClub. The other callers
+    /// pass 1, an ordinary club; a small club is the size below it.
     /// </summary>
     public class CLUB_TYPE
     {
-        public static int SMALL { get { throw new NotImplementedException(); } }
+        public const int SMALL = 0;
     }
 }

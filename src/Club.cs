@@ -14,8 +14,12 @@ namespace cyberio
 
         public short ClubDataID;
         public string Name;
+        public string ShortName;
         public string LogoFilename;
+        public short AssociationID;
         public short LeagueID;
+        public int StadiumID;
+        public byte Reputation;
         public byte AverageRating;
         public byte transferTier;
         public string HomeColour1;
@@ -34,14 +38,47 @@ namespace cyberio
             public int Max;
         }
 
+        /// <summary>
+        /// Fields of a club record of the data file: [0] key, [1] name, [2] short name, [3] association
+        /// (country) id, [4] league id, [5] stadium key, [6,7] home colours, [8,9] away colours (hex
+        /// without '#'), [10] kit id, [11] away kit id, [12] average rating, [13] transfer tier,
+        /// [14] reputation (1-20), [18] name-pack id.
+        /// </summary>
         public Club(string[] fields)
         {
-            throw new NotImplementedException();
+            ClubDataID = short.Parse(fields[18]);
+            Name = fields[1];
+            ShortName = fields[2];
+            LogoFilename = string.Empty;
+            AssociationID = short.Parse(fields[3]);
+            LeagueID = short.Parse(fields[4]);
+            StadiumID = int.Parse(fields[5]);
+            HomeColour1 = fields[6];
+            HomeColour2 = fields[7];
+            AwayColour1 = fields[8];
+            AwayColour2 = fields[9];
+            KitID = int.Parse(fields[10]);
+            AwayKitID = int.Parse(fields[11]);
+            AverageRating = byte.Parse(fields[12]);
+            transferTier = byte.Parse(fields[13]);
+            Reputation = byte.Parse(fields[14]);
         }
 
+        /// <summary>
+        /// Takes the name-pack record of the club (section 1 of the name pack): [0] name-pack id,
+        /// [1] name, [2] short name, [3] logo file, [4] base-URL type (1: the logo file is prefixed
+        /// with the pack's club image URL).
+        /// </summary>
         public void LoadNamePack(string[] fields)
         {
-            throw new NotImplementedException();
+            Name = fields[1].Replace('ş', 's').Replace("&#39;", "'");
+            ShortName = fields[2].Replace('ş', 's').Replace("&#39;", "'");
+            LogoFilename = fields[3];
+
+            if (fields.Length > 4 && fields[4] == "1")
+            {
+                LogoFilename = Game.instance.NamePackClubImageURL + fields[3];
+            }
         }
 
         public static bool Exists(short clubID)
@@ -56,7 +93,7 @@ namespace cyberio
 
         public static string GetShortName(short clubID)
         {
-            throw new NotImplementedException();
+            return Game.instance.g_ClubData[clubID].ShortName;
         }
 
         public static string GetLink(short clubID)
@@ -81,32 +118,64 @@ namespace cyberio
 
         public static short GetAssociationID(short clubID)
         {
-            throw new NotImplementedException();
+            // -1 for an id that is no club (Transfers asks before checking Club.Exists).
+            Club club;
+            return Game.instance.g_ClubData.TryGetValue(clubID, out club) ? club.AssociationID : (short)-1;
         }
 
         public static int GetCountryDataID(short clubID)
         {
-            throw new NotImplementedException();
+            // Associations are keyed by their country's id.
+            return GetAssociationID(clubID);
         }
 
         public static int GetLeagueDataId(short clubID)
         {
-            throw new NotImplementedException();
+            // The league the club plays in this season; before the season is set up, the one the
+            // data file puts it in.
+            Season season = Game.instance.g_season;
+            if (season != null && season.Leagues != null)
+            {
+                foreach (League league in season.Leagues)
+                {
+                    if (Array.IndexOf(league.ClubID, clubID) != -1)
+                    {
+                        return league.LeagueDataID;
+                    }
+                }
+            }
+            return Game.instance.g_ClubData[clubID].LeagueID;
         }
 
         public static byte GetDivision(short clubID)
         {
-            throw new NotImplementedException();
+            return GetDivision(clubID, Game.instance.CurrentDate);
         }
 
         public static byte GetDivision(short clubID, DateTime date)
         {
-            throw new NotImplementedException();
+            // Counted from 0 for the top division (LeagueData counts from 1), in the league the club
+            // plays in this season.
+            return (byte)(Game.instance.g_LeagueData[GetLeagueDataId(clubID)].Division - 1);
         }
 
+        /// <summary>
+        /// The club's place in its league table of the current season, from 1; 0 for a club in
+        /// none of the season's leagues.
+        /// </summary>
         public static byte GetLeaguePosition(short clubID)
         {
-            throw new NotImplementedException();
+            foreach (League league in Game.instance.g_season.Leagues)
+            {
+                for (int pos = 0; pos < league.NumClubs; pos++)
+                {
+                    if (league.ClubID[league.ClubIX[pos]] == clubID)
+                    {
+                        return (byte)(pos + 1);
+                    }
+                }
+            }
+            return 0;
         }
 
         public static short GetNumberOfLeagueGamesPlayed(short clubID)
@@ -126,42 +195,72 @@ namespace cyberio
 
         public static int GetStadiumDataID(short clubID)
         {
-            throw new NotImplementedException();
+            return Game.instance.g_ClubData[clubID].StadiumID;
         }
 
         public static int GetManagerID(short clubID)
         {
-            throw new NotImplementedException();
+            // -1 when no manager has the club.
+            foreach (KeyValuePair<int, ManagerData> kvp in Game.instance.g_ManagerData)
+            {
+                if (kvp.Value.ClubID == clubID)
+                {
+                    return kvp.Key;
+                }
+            }
+            return -1;
         }
 
         public static List<int> GetStaff(int clubID)
         {
-            throw new NotImplementedException();
+            List<int> staff = new List<int>();
+            foreach (KeyValuePair<int, Staff> kvp in Game.instance.g_staffdata)
+            {
+                if (kvp.Value.ClubID == clubID)
+                {
+                    staff.Add(kvp.Key);
+                }
+            }
+            return staff;
         }
 
         public static List<int> GetStaff(int clubID, int staffType)
         {
-            throw new NotImplementedException();
+            return GetStaff(clubID).FindAll(id => Game.instance.g_staffdata[id].Type == staffType);
         }
 
         public static List<int> GetPlayers(short clubID)
         {
-            throw new NotImplementedException();
+            return ClubPlayer.GetPlayers(clubID);
         }
 
         public static List<int> GetPlayers(short clubID, DateTime date)
         {
-            throw new NotImplementedException();
+            // The squad on a date: today's, or for an earlier date every player whose club it was
+            // then.
+            if (date >= Game.instance.CurrentDate)
+            {
+                return ClubPlayer.GetPlayers(clubID);
+            }
+            List<int> players = new List<int>();
+            foreach (int playerID in Game.instance.g_PlayerData.Keys)
+            {
+                if (Player.GetClubID(playerID, date) == clubID)
+                {
+                    players.Add(playerID);
+                }
+            }
+            return players;
         }
 
         public static int GetNumPlayers(short clubID)
         {
-            throw new NotImplementedException();
+            return Game.instance.g_ClubPlayer.ContainsKey(clubID) ? Game.instance.g_ClubPlayer[clubID].NumPlys : 0;
         }
 
         public static bool HasGoalKeeper(short clubID)
         {
-            throw new NotImplementedException();
+            return GetPlayers(clubID).Exists(PlayerData.IsGoalKeeper);
         }
 
         public static int GetCurrentInjuryCount(short clubID)
@@ -181,27 +280,61 @@ namespace cyberio
 
         public static byte GetAverageRating(short clubID)
         {
-            throw new NotImplementedException();
+            return (byte)Math.Round(GetAverageRatingPrecise(clubID));
         }
 
         public static float GetAverageRatingPrecise(short clubID)
         {
-            throw new NotImplementedException();
+            // The mean rating of the squad; 0 for a club without players.
+            List<int> players = GetPlayers(clubID);
+            if (players.Count == 0)
+            {
+                return 0f;
+            }
+            float total = 0f;
+            foreach (int playerID in players)
+            {
+                total += Player.GetRatingQuick(playerID);
+            }
+            return total / players.Count;
         }
 
         public static float GetAveragePotenial(short clubID)
         {
-            throw new NotImplementedException();
+            List<int> players = GetPlayers(clubID);
+            if (players.Count == 0)
+            {
+                return 0f;
+            }
+            float total = 0f;
+            foreach (int playerID in players)
+            {
+                total += Player.GetPotential(playerID);
+            }
+            return total / players.Count;
         }
 
         public static byte GetTopFifteenTeamRating(short clubID)
         {
-            throw new NotImplementedException();
+            // The mean rating of the club's best fifteen players (fewer if the squad is smaller).
+            List<int> ratings = GetPlayers(clubID).ConvertAll(p => (int)Player.GetRatingQuick(p));
+            if (ratings.Count == 0)
+            {
+                return 0;
+            }
+            ratings.Sort((a, b) => b.CompareTo(a));
+            int count = Math.Min(15, ratings.Count);
+            int total = 0;
+            for (int i = 0; i < count; i++)
+            {
+                total += ratings[i];
+            }
+            return (byte)(total / count);
         }
 
         public static int GetReputation(short clubID)
         {
-            throw new NotImplementedException();
+            return Game.instance.g_ClubData[clubID].Reputation;
         }
 
         public static int GetClubsLeagueReputation(short clubID)
@@ -221,12 +354,18 @@ namespace cyberio
 
         public static int GetWages(short clubID)
         {
-            throw new NotImplementedException();
+            return GetPlayerWages(clubID);
         }
 
         public static int GetPlayerWages(short clubID)
         {
-            throw new NotImplementedException();
+            // The weekly wage bill of the squad.
+            int wages = 0;
+            foreach (int playerID in GetPlayers(clubID))
+            {
+                wages += Player.GetWages(playerID, clubID);
+            }
+            return wages;
         }
 
         public static int GetTakeoverPrice(short clubID)
@@ -246,7 +385,18 @@ namespace cyberio
 
         public static short GetExpectedCupPosition(short clubID, Cup cup)
         {
-            throw new NotImplementedException();
+            // 0, 1 or 2 by the number of clubs in the cup rated above this one (ManagerProfile):
+            // none expects to win it, up to three to reach the final, more to go out earlier.
+            float rating = GetAverageRatingPrecise(clubID);
+            int stronger = 0;
+            foreach (short other in cup.InCup)
+            {
+                if (other != clubID && Exists(other) && GetAverageRatingPrecise(other) > rating)
+                {
+                    stronger++;
+                }
+            }
+            return (short)(stronger == 0 ? 0 : (stronger <= 3 ? 1 : 2));
         }
 
         public static void CalculateExpectedNumGames(short clubID)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace cyberio
 {
@@ -17,11 +18,25 @@ namespace cyberio
         public static int CONST_MAX_NUM_COUNTRIES_SELECTABLE = 4;
         public static byte[] CONST_FIXTURE_HOURS = { 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22 };
 
-        public static int[] CONST_MANAGER_LEVEL_POINTS;
-        public static ManagerLevelReward[] CONST_MANAGER_LEVEL_REWARDS;
+        // Points needed to leave each manager level (20 levels, 100 more each), and the reward of reaching each
+        // level, indexed by the new level (one entry more than the points).
+        public static int[] CONST_MANAGER_LEVEL_POINTS = Enumerable.Range(1, 20).Select(level => level * 100).ToArray();
+        public static ManagerLevelReward[] CONST_MANAGER_LEVEL_REWARDS = Enumerable.Range(0, 21).Select(level => new ManagerLevelReward { ClubPoints = level * 10 }).ToArray();
         public static FacilityTree[] CONST_FACILITY_TECH_TREES;
-        public static Dictionary<byte, CupTypeData> CUP_DATA_ID_MAP = new Dictionary<byte, CupTypeData>();
-        public static List<string> g_countrydata_playable_list;
+        // Cup ids of the name pack (section 3): the country code and index into Game.g_CupData (0 the
+        // cup, 2 the shield), or the continental competition id.
+        public static Dictionary<byte, CupTypeData> CUP_DATA_ID_MAP = new Dictionary<byte, CupTypeData>()
+        {
+            { 1, new CupTypeData { id = "ENG", rating = 0, typeId = CupTypeID.DomesticCup } },
+            { 2, new CupTypeData { id = "ENG", rating = 2, typeId = CupTypeID.DomesticCup } },
+            { 3, new CupTypeData { id = "ESP", rating = 0, typeId = CupTypeID.DomesticCup } },
+            { 4, new CupTypeData { id = "ESP", rating = 2, typeId = CupTypeID.DomesticCup } },
+            { 5, new CupTypeData { id = "GER", rating = 0, typeId = CupTypeID.DomesticCup } },
+            { 6, new CupTypeData { id = "GER", rating = 2, typeId = CupTypeID.DomesticCup } },
+            { 100, new CupTypeData { id = "0", rating = 0, typeId = CupTypeID.ContinentalCup } }
+        };
+        // Country codes of the data file whose leagues can be played
+        public static List<string> g_countrydata_playable_list = new List<string> { "ENG", "ESP", "GER" };
         public static List<string> CONST_ERRORS_TO_IGNORE = new List<string>();
 
         public static Dictionary<string, string> AVAILABLE_LANGUAGES = new Dictionary<string, string>()

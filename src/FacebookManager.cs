@@ -412,7 +412,7 @@ namespace cyberio
 		public static void InitTransaction(string productId)
 		{
 
-			string cancelUrl = "https://www.game-server.example/sp-ajax19.php";
+			string cancelUrl = AjaxRequest.GAME_SERVER_URL + "sp-ajax19.php";
 			Regex rgx = new Regex(@"(https?:\/\/[^\/]+)");
 			Match match = rgx.Match(cancelUrl);
 			if (match.Success)

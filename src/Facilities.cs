@@ -7,24 +7,26 @@ namespace cyberio
     /// </summary>
     public class Facilities
     {
-        // Facility ids by name; src does not give their values.
+        // Facility ids by name. The callers pass 55-72 as bare numbers for the stadium, finance,
+        // medical and match facilities; the youth academy takes 1-11 (FacilityName.ElitePlacement
+        // is 11) and the pitch manager the id after 72.
         public static class FacilityType
         {
-            public static int YouthAcademyPlayersGenerated { get { throw new NotImplementedException(); } }
-            public static int YouthAcademyCapacity { get { throw new NotImplementedException(); } }
-            public static int YouthAcademyGoalkeeperSpecialist { get { throw new NotImplementedException(); } }
-            public static int YouthAcademyDefenderSpecialist { get { throw new NotImplementedException(); } }
-            public static int YouthAcademyMidfielderSpecialist { get { throw new NotImplementedException(); } }
-            public static int YouthAcademyAttackerSpecialist { get { throw new NotImplementedException(); } }
-            public static int YouthAcademyGKDefStartingBoost { get { throw new NotImplementedException(); } }
-            public static int YouthAcademyDefStartingBoost { get { throw new NotImplementedException(); } }
-            public static int YouthAcademyDefMidStartingBoost { get { throw new NotImplementedException(); } }
-            public static int YouthAcademyMidAttStartingBoost { get { throw new NotImplementedException(); } }
+            public const int YouthAcademyPlayersGenerated = 1;
+            public const int YouthAcademyCapacity = 2;
+            public const int YouthAcademyGoalkeeperSpecialist = 3;
+            public const int YouthAcademyDefenderSpecialist = 4;
+            public const int YouthAcademyMidfielderSpecialist = 5;
+            public const int YouthAcademyAttackerSpecialist = 6;
+            public const int YouthAcademyGKDefStartingBoost = 7;
+            public const int YouthAcademyDefStartingBoost = 8;
+            public const int YouthAcademyDefMidStartingBoost = 9;
+            public const int YouthAcademyMidAttStartingBoost = 10;
         }
 
         public static class StaffAndFacilities
         {
-            public static int PitchManager { get { throw new NotImplementedException(); } }
+            public const int PitchManager = 73;
         }
 
         public static int GetFacilityLevel(int facilityID)

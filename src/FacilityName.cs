@@ -1,10 +1,8 @@
-using System;
-
 namespace cyberio
 {
     public class FacilityName
     {
-        // Facility id; src does not give its value.
-        public static int ElitePlacement { get { throw new NotImplementedException(); } }
+        // Facility id of the youth academy's elite placement (see Facilities.FacilityType).
+        public const int ElitePlacement = 11;
     }
 }

@@ -322,7 +322,7 @@ namespace cyberio
 
         public void LoadNamePackFromWeb(int packID, string packName)
         {
-            string url = "http://www.namepacks.example/sp-name-pack-download.php?packid=" + packID;
+            string url = AjaxRequest.GAME_SERVER_URL + "sp-name-pack-download.php?packid=" + packID;
 
             // get the pack data from the website
             using (WebClient wc = new WebClient())

@@ -1,4 +1,5 @@
 using System;
+using SimpleJSON;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -84,7 +85,7 @@ namespace cyberio
         public short ManagedCountry;
         public ManagedClub[] ManagedClub;
         public ManagerProfile ManagedProfile;
-        public JobApplicationManager jobApplicationManager;
+        public JobApplicationManager jobApplicationManager = new JobApplicationManager();
         public int g_currUser;
         public short g_startClubID;
         public int g_clubRating;
@@ -139,7 +140,7 @@ namespace cyberio
         public Dictionary<int, short> g_playerclub_int = new Dictionary<int, short>();
 
         // World state
-        public Season g_season;
+        public Season g_season = new Season();
         public Dictionary<int, Association> g_association = new Dictionary<int, Association>();
         public Dictionary<int, AssociationSeasonLogList> g_association_seasonlog = new Dictionary<int, AssociationSeasonLogList>();
         public Dictionary<string, Trophy> g_trophies = new Dictionary<string, Trophy>();
@@ -201,29 +202,146 @@ namespace cyberio
         public int g_BuildingSeats;
         public int g_AddedStadiumSeats;
 
+        // Set once the static data is loaded and the start screen drawn; a later spdata reply (after a
+        // new game, a save load or "Try again") then only refreshes the customer's data.
+        bool gameInitialised;
+
+        // The container comes from a Resources prefab and outlives the scene loads (the match round trip
+        // finds Game.instance again); the UI and the tutorial are scene objects, fetched here.
         void Start()
         {
-            throw new NotImplementedException();
+            DontDestroyOnLoad(gameObject);
+            ui = GameObject.Find("UI").GetComponent<UI>();
+            tutorial = ui.getTutorialObject();
+            GameStart();
         }
 
+        // Signs in to Google Play once a run (on Android), then syncs with the server.
         public void GameStart()
         {
-            throw new NotImplementedException();
+            if (runAuthenticate && Application.platform == RuntimePlatform.Android)
+            {
+                runAuthenticate = false;
+                ActivatePlayGamesPlatformForAndroid();
+            }
+            else
+            {
+                StartBackendSync();
+            }
         }
 
+        // The world data, the bundled name pack, the shop, Facebook, local and push notifications, then the
+        // start screen (in place of the splash screen).
         public void InitGame()
         {
-            throw new NotImplementedException();
+            gameInitialised = true;
+            CustomerLang = Translation.GetSavedLanguage();
+            PopulateStaticData();
+            LoadNamePackFromResources();
+            Shop.Initialise();
+            FacebookManager.Initialise();
+            NotificationController.InitialiseNotificationsPlugin();
+            pushNotifications.Startup();
+
+            ui.CheckForAndCreateScreenIfNeeded(Constants.Screen.StartScreen);
+            ui.DrawStartScreen();
+            ui.hideScreens();
+            UI.screens[Constants.Screen.StartScreen].SetActive(true);
+            ui.g_currentscreen = Constants.Screen.StartScreen;
         }
 
         public void StartBackendSync()
         {
-            throw new NotImplementedException();
+            GetInitialData();
         }
 
+        // The spdata reply: the customer's account, the news feed, accepted Facebook invites, the latest
+        // version, the match adverts and the server time "st". Without a reply the game is offline and, at
+        // the start, the "Login Failed" modal offers "Play offline" (InitGame) or "Try again" (GameStart).
         void StartBackendSyncCallback(WWW www)
         {
-            throw new NotImplementedException();
+            JSONNode reply = string.IsNullOrEmpty(www.error) && !string.IsNullOrEmpty(www.text) ? JSON.Parse(www.text) : null;
+            if (reply == null || !reply["success"].AsBool)
+            {
+                ShowOffineText = true;
+                freePackState = PackState.Offline;
+                if (!gameInitialised)
+                {
+                    ModalController.Instance().ShowPlayOfflineModal();
+                }
+                return;
+            }
+            ShowOffineText = false;
+
+            JSONNode customer = reply["CustomerSPData"];
+            PlayerPrefs.SetString("prefservercid", customer["CustomerID"]);
+            PlayerPrefs.SetString("prefserversaveslots", customer["SaveSlots"]);
+            PlayerPrefs.SetString("prefofferdate", customer["OfferDate"]);
+            VIP = customer["VIP"].AsInt;
+            SMCredits = customer["Credits"].AsInt;
+            GiftsWaiting = Convert.ToInt32((string)customer["GiftsWaiting"]);
+            NumUnreadSupportMsgs = customer["NumUnreadSupportMsgs"].AsInt;
+            CustomerCountryCode = customer["CountryCode"];
+            Helpers.SetCurrency(CustomerCountryCode);
+            DatabaseNamePackID = customer["NamePackID"].AsInt;
+            forceClubImageUpdate = customer["ForceClubImageUpdate"].AsInt == 1;
+
+            // As the free-pack reply does: the offset between the server's clock and this one, and the pack
+            // is there once the server time has passed FreePackDate.
+            freePackDate = Convert.ToInt32((string)customer["FreePackDate"]);
+            int serverTime = Convert.ToInt32((string)reply["st"]);
+            serverTimeDifference = serverTime - (int)(DateTime.UtcNow - epochStart).TotalSeconds;
+            freePackState = serverTime >= freePackDate ? PackState.PackAvailable : PackState.WaitForNextPack;
+
+            newsFeedLastViewed = Helpers.UnixTimeStampToDateTime(customer["NewsFeedLastViewed"].AsInt);
+            NewsFeedData = new List<NewsFeedItem>();
+            foreach (JSONNode item in reply["NewsFeedData"].Childs)
+            {
+                NewsFeedData.Add(new NewsFeedItem
+                {
+                    BoxType = item["BoxType"].AsInt,
+                    Category = item["Category"],
+                    ImageURL = item["ImageURL"],
+                    InfoDate = item["InfoDate"].AsInt,
+                    InfoMessage = item["InfoMessage"],
+                    InfoTitle = item["InfoTitle"],
+                    LinkURL = item["LinkURL"],
+                    VideoImageURL = item["VideoImageURL"]
+                });
+            }
+
+            JSONNode invites = reply["FacebookAcceptedInvites"];
+            acceptInviteData = new FacebookAcceptedInvites
+            {
+                acceptedInvite = invites["acceptedInvite"].AsInt,
+                userID = invites["userID"].AsInt,
+                requestID = invites["requestID"],
+                facebookID = new List<string>(),
+                numOfAcceptedInvites = invites["numOfAcceptedInvites"].AsInt
+            };
+            foreach (JSONNode id in invites["facebookID"].Childs)
+            {
+                acceptInviteData.facebookID.Add(id);
+            }
+
+            latestVersion = reply["LatestVersion"];
+
+            JSONNode adverts = reply["MatchAdverts"];
+            matchAdvertType = adverts["MatchAdvertType"].AsInt;
+            matchAdvertLength = (float)adverts["MatchAdvertLength"].AsDouble;
+            matchAdsToRequest = adverts["MatchAdsToRequest"].AsInt;
+            percentageOfMatchesToShowOurAds = adverts["PercentageOfMatchesToShowOurAds"].AsInt;
+            List<string> advertURLs = new List<string>();
+            foreach (JSONNode url in adverts["SelfHostedAdvertURLs"].Childs)
+            {
+                advertURLs.Add(url);
+            }
+            selfHostedAdvertURLs = advertURLs.ToArray();
+
+            if (!gameInitialised)
+            {
+                InitGame();
+            }
         }
 
         public void LoginResultAction()

@@ -28,9 +28,25 @@ namespace cyberio
             public int Value;
         }
 
+        /// <summary>
+        /// Puts ClubIX in table order (Helpers.SortLeagueTables compares two positions), one pass
+        /// of adjacent swaps per club; the per-club arrays keep their slots.
+        /// </summary>
         public static void SortLeagueTables(League league)
         {
-            throw new NotImplementedException();
+            int numClubs = league.NumClubs;
+            for (int pass = 0; pass < numClubs; pass++)
+            {
+                for (int i = 0; i < numClubs - 1; i++)
+                {
+                    if (Helpers.SortLeagueTables(league, i + 1, i))
+                    {
+                        byte tempClubix = league.ClubIX[i + 1];
+                        league.ClubIX[i + 1] = league.ClubIX[i];
+                        league.ClubIX[i] = tempClubix;
+                    }
+                }
+            }
         }
 
         public static LeagueFinances GetClubsByProfits(int leagueID)

@@ -1,17 +1,22 @@
-using System;
-
 namespace cyberio
 {
     /// <summary>
-    /// Named message types for Messages.Add (Transfers.5.cs); the numeric ids are not in src.
+    /// Named message types for Messages.Add (Transfers.5.cs), numbered after the transfer
+    /// messages that the callers pass as bare numbers.
     /// </summary>
     public class MSGTYPE
     {
-        public static int UNPICKEDRESPAWN { get { throw new NotImplementedException(); } }
-        public static int CANCELCLAUSE { get { throw new NotImplementedException(); } }
-        public static int CONTRACTOFFERWITHDRAWN { get { throw new NotImplementedException(); } }
-        public static int WITHDRAWPROPOSEWAGECONTRACT { get { throw new NotImplementedException(); } }
-        public static int RELEASEPLAYERFROMCLUB { get { throw new NotImplementedException(); } }
-        public static int RECALLFROMLOAN { get { throw new NotImplementedException(); } }
+        public const int UNPICKEDRESPAWN = 253;
+        public const int CANCELCLAUSE = 254;
+        public const int CONTRACTOFFERWITHDRAWN = 255;
+        public const int WITHDRAWPROPOSEWAGECONTRACT = 256;
+        public const int RELEASEPLAYERFROMCLUB = 257;
+        public const int RECALLFROMLOAN = 258;
+        // The managed club's players who retire at the end of the season
+        // (Transfers.SendPlayerRetirementWarningMessages).
+        public const int RETIREMENTWARNING = 259;
+        // The managed club's players whose contracts end at the next season end
+        // (Player.CreatePlayerContractWarnings).
+        public const int CONTRACTEXPIRYWARNING = 260;
     }
 }

@@ -1,24 +1,22 @@
-using System;
-
 namespace cyberio
 {
     /// <summary>
-    /// Named message types for Messages.Add. The numeric ids are not in src (the other callers pass
-    /// bare numbers such as 202 or 707), so each name throws until its id is known.
+    /// Named message types for Messages.Add. The other callers pass bare numbers (11, 17, 21, 22,
+    /// 105, 106, 198-245, 293-299, 707), so the named types take numbers none of those use.
     /// </summary>
     public class MessageType
     {
-        public static int CLUB_SACKED { get { throw new NotImplementedException(); } }
-        public static int CLUB_SACKED_CONTENT { get { throw new NotImplementedException(); } }
-        public static int FirstTeamPlayerGiven { get { throw new NotImplementedException(); } }
-        public static int MESSAGE_CLUB_WENT_BANKRUPT { get { throw new NotImplementedException(); } }
-        public static int MESSAGE_TRANSFER_PLAYER_ACCEPT { get { throw new NotImplementedException(); } }
-        public static int MESSAGE_TRANSFER_REQUEST_DRAW_TAB { get { throw new NotImplementedException(); } }
-        public static int MESSAGE_TRANSFER_WINDOW_CLOSING { get { throw new NotImplementedException(); } }
-        public static int MESSAGE_TRANSFER_WINDOW_OPENING { get { throw new NotImplementedException(); } }
-        public static int MESSAGE_TRANSFERWINDOW_OPEN_CLOSED { get { throw new NotImplementedException(); } }
-        public static int publish_team_of_the_season { get { throw new NotImplementedException(); } }
-        public static int show_player_of_the_month { get { throw new NotImplementedException(); } }
-        public static int show_team_of_the_month { get { throw new NotImplementedException(); } }
+        public const int CLUB_SACKED = 12;
+        public const int CLUB_SACKED_CONTENT = 13;
+        public const int publish_team_of_the_season = 107;
+        public const int show_team_of_the_month = 108;
+        public const int show_player_of_the_month = 109;
+        public const int MESSAGE_TRANSFER_PLAYER_ACCEPT = 246;
+        public const int MESSAGE_TRANSFER_REQUEST_DRAW_TAB = 247;
+        public const int MESSAGE_TRANSFER_WINDOW_CLOSING = 248;
+        public const int MESSAGE_TRANSFER_WINDOW_OPENING = 249;
+        public const int MESSAGE_TRANSFERWINDOW_OPEN_CLOSED = 250;
+        public const int FirstTeamPlayerGiven = 251;
+        public const int MESSAGE_CLUB_WENT_BANKRUPT = 252;
     }
 }

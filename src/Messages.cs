@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace cyberio
 {
@@ -13,7 +14,12 @@ namespace cyberio
         /// </summary>
         public static void Add(int type, params object[] parameters)
         {
-            throw new NotImplementedException();
+            Message message = new Message();
+            message.Type = type;
+            message.Params = parameters;
+            message.Date = Game.instance.CurrentDate;
+            message.Text = GetMessageText(message);
+            Game.instance.ManagedClub[Game.instance.g_currUser].messages.Add(message);
         }
 
         public static void CleanupInbox()
@@ -34,9 +40,104 @@ namespace cyberio
             Game.instance.ManagedClub[Game.instance.g_currUser].messages.RemoveAt(index);
         }
 
+        /// <summary>
+        /// Writes every message's text again, in the current language.
+        /// </summary>
         public static void RefreshMessageContent()
         {
-            throw new NotImplementedException();
+            foreach (Message message in Game.instance.ManagedClub[Game.instance.g_currUser].messages)
+            {
+                message.Text = GetMessageText(message);
+            }
+        }
+
+        /// <summary>
+        /// The text of a message: the text "msg-" and its type, with its parameters put in. The
+        /// career messages name theirs ({Club Name}, {Amount} ...); the others fill {0}, {1} ...
+        /// in the order given.
+        /// </summary>
+        static string GetMessageText(Message message)
+        {
+            object[] p = message.Params ?? new object[0];
+            Dictionary<string, string> values = new Dictionary<string, string>();
+            string key = "msg-" + message.Type;
+
+            for (int i = 0; i < p.Length; i++)
+            {
+                values[i.ToString()] = FormatValue(p[i]);
+            }
+
+            switch (message.Type)
+            {
+                case Message.SPECIAL_CAREER_CLUBFOUND:
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Balance"] = Helpers.GetValueText(Convert.ToDouble(p[1]), true);
+                    break;
+                case Message.SPECIAL_CAREER_TVMONEYCHANGE:
+                    values["Season"] = FormatValue(p[0]);
+                    values["Amount"] = Helpers.GetValueText(Convert.ToDouble(p[1]), true);
+                    break;
+                case Message.SPECIAL_CAREER_PLAYERSONLOAN:
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Players"] = FormatValue(p[1]);
+                    break;
+                case Message.SPECIAL_CAREER_INJECTIONSEASON:
+                    values["Amount"] = Helpers.GetValueText(Convert.ToDouble(p[0]), true);
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[1]));
+                    break;
+                case Message.SPECIAL_CAREER_SEASONTICKETSALES:
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Amount"] = Helpers.GetValueText(Convert.ToDouble(p[1]), true);
+                    break;
+                case Message.SPECIAL_CAREER_BOARDEXPECTATIONS:
+                    // The objective from Game.CalculateBoardExpectations has a text of its own.
+                    values["Objective"] = Translation.GetText("board-expectation-" + FormatValue(p[0]));
+                    break;
+                case Message.SPECIAL_CAREER_CUPROUND:
+                case Message.SPECIAL_CAREER_CUPROUNDWITHNAME:
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Cup Name"] = GetCupName(Convert.ToInt32(p[1]), Convert.ToInt32(p[2]));
+                    values["Round"] = FormatValue(p[3]);
+                    if (message.Type == Message.SPECIAL_CAREER_CUPROUNDWITHNAME)
+                    {
+                        values["Opponent"] = Club.GetName(Convert.ToInt16(p[4]));
+                        values["Rounds"] = FormatValue(p[5]);
+                    }
+                    break;
+                case MessageType.MESSAGE_TRANSFERWINDOW_OPEN_CLOSED:
+                    // { open, the date it closes or opens, the association }
+                    key += (bool)p[0] ? "-open" : "-closed";
+                    values["Date"] = FormatValue(p[1]);
+                    values["Country"] = CountryData.GetName(Convert.ToInt32(p[2]));
+                    break;
+            }
+
+            return Translation.TemplateReplace(Translation.GetText(key), values);
+        }
+
+        static string GetCupName(int associationID, int competitionID)
+        {
+            foreach (Cup cup in Game.instance.g_season.Cups)
+            {
+                if (cup.AssocID == associationID && cup.CompetitionID == competitionID)
+                {
+                    return cup.Name;
+                }
+            }
+            return string.Empty;
+        }
+
+        static string FormatValue(object value)
+        {
+            if (value is DateTime)
+            {
+                return ((DateTime)value).ToString("d MMM yyyy");
+            }
+            if (value is ListString)
+            {
+                return string.Join("\n", ((ListString)value).List);
+            }
+            return value == null ? string.Empty : value.ToString();
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-
 namespace cyberio
 {
     public class OTHER
@@ -7,9 +5,9 @@ namespace cyberio
         public const int SECONDS_IN_A_WEEK = 7 * 24 * 60 * 60;
 
         /// <summary>
-        /// Years a player must have left before his retirement age (Transfers.5.cs); the value is
-        /// not in src.
+        /// Years a player must have left before his retirement age (Transfers.5.cs): two, as
+        /// processTransferBids asks of a loan out.
         /// </summary>
-        public static int MIN_RETIREMENT_REMAINING { get { throw new NotImplementedException(); } }
+        public const int MIN_RETIREMENT_REMAINING = 2;
     }
 }

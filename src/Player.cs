@@ -10,24 +10,84 @@ namespace cyberio
     /// </summary>
     public class Player
     {
+        // Morale runs 0..10 (UI.GetMoralSprite); a player the managed club does not hold sits in
+        // the middle of "average".
+        public const byte DEFAULT_MORALE = 6;
+        public const byte MAX_FITNESS = 100;
+        // Outfield players peak from 26 to 28 and keepers two years later; the decline starts
+        // four years after the peak.
+        const int PEAK_AGE = 26;
+        const int KEEPER_EXTRA_YEARS = 2;
+        const int DECLINE_AFTER_PEAK_YEARS = 4;
+        // Months before a contract ends that the managed club is warned.
+        const int CONTRACT_WARNING_MONTHS = 4;
+
+        static PlayerData Data(int playerID)
+        {
+            return Game.instance.g_PlayerData[playerID];
+        }
+
+        static int MonthsBetween(DateTime from, DateTime to)
+        {
+            return (to.Year - from.Year) * 12 + to.Month - from.Month;
+        }
+
+        /// <summary>
+        /// The date from which the player's rating is the recorded one: a respawn's date, or the
+        /// start of the career.
+        /// </summary>
+        static DateTime GetRatingBaseDate(PlayerData data)
+        {
+            if (data.RespawnDate != DateTime.MinValue)
+            {
+                return data.RespawnDate;
+            }
+            return Game.instance.StartDate != DateTime.MinValue ? Game.instance.StartDate : Game.instance.CurrentDate;
+        }
+
+        /// <summary>
+        /// Rating changes between the base date and the date: one for each month whose change day
+        /// (GetRatingChangeDate) has been reached.
+        /// </summary>
+        static int GetRatingSteps(int playerID, DateTime baseDate, DateTime date)
+        {
+            if (date <= baseDate)
+            {
+                return 0;
+            }
+            int steps = MonthsBetween(baseDate, date);
+            if (steps > 0 && date.Day < GetRatingChangeDate(playerID, date.Year, date.Month))
+            {
+                steps--;
+            }
+            return steps;
+        }
+
         public static string GetName(int playerID)
         {
-            throw new NotImplementedException();
+            return GetName(playerID, true);
         }
 
         public static string GetName(int playerID, bool flag)
         {
-            throw new NotImplementedException();
+            // flag: the full name; otherwise the initial and surname, as the lists show it.
+            return flag ? (Data(playerID).Forename + " " + Data(playerID).Surname).Trim() : GetShortName(playerID);
         }
 
         public static string GetShortName(int playerID)
         {
-            throw new NotImplementedException();
+            string forename = Data(playerID).Forename;
+            string surname = Data(playerID).Surname;
+            if (string.IsNullOrEmpty(forename))
+            {
+                return surname;
+            }
+            return forename.Substring(0, 1) + ". " + surname;
         }
 
         public static string GetSurname(int playerID)
         {
-            throw new NotImplementedException();
+            return Data(playerID).Surname;
         }
 
         /// <summary>
@@ -35,42 +95,71 @@ namespace cyberio
         /// </summary>
         public static string GetLink(int playerID)
         {
-            throw new NotImplementedException();
+            return Helpers.GetLinkText(GetName(playerID), Helpers.LinkTextType.Player, playerID);
         }
 
         public static int GetAge(int playerID)
         {
-            throw new NotImplementedException();
+            return GetAgeInMonths(playerID, Game.instance.CurrentDate) / 12;
         }
 
         public static int GetAgeInMonths(int playerID, DateTime date)
         {
-            throw new NotImplementedException();
+            DateTime dob = Data(playerID).DateOfBirth;
+            int months = MonthsBetween(dob, date);
+            if (date.Day < dob.Day)
+            {
+                months--;
+            }
+            return months;
         }
 
         public static byte GetApproxAge(int playerID)
         {
-            throw new NotImplementedException();
+            return (byte)GetAge(playerID);
         }
 
         public static int GetRetirementAge(int playerID)
         {
-            throw new NotImplementedException();
+            // Between 34 and 36 for outfield players (keepers two years later), fixed per player.
+            int age = 34 + playerID % 3;
+            if (PlayerData.IsGoalKeeper(playerID))
+            {
+                age += KEEPER_EXTRA_YEARS;
+            }
+            return age;
         }
 
         public static int GetAssociationID(int playerID)
         {
-            throw new NotImplementedException();
+            // The association the player plays in: his club's, or his country's without a club.
+            short clubID = GetClubID(playerID);
+            return clubID != Club.NOCLUB && Club.Exists(clubID) ? Club.GetAssociationID(clubID) : Data(playerID).CountryDataID;
         }
 
         public static short GetClubID(int playerID)
         {
-            throw new NotImplementedException();
+            short clubID;
+            return Game.instance.g_playerclub.TryGetValue(playerID, out clubID) ? clubID : Club.NOCLUB;
         }
 
         public static short GetClubID(int playerID, DateTime date)
         {
-            throw new NotImplementedException();
+            // The club now, taken back through the transfers made after the date.
+            short clubID = GetClubID(playerID);
+            List<Transfer> history = Game.instance.g_transferhistory;
+            for (int i = history.Count - 1; i >= 0; i--)
+            {
+                if (history[i].Date <= date)
+                {
+                    break;
+                }
+                if (history[i].PlayersIn[0] == playerID)
+                {
+                    clubID = history[i].ClubIDOld;
+                }
+            }
+            return clubID;
         }
 
         /// <summary>
@@ -78,12 +167,18 @@ namespace cyberio
         /// </summary>
         public static int GetPosition(int playerID)
         {
-            throw new NotImplementedException();
+            return Data(playerID).Position;
         }
 
         public static int GetPosition(int playerID, bool flag)
         {
-            throw new NotImplementedException();
+            // flag: the key (preferred) position; otherwise every position the player plays.
+            if (flag)
+            {
+                int preferred = Data(playerID).PreferredPosition;
+                return preferred != 0 ? preferred : CustomSort.GetBasePosition(Data(playerID).Position);
+            }
+            return Data(playerID).Position;
         }
 
         /// <summary>
@@ -91,7 +186,7 @@ namespace cyberio
         /// </summary>
         public static int GetGenericPositionMask(int position)
         {
-            throw new NotImplementedException();
+            return Helpers.GetPlayerBasicPositionMask(position);
         }
 
         public static Color GetPositionColour(int playerID)
@@ -101,12 +196,12 @@ namespace cyberio
 
         public static byte GetRating(int playerID)
         {
-            throw new NotImplementedException();
+            return GetRating(playerID, Game.instance.CurrentDate);
         }
 
         public static byte GetRating(int playerID, DateTime date)
         {
-            throw new NotImplementedException();
+            return GetRating(playerID, date, false, false);
         }
 
         /// <summary>
@@ -114,17 +209,66 @@ namespace cyberio
         /// </summary>
         public static byte GetRating(int playerID, DateTime date, bool flag1, bool flag2)
         {
-            throw new NotImplementedException();
+            // flag1 leaves out the managed club's recorded changes (training), which the rating
+            // history adds on its own; flag2 takes today's cached rating where it applies.
+            PlayerData data = Data(playerID);
+            if (flag2 && date.Date == Game.instance.CurrentDate.Date && data.CacheRating != 0)
+            {
+                return data.CacheRating;
+            }
+
+            int baseRating = data.Rating;
+            int potential = Math.Max(GetPotential(playerID), baseRating);
+            DateTime baseDate = GetRatingBaseDate(data);
+            int steps = GetRatingSteps(playerID, baseDate, date);
+            int rating = baseRating;
+
+            if (steps > 0)
+            {
+                // Growth: the gap to the potential closes evenly until the peak age.
+                int ageAtBase = GetAgeInMonths(playerID, baseDate);
+                int peakAgeMonths = GetPotentialAge(playerID) * 12;
+                int growthMonths = peakAgeMonths - ageAtBase;
+                if (growthMonths > 0)
+                {
+                    rating += (potential - baseRating) * Math.Min(steps, growthMonths) / growthMonths;
+                }
+
+                // Decline: from four years after the peak, faster the longer it goes on.
+                int declineStartMonths = peakAgeMonths + DECLINE_AFTER_PEAK_YEARS * 12;
+                int declineSteps = steps - Math.Max(0, declineStartMonths - ageAtBase);
+                if (declineSteps > 0)
+                {
+                    rating -= (int)(Math.Pow(declineSteps, 1.25) / 5);
+                }
+            }
+
+            if (!flag1)
+            {
+                ManagedRatingList changes;
+                if (Game.instance.g_PlayerData_ManagedRating.TryGetValue(playerID, out changes) && changes != null)
+                {
+                    for (int i = 0; i < changes.Count(); i++)
+                    {
+                        if (changes[i].timestamp <= date)
+                        {
+                            rating += (sbyte)changes[i].rating;
+                        }
+                    }
+                }
+            }
+
+            return (byte)Math.Max(1, Math.Min(99, rating));
         }
 
         public static byte GetRatingQuick(int playerID)
         {
-            throw new NotImplementedException();
+            return GetRatingQuick(playerID, Game.instance.CurrentDate);
         }
 
         public static byte GetRatingQuick(int playerID, DateTime date)
         {
-            throw new NotImplementedException();
+            return GetRating(playerID, date, false, true);
         }
 
         /// <summary>
@@ -132,7 +276,8 @@ namespace cyberio
         /// </summary>
         public static int GetRatingChangeDate(int playerID, int year, int month)
         {
-            throw new NotImplementedException();
+            // A day from 1 to 28, fixed per player and month.
+            return 1 + (playerID * 7 + year * 13 + month * 3) % 28;
         }
 
         public static int GetOverallRating(int playerID)
@@ -142,22 +287,34 @@ namespace cyberio
 
         public static byte GetMatchDayRating(int playerID)
         {
-            throw new NotImplementedException();
+            return GetMatchDayRating(playerID, Game.instance.CurrentDate);
         }
 
         public static byte GetMatchDayRating(int playerID, DateTime date)
         {
-            throw new NotImplementedException();
+            // The rating the player brings on the day: none when injured, scaled by his fitness.
+            if (IsInjured(playerID, date))
+            {
+                return 0;
+            }
+            return (byte)(GetRatingQuick(playerID, date) * GetFitness(playerID, date) / MAX_FITNESS);
         }
 
         public static byte GetPotential(int playerID)
         {
-            throw new NotImplementedException();
+            PlayerData data = Data(playerID);
+            return data.GeneratedPotential != 0 ? data.GeneratedPotential : data.Potential;
         }
 
         public static int GetPotentialAge(int playerID)
         {
-            throw new NotImplementedException();
+            // The age at which the player reaches his potential: 26 to 28, keepers two years later.
+            int age = PEAK_AGE + playerID % 3;
+            if (PlayerData.IsGoalKeeper(playerID))
+            {
+                age += KEEPER_EXTRA_YEARS;
+            }
+            return age;
         }
 
         /// <summary>
@@ -165,22 +322,46 @@ namespace cyberio
         /// </summary>
         public static void RefreshPlayerCachedRating(int playerID)
         {
-            throw new NotImplementedException();
+            Data(playerID).CacheRating = GetRating(playerID, Game.instance.CurrentDate);
         }
 
         public static void RefreshPlayerCachedRatings()
         {
-            throw new NotImplementedException();
+            foreach (int playerID in Game.instance.g_PlayerData.Keys)
+            {
+                RefreshPlayerCachedRating(playerID);
+            }
         }
 
         public static void GenerateAllPlayersPotential()
         {
-            throw new NotImplementedException();
+            // The data file's potential varies by up to 3 either way for players still growing; a
+            // player past his peak age keeps the data value. Never below the rating.
+            foreach (KeyValuePair<int, PlayerData> kvp in Game.instance.g_PlayerData)
+            {
+                PlayerData data = kvp.Value;
+                int potential = data.Potential;
+                if (GetAgeInMonths(kvp.Key, Game.instance.CurrentDate) < GetPotentialAge(kvp.Key) * 12)
+                {
+                    potential += Game.instance.Random.GetRand(-3, 3);
+                }
+                data.GeneratedPotential = (byte)Math.Max(data.Rating, Math.Min(99, potential));
+            }
         }
 
         public static void InitPlayerProfiles()
         {
-            throw new NotImplementedException();
+            // The career state of every player record at the start: no retirement, respawn, loan
+            // or pending move; in decline from four years after his peak age.
+            foreach (KeyValuePair<int, PlayerData> kvp in Game.instance.g_PlayerData)
+            {
+                PlayerData data = kvp.Value;
+                data.Status = 0;
+                data.IsRespawned = false;
+                data.RespawnDate = DateTime.MinValue;
+                data.PendingTransferExists = false;
+                data.InDecline = GetAgeInMonths(kvp.Key, Game.instance.CurrentDate) >= (GetPotentialAge(kvp.Key) + DECLINE_AFTER_PEAK_YEARS) * 12;
+            }
         }
 
         public static List<byte> GetPlayerForm(int playerID)
@@ -208,17 +389,20 @@ namespace cyberio
 
         public static byte GetFitness(int playerID)
         {
-            throw new NotImplementedException();
+            return GetFitness(playerID, Game.instance.CurrentDate);
         }
 
         public static byte GetFitness(int playerID, DateTime date)
         {
-            throw new NotImplementedException();
+            // Fitness is kept for the managed club's players only; others are fully fit.
+            PlayerStatusInfo status = GetStatus(playerID);
+            return status != null && GetClubID(playerID) == Game.GetCurrentUserClubID() ? status.fitness : MAX_FITNESS;
         }
 
         public static byte GetMorale(int playerID, DateTime date)
         {
-            throw new NotImplementedException();
+            PlayerStatusInfo status = GetStatus(playerID);
+            return status != null && GetClubID(playerID) == Game.GetCurrentUserClubID() ? status.morale : DEFAULT_MORALE;
         }
 
         public static string GetMoraleName(int morale)
@@ -246,12 +430,63 @@ namespace cyberio
 
         public static void RefreshPlayerHappiness()
         {
-            throw new NotImplementedException();
+            // The managed club's players: one left out of the first team while rated at least as
+            // well as its average loses a point of morale; a first-team player below average
+            // morale gains one.
+            ManagedClub managedClub = Game.GetCurrentUserClub(Game.instance.g_currUser);
+            if (managedClub == null || managedClub.ClubID == Club.NOCLUB)
+            {
+                return;
+            }
+
+            List<int> players = Club.GetPlayers(managedClub.ClubID);
+            int firstTeamRating = 0;
+            int firstTeamCount = 0;
+            foreach (int playerID in players)
+            {
+                if (GetFirstTeam(playerID))
+                {
+                    firstTeamRating += GetRatingQuick(playerID);
+                    firstTeamCount++;
+                }
+            }
+            int average = firstTeamCount > 0 ? firstTeamRating / firstTeamCount : 0;
+
+            foreach (int playerID in players)
+            {
+                PlayerStatusInfo status = GetStatus(playerID);
+                if (status == null)
+                {
+                    continue;
+                }
+                if (!status.firstTeam && GetRatingQuick(playerID) >= average && status.morale > 0)
+                {
+                    status.morale--;
+                }
+                else if (status.firstTeam && status.morale < 5)
+                {
+                    status.morale++;
+                }
+            }
         }
 
         public static bool IsInjured(int playerID, DateTime date)
         {
-            throw new NotImplementedException();
+            InjuredPlayers injured = Game.instance.g_injuredPlayers;
+            ListDate starts;
+            if (!injured.InjuryStart.TryGetValue(playerID, out starts))
+            {
+                return false;
+            }
+            ListDate ends = injured.InjuryEnd[playerID];
+            for (int i = 0; i < starts.Count(); i++)
+            {
+                if (starts[i] <= date && date < ends[i])
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public static string getInjuryName(int playerID)
@@ -274,12 +509,27 @@ namespace cyberio
 
         public static bool IsSuspended(int playerID, int associationID, int competitionType, int competitionID)
         {
-            throw new NotImplementedException();
+            return getSuspendedNumGames(playerID, associationID, competitionType, competitionID) > 0;
         }
 
         public static int getSuspendedNumGames(int playerID, int associationID, int competitionType, int competitionID)
         {
-            throw new NotImplementedException();
+            // Games still to serve: continental bans are kept by the competition, friendlies have
+            // none, every other ban by the association (Game.PostFixture).
+            Dictionary<int, int> bans = null;
+            if (competitionType == Constants.CONST_LTYPE_CONTINENTAL)
+            {
+                if (Game.instance.g_continentalCompetitions.ContainsKey(competitionID))
+                {
+                    bans = Game.instance.g_continentalCompetitions[competitionID].matchban;
+                }
+            }
+            else if (competitionType != Constants.CONST_LTYPE_FRIENDLY && Game.instance.g_association.ContainsKey(associationID))
+            {
+                bans = Game.instance.g_association[associationID].MatchBan;
+            }
+            int games;
+            return bans != null && bans.TryGetValue(playerID, out games) ? games : 0;
         }
 
         /// <summary>
@@ -287,12 +537,19 @@ namespace cyberio
         /// </summary>
         public static PlayerStatusInfo GetStatus(int playerID)
         {
-            throw new NotImplementedException();
+            ManagedClub managedClub = Game.GetCurrentUserClub(Game.instance.g_currUser);
+            PlayerStatusInfo status = null;
+            if (managedClub != null && managedClub.PlayerStatus != null)
+            {
+                managedClub.PlayerStatus.TryGetValue(playerID, out status);
+            }
+            return status;
         }
 
         public static bool GetFirstTeam(int playerID)
         {
-            throw new NotImplementedException();
+            PlayerStatusInfo status = GetStatus(playerID);
+            return status != null && status.firstTeam;
         }
 
         /// <summary>
@@ -300,12 +557,36 @@ namespace cyberio
         /// </summary>
         public static bool SetFirstTeam(int playerID)
         {
-            throw new NotImplementedException();
+            return SetFirstTeam(playerID, true);
         }
 
         public static bool SetFirstTeam(int playerID, bool flag)
         {
-            throw new NotImplementedException();
+            // Moves the player into the first team. flag keeps to its limit of 25 players (as
+            // ManagedClub.Init fills it): false, and nothing moved, when it is full. The game's own
+            // moves (squad checks, signings, respawns) pass false and always move him.
+            PlayerStatusInfo status = GetStatus(playerID);
+            if (status == null)
+            {
+                return false;
+            }
+            if (flag && !status.firstTeam)
+            {
+                int firstTeamCount = 0;
+                foreach (int id in Club.GetPlayers(Game.GetCurrentUserClubID()))
+                {
+                    if (GetFirstTeam(id))
+                    {
+                        firstTeamCount++;
+                    }
+                }
+                if (firstTeamCount >= 25)
+                {
+                    return false;
+                }
+            }
+            status.firstTeam = true;
+            return true;
         }
 
         public static bool SetReserveTeam(int playerID)
@@ -368,7 +649,11 @@ namespace cyberio
 
         public static void SetTransferDate(int playerID, DateTime date)
         {
-            throw new NotImplementedException();
+            PlayerStatusInfo status = GetStatus(playerID);
+            if (status != null)
+            {
+                status.transferDate = date;
+            }
         }
 
         public static void SignPlayer(int playerID, int clubID, bool flag)
@@ -401,27 +686,49 @@ namespace cyberio
 
         public static int GetWages(int playerID, int clubID)
         {
-            throw new NotImplementedException();
+            return GetWages(playerID, clubID, Game.instance.CurrentDate);
         }
 
         public static int GetWages(int playerID, int clubID, DateTime date)
         {
-            throw new NotImplementedException();
+            // The contract's wages at his club; what the club would have to pay anywhere else.
+            if (clubID == GetClubID(playerID) && Data(playerID).Wages != 0)
+            {
+                return Data(playerID).Wages;
+            }
+            return CalcWages(playerID, clubID, date);
         }
 
         public static int CalcWages(int playerID, int clubID, DateTime date)
         {
-            throw new NotImplementedException();
+            // Weekly wages that rise steeply with the rating, scaled by the club's economy and
+            // division like the staff's (Staff.CalcWages), varied by up to 10% per player.
+            double wages = 2500 * Math.Exp((GetRating(playerID, date) - 50) * 0.11);
+            short club = (short)clubID;
+            if (Club.Exists(club))
+            {
+                double[] economyMultiplier = { 0.1, 0.2, 0.4, 0.8, 1 };
+                double[] divisionMultiplier = { 1, 0.5, 0.3, 0.2, 0.1 };
+                int economy = CountryData.GetEconomy(Club.GetAssociationID(club));
+                wages *= economyMultiplier[Math.Max(1, Math.Min(5, economy)) - 1];
+                wages *= divisionMultiplier[Math.Min(divisionMultiplier.Length - 1, (int)Club.GetDivision(club, date))];
+            }
+            wages *= 0.9 + (playerID % 21) / 100.0;
+            return Math.Max(100, Helpers.RoundMonetaryValue(wages));
         }
 
         public static DateTime GetContractExpiryDate(int playerID)
         {
-            throw new NotImplementedException();
+            return Data(playerID).ContractExpiry;
         }
 
         public static DateTime GetNextContractExpiryWarningDate()
         {
-            throw new NotImplementedException();
+            // The first of the month, CONTRACT_WARNING_MONTHS before the next season end of the
+            // managed club's league, when its contracts run out.
+            short clubID = Game.GetCurrentUserClubID();
+            DateTime expiry = ConvertContractYearsToDate(1, Game.instance.CurrentDate, Club.GetLeagueDataId(clubID));
+            return new DateTime(expiry.Year, expiry.Month, 1).AddMonths(-CONTRACT_WARNING_MONTHS);
         }
 
         /// <summary>
@@ -429,7 +736,29 @@ namespace cyberio
         /// </summary>
         public static bool CreatePlayerContractWarnings()
         {
-            throw new NotImplementedException();
+            // One message naming the managed club's players whose contracts end at the next season
+            // end; true when it was sent.
+            short clubID = Game.GetCurrentUserClubID();
+            if (clubID == Club.NOCLUB)
+            {
+                return false;
+            }
+            DateTime seasonEnd = ConvertContractYearsToDate(1, Game.instance.CurrentDate, Club.GetLeagueDataId(clubID));
+            ListString expiring = new ListString();
+            foreach (int playerID in Club.GetPlayers(clubID))
+            {
+                DateTime expiry = GetContractExpiryDate(playerID);
+                if (expiry != DateTime.MinValue && expiry <= seasonEnd && !PlayerData.GetOnLoan(playerID))
+                {
+                    expiring.Add(GetLink(playerID));
+                }
+            }
+            if (expiring.Count() == 0)
+            {
+                return false;
+            }
+            Messages.Add(MSGTYPE.CONTRACTEXPIRYWARNING, clubID, seasonEnd, expiring);
+            return true;
         }
 
         /// <summary>
@@ -437,12 +766,32 @@ namespace cyberio
         /// </summary>
         public static void CreateNewContract(int playerID, int wages, DateTime contractExpiry)
         {
-            throw new NotImplementedException();
+            PlayerData data = Data(playerID);
+            data.Wages = wages;
+            data.ContractExpiry = contractExpiry;
+            PlayerStatusInfo status = GetStatus(playerID);
+            if (status != null)
+            {
+                status.wages = wages;
+            }
         }
 
         public static void GeneratePlayerContracts()
         {
-            throw new NotImplementedException();
+            // Every player at a club without a contract gets one, of the length a club would offer
+            // him less a random part already served, so the contracts do not all end together.
+            foreach (KeyValuePair<int, short> kvp in Game.instance.g_playerclub)
+            {
+                int playerID = kvp.Key;
+                short clubID = kvp.Value;
+                if (clubID == Club.NOCLUB || !Club.Exists(clubID) || Data(playerID).Wages != 0)
+                {
+                    continue;
+                }
+                int years = GenerateNewContractLengthForUnmanagedClub(playerID);
+                int yearsLeft = 1 + Game.instance.Random.GetRand(years);
+                CreateNewContract(playerID, GenerateNewContractWages(playerID, clubID, (byte)years), ConvertContractYearsToDate(yearsLeft, Game.instance.CurrentDate, Game.instance.g_ClubData[clubID].LeagueID));
+            }
         }
 
         /// <summary>
@@ -450,7 +799,7 @@ namespace cyberio
         /// </summary>
         public static int GenerateNewContractLengthForUnmanagedClub(int playerID)
         {
-            throw new NotImplementedException();
+            return GenerateNewContractLengthForUnmanagedClub(playerID, 1);
         }
 
         /// <summary>
@@ -458,7 +807,20 @@ namespace cyberio
         /// </summary>
         public static int GenerateNewContractLengthForUnmanagedClub(int playerID, int clubType)
         {
-            throw new NotImplementedException();
+            // Young players sign for longer; none beyond his retirement age. A small club
+            // (CLUB_TYPE.SMALL) offers a year less.
+            int age = GetApproxAge(playerID);
+            int years;
+            if (age < 22) years = 3 + Game.instance.Random.GetRand(3);
+            else if (age < 30) years = 2 + Game.instance.Random.GetRand(3);
+            else if (age < 33) years = 1 + Game.instance.Random.GetRand(2);
+            else years = 1;
+            if (clubType == CLUB_TYPE.SMALL)
+            {
+                years--;
+            }
+            years = Math.Min(years, GetRetirementAge(playerID) - age);
+            return Math.Max(1, years);
         }
 
         /// <summary>
@@ -466,12 +828,29 @@ namespace cyberio
         /// </summary>
         public static int GenerateNewContractWages(int playerID, int clubID, byte years)
         {
-            throw new NotImplementedException();
+            // A longer contract pays a little more: 2% for each year beyond the first.
+            int wages = CalcWages(playerID, clubID, Game.instance.CurrentDate);
+            return Helpers.RoundMonetaryValue(wages * (1 + 0.02 * Math.Max(0, years - 1)));
         }
 
         public static DateTime ConvertContractYearsToDate(int years, DateTime date, int leagueID)
         {
-            throw new NotImplementedException();
+            // Contracts run to the last day of the league's season-end month: the first one after
+            // the date, then one more each year.
+            int endMonth = 6;
+            if (Game.instance.g_LeagueData.ContainsKey(leagueID))
+            {
+                LeagueData league = Game.instance.g_LeagueData[leagueID];
+                endMonth = league.SeasonTwoEnd != 0 ? league.SeasonTwoEnd : league.SeasonOneEnd;
+            }
+            endMonth = Math.Max(1, Math.Min(12, endMonth));
+            DateTime expiry = new DateTime(date.Year, endMonth, DateTime.DaysInMonth(date.Year, endMonth));
+            if (expiry <= date)
+            {
+                expiry = expiry.AddYears(1);
+            }
+            expiry = expiry.AddYears(Math.Max(1, years) - 1);
+            return new DateTime(expiry.Year, endMonth, DateTime.DaysInMonth(expiry.Year, endMonth));
         }
 
         public static void ProcessUnmanagedClubsPlayerContracts()

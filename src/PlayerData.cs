@@ -72,6 +72,12 @@ namespace cyberio
         public bool OnLoan;
         public DateTime LastTransferDate;
         public bool PendingTransferExists;
+        /// <summary>
+        /// The player's contract: weekly wages and expiry (Player.CreateNewContract; 0 and
+        /// DateTime.MinValue for none).
+        /// </summary>
+        public int Wages;
+        public DateTime ContractExpiry;
 
         /// <summary>
         /// Fields of a player record of the data file: [0] id, [3] position, [4] preferred position,
@@ -81,15 +87,42 @@ namespace cyberio
         /// </summary>
         public PlayerData(string[] fields)
         {
-            throw new NotImplementedException();
+            PlayerDataID = int.Parse(fields[16]);
+            Forename = fields[1];
+            Surname = fields[2];
+            PhotoFileName = string.Empty;
+            Position = int.Parse(fields[3]);
+            PreferredPosition = int.Parse(fields[4]);
+            CountryDataID = short.Parse(fields[5]);
+            Rating = byte.Parse(fields[6]);
+            DateOfBirth = DateTime.MinValue.FromEpochSeconds(int.Parse(fields[7]));
+            Foot = byte.Parse(fields[8]);
+            Height = int.Parse(fields[10]);
+            Weight = int.Parse(fields[11]);
+            Potential = byte.Parse(fields[12]);
+            Description = int.Parse(fields[14]);
+            HairColour = int.Parse(fields[17]);
+            HairStyle = int.Parse(fields[18]);
+            SkinColour = int.Parse(fields[19]);
+            FacialHair = int.Parse(fields[20]);
         }
 
         /// <summary>
-        /// Takes the name-pack record of the player (section 0 of the name pack).
+        /// Takes the name-pack record of the player (section 0 of the name pack): [0] name-pack id,
+        /// [1] forename, [2] surname, [3] special characters ("1"), [4] photo file, [5] base-URL type
+        /// (1: the photo file is prefixed with the pack's player image URL).
         /// </summary>
         public void LoadNamePack(string[] fields)
         {
-            throw new NotImplementedException();
+            Forename = fields[1].Replace("&#39;", "'");
+            Surname = fields[2].Replace("&#39;", "'");
+            SpecialChars = fields[3] == "1";
+            PhotoFileName = fields[4];
+
+            if (fields.Length > 5 && fields[5] == "1")
+            {
+                PhotoFileName = Game.instance.NamePackPlayerImageURL + fields[4];
+            }
         }
 
         /// <summary>
@@ -97,7 +130,8 @@ namespace cyberio
         /// </summary>
         public void SetAttributeData(string[] fields)
         {
-            throw new NotImplementedException();
+            AttributesRankVotes = int.Parse(fields[1]);
+            AttributesRank = fields[2];
         }
 
         public static bool PlayerExists(int playerID)
@@ -142,7 +176,7 @@ namespace cyberio
 
         public static bool IsGoalKeeper(int playerID)
         {
-            throw new NotImplementedException();
+            return (Game.instance.g_PlayerData[playerID].Position & Constants.CONST_POSITION_MASK_GK) != 0;
         }
 
         public static byte GetPotential(int playerID)
@@ -235,19 +269,27 @@ namespace cyberio
             Game.instance.g_PlayerData[playerID].Status = status;
         }
 
+        /// <summary>
+        /// Status 1 is a retired player (ClubSearchScreen leaves them out; CheckManagedRetiredPlayers
+        /// sets 0 to bring one back).
+        /// </summary>
         public static bool GetRetired(int playerID)
         {
-            throw new NotImplementedException();
+            return Game.instance.g_PlayerData[playerID].Status == 1;
         }
 
+        /// <summary>
+        /// Status 2 is a generated respawn that no club has signed yet (Generator sets 2,
+        /// Transfers.transferPlayer sets 3 when one joins a club).
+        /// </summary>
         public static bool GetRespawned(int playerID)
         {
-            throw new NotImplementedException();
+            return Game.instance.g_PlayerData[playerID].Status == 2;
         }
 
         public static bool HasRespawnedAnotherPlayer(int playerID)
         {
-            throw new NotImplementedException();
+            return Game.instance.g_PlayerData[playerID].IsRespawned;
         }
     }
 }

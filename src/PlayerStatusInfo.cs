@@ -21,7 +21,16 @@ namespace cyberio
         /// </summary>
         public static void Init(Dictionary<int, PlayerStatusInfo> status, int playerID, byte order = 0)
         {
-            throw new NotImplementedException();
+            // A fresh entry replaces any earlier one: out of the first team, fully fit, average
+            // morale, the player's contract wages and the date he last moved.
+            PlayerStatusInfo info = new PlayerStatusInfo();
+            info.firstTeam = false;
+            info.fitness = Player.MAX_FITNESS;
+            info.morale = Player.DEFAULT_MORALE;
+            info.wages = Game.instance.g_PlayerData[playerID].Wages;
+            info.transferDate = Game.instance.g_PlayerData[playerID].LastTransferDate;
+            info.lastBidDate = DateTime.MinValue;
+            status[playerID] = info;
         }
     }
 }

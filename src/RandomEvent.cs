@@ -24,8 +24,61 @@ namespace cyberio
         /// </summary>
         public static void SendMediaQuestion(QuestionType type, Fixture fixture = null, params object[] parameters)
         {
-            throw new NotImplementedException();
+            // At most one question a day, and only about the managed club: its balance when it
+            // is in the red, one of its players banned in the last matches, its cup tie, or a
+            // signing it made or lost. The message (type MEDIA_QUESTION_MESSAGE plus the question
+            // type) keeps the parameters; the season's count of questions received goes up.
+            if (MEDIA_QUESTION_SENT_TODAY)
+            {
+                return;
+            }
+            ManagedClub managedClub = Game.GetCurrentUserClub(Game.instance.g_currUser);
+            if (managedClub == null || managedClub.ClubID == Club.NOCLUB)
+            {
+                return;
+            }
+            switch (type)
+            {
+                case QuestionType.LowBalance:
+                    if (managedClub.Balance >= 0)
+                    {
+                        return;
+                    }
+                    parameters = new object[] { managedClub.ClubID, managedClub.Balance };
+                    break;
+                case QuestionType.Discipline:
+                    int bannedPlayer = Game.instance.g_recentbans.Find(p => Player.GetClubID(p) == managedClub.ClubID);
+                    if (bannedPlayer == 0)
+                    {
+                        return;
+                    }
+                    parameters = new object[] { managedClub.ClubID, bannedPlayer };
+                    break;
+                case QuestionType.NewSigning:
+                    if (Convert.ToInt16(parameters[1]) != managedClub.ClubID && Convert.ToInt16(parameters[2]) != managedClub.ClubID)
+                    {
+                        return;
+                    }
+                    break;
+            }
+
+            Messages.Add(MEDIA_QUESTION_MESSAGE + (int)type, parameters);
+            MEDIA_QUESTION_SENT_TODAY = true;
+
+            ManagerProfile profile = Game.instance.ManagedProfile;
+            CareerEntry career;
+            SeasonHistory history;
+            if (profile != null && profile.CareerHistory.TryGetValue(managedClub.ClubID, out career) && career.seasonHistory.TryGetValue(Game.instance.g_season.SeasonID, out history))
+            {
+                history.mediaQuestionsReceived++;
+            }
         }
+
+        /// <summary>
+        /// Message type of a media question of type 0 (LowBalance); the others follow in the
+        /// order of QuestionType, after the numbers the callers use.
+        /// </summary>
+        public const int MEDIA_QUESTION_MESSAGE = 300;
 
         public static void ClearOldMessages()
         {

@@ -300,10 +300,10 @@ namespace cyberio
         public static void GetFileFromCloud(int cloudSlotNum, int localSlotNum)
         {
             string customerID = PlayerPrefs.GetString("prefservercid");
-            string downloadURL = "https://storage.googleapis.com/sm18saves/SM2019_save_" + cloudSlotNum + "_" + customerID;
+            string downloadURL = AjaxRequest.GAME_SERVER_URL + "sm18saves/SM2019_save_" + cloudSlotNum + "_" + customerID;
             if (Application.identifier.Contains("com.jallevik.sm2018"))
             {
-                downloadURL = "https://s3.cn-north-1.amazonaws.com.cn/cloud-saves/SM2019_save_" + customerID + "_" + cloudSlotNum;
+                downloadURL = AjaxRequest.GAME_SERVER_URL + "cloud-saves/SM2019_save_" + customerID + "_" + cloudSlotNum;
             }
 
             if (Application.platform != RuntimePlatform.WebGLPlayer)

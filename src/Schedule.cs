@@ -8,7 +8,7 @@ namespace cyberio
     /// </summary>
     public class Schedule
     {
-        public FixtureSetList schedule;
+        public FixtureSetList schedule = new FixtureSetList();
         /// <summary>
         /// Date from which BringUpToDate fills the schedule; DateTime.MinValue makes it start over.
         /// </summary>
@@ -34,9 +34,24 @@ namespace cyberio
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// The league fixtures of the league in date order that have been played (possession[0] is
+        /// 0 until a fixture is played).
+        /// </summary>
         public List<Fixture> GetAllPlayedFixturesForLeague(int leagueDataID)
         {
-            throw new NotImplementedException();
+            List<Fixture> fixtures = new List<Fixture>();
+            foreach (FixtureSet fixtureSet in schedule.List)
+            {
+                foreach (Fixture fixture in fixtureSet.Fixtures)
+                {
+                    if (fixture.competitiontype == Constants.CONST_LTYPE_LEAGUE && fixture.competitionid == leagueDataID && fixture.possession[0] != 0)
+                    {
+                        fixtures.Add(fixture);
+                    }
+                }
+            }
+            return fixtures;
         }
 
         public List<Fixture> GetPromotionPlayoffPlayedLegs(int competitionid, short clubid)

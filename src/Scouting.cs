@@ -5,9 +5,16 @@ namespace cyberio
 {
     public class Scouting
     {
+        /// <summary>
+        /// A new career starts with no scouts, assignments, scouted players or coach reports; the
+        /// scouts come with the scouting screen (RefreshScouts).
+        /// </summary>
         public static void Init()
         {
-            throw new NotImplementedException();
+            Game.instance.g_Scouts = new Dictionary<int, Scout>();
+            Game.instance.g_ScoutingSearch = new List<ScoutSearch>();
+            Game.instance.g_PlayersScouted = new Dictionary<int, bool>();
+            Game.instance.g_coachReports = new Dictionary<int, CoachReport>();
         }
 
         /// <summary>

@@ -9,25 +9,314 @@ namespace cyberio
     public class Season
     {
         public string SeasonID;
-        public List<League> Leagues;
-        public List<Cup> Cups;
-        public Schedule Schedule;
+        public List<League> Leagues = new List<League>();
+        public List<Cup> Cups = new List<Cup>();
+        public Schedule Schedule = new Schedule();
         /// <summary>
         /// Association ids whose season has ended and whose next season has not begun.
         /// </summary>
-        public List<int> CountriesBetweenSeasons;
+        public List<int> CountriesBetweenSeasons = new List<int>();
+
+        // The season calendar runs in weeks from the start date, a Saturday. Kick-offs fall on
+        // fixture hours (Constants.CONST_FIXTURE_HOURS): league rounds and the Shield on Saturdays,
+        // cup rounds on Wednesdays (cup 0) and Tuesdays (cup 1).
+        const int LEAGUE_KICKOFF_HOUR = 15;
+        const int CUP_KICKOFF_HOUR = 20;
 
         /// <summary>
-        /// Sets up the season seasonID of an association in the given season object.
+        /// Sets up the season seasonID of an association in the given season object: a table and a
+        /// full fixture list for each of its leagues (g_LeagueData), its domestic cups (g_CupData),
+        /// and, after the first season, the managed club's new season. The association's leagues,
+        /// cups and fixtures of the season before are dropped.
         /// </summary>
         public static void Init(string seasonID, Season season, int associd, DateTime startDate, bool firstSeason)
         {
-            throw new NotImplementedException();
+            Game game = Game.instance;
+            season.SeasonID = seasonID;
+            game.g_association[associd].CurrentSeason = seasonID;
+            season.CountriesBetweenSeasons.Remove(associd);
+
+            // The Shield opens the season between the top two of the last top-division table; for
+            // the first season the data file's club order of the top division stands for it.
+            League lastTop = season.Leagues.Find(l => l.AssocID == associd && l.Division == 1);
+            LeagueData top = Association.GetTopDivision(associd);
+            short[] shieldClubs = lastTop != null
+                ? new short[] { lastTop.ClubID[lastTop.ClubIX[0]], lastTop.ClubID[lastTop.ClubIX[1]] }
+                : new short[] { top.ClubIDs[0], top.ClubIDs[1] };
+
+            season.Leagues.RemoveAll(l => l.AssocID == associd);
+            season.Cups.RemoveAll(c => c.AssocID == associd);
+            List<FixtureSet> fixtureSets = season.Schedule.schedule.List;
+            foreach (FixtureSet fixtureSet in fixtureSets)
+            {
+                fixtureSet.Fixtures.RemoveAll(f => f.countryid == associd && f.competitiontype != Constants.CONST_LTYPE_CONTINENTAL);
+            }
+            fixtureSets.RemoveAll(s => s.Fixtures.Count == 0);
+
+            int lastLeagueWeek = 0;
+            foreach (LeagueData leagueData in game.g_LeagueData.Values)
+            {
+                if (leagueData.AssociationID == associd)
+                {
+                    League league = CreateLeague(leagueData);
+                    season.Leagues.Add(league);
+                    lastLeagueWeek = Math.Max(lastLeagueWeek, ScheduleLeague(season.Schedule, league, leagueData, startDate));
+                }
+            }
+
+            // Cups 0 and 1 are knockouts of every club of the association, drawn round by round in
+            // Game.Continue (0 on Sundays, 1 on Thursdays); cup 2, the Shield, is one set match.
+            // Cup 3, the Super Cup, is taken for the match of the continental winners and is left
+            // to the continental competitions.
+            CupData[] cupData = game.g_CupData[CountryData.GetCode(associd)];
+            List<short> clubs = Association.GetClubList(associd);
+            for (int competitionID = 0; competitionID < 2; competitionID++)
+            {
+                if (cupData[competitionID] != null)
+                {
+                    season.Cups.Add(CreateKnockoutCup(cupData[competitionID], competitionID, associd, clubs, startDate, lastLeagueWeek));
+                }
+            }
+            if (cupData[2] != null)
+            {
+                season.Cups.Add(CreateShield(season.Schedule, cupData[2], associd, shieldClubs, startDate));
+            }
+
+            // On a new career the managed club does not exist yet; Game.Init runs this itself.
+            if (!firstSeason && game.ManagedClub[game.g_currUser].AssociationID == associd)
+            {
+                processNewSeasonManagedClub(seasonID, season, associd, startDate);
+            }
         }
 
+        /// <summary>
+        /// The managed club's side of a new season of its association: the season takes the
+        /// club's season id, and ManagedClub.NewSeason sets up its budgets, season tickets and cup
+        /// messages.
+        /// </summary>
         public static void processNewSeasonManagedClub(string seasonID, Season season, int associd, DateTime startDate)
         {
-            throw new NotImplementedException();
+            ManagedClub managedClub = Game.instance.ManagedClub[Game.instance.g_currUser];
+            season.SeasonID = seasonID;
+            managedClub.LatestSeasonStartDate = startDate;
+            ManagedClub.NewSeason(managedClub, startDate);
+        }
+
+        static League CreateLeague(LeagueData leagueData)
+        {
+            int numClubs = leagueData.ClubIDs.Count;
+            League league = new League();
+            league.Round = 0;
+            league.NumClubs = (byte)numClubs;
+            league.ClubID = leagueData.ClubIDs.ToArray();
+            league.ClubIX = new byte[numClubs];
+            league.GamesPld = new byte[numClubs];
+            league.GamesWon = new byte[numClubs];
+            league.GamesDrawn = new byte[numClubs];
+            league.GoalsFor = new short[numClubs];
+            league.GoalsAgainst = new short[numClubs];
+            league.Form = new string[numClubs];
+            for (int i = 0; i < numClubs; i++)
+            {
+                league.ClubIX[i] = (byte)i;
+                league.Form[i] = string.Empty;
+            }
+            league.AssocID = leagueData.AssociationID;
+            league.LeagueDataID = leagueData.LeagueID;
+            league.Division = leagueData.Division;
+            return league;
+        }
+
+        /// <summary>
+        /// A round robin (circle method) over the league's clubs in shuffled order, played
+        /// NumRounds times with home and away swapped every other time. Returns the calendar week
+        /// of the last round.
+        /// </summary>
+        static int ScheduleLeague(Schedule schedule, League league, LeagueData leagueData, DateTime startDate)
+        {
+            List<short> clubs = new List<short>(league.ClubID);
+            clubs.Shuffle();
+            // With an odd number of clubs, the club paired with the empty slot rests that round.
+            if (clubs.Count % 2 == 1)
+            {
+                clubs.Add(Club.NOCLUB);
+            }
+
+            int numClubs = clubs.Count;
+            int roundsPerCycle = numClubs - 1;
+            List<DateTime> dates = GetLeagueRoundDates(leagueData, startDate, roundsPerCycle * leagueData.NumRounds);
+
+            int round = 0;
+            for (int cycle = 0; cycle < leagueData.NumRounds; cycle++)
+            {
+                List<short> rotation = new List<short>(clubs);
+                for (int r = 0; r < roundsPerCycle; r++, round++)
+                {
+                    for (int i = 0; i < numClubs / 2; i++)
+                    {
+                        short a = rotation[i];
+                        short b = rotation[numClubs - 1 - i];
+                        if (a == Club.NOCLUB || b == Club.NOCLUB)
+                        {
+                            continue;
+                        }
+
+                        bool aHome = (r % 2 == 0) != (cycle % 2 == 1);
+                        short home = aHome ? a : b;
+                        short away = aHome ? b : a;
+                        AddFixture(schedule, NewFixture(dates[round], home, away, Constants.CONST_LTYPE_LEAGUE, league.LeagueDataID, league.AssocID, Club.GetStadiumDataID(home)));
+                    }
+
+                    // The first club stays put and the others turn one place.
+                    short last = rotation[numClubs - 1];
+                    rotation.RemoveAt(numClubs - 1);
+                    rotation.Insert(1, last);
+                }
+            }
+
+            return (int)((dates[dates.Count - 1].Date - startDate.Date).TotalDays / 7);
+        }
+
+        /// <summary>
+        /// The league's round dates: Saturdays from the second week of the season to the end of its
+        /// SeasonOneEnd month, less the winter break (SeasonOneBreak: the calendar week it starts
+        /// in; SeasonOneBreakLength: its weeks). The rounds are spread evenly over those Saturdays,
+        /// the last on the last one; rounds that the Saturdays do not hold go on Wednesdays spread
+        /// evenly over those weeks, and later weeks are used only if both together are too few.
+        /// </summary>
+        static List<DateTime> GetLeagueRoundDates(LeagueData leagueData, DateTime startDate, int numRounds)
+        {
+            DateTime start = startDate.Date;
+            int endYear = leagueData.SeasonOneEnd < start.Month ? start.Year + 1 : start.Year;
+            DateTime seasonEnd = new DateTime(endYear, leagueData.SeasonOneEnd, 1).AddMonths(1).AddDays(-1);
+
+            List<int> weeks = new List<int>();
+            for (int week = 1; start.AddDays(7 * week) <= seasonEnd || weeks.Count * 2 < numRounds; week++)
+            {
+                if (!(leagueData.SeasonOneBreak > 0 && week >= leagueData.SeasonOneBreak && week < leagueData.SeasonOneBreak + leagueData.SeasonOneBreakLength))
+                {
+                    weeks.Add(week);
+                }
+            }
+
+            List<DateTime> dates = new List<DateTime>();
+            if (numRounds <= weeks.Count)
+            {
+                for (int round = 0; round < numRounds; round++)
+                {
+                    int week = weeks[numRounds == 1 ? 0 : round * (weeks.Count - 1) / (numRounds - 1)];
+                    dates.Add(start.AddDays(7 * week).AddHours(LEAGUE_KICKOFF_HOUR));
+                }
+            }
+            else
+            {
+                int midweekRounds = numRounds - weeks.Count;
+                for (int i = 0; i < weeks.Count && dates.Count < numRounds; i++)
+                {
+                    DateTime saturday = start.AddDays(7 * weeks[i]);
+                    dates.Add(saturday.AddHours(LEAGUE_KICKOFF_HOUR));
+                    if ((i + 1) * midweekRounds / weeks.Count > i * midweekRounds / weeks.Count)
+                    {
+                        dates.Add(saturday.AddDays(4).AddHours(LEAGUE_KICKOFF_HOUR));
+                    }
+                }
+            }
+            return dates;
+        }
+
+        /// <summary>
+        /// A knockout of the given clubs. Its rounds (Turns) get their dates now and their fixtures
+        /// when drawn; the first draw is due at once. The rounds are spread evenly from the third
+        /// week to the last league round, cup 1 half a step after cup 0, so that each is drawn
+        /// (Game.Continue: cup 0 on Sundays, cup 1 on Thursdays) before it is played.
+        /// </summary>
+        static Cup CreateKnockoutCup(CupData cupData, int competitionID, int associd, List<short> clubs, DateTime startDate, int lastLeagueWeek)
+        {
+            Cup cup = new Cup();
+            cup.Name = cupData.Name;
+            cup.AssocID = associd;
+            cup.CompetitionID = competitionID;
+            cup.InCup.AddRange(clubs);
+            cup.NumRounds = 0;
+            while ((1 << cup.NumRounds) < clubs.Count)
+            {
+                cup.NumRounds++;
+            }
+            cup.CurrentRound = 0;
+            cup.DrawIsDue = true;
+
+            int step = Math.Max(1, (lastLeagueWeek - 2) / cup.NumRounds);
+            for (int round = 0; round < cup.NumRounds; round++)
+            {
+                Turn turn = new Turn();
+                int week = 2 + round * step + competitionID * (step / 2);
+                turn.Date = startDate.Date.AddDays(7 * week + (competitionID == 0 ? 4 : 3)).AddHours(CUP_KICKOFF_HOUR);
+                cup.Turn.Add(turn);
+            }
+            return cup;
+        }
+
+        /// <summary>
+        /// The one-match Shield on the season's first Saturday, at the cup's stadium where the data
+        /// file gives one (section 14), else at the first club's.
+        /// </summary>
+        static Cup CreateShield(Schedule schedule, CupData cupData, int associd, short[] clubs, DateTime startDate)
+        {
+            Cup cup = new Cup();
+            cup.Name = cupData.Name;
+            cup.AssocID = associd;
+            cup.CompetitionID = 2;
+            cup.InCup.AddRange(clubs);
+            cup.NumRounds = 1;
+            cup.CurrentRound = 0;
+            cup.DrawIsDue = false;
+
+            Turn turn = new Turn();
+            turn.Date = startDate.Date.AddHours(LEAGUE_KICKOFF_HOUR);
+            int stadiumid = cupData.stadiumID.Count > 0 ? cupData.stadiumID[0] : Club.GetStadiumDataID(clubs[0]);
+            Fixture fixture = NewFixture(turn.Date, clubs[0], clubs[1], Constants.CONST_LTYPE_CUP, cup.CompetitionID, associd, stadiumid);
+            turn.Fixture.Add(fixture);
+            cup.Turn.Add(turn);
+            AddFixture(schedule, fixture);
+            return cup;
+        }
+
+        static Fixture NewFixture(DateTime time, short home, short away, int competitiontype, int competitionid, int countryid, int stadiumid)
+        {
+            Fixture fixture = new Fixture();
+            fixture.Time = time;
+            fixture.clubid[0] = home;
+            fixture.clubid[1] = away;
+            fixture.competitiontype = competitiontype;
+            fixture.competitionid = competitionid;
+            fixture.countryid = countryid;
+            fixture.stadiumid = stadiumid;
+            return fixture;
+        }
+
+        /// <summary>
+        /// The schedule holds one FixtureSet per kick-off time, in date order.
+        /// </summary>
+        static void AddFixture(Schedule schedule, Fixture fixture)
+        {
+            List<FixtureSet> fixtureSets = schedule.schedule.List;
+            int i = fixtureSets.Count;
+            while (i > 0 && fixtureSets[i - 1].Date > fixture.Time)
+            {
+                i--;
+            }
+
+            if (i > 0 && fixtureSets[i - 1].Date == fixture.Time)
+            {
+                fixtureSets[i - 1].Fixtures.Add(fixture);
+            }
+            else
+            {
+                FixtureSet fixtureSet = new FixtureSet();
+                fixtureSet.Date = fixture.Time;
+                fixtureSet.Fixtures.Add(fixture);
+                fixtureSets.Insert(i, fixtureSet);
+            }
         }
 
         public static string GetNextSeasonID(string seasonID)

@@ -14,8 +14,22 @@ namespace cyberio {
         /// </summary>
         public static Dictionary<int, StadiumBuilding> ALL_STADIUMS = new Dictionary<int, StadiumBuilding>();
 
+        /// <summary>
+        /// A layout from the size of the club's stadium: the four stands (even pieces) at one
+        /// level for each 6,000 seats, 1 to Stadium.MAX_STAND_LEVEL, the ends behind the goals
+        /// (2 and 6) a level lower; no corners; a roof on stands of level 4 and up.
+        /// </summary>
         public static StadiumBuilding GetFallbackStadium(short clubID) {
-            throw new NotImplementedException();
+            int size = StadiumData.GetSize(Club.GetStadiumDataID(clubID));
+            int sideLevel = Math.Max(1, Math.Min(Stadium.MAX_STAND_LEVEL, (int)Math.Round(size / 6000.0)));
+            int endLevel = Math.Max(1, sideLevel - 1);
+            byte[] stands = new byte[8];
+            byte[] roof = new byte[8];
+            for (int i = 0; i < 8; i += 2) {
+                stands[i] = (byte)(i == 2 || i == 6 ? endLevel : sideLevel);
+                roof[i] = (byte)(stands[i] >= 4 ? ROOF_TYPES.STANDARD : ROOF_TYPES.NONE);
+            }
+            return new StadiumBuilding(stands, roof);
         }
 
         public static int GetStadiumPieceCapacity(int level, int pieceLocation) {

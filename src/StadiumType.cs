@@ -1,12 +1,11 @@
-using System;
-
 namespace cyberio
 {
     public class StadiumType
     {
         /// <summary>
-        /// Passed to Shop.AverageTeamRatingForShopPrices (Game.GetCashAmount); the value is not in src.
+        /// Passed to Shop.AverageTeamRatingForShopPrices (Game.GetCashAmount) as the number of
+        /// players to average: that method's default of 15.
         /// </summary>
-        public static int RATED_15_20 { get { throw new NotImplementedException(); } }
+        public const int RATED_15_20 = 15;
     }
 }

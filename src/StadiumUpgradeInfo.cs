@@ -1,15 +1,16 @@
-using System;
-
 namespace cyberio
 {
     public class StadiumUpgradeInfo
     {
         /// <summary>
-        /// Stand levels as kept in StadiumPiece.pieceLevel; the values are not in src.
+        /// Stand levels as kept in StadiumPiece.pieceLevel.
         /// </summary>
         public class StandLevel
         {
-            public static int NONEXISTENT { get { throw new NotImplementedException(); } }
+            /// <summary>
+            /// Level 0: no stand built (Stadium and StadiumBuilderModel test pieceLevel against 0).
+            /// </summary>
+            public const int NONEXISTENT = 0;
         }
     }
 }

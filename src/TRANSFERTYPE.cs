@@ -1,5 +1,3 @@
-using System;
-
 namespace cyberio
 {
     /// <summary>
@@ -11,7 +9,14 @@ namespace cyberio
         /// Amount -1 is a loan (Transfers.6.cs addTransferToHistory, Transfers.2.cs transferPlayer).
         /// </summary>
         public const int LOAN = -1;
-        public static int RECALLFROMLOAN { get { throw new NotImplementedException(); } }
-        public static int RESPAWN { get { throw new NotImplementedException(); } }
+        /// <summary>
+        /// A loan ended early: recorded as the loan return -2 (addTransferToHistory).
+        /// </summary>
+        public const int RECALLFROMLOAN = -2;
+        /// <summary>
+        /// A respawned player joining from club 0: the contract-expiry/youth code -3, as
+        /// Transfers.giveRespawnToClub uses for the same move.
+        /// </summary>
+        public const int RESPAWN = -3;
     }
 }

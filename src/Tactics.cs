@@ -39,6 +39,14 @@ namespace cyberio
         /// </summary>
         public enum TacticalPos
         {
+            GOALKEEPER,
+            CENTRAL_DEFENDER,
+            WIDE_DEFENDER,
+            DEFENSIVE_MIDFIELDER,
+            CENTRAL_MIDFIELDER,
+            WIDE_MIDFIELDER,
+            ATTACKING_MIDFIELDER,
+            FORWARD
         }
 
         public class Position
@@ -52,36 +60,100 @@ namespace cyberio
                 /// teamPos 1 is the goalkeeper throughout the match engine.
                 /// </summary>
                 public const int KEEPER = 1;
-                public static int MIDFIELDER { get { throw new NotImplementedException(); } }
+                /// <summary>
+                /// cPlayer.type of a midfielder (getPlayerType: 1 keeper, 2 defender, 3
+                /// midfielder, 4 forward).
+                /// </summary>
+                public const int MIDFIELDER = 3;
             }
         }
 
-        public static Dictionary<byte, string> widthStyle { get { throw new NotImplementedException(); } }
-        public static Dictionary<byte, string> mentalityStyle { get { throw new NotImplementedException(); } }
-        public static Dictionary<byte, string> tempoStyle { get { throw new NotImplementedException(); } }
-        public static Dictionary<byte, string> creativeStyle { get { throw new NotImplementedException(); } }
-        public static Dictionary<byte, string> passingStyles { get { throw new NotImplementedException(); } }
-        public static Dictionary<byte, string> attackingStyle { get { throw new NotImplementedException(); } }
-        public static Dictionary<byte, string> forwardsInstruction { get { throw new NotImplementedException(); } }
-        public static Dictionary<byte, string> midfieldersInstruction { get { throw new NotImplementedException(); } }
-        public static Dictionary<byte, string> wingersInstruction { get { throw new NotImplementedException(); } }
-        public static Dictionary<byte, string> pressingStyle { get { throw new NotImplementedException(); } }
-        public static Dictionary<byte, string> tacklingStyles { get { throw new NotImplementedException(); } }
-        public static Dictionary<byte, string> backLineStyle { get { throw new NotImplementedException(); } }
+        // Text keys of the instruction settings, keyed by the 1-based values of cInstructions.
+        // Width 1 is the widest shape and 5 the narrowest (cTeam.getFormationEdges).
+        public static Dictionary<byte, string> widthStyle = new Dictionary<byte, string> {
+            { 1, "tactics-width-very-wide" }, { 2, "tactics-width-wide" }, { 3, "tactics-width-normal" },
+            { 4, "tactics-width-narrow" }, { 5, "tactics-width-very-narrow" } };
+        // Mentality 3 is neutral, 1 the most defensive and 5 the most attacking (cTeam).
+        public static Dictionary<byte, string> mentalityStyle = new Dictionary<byte, string> {
+            { 1, "tactics-mentality-very-defensive" }, { 2, "tactics-mentality-defensive" }, { 3, "tactics-mentality-neutral" },
+            { 4, "tactics-mentality-attacking" }, { 5, "tactics-mentality-very-attacking" } };
+        // Tempo and pressing are 1..3 (TacticsScreen clamps them), 2 normal (TacticInfo).
+        public static Dictionary<byte, string> tempoStyle = new Dictionary<byte, string> {
+            { 1, "tactics-tempo-slow" }, { 2, "tactics-tempo-normal" }, { 3, "tactics-tempo-fast" } };
+        // Creativity 1..3 indexes the dribble chances of cPlayer; 1 never tries a trick.
+        public static Dictionary<byte, string> creativeStyle = new Dictionary<byte, string> {
+            { 1, "tactics-creativity-disciplined" }, { 2, "tactics-creativity-normal" }, { 3, "tactics-creativity-expressive" } };
+        // 2 is normal passing (TacticInfo); 3 and 4 are the direct styles (cPlayer).
+        public static Dictionary<byte, string> passingStyles = new Dictionary<byte, string> {
+            { 1, "tactics-passing-short" }, { 2, "tactics-passing-normal" }, { 3, "tactics-passing-direct" },
+            { 4, "tactics-passing-long-ball" } };
+        // 1 mixed, 2 both flanks, 3 left flank, 4 right flank, 5 through the middle (cPlayer).
+        public static Dictionary<byte, string> attackingStyle = new Dictionary<byte, string> {
+            { 1, "tactics-attack-mixed" }, { 2, "tactics-attack-both-flanks" }, { 3, "tactics-attack-left-flank" },
+            { 4, "tactics-attack-right-flank" }, { 5, "tactics-attack-through-middle" } };
+        // 1 is mixed (the engine tosses a coin), 3 the most direct.
+        public static Dictionary<byte, string> forwardsInstruction = new Dictionary<byte, string> {
+            { 1, "tactics-forwards-mixed" }, { 2, "tactics-forwards-hold-up" }, { 3, "tactics-forwards-shoot-on-sight" } };
+        public static Dictionary<byte, string> midfieldersInstruction = new Dictionary<byte, string> {
+            { 1, "tactics-midfielders-mixed" }, { 2, "tactics-midfielders-stay-back" }, { 3, "tactics-midfielders-get-forward" } };
+        public static Dictionary<byte, string> wingersInstruction = new Dictionary<byte, string> {
+            { 1, "tactics-wingers-mixed" }, { 2, "tactics-wingers-get-to-byline" }, { 3, "tactics-wingers-cut-inside" } };
+        public static Dictionary<byte, string> pressingStyle = new Dictionary<byte, string> {
+            { 1, "tactics-pressing-low" }, { 2, "tactics-pressing-normal" }, { 3, "tactics-pressing-high" } };
+        // 3 is normal tackling (TacticInfo), 1 the softest and 5 the hardest (cPlayer).
+        public static Dictionary<byte, string> tacklingStyles = new Dictionary<byte, string> {
+            { 1, "tactics-tackling-very-soft" }, { 2, "tactics-tackling-soft" }, { 3, "tactics-tackling-normal" },
+            { 4, "tactics-tackling-hard" }, { 5, "tactics-tackling-very-hard" } };
+        // 1..5 from the deepest line to the highest (TacticsScreen moves the back rows up with it).
+        public static Dictionary<byte, string> backLineStyle = new Dictionary<byte, string> {
+            { 1, "tactics-backline-very-deep" }, { 2, "tactics-backline-deep" }, { 3, "tactics-backline-normal" },
+            { 4, "tactics-backline-high" }, { 5, "tactics-backline-very-high" } };
 
         /// <summary>
-        /// Position names by formation grid cell, [y, x] of FormationPosData.pos.
+        /// Position names by formation grid cell, [y, x] of FormationPosData.pos (x 0 the right
+        /// touchline, y 0 the keeper; see FormationData).
         /// </summary>
-        public static string[,] formationPositionNames { get { throw new NotImplementedException(); } }
+        public static string[,] formationPositionNames = {
+            { "GK", "GK", "GK", "GK", "GK", "GK", "GK" },
+            { "RB", "SW", "SW", "SW", "SW", "SW", "LB" },
+            { "RB", "CB", "CB", "CB", "CB", "CB", "LB" },
+            { "RWB", "DM", "DM", "DM", "DM", "DM", "LWB" },
+            { "RM", "CM", "CM", "CM", "CM", "CM", "LM" },
+            { "RM", "CM", "CM", "CM", "CM", "CM", "LM" },
+            { "RW", "AM", "AM", "AM", "AM", "AM", "LW" },
+            { "RF", "ST", "ST", "ST", "ST", "ST", "LF" },
+            { "RF", "ST", "ST", "ST", "ST", "ST", "LF" }
+        };
 
         /// <summary>
-        /// The roles each line allows; cInstructions.playerRoles holds an index into this array.
+        /// The roles each line allows; cInstructions.playerRoles holds an index into this array,
+        /// and index 0 (a cleared role) is no role.
         /// </summary>
-        public static Dictionary<TacticalPos, PlayerRoles[]> AvailableRoles { get { throw new NotImplementedException(); } }
+        public static Dictionary<TacticalPos, PlayerRoles[]> AvailableRoles = new Dictionary<TacticalPos, PlayerRoles[]> {
+            { TacticalPos.GOALKEEPER, new[] { PlayerRoles.EMPTY, PlayerRoles.MODERN_KEEPER } },
+            { TacticalPos.CENTRAL_DEFENDER, new[] { PlayerRoles.EMPTY, PlayerRoles.STOPPER, PlayerRoles.BALL_PLAYING_DEF } },
+            { TacticalPos.WIDE_DEFENDER, new[] { PlayerRoles.EMPTY, PlayerRoles.FULL_BACK, PlayerRoles.WING_BACK } },
+            { TacticalPos.DEFENSIVE_MIDFIELDER, new[] { PlayerRoles.EMPTY, PlayerRoles.BALL_WINNING_MID, PlayerRoles.DEEP_LYING_PLAYMAKER } },
+            { TacticalPos.CENTRAL_MIDFIELDER, new[] { PlayerRoles.EMPTY, PlayerRoles.BALL_WINNING_MID, PlayerRoles.DEEP_LYING_PLAYMAKER, PlayerRoles.BOX_TO_BOX, PlayerRoles.PLAYMAKER } },
+            { TacticalPos.WIDE_MIDFIELDER, new[] { PlayerRoles.EMPTY, PlayerRoles.WIDE_MID } },
+            { TacticalPos.ATTACKING_MIDFIELDER, new[] { PlayerRoles.EMPTY, PlayerRoles.ADV_PLAYMAKER, PlayerRoles.SUPPORT_STRIKER } },
+            { TacticalPos.FORWARD, new[] { PlayerRoles.EMPTY, PlayerRoles.TARGET_MAN, PlayerRoles.FINISHER, PlayerRoles.WIDE_FORWARD, PlayerRoles.DEEP_LYING_FORWARD, PlayerRoles.SUPPORT_STRIKER } }
+        };
 
+        /// <summary>
+        /// The line of a grid position [x, y]: its row, and for the outfield whether it is on a
+        /// touchline (x 0 or 6).
+        /// </summary>
         public static TacticalPos GetTacticalPosFromPosition(int[] pos)
         {
-            throw new NotImplementedException();
+            int x = pos[0];
+            int y = pos[1];
+            bool wide = x == 0 || x == FormationData.GRID_WIDTH - 1;
+
+            if (y == 0) return TacticalPos.GOALKEEPER;
+            if (y <= 3) return wide ? TacticalPos.WIDE_DEFENDER : (y == 3 ? TacticalPos.DEFENSIVE_MIDFIELDER : TacticalPos.CENTRAL_DEFENDER);
+            if (y <= 6) return wide ? TacticalPos.WIDE_MIDFIELDER : (y == 6 ? TacticalPos.ATTACKING_MIDFIELDER : TacticalPos.CENTRAL_MIDFIELDER);
+            return TacticalPos.FORWARD;
         }
     }
 }

@@ -1,37 +1,56 @@
 using System;
+using System.Collections;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace cyberio
 {
     /// <summary>
     /// The short messages that pop up over the screen (GameCanvas/Toast, OverlayCanvas/SaveToast
-    /// and OverlayCanvas/MusicToast).
+    /// and OverlayCanvas/MusicToast): the message goes in the child "Text", the toast shows and
+    /// hides itself again after a few seconds.
     /// </summary>
     public class Toast : MonoBehaviour
     {
+        const float SHOW_SECONDS = 3f;
+        Coroutine hiding;
+
         public void ShowToast(string text)
         {
-            throw new NotImplementedException();
+            transform.Find("Text").GetComponent<Text>().text = text;
+            gameObject.SetActive(true);
+            if (hiding != null)
+            {
+                StopCoroutine(hiding);
+            }
+            hiding = StartCoroutine(HideAfterShowing());
+        }
+
+        IEnumerator HideAfterShowing()
+        {
+            yield return new WaitForSeconds(SHOW_SECONDS);
+            hiding = null;
+            gameObject.SetActive(false);
         }
 
         public void ShowSaveToast()
         {
-            throw new NotImplementedException();
+            ShowToast(Translation.GetText("saving"));
         }
 
         public void ShowSaveToastDone()
         {
-            throw new NotImplementedException();
+            ShowToast(Translation.GetText("saved"));
         }
 
         public void ShowSaveToastFailed()
         {
-            throw new NotImplementedException();
+            ShowToast(Translation.GetText("save-failed"));
         }
 
         public void ShowMusicToast(string songName)
         {
-            throw new NotImplementedException();
+            ShowToast(songName);
         }
     }
 }

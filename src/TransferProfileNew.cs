@@ -1,12 +1,15 @@
-using System;
+using System.Collections.Generic;
 
 namespace cyberio
 {
     public class TransferProfileNew
     {
+        /// <summary>
+        /// Drops the clubs' transfer profiles, which Transfers.updateTransferProfile builds again.
+        /// </summary>
         public static void Init()
         {
-            throw new NotImplementedException();
+            Game.instance.g_clubdata_transferprofile = new Dictionary<int, TransferProfile>();
         }
     }
 }

@@ -5,84 +5,374 @@ namespace cyberio
 {
     public partial class Transfers
     {
+        /// <summary>
+        /// The days of a window in the given year: its first day, and the day after its last (a
+        /// window whose end is before its start ends in the next year).
+        /// </summary>
+        static void GetWindowDates(TransferWindow window, int year, out DateTime start, out DateTime end)
+        {
+            start = new DateTime(year, window.startMonth, Math.Min((int)window.startDay, DateTime.DaysInMonth(year, window.startMonth)));
+            int endYear = (window.endMonth < window.startMonth || (window.endMonth == window.startMonth && window.endDay < window.startDay)) ? year + 1 : year;
+            end = new DateTime(endYear, window.endMonth, Math.Min((int)window.endDay, DateTime.DaysInMonth(endYear, window.endMonth))).AddDays(1);
+        }
+
+        /// <summary>
+        /// Squad figures of a list of players into a profile's bandings: per rating band the
+        /// keepers, defenders, midfielders and forwards (by the player's key position), their
+        /// average age and nationalities.
+        /// </summary>
+        static void FillRatingBandings(Dictionary<short, RatingBanding> bandings, List<int> players)
+        {
+            Dictionary<short, int> ageTotals = new Dictionary<short, int>();
+            foreach (int playerID in players)
+            {
+                short band = getPlayerRatingBanding(Player.GetRatingQuick(playerID));
+                addPlayerToBanding(bandings[band], Player.GetPosition(playerID, true));
+                short country = PlayerData.GetCountryDataID(playerID);
+                bandings[band].nationalities[country] = (short)(bandings[band].nationalities.ContainsKey(country) ? bandings[band].nationalities[country] + 1 : 1);
+                ageTotals[band] = (ageTotals.ContainsKey(band) ? ageTotals[band] : 0) + Player.GetApproxAge(playerID);
+            }
+            foreach (short band in ageTotals.Keys)
+            {
+                RatingBanding banding = bandings[band];
+                int count = banding.numKeepers + banding.numDefenders + banding.numMidfielders + banding.numForwards;
+                banding.averageAge = (byte)(ageTotals[band] / Math.Max(1, count));
+            }
+        }
+
+        static void addPlayerToBanding(RatingBanding banding, int position)
+        {
+            switch (Helpers.GetPlayerBasicPosition(position))
+            {
+                case Constants.CONST_POSITION_BASIC_GK: banding.numKeepers++; break;
+                case Constants.CONST_POSITION_BASIC_DEF: banding.numDefenders++; break;
+                case Constants.CONST_POSITION_BASIC_MID: banding.numMidfielders++; break;
+                default: banding.numForwards++; break;
+            }
+        }
+
+        static short AverageRating(List<int> players, int count)
+        {
+            int n = Math.Min(count, players.Count);
+            int total = 0;
+            for (int i = 0; i < n; i++)
+            {
+                total += Player.GetRatingQuick(players[i]);
+            }
+            return (short)(n > 0 ? total / n : 0);
+        }
+        /// <summary>
+        /// Clubs of the chosen countries and of the continental competitions trade.
+        /// </summary>
+        static bool clubTrades(short clubID)
+        {
+            if (Game.instance.ChosenCountries.Contains(Club.GetAssociationID(clubID)))
+            {
+                return true;
+            }
+            foreach (ContinentalComp comp in Game.instance.g_continentalCompetitions.Values)
+            {
+                if (comp != null && comp.clubs.Contains(clubID))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         public static bool transferWindowsExist(short associationID)
         {
-            throw new NotImplementedException();
+            return g_transferWindows != null && g_transferWindows.ContainsKey(associationID) && g_transferWindows[associationID].Count > 0;
         }
 
         public static bool outsideTransferWindow(short associationID)
         {
-            throw new NotImplementedException();
+            // Closed when no window is open for it, or when the open one has ended.
+            DateTime endDate = getCurrentTransferWindowEndDate(associationID);
+            return endDate == DateTime.MinValue || Game.instance.CurrentDate >= endDate;
         }
 
         public static bool isFirstDayOfTransferWindow(short associationID, DateTime date)
         {
-            throw new NotImplementedException();
+            if (!transferWindowsExist(associationID))
+            {
+                return false;
+            }
+            foreach (TransferWindow window in g_transferWindows[associationID])
+            {
+                DateTime start, end;
+                GetWindowDates(window, date.Year, out start, out end);
+                if (start == date.Date)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public static bool isLastDayOfTransferWindow(short associationID, DateTime date)
         {
-            throw new NotImplementedException();
+            if (!transferWindowsExist(associationID))
+            {
+                return false;
+            }
+            foreach (TransferWindow window in g_transferWindows[associationID])
+            {
+                for (int year = date.Year - 1; year <= date.Year; year++)
+                {
+                    DateTime start, end;
+                    GetWindowDates(window, year, out start, out end);
+                    if (end.AddDays(-1) == date.Date)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         public static DateTime getCurrentTransferWindowEndDate(short associationID)
         {
-            throw new NotImplementedException();
+            // The end kept for the open window (updateTransferWindows); worked out when none is
+            // kept yet.
+            DateTime endDate;
+            return g_transferWindowEndDates.TryGetValue(associationID, out endDate) ? endDate : calculateCurrentTransferWindowEndDate(associationID);
         }
 
         public static DateTime getNextTransferWindowDate(short associationID)
         {
-            throw new NotImplementedException();
+            DateTime startDate;
+            return g_transferWindowNextStartDates.TryGetValue(associationID, out startDate) ? startDate : calculateNextTransferWindowDate(associationID);
         }
 
         public static DateTime calculateCurrentTransferWindowEndDate(short associationID)
         {
-            throw new NotImplementedException();
+            // The day after the last day of the window open today; DateTime.MinValue when none is.
+            if (!transferWindowsExist(associationID))
+            {
+                return DateTime.MinValue;
+            }
+            DateTime today = Game.instance.CurrentDate;
+            foreach (TransferWindow window in g_transferWindows[associationID])
+            {
+                for (int year = today.Year - 1; year <= today.Year; year++)
+                {
+                    DateTime start, end;
+                    GetWindowDates(window, year, out start, out end);
+                    if (start <= today && today < end)
+                    {
+                        return end;
+                    }
+                }
+            }
+            return DateTime.MinValue;
         }
 
         public static DateTime calculateNextTransferWindowDate(short associationID)
         {
-            throw new NotImplementedException();
+            // The first day of the next window to open after today; DateTime.MinValue without
+            // windows.
+            if (!transferWindowsExist(associationID))
+            {
+                return DateTime.MinValue;
+            }
+            DateTime today = Game.instance.CurrentDate;
+            DateTime next = DateTime.MaxValue;
+            foreach (TransferWindow window in g_transferWindows[associationID])
+            {
+                for (int year = today.Year; year <= today.Year + 1; year++)
+                {
+                    DateTime start, end;
+                    GetWindowDates(window, year, out start, out end);
+                    if (start > today && start < next)
+                    {
+                        next = start;
+                    }
+                }
+            }
+            return next;
         }
 
         public static void SetupPartnerAssociations()
         {
-            throw new NotImplementedException();
+            // Each association that trades internationally buys from the others on its continent.
+            g_internationalTransferAssociationPartners = new Dictionary<short, List<short>>();
+            foreach (short associationID in g_internationalTransferAssociations)
+            {
+                List<short> partners = new List<short>();
+                foreach (short other in g_internationalTransferAssociations)
+                {
+                    if (other != associationID && CountryData.GetContinent(other) == CountryData.GetContinent(associationID))
+                    {
+                        partners.Add(other);
+                    }
+                }
+                g_internationalTransferAssociationPartners[associationID] = partners;
+            }
         }
 
         public static void updateTransferProfile(bool firstRun)
         {
-            throw new NotImplementedException();
+            // The profiles of the clubs that trade: those of the chosen countries and of the
+            // continental competitions.
+            foreach (short clubID in Game.instance.g_ClubData.Keys)
+            {
+                if (clubTrades(clubID))
+                {
+                    updateClubTransferProfile(clubID, firstRun);
+                }
+            }
         }
 
         public static void updateClubTransferProfile(short clubID, bool firstRun)
         {
-            throw new NotImplementedException();
+            // The squad's make-up now; on the first run it is also the make-up the club keeps up
+            // (the original figures), which getPlayersForClub compares against.
+            List<int> players = Club.GetPlayers(clubID);
+            TransferProfile profile = Game.instance.getTransferProfile(clubID);
+            if (profile == null || firstRun)
+            {
+                profile = new TransferProfile();
+                Game.instance.g_clubdata_transferprofile[clubID] = profile;
+            }
+
+            profile.numPlayers = (short)players.Count;
+            int ageTotal = 0;
+            profile.nationalities = new Dictionary<short, short>();
+            foreach (int playerID in players)
+            {
+                ageTotal += Player.GetApproxAge(playerID);
+                short country = PlayerData.GetCountryDataID(playerID);
+                profile.nationalities[country] = (short)(profile.nationalities.ContainsKey(country) ? profile.nationalities[country] + 1 : 1);
+            }
+            profile.averageAge = (short)(players.Count > 0 ? ageTotal / players.Count : 0);
+            profile.ratingBandings = new TransferProfile().ratingBandings;
+            FillRatingBandings(profile.ratingBandings, players);
+
+            if (firstRun)
+            {
+                profile.originalNumPlayers = profile.numPlayers;
+                profile.originalAverageAge = profile.averageAge;
+                profile.originalNationalities = new Dictionary<short, short>(profile.nationalities);
+                profile.originalRatingBandings = new TransferProfile().originalRatingBandings;
+                FillRatingBandings(profile.originalRatingBandings, players);
+            }
+
+            refreshClubTopPlayerProfile(clubID);
         }
 
         public static void updateAllClubTransferList()
         {
-            throw new NotImplementedException();
+            foreach (short clubID in Game.instance.g_ClubData.Keys)
+            {
+                populateClubTransferList(clubID);
+            }
         }
 
         public static void setupBigPlayers()
         {
-            throw new NotImplementedException();
+            // The players rated 90 or more (rating bands 4 and 5) at clubs other than the managed
+            // one, who the big clubs bid for; the count of big transfers starts again each year.
+            int year = Game.instance.CurrentDate.Year;
+            if (g_bigPlayersYear != year)
+            {
+                g_bigPlayersYear = year;
+                g_bigTransfersMadeThisYear = 0;
+                g_bigTransferClubs = new List<short>();
+            }
+            g_bigPlayersList = new List<int>();
+            short managedClubID = Game.GetCurrentUserClubID();
+            foreach (KeyValuePair<int, short> kvp in Game.instance.g_playerclub)
+            {
+                if (kvp.Value != Club.NOCLUB && kvp.Value != managedClubID && !PlayerData.GetOnLoan(kvp.Key) && getPlayerRatingBanding(Player.GetRatingQuick(kvp.Key)) >= 4)
+                {
+                    g_bigPlayersList.Add(kvp.Key);
+                }
+            }
         }
 
         public static void RefreshTransferTiers()
         {
-            throw new NotImplementedException();
+            // A club takes the transfer tier of the league it plays in now.
+            foreach (KeyValuePair<short, Club> kvp in Game.instance.g_ClubData)
+            {
+                LeagueData league;
+                if (Game.instance.g_LeagueData.TryGetValue(Club.GetLeagueDataId(kvp.Key), out league))
+                {
+                    kvp.Value.transferTier = league.transferTier;
+                }
+            }
         }
 
         public static void populateClubTransferList(short clubID, List<int> players = null)
         {
-            throw new NotImplementedException();
+            // A computer club lists the players outside its best 18 who will not grow past its
+            // average and are not on loan; the managed club's list is the manager's own.
+            ListInt transferList = new ListInt();
+            Game.instance.g_clubdata_transferlist[clubID] = transferList;
+            if (clubID == Game.GetCurrentUserClubID())
+            {
+                return;
+            }
+            if (players == null)
+            {
+                players = Club.GetPlayers(clubID);
+            }
+            List<int> squad = new List<int>(players);
+            squad.Sort(CustomSort.SortByRatingQuickOnlyDesc);
+            int average = AverageRating(squad, squad.Count);
+            for (int i = Team.LINEUP_SIZE; i < squad.Count; i++)
+            {
+                int playerID = squad[i];
+                if (!PlayerData.GetOnLoan(playerID) && Player.GetPotential(playerID) <= average)
+                {
+                    transferList.Add(playerID);
+                }
+            }
         }
 
         public static void refreshClubTopPlayerProfile(short clubID)
         {
-            throw new NotImplementedException();
+            // The best players of each line (two keepers, six defenders, six midfielders, four
+            // forwards by key position), their average ratings and those of the best eleven; the
+            // young players outside the best 18 are offered on loan; the position bits of a line
+            // short of players are the club's need.
+            TransferProfile profile = Game.instance.getTransferProfile(clubID);
+            if (profile == null)
+            {
+                return;
+            }
+            List<int> players = Club.GetPlayers(clubID);
+            players.Sort(CustomSort.SortByRatingQuickOnlyDesc);
+            List<int> keepers = players.FindAll(p => Helpers.GetPlayerBasicPosition(Player.GetPosition(p, true)) == Constants.CONST_POSITION_BASIC_GK);
+            List<int> defenders = players.FindAll(p => Helpers.GetPlayerBasicPosition(Player.GetPosition(p, true)) == Constants.CONST_POSITION_BASIC_DEF);
+            List<int> midfielders = players.FindAll(p => Helpers.GetPlayerBasicPosition(Player.GetPosition(p, true)) == Constants.CONST_POSITION_BASIC_MID);
+            List<int> forwards = players.FindAll(p => Helpers.GetPlayerBasicPosition(Player.GetPosition(p, true)) == Constants.CONST_POSITION_BASIC_FWD);
+
+            profile.numTopKeepers = (short)Math.Min(2, keepers.Count);
+            profile.numTopDefenders = (short)Math.Min(6, defenders.Count);
+            profile.numTopMidfielders = (short)Math.Min(6, midfielders.Count);
+            profile.numTopForwards = (short)Math.Min(4, forwards.Count);
+            profile.topPlayersRatingAverage = AverageRating(players, Team.NUM_STARTERS);
+            profile.topKeeperRatingAverage = AverageRating(keepers, 1);
+            profile.topDefenderRatingAverage = AverageRating(defenders, 4);
+            profile.topMidfielderRatingAverage = AverageRating(midfielders, 4);
+            profile.topForwardRatingAverage = AverageRating(forwards, 2);
+
+            profile.loanCandidates = new List<int>();
+            for (int i = Team.LINEUP_SIZE; i < players.Count; i++)
+            {
+                if (Player.GetApproxAge(players[i]) < 23 && !PlayerData.GetOnLoan(players[i]))
+                {
+                    profile.loanCandidates.Add(players[i]);
+                }
+            }
+
+            profile.needsPositionType = 0;
+            if (keepers.Count < 2) profile.needsPositionType |= Constants.CONST_POSITION_MASK_GK;
+            if (defenders.Count < 6) profile.needsPositionType |= Constants.CONST_POSITION_MASK_DEF;
+            if (midfielders.Count < 6) profile.needsPositionType |= Constants.CONST_POSITION_MASK_MID;
+            if (forwards.Count < 4) profile.needsPositionType |= Constants.CONST_POSITION_MASK_FWD;
         }
 
         public static void addPlayerToTransferProfile(TransferProfile profile, short age, RatingBanding ratingBanding, int position)
@@ -122,7 +412,25 @@ namespace cyberio
 
         public static void SendPlayerRetirementWarningMessages()
         {
-            throw new NotImplementedException();
+            // One message naming the managed club's players who have reached their retirement age
+            // and stop at the end of the season.
+            short clubID = Game.GetCurrentUserClubID();
+            if (clubID == Club.NOCLUB)
+            {
+                return;
+            }
+            ListString retiring = new ListString();
+            foreach (int playerID in Club.GetPlayers(clubID))
+            {
+                if (Player.GetRetirementAge(playerID) - Player.GetApproxAge(playerID) <= 0)
+                {
+                    retiring.Add(Player.GetLink(playerID));
+                }
+            }
+            if (retiring.Count() > 0)
+            {
+                Messages.Add(MSGTYPE.RETIREMENTWARNING, clubID, retiring);
+            }
         }
     }
 }

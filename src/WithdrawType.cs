@@ -1,14 +1,11 @@
-using System;
-
 namespace cyberio
 {
     /// <summary>
-    /// Kinds of withdrawal for Transfers.withdrawTransferBid and withdrawLoanBid; the values are
-    /// not in src.
+    /// Kinds of withdrawal for Transfers.withdrawTransferBid and withdrawLoanBid.
     /// </summary>
     public class WithdrawType
     {
-        public static int SNEAKYBID { get { throw new NotImplementedException(); } }
-        public static int STANDARDBID { get { throw new NotImplementedException(); } }
+        public const int SNEAKYBID = 0;
+        public const int STANDARDBID = 1;
     }
 }

@@ -16,8 +16,12 @@ namespace cyberio {
         public int backpassCount;
         public cMovement mov;
 
-        public static float PASS_ERROR_LOW { get { throw new NotImplementedException(); } }
-        public static float SIDE_WEIGHT { get { throw new NotImplementedException(); } }
+        // Step of the defensive index per mentality step from neutral (getFormationEdges keeps it
+        // within 0.4-0.8 about 0.6, above the 0.1 of a team pushed deep).
+        public const float PASS_ERROR_LOW = 0.1f;
+        // Metres a role moves its anchor (between the 5 of a finisher and the 15 of a wing back),
+        // and the distance point of the marking curve between 5 and 20.
+        public const float SIDE_WEIGHT = 10f;
 
         public class cTeamPosInfo {
             public bool backRow;
@@ -25,7 +29,7 @@ namespace cyberio {
 
         // match.action values
         public static class actionType {
-            public static int SKILL_DRIBBLE { get { throw new NotImplementedException(); } }
+            public const int SKILL_DRIBBLE = (int)cSoccerEngine.actions.DRIBBLE;
         }
 
         public cTeam getOtherTeam() {

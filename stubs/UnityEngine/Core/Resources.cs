@@ -74,5 +74,6 @@ namespace UnityEngine
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text { get { using (StreamReader r = new StreamReader(new MemoryStream(data), Encoding.UTF8, true)) return r.ReadToEnd(); } }
         public byte[] bytes { get { return data; } }
+        public override string ToString() { return text; }
     }
 }

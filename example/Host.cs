@@ -1,0 +1,288 @@
+// The Unity player's part: the scenes and the prefabs that the code loads, the frames, the screen as text, and
+// the clicks. Program.cs reads the commands; tests call Boot, Wait, Click, Type and Show directly.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using cyberio;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Example
+{
+    public static class Host
+    {
+        // The errors logged since Boot (they also go to stderr).
+        public static readonly List<string> Errors = new List<string>();
+
+        // Resets the engine, registers the scenes and prefabs, loads the boot scene and runs the start until
+        // the splash screen gives way (to the start screen, or to a modal such as "Login Failed").
+        public static void Boot(float maxSeconds = 20f)
+        {
+            EngineHost.Reset();
+            EngineHost.Log = new ErrorsOnly();
+            Errors.Clear();
+            RegisterPrefabs();
+            RegisterScenes();
+            Object.Destroy(missing);
+            EngineHost.Frame();
+            EngineHost.LoadScene(0);
+            Wait(0.5f);
+            for (float t = 0f; t < maxSeconds && Shown("GameCanvas/SplashLoadingScreen") && !Shown("OverlayCanvas/ModalPanel(Clone)"); t += 0.1f)
+                Wait(0.1f);
+            Wait(0.5f);
+        }
+
+        public static bool Shown(string path)
+        {
+            GameObject go = EngineHost.Find(path);
+            return go != null && go.activeInHierarchy;
+        }
+
+        // Runs frames for that much game time; each frame also lets a little real time pass, so that
+        // replies from the server stand-in come in.
+        public static void Wait(float seconds)
+        {
+            int frames = Math.Max(1, (int)Math.Ceiling(seconds / EngineHost.FrameTime));
+            for (int i = 0; i < frames; i++)
+            {
+                Thread.Sleep(5);
+                EngineHost.Frame();
+            }
+        }
+
+        // ---- scenes and prefabs -------------------------------------------------------------------
+        static GameObject mobile;
+
+        static void RegisterScenes()
+        {
+            // The boot scene and the main scene when it is loaded again hold the same: the camera and
+            // StartGame, which builds the interface from the mobile prefab (StartGame.cs, PrefabControllerMobile.cs).
+            EngineHost.RegisterScene(0, "", BuildMainScene);
+            EngineHost.RegisterScene(1, "SP_Generated_Scene", BuildMainScene);
+            EngineHost.RegisterScene(2, "Match", BuildMatchScene);
+        }
+
+        static void BuildMainScene()
+        {
+            MainCamera("Main Camera");
+            new GameObject("StartGame").AddComponent<StartGame>().mobile = mobile;
+        }
+
+        // The objects that the match code finds by name (SeController*.cs, PreMatch.cs, Tutorial.cs).
+        static void BuildMatchScene()
+        {
+            GameObject manager = new GameObject("SceneManager");
+            GameObject anchor = Child(manager, "CameraAnchor");
+            Camera camera = Child(anchor, "GameCamera").AddComponent<Camera>();
+            camera.gameObject.AddComponent<AudioListener>();
+            camera.tag = "MainCamera";
+            GameObject canvas = new GameObject("OverlayCanvasMatch");
+            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<CanvasScaler>();
+            Child(canvas, "LoadSpinner").AddComponent<CanvasGroup>();
+            Child(new GameObject("PitchExtras"), "Sun").AddComponent<MatchTimeOfDay>();
+            Child(Child(new GameObject("MatchCameras"), "TVCamera"), "DirectionTarget");
+            new GameObject("PitchHolder").AddComponent<SeController>();
+            new GameObject("PlayerGenerator").AddComponent<PlayerModelGenerator>();
+        }
+
+        static void RegisterPrefabs()
+        {
+            missing = EngineHost.Prefab("Host/(missing)", go => { });
+            EngineHost.Prefab("StartUpFiles/GameCanvas", go =>
+            {
+                Canvas(go);
+                UI ui = Child(go, "UI").AddComponent<UI>();
+                // The screens (CreateScreen) and the bars (CreateOverlayElement) are made by the code.
+                foreach (FieldInfo f in typeof(UI).GetFields())
+                    if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == typeof(UI).Assembly) Unassigned(ui, f.Name);
+                Unassigned(ui, "topBar", "sideBar", "bottomBar");
+                Child(go, "Toast").AddComponent<Toast>().gameObject.SetActive(false);
+            });
+            EngineHost.Prefab("StartUpFiles/OverlayCanvas", go =>
+            {
+                Canvas(go);
+                GameObject spinner = Child(go, "LoadSpinner");
+                GameObject panel = Child(spinner, "LoadingPanel");
+                Child(panel, "Logo").AddComponent<Image>();
+                Child(panel, "Text").AddComponent<Text>();
+                spinner.SetActive(false);
+            });
+            EngineHost.Prefab("StartUpFiles/GameContainer", go =>
+            {
+                Game game = go.AddComponent<Game>();
+                game.pushNotifications = go.AddComponent<PushNotifications>();
+                game.upload = go.AddComponent<Upload>();
+                Unassigned(game, "ui", "tutorial");    // Game.Start finds them in the scene
+            });
+            // The code spells this folder "StartUpfiles" (PrefabControllerMobile.cs:148).
+            EngineHost.Prefab("StartUpfiles/AudioController", go => go.AddComponent<AudioController>());
+            EngineHost.Prefab("StartUpfiles/AdsController", go => go.AddComponent<AdsController>());
+            EngineHost.Prefab("StartUpFiles/SplashLoadingScreenMobile_19", go => Child(Child(go, "LoadingPanel"), "Text").AddComponent<Text>());
+            GameObject modalPanel = EngineHost.Prefab("ModalController/ModalPanel", go => { go.AddComponent<Image>(); go.AddComponent<Button>(); });
+            EngineHost.Prefab("StartUpFiles/SaveLoadModal", go => go.AddComponent<SaveLoadScreen>());
+            EngineHost.Prefab("StartUpFiles/ModalController", go =>
+            {
+                ModalController mc = go.AddComponent<ModalController>();
+                mc.modalPanel = modalPanel;
+                Unassigned(mc, "playerProfileScreen", "inboxScreen");
+            });
+
+            // The mobile prefab's own references: the debug tools screen and the overlays it adds.
+            GameObject debugTools = EngineHost.Prefab("PrefabControllerMobile/DebugTools", go => go.SetActive(false));
+            GameObject sceneBackground = EngineHost.Prefab("PrefabControllerMobile/SceneBackground", go => go.AddComponent<Image>());
+            GameObject tutorial = EngineHost.Prefab("PrefabControllerMobile/Tutorial", go => go.AddComponent<Tutorial>());
+            GameObject saveToast = EngineHost.Prefab("PrefabControllerMobile/SaveToast", go => { go.AddComponent<Toast>(); go.SetActive(false); });
+            GameObject musicToast = EngineHost.Prefab("PrefabControllerMobile/MusicToast", go => { go.AddComponent<Toast>(); go.SetActive(false); });
+            mobile = EngineHost.Prefab("PrefabControllerMobile/PrefabControllerMobile", go =>
+            {
+                PrefabControllerMobile pc = go.AddComponent<PrefabControllerMobile>();
+                pc.debugTools = debugTools;
+                pc.sceneBackground = sceneBackground;
+                pc.tutorial = tutorial;
+                pc.saveToast = saveToast;
+                pc.musicToast = musicToast;
+            });
+        }
+
+        // A field that the prefab leaves empty and the code fills itself. The engine gives an empty field a
+        // placeholder; a reference to an object that is gone reads as null, as the empty field does in Unity.
+        static GameObject missing;
+        static void Unassigned(Component c, params string[] fields)
+        {
+            foreach (string name in fields)
+            {
+                FieldInfo f = c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                f.SetValue(c, f.FieldType == typeof(GameObject) ? missing : (missing.GetComponent(f.FieldType) ?? missing.AddComponent(f.FieldType)));
+            }
+        }
+
+        static void MainCamera(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<Camera>();
+            go.tag = "MainCamera";
+        }
+
+        static void Canvas(GameObject go)
+        {
+            go.AddComponent<Canvas>();
+            go.AddComponent<CanvasScaler>();
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name, typeof(RectTransform));
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        // ---- input --------------------------------------------------------------------------------
+        // Runs one command line (click PATH, type PATH TEXT, wait SECONDS, show); null when it went, else why not.
+        public static string Command(string line)
+        {
+            string[] parts = line.Trim().Split(new[] { ' ' }, 2);
+            string rest = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (parts[0])
+            {
+                case "click": return Settle(Click(rest));
+                case "type":
+                    string[] args = rest.Split(new[] { ' ' }, 2);
+                    return Settle(Type(args[0], args.Length > 1 ? args[1] : ""));
+                case "wait":
+                    float seconds;
+                    if (!float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                        return "wait SECONDS";
+                    Wait(seconds);
+                    return null;
+                case "show": return null;
+                default: return "commands: click PATH, type PATH TEXT, wait SECONDS, show, quit";
+            }
+        }
+
+        static string Settle(string error)
+        {
+            if (error == null) Wait(1f);
+            return error;
+        }
+
+        // A click goes to the nearest object at or above PATH that handles clicks (Button, Toggle ...),
+        // as the event system sends it.
+        public static string Click(string path)
+        {
+            GameObject go = EngineHost.Find(path);
+            if (go == null || !go.activeInHierarchy) return "no active object " + path;
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                List<IPointerClickHandler> handlers = Own<IPointerClickHandler>(t.gameObject);
+                if (handlers.Count == 0) continue;
+                PointerEventData click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+                foreach (IPointerClickHandler h in handlers) EngineHost.Run(() => h.OnPointerClick(click));
+                return null;
+            }
+            return "nothing to click at " + path;
+        }
+
+        // Types TEXT into the input field at PATH and ends the edit.
+        public static string Type(string path, string text)
+        {
+            GameObject go = EngineHost.Find(path);
+            if (go == null || !go.activeInHierarchy) return "no active object " + path;
+            List<InputField> fields = Own<InputField>(go);
+            if (fields.Count == 0) return "no input field at " + path;
+            EngineHost.Run(() => { fields[0].text = text; fields[0].onEndEdit.Invoke(text); });
+            return null;
+        }
+
+        // The components of the object itself (GetComponent would add one to a placeholder).
+        static List<T> Own<T>(GameObject go)
+        {
+            List<T> own = new List<T>();
+            foreach (T c in go.GetComponentsInChildren<T>(true))
+                if (((Component)(object)c).gameObject == go) own.Add(c);
+            return own;
+        }
+
+        // ---- output -------------------------------------------------------------------------------
+        // Each active Text with its text, and each active Button or Toggle that has a listener.
+        public static string Show()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (GameObject root in EngineHost.Roots()) Show(root, sb);
+            return sb.ToString();
+        }
+
+        static void Show(GameObject go, StringBuilder sb)
+        {
+            if (!go.activeSelf) return;
+            foreach (Component c in Own<Component>(go))
+            {
+                if (c is Text text && text.enabled)
+                    sb.Append(EngineHost.PathOf(go)).Append("  \"").Append(text.text.Replace("\n", "\\n")).Append("\"\n");
+                else if (c is Button button && button.enabled && button.onClick.ListenerCount > 0)
+                    sb.Append("[button").Append(button.IsInteractable() ? "" : ", off").Append("] ").Append(EngineHost.PathOf(go)).Append('\n');
+                else if (c is Toggle toggle && toggle.enabled && toggle.onValueChanged.ListenerCount > 0)
+                    sb.Append("[toggle ").Append(toggle.isOn ? "on" : "off").Append(toggle.IsInteractable() ? "" : ", off").Append("] ").Append(EngineHost.PathOf(go)).Append('\n');
+            }
+            foreach (Transform child in go.transform) Show(child.gameObject, sb);
+        }
+
+        // Only errors (and the links opened) reach stderr; the game's own log lines are dropped.
+        sealed class ErrorsOnly : TextWriter
+        {
+            public override Encoding Encoding { get { return Encoding.UTF8; } }
+            public override void WriteLine(string line)
+            {
+                if (line == null) return;
+                if (line.StartsWith("Error: ") || line.StartsWith("Exception: ") || line.StartsWith("Assert: ")) Errors.Add(line);
+                else if (!line.StartsWith("OpenURL: ")) return;
+                Console.Error.WriteLine(line);
+            }
+        }
+    }
+}
