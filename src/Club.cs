@@ -285,21 +285,16 @@ namespace cyberio
 
         public static float GetAverageRatingPrecise(short clubID)
         {
-            // The mean rating of the squad; 0 for a club without players.
-            List<int> players = GetPlayers(clubID);
-            if (players.Count == 0)
-            {
-                return 0f;
-            }
-            float total = 0f;
-            foreach (int playerID in players)
-            {
-                total += Player.GetRatingQuick(playerID);
-            }
-            return total / players.Count;
+            return GetSquadMean(clubID, Player.GetRatingQuick);
         }
 
         public static float GetAveragePotenial(short clubID)
+        {
+            return GetSquadMean(clubID, Player.GetPotential);
+        }
+
+        // The mean of a value over the squad; 0 for a club without players.
+        static float GetSquadMean(short clubID, Func<int, byte> value)
         {
             List<int> players = GetPlayers(clubID);
             if (players.Count == 0)
@@ -309,7 +304,7 @@ namespace cyberio
             float total = 0f;
             foreach (int playerID in players)
             {
-                total += Player.GetPotential(playerID);
+                total += value(playerID);
             }
             return total / players.Count;
         }

@@ -57,10 +57,11 @@ namespace cyberio
             { "zh_TW", "繁體中文" }
         };
 
-        public const string CONST_STRING_SOCCERWIKI_PREFIX = "https://images.example/images/player/";
-        public const string CONST_CLUB_IMAGE_PREFIX = "https://images.example/images/logos/clubs/";
-        public const string CONST_LEAGUE_IMAGE_PREFIX = "https://images.example/images/logos/leagues/";
-        public const string CONST_CUP_IMAGE_PREFIX = "https://images.example/images/logos/cups/";
+        // Images come from the game's server (GAME_SERVER_URL).
+        public static string CONST_STRING_SOCCERWIKI_PREFIX { get { return AjaxRequest.GAME_SERVER_URL + "images/player/"; } }
+        public static string CONST_CLUB_IMAGE_PREFIX { get { return AjaxRequest.GAME_SERVER_URL + "images/logos/clubs/"; } }
+        public static string CONST_LEAGUE_IMAGE_PREFIX { get { return AjaxRequest.GAME_SERVER_URL + "images/logos/leagues/"; } }
+        public static string CONST_CUP_IMAGE_PREFIX { get { return AjaxRequest.GAME_SERVER_URL + "images/logos/cups/"; } }
 
         public const string CONST_GROUPLETTER = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
 

@@ -17,24 +17,24 @@ namespace cyberio
 
         public static Sprite GetCountryFlag(string countryCode)
         {
-            Sprite flag;
-            if (!countryFlags.TryGetValue(countryCode, out flag))
-            {
-                flag = Resources.Load<Sprite>("Flags/" + countryCode);
-                countryFlags.Add(countryCode, flag);
-            }
-            return flag;
+            return LoadOnce(countryFlags, countryCode, "Flags/");
         }
 
         public static Sprite GetContinentImage(int continentId)
         {
-            Sprite image;
-            if (!continentImages.TryGetValue(continentId, out image))
+            return LoadOnce(continentImages, continentId, "Continents/");
+        }
+
+        // The sprite folder/key from Resources, loaded the first time it is asked for.
+        static Sprite LoadOnce<TKey>(Dictionary<TKey, Sprite> loaded, TKey key, string folder)
+        {
+            Sprite sprite;
+            if (!loaded.TryGetValue(key, out sprite))
             {
-                image = Resources.Load<Sprite>("Continents/" + continentId);
-                continentImages.Add(continentId, image);
+                sprite = Resources.Load<Sprite>(folder + key);
+                loaded.Add(key, sprite);
             }
-            return image;
+            return sprite;
         }
 
         // Each trophy that Game.AddTrophies made gets its sprite, named by the trophy id

@@ -181,8 +181,8 @@ namespace cyberio
         /// The league's round dates: Saturdays from the second week of the season to the end of its
         /// SeasonOneEnd month, less the winter break (SeasonOneBreak: the calendar week it starts
         /// in; SeasonOneBreakLength: its weeks). The rounds are spread evenly over those Saturdays,
-        /// the last on the last one; rounds that the Saturdays do not hold go on Wednesdays spread
-        /// evenly over those weeks, and later weeks are used only if both together are too few.
+        /// the last on the last one; rounds that the Saturdays do not hold go on the Wednesdays before
+        /// them, spread evenly over those weeks, and later weeks are used only if both together are too few.
         /// </summary>
         static List<DateTime> GetLeagueRoundDates(LeagueData leagueData, DateTime startDate, int numRounds)
         {
@@ -214,11 +214,11 @@ namespace cyberio
                 for (int i = 0; i < weeks.Count && dates.Count < numRounds; i++)
                 {
                     DateTime saturday = start.AddDays(7 * weeks[i]);
-                    dates.Add(saturday.AddHours(LEAGUE_KICKOFF_HOUR));
                     if ((i + 1) * midweekRounds / weeks.Count > i * midweekRounds / weeks.Count)
                     {
-                        dates.Add(saturday.AddDays(4).AddHours(LEAGUE_KICKOFF_HOUR));
+                        dates.Add(saturday.AddDays(-3).AddHours(LEAGUE_KICKOFF_HOUR));
                     }
+                    dates.Add(saturday.AddHours(LEAGUE_KICKOFF_HOUR));
                 }
             }
             return dates;

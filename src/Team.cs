@@ -214,24 +214,10 @@ namespace cyberio
             // back line and creativity), and the set-piece takers from the starters: the best
             // rated captains, the most attacking of the best rated takes penalties, and the best
             // rated midfielder or forward takes dead balls and corners on both sides.
-            tm.mentality = 3;
-            tm.passingstyleid = 2;
-            tm.tacklingstyle = 3;
-            tm.tempoid = 2;
-            tm.pressingid = 2;
-            tm.attackingstyle = 1;
-            tm.width = 3;
-            tm.backline = 3;
-            tm.creativity = 2;
-            tm.attforwards = 1;
-            tm.attmidfielders = 1;
-            tm.attwingers = 1;
-            tm.counterattack = false;
-            tm.menbehindball = false;
-            tm.tightmarking = false;
-            tm.playoffside = false;
-            tm.useplaymaker = false;
-            tm.usetargetman = false;
+            tm.mentality = tm.tacklingstyle = tm.width = tm.backline = 3;
+            tm.passingstyleid = tm.tempoid = tm.pressingid = tm.creativity = 2;
+            tm.attackingstyle = tm.attforwards = tm.attmidfielders = tm.attwingers = 1;
+            tm.counterattack = tm.menbehindball = tm.tightmarking = tm.playoffside = tm.useplaymaker = tm.usetargetman = false;
 
             byte captain = 0;
             byte penaltyTaker = 0;
@@ -267,10 +253,7 @@ namespace cyberio
             }
             tm.captain = captain;
             tm.penaltytaker = penaltyTaker;
-            tm.deadballtakerleft = deadBallTaker;
-            tm.deadballtakerright = deadBallTaker;
-            tm.cornertakerleft = deadBallTaker;
-            tm.cornertakerright = deadBallTaker;
+            tm.deadballtakerleft = tm.deadballtakerright = tm.cornertakerleft = tm.cornertakerright = deadBallTaker;
         }
 
         /// <summary>

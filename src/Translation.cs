@@ -128,17 +128,22 @@ namespace cyberio
             screen.transform.Find(path).GetComponent<Text>().text = GetText(key);
         }
 
+        // The labels of the controls under prefix, given as pairs: control path, key.
+        static void SetLabels(GameObject screen, string prefix, params string[] controlsAndKeys)
+        {
+            for (int i = 0; i < controlsAndKeys.Length; i += 2)
+                SetText(screen, prefix + controlsAndKeys[i] + "/Text", controlsAndKeys[i + 1]);
+        }
+
         /// <summary>
         /// The start screen's buttons (UI.DrawStartScreen).
         /// </summary>
         public static void TranslateSplashScreen(GameObject screen)
         {
             SetText(screen, "ClubGameBtn/Text", "club-career");
-            SetText(screen, "ClubCareerBackGround/Grid/NewGameBtn/Text", "new-game");
-            SetText(screen, "ClubCareerBackGround/Grid/LoadGameBtn/Text", "Load-Game");
+            SetLabels(screen, "ClubCareerBackGround/Grid/", "NewGameBtn", "new-game", "LoadGameBtn", "Load-Game");
             SetText(screen, "ContinuePanel/ContinueGameButton/Text", "continue");
-            SetText(screen, "BottomPanel/OptionsPanel/SettingsBtn/Text", "settings");
-            SetText(screen, "BottomPanel/OptionsPanel/ShareBtn/Text", "share");
+            SetLabels(screen, "BottomPanel/OptionsPanel/", "SettingsBtn", "settings", "ShareBtn", "share");
         }
 
         public static void TranslateSplashLoadingScreen(GameObject screen)
@@ -148,54 +153,25 @@ namespace cyberio
 
         public static void TranslateTopBar(GameObject topBar)
         {
-            SetText(topBar, "ContinueBtn/Text", "continue");
-            SetText(topBar, "UpgradeBtn/Text", "upgrade");
+            SetLabels(topBar, "", "ContinueBtn", "continue", "UpgradeBtn", "upgrade");
         }
 
         public static void TranslateSideBar(GameObject sideBar)
         {
-            SetText(sideBar, "Menu/Panel/Club/Text", "club");
-            SetText(sideBar, "Menu/Panel/Tactics/Text", "tactics");
-            SetText(sideBar, "Menu/Panel/Facilities/Text", "facilities");
-            SetText(sideBar, "Menu/Panel/Competitions/Text", "competitions");
-            SetText(sideBar, "Menu/Panel/Transfers/Text", "transfers");
-            SetText(sideBar, "Menu/Panel/Shop/Text", "shop");
-            SetText(sideBar, "Menu/Panel/Search/Text", "search");
-            SetText(sideBar, "Menu/Panel/Newsfeed/Text", "news-feed-title");
+            SetLabels(sideBar, "Menu/Panel/", "Club", "club", "Tactics", "tactics", "Facilities", "facilities", "Competitions", "competitions",
+                "Transfers", "transfers", "Shop", "shop", "Search", "search", "Newsfeed", "news-feed-title");
             SetText(sideBar, "Menu/Settings/Text", "settings");
-
-            SetText(sideBar, "ClubTabs/SquadTab/Text", "squad");
-            SetText(sideBar, "ClubTabs/ScheduleTab/Text", "schedule");
-            SetText(sideBar, "ClubTabs/FinanceTab/Text", "finances");
-            SetText(sideBar, "ClubTabs/ClubTransfersTab/Text", "club-transfers");
-            SetText(sideBar, "ClubTabs/ManagerTab/Text", "manager");
-
-            SetText(sideBar, "FacilitiesTabs/Overview/Text", "overview");
-            SetText(sideBar, "FacilitiesTabs/Training/Text", "training");
-            SetText(sideBar, "FacilitiesTabs/Scouting/Text", "scouting");
-            SetText(sideBar, "FacilitiesTabs/Youth/Text", "youth");
-            SetText(sideBar, "FacilitiesTabs/Stadium/Text", "stadium");
-
-            SetText(sideBar, "ShopTabs/Overview/Text", "shop");
-            SetText(sideBar, "ShopTabs/Bundles/Text", "bundles");
-            SetText(sideBar, "ShopTabs/Cash/Text", "cash");
-            SetText(sideBar, "ShopTabs/Points/Text", "club-points");
-            SetText(sideBar, "ShopTabs/Credits/Text", "upgrades-sm-credits");
-            SetText(sideBar, "ShopTabs/Spotlight/Text", "spotlight");
-
-            SetText(sideBar, "SearchTabs/SearchPlayer/Text", "player-search");
-            SetText(sideBar, "SearchTabs/SearchWorld/Text", "world-search");
-
-            SetText(sideBar, "TransfersTabs/AllTransfers/Text", "all-transfers");
-            SetText(sideBar, "TransfersTabs/TransferList/Text", "transfer-listed");
-            SetText(sideBar, "TransfersTabs/LoanList/Text", "loan-listed");
-            SetText(sideBar, "TransfersTabs/ShortList/Text", "shortlist");
-
-            SetText(sideBar, "OppClubTabs/SquadTab/Text", "squad");
-            SetText(sideBar, "OppClubTabs/ScheduleTab/Text", "schedule");
-            SetText(sideBar, "OppClubTabs/ClubTransfersTab/Text", "club-transfers");
-            SetText(sideBar, "OppClubTabs/StadiumTab/Text", "stadium");
-            SetText(sideBar, "OppClubTabs/TakeoverTab/Text", "club-takeover");
+            SetLabels(sideBar, "ClubTabs/", "SquadTab", "squad", "ScheduleTab", "schedule", "FinanceTab", "finances",
+                "ClubTransfersTab", "club-transfers", "ManagerTab", "manager");
+            SetLabels(sideBar, "FacilitiesTabs/", "Overview", "overview", "Training", "training", "Scouting", "scouting", "Youth", "youth",
+                "Stadium", "stadium");
+            SetLabels(sideBar, "ShopTabs/", "Overview", "shop", "Bundles", "bundles", "Cash", "cash", "Points", "club-points",
+                "Credits", "upgrades-sm-credits", "Spotlight", "spotlight");
+            SetLabels(sideBar, "SearchTabs/", "SearchPlayer", "player-search", "SearchWorld", "world-search");
+            SetLabels(sideBar, "TransfersTabs/", "AllTransfers", "all-transfers", "TransferList", "transfer-listed", "LoanList", "loan-listed",
+                "ShortList", "shortlist");
+            SetLabels(sideBar, "OppClubTabs/", "SquadTab", "squad", "ScheduleTab", "schedule", "ClubTransfersTab", "club-transfers",
+                "StadiumTab", "stadium", "TakeoverTab", "club-takeover");
         }
 
         /// <summary>
@@ -207,32 +183,25 @@ namespace cyberio
             SetText(screen, "ClubPickerPanel/CountryTitle", "country");
             SetText(screen, "ClubPickerPanel/LeagueTitle", "league");
             SetText(screen, "ClubPickerPanel/ClubTitle", "club");
-            SetText(screen, "ClubPickerPanel/SearchBtn/Text", "search");
-            SetText(screen, "ClubPickerPanel/TakeControlBtn/Text", "take-control");
+            SetLabels(screen, "ClubPickerPanel/", "SearchBtn", "search", "TakeControlBtn", "take-control");
         }
 
         public static void TranslateClubTransfersScreen(GameObject screen)
         {
-            SetText(screen, "ClubTransferButtons/TransfersIn/Text", "transfers-in");
-            SetText(screen, "ClubTransferButtons/TransfersOut/Text", "transfers-out");
-            SetText(screen, "ClubTransferButtons/LoansIn/Text", "loans-in");
-            SetText(screen, "ClubTransferButtons/LoansOut/Text", "loans-out");
+            SetLabels(screen, "ClubTransferButtons/", "TransfersIn", "transfers-in", "TransfersOut", "transfers-out", "LoansIn", "loans-in",
+                "LoansOut", "loans-out");
             foreach (string container in new string[] { "TransfersInContainer", "TransfersOutContainer", "LoansInContainer", "LoansOutContainer" })
                 SetText(screen, container + "/ScrollView/TransferPanel/NoPlayerInfo/Text", "None");
         }
 
         public static void TranslateFinancesScreen(GameObject screen)
         {
-            SetText(screen, "ButtonContainer/FinanceButton/Text", "summary");
-            SetText(screen, "ButtonContainer/IncomeButton/Text", "income");
-            SetText(screen, "ButtonContainer/OutgoingsButton/Text", "outgoings");
+            SetLabels(screen, "ButtonContainer/", "FinanceButton", "summary", "IncomeButton", "income", "OutgoingsButton", "outgoings");
 
-            SetText(screen, "FinancePanel/SummaryPanel/StartingBalance/Text", "starting-balance");
-            SetText(screen, "FinancePanel/SummaryPanel/Income/Text", "average-weekly-income");
-            SetText(screen, "FinancePanel/SummaryPanel/Outgoings/Text", "average-weekly-outgoings");
+            SetLabels(screen, "FinancePanel/SummaryPanel/", "StartingBalance", "starting-balance", "Income", "average-weekly-income",
+                "Outgoings", "average-weekly-outgoings");
             SetText(screen, "FinancePanel/SummaryPanel/Balance/CurrentTitle", "current-balance");
-            SetText(screen, "FinancePanel/SummaryPanel/WeeklyBalance/Text", "weekly-balance");
-            SetText(screen, "FinancePanel/SummaryPanel/BuyNowButton/Text", "buy-now");
+            SetLabels(screen, "FinancePanel/SummaryPanel/", "WeeklyBalance", "weekly-balance", "BuyNowButton", "buy-now");
 
             // Row i is slot i of FinanceScreen.getIncomeBreakdown and getOutgoingBreakdown.
             string[] income = { "season-tickets", "gate-receipts", "tv-revenue", "sponsorship", "merchandise", "transfers-in", "cash-injection", "prize-money", "other" };
@@ -253,25 +222,16 @@ namespace cyberio
 
         public static void TranslateTacticsScreen(GameObject screen)
         {
-            SetText(screen, "AutoPickButton/Text", "auto-pick");
-            SetText(screen, "ResetPlayerInstructionsButton/Text", "reset");
+            SetLabels(screen, "", "AutoPickButton", "auto-pick", "ResetPlayerInstructionsButton", "reset");
 
             const string team = "RightPanel/Instructions/TeamInstructions/";
             SetText(screen, team + "GeneralInstructions/Text", "general");
-            SetText(screen, team + "GeneralInstructions/Width/Text", "width");
-            SetText(screen, team + "GeneralInstructions/Mentality/Text", "mentality");
-            SetText(screen, team + "GeneralInstructions/Tempo/Text", "tempo");
-            SetText(screen, team + "GeneralInstructions/Creativity/Text", "creativity");
+            SetLabels(screen, team + "GeneralInstructions/", "Width", "width", "Mentality", "mentality", "Tempo", "tempo", "Creativity", "creativity");
             SetText(screen, team + "AttackingInstructions/Text", "attacking");
-            SetText(screen, team + "AttackingInstructions/PassingStyle/Text", "passing-style");
-            SetText(screen, team + "AttackingInstructions/Style/Text", "style");
-            SetText(screen, team + "AttackingInstructions/Forwards/Text", "forwards");
-            SetText(screen, team + "AttackingInstructions/Midfielders/Text", "midfielders");
-            SetText(screen, team + "AttackingInstructions/Wingers/Text", "wingers");
+            SetLabels(screen, team + "AttackingInstructions/", "PassingStyle", "passing-style", "Style", "style", "Forwards", "forwards",
+                "Midfielders", "midfielders", "Wingers", "wingers");
             SetText(screen, team + "DefenceInstructions/Text", "defending");
-            SetText(screen, team + "DefenceInstructions/Pressing/Text", "pressing");
-            SetText(screen, team + "DefenceInstructions/Tackling/Text", "tackling");
-            SetText(screen, team + "DefenceInstructions/BackLine/Text", "back-line");
+            SetLabels(screen, team + "DefenceInstructions/", "Pressing", "pressing", "Tackling", "tackling", "BackLine", "back-line");
         }
     }
 }

@@ -283,7 +283,7 @@ namespace GameServer
 
     public class CloudSave
     {
-        public int CustomerID, SlotNum, ClubID, TicketID = -1;
+        public int CustomerID, SlotNum, ClubID;
         public string FileName, ClubName, LogoFilename, SaveDate, GameDate;
     }
 

@@ -1,36 +1,12 @@
 // Boot through StartGame to the start screen, with the server stand-in running in-process.
-using System;
-using System.IO;
 using Example;
-using GameServer;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    // The engine is one per process: tests that drive it share this collection, so they run one at a time.
-    [Collection("Engine")]
-    public class BootTests : IDisposable
+    public class BootTests : EngineTest
     {
-        const string StartScreen = "GameCanvas/StartScreen/";
-        readonly string folder = Path.Combine(Path.GetTempPath(), "boot-test-" + Guid.NewGuid().ToString("N"));
-        readonly Server server;
-
-        public BootTests()
-        {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(folder, "game"));
-            server = Server.Start("http://127.0.0.1:0/", Path.Combine(folder, "server"));
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-            Host.Boot();
-        }
-
-        public void Dispose()
-        {
-            EngineHost.Reset();
-            server.Dispose();
-            Directory.Delete(folder, true);
-        }
-
         [Fact]
         public void BootShowsTheStartScreen()
         {
@@ -50,8 +26,7 @@ namespace Game.Tests
         [Fact]
         public void SettingsOpensTheSettingsModal()
         {
-            Assert.Null(Host.Click(StartScreen + "BottomPanel/OptionsPanel/SettingsBtn"));
-            Host.Wait(1f);
+            Click(StartScreen + "BottomPanel/OptionsPanel/SettingsBtn");
             string screen = Host.Show();
             Assert.Contains("OverlayCanvas/ModalPanel(Clone)/SettingsModal/TopPanel  \"Settings\"\n", screen);
             Assert.Contains("[button] OverlayCanvas/ModalPanel(Clone)/SettingsModal/BottomPanel/SettingsContents/DataPack/Button\n", screen);

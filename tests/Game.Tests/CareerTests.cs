@@ -1,47 +1,18 @@
 // A new career from the start screen (country picker, club picker, ClubPickerScreen.PickClub) and the data-pack
 // choice in the settings, through the host, with the server stand-in running in-process.
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using cyberio;
 using Example;
-using GameServer;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    [Collection("Engine")]
-    public class CareerTests : IDisposable
+    public class CareerTests : EngineTest
     {
-        const string StartScreen = "GameCanvas/StartScreen/";
         const string CountryPicker = "GameCanvas/countryPickerScreen/";
         const string Overview = "GameCanvas/overviewScreen/";
-        readonly string folder = Path.Combine(Path.GetTempPath(), "career-test-" + Guid.NewGuid().ToString("N"));
-        readonly Server server;
-
-        public CareerTests()
-        {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(folder, "game"));
-            server = Server.Start("http://127.0.0.1:0/", Path.Combine(folder, "server"));
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-            Host.Boot();
-        }
-
-        public void Dispose()
-        {
-            EngineHost.Reset();
-            server.Dispose();
-            Directory.Delete(folder, true);
-        }
-
-        // A click as the host's "click" command makes it: then a second of frames.
-        static void Click(string path)
-        {
-            Assert.Null(Host.Click(path));
-            Host.Wait(1f);
-        }
 
         // Tick the first country and Confirm: the club picker shows the first club of its first league.
         static void OpenClubPicker()

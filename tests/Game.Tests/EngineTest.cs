@@ -1,0 +1,42 @@
+// The base of the tests that drive the engine: each test boots the host in a fresh temporary folder, with the
+// server stand-in running in-process.
+using System;
+using System.IO;
+using Example;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The engine is one per process: tests that drive it share this collection, so they run one at a time.
+    [Collection("Engine")]
+    public abstract class EngineTest : IDisposable
+    {
+        protected const string StartScreen = "GameCanvas/StartScreen/";
+        readonly string folder = Path.Combine(Path.GetTempPath(), "engine-test-" + Guid.NewGuid().ToString("N"));
+        readonly Server server;
+
+        protected EngineTest()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(folder, "game"));
+            server = Server.Start("http://127.0.0.1:0/", Path.Combine(folder, "server"));
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+            Host.Boot();
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            server.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        // A click as the host's "click" command makes it: then a second of frames.
+        protected static void Click(string path)
+        {
+            Assert.Null(Host.Click(path));
+            Host.Wait(1f);
+        }
+    }
+}
