@@ -228,14 +228,22 @@ namespace Example
             return "nothing to click at " + path;
         }
 
-        // Types TEXT into the input field at PATH and ends the edit.
+        // Types TEXT into the input field at PATH and ends the edit. Under a placeholder (a prefab that is not
+        // here) the field is made as the code's own Find and GetComponent would make it.
         public static string Type(string path, string text)
         {
             GameObject go = EngineHost.Find(path);
+            for (int i = path.LastIndexOf('/'); go == null && i > 0; i = path.LastIndexOf('/', i - 1))
+            {
+                GameObject parent = EngineHost.Find(path.Substring(0, i));
+                Transform t = parent == null ? null : parent.transform.Find(path.Substring(i + 1));
+                if (parent != null) go = t == null ? null : t.gameObject;
+                if (parent != null) break;
+            }
             if (go == null || !go.activeInHierarchy) return "no active object " + path;
-            List<InputField> fields = Own<InputField>(go);
-            if (fields.Count == 0) return "no input field at " + path;
-            EngineHost.Run(() => { fields[0].text = text; fields[0].onEndEdit.Invoke(text); });
+            InputField field = go.GetComponent<InputField>();
+            if (field == null) return "no input field at " + path;
+            EngineHost.Run(() => { field.text = text; field.onEndEdit.Invoke(text); });
             return null;
         }
 

@@ -163,8 +163,38 @@ namespace UnityEngine.UI
 			RefreshShownValue ();
 		}
 
-		// Would open the list of options on screen; the stand-in draws nothing.
-		public void Show () { }
+		// A placeholder dropdown shows its value in its "Label" child, as Unity's default dropdown does.
+		void Awake ()
+		{
+			if (captionText == null && gameObject.placeholder)
+				captionText = transform.Find ("Label").GetComponent<Text> ();
+		}
+
+		// Opens the list as Unity does: a "Dropdown List" child with an item (a Toggle and its Text) for each
+		// option; choosing an item sets the value and closes the list.
+		public void Show ()
+		{
+			for (int i = 0; i < transform.childCount; i++)
+				if (transform.GetChild (i).name == "Dropdown List")
+					Destroy (transform.GetChild (i).gameObject);
+			GameObject list = new GameObject ("Dropdown List", typeof (RectTransform));
+			list.transform.SetParent (transform, false);
+			for (int i = 0; i < m_Options.Count; i++) {
+				int index = i;
+				GameObject item = new GameObject ("Item " + i, typeof (RectTransform));
+				item.transform.SetParent (list.transform, false);
+				GameObject label = new GameObject ("Item Label", typeof (RectTransform));
+				label.transform.SetParent (item.transform, false);
+				label.AddComponent<Text> ().text = m_Options [i].text;
+				Toggle toggle = item.AddComponent<Toggle> ();
+				toggle.isOn = index == m_Value;
+				toggle.onValueChanged.AddListener (on => {
+					if (!on) return;
+					value = index;
+					if (list != null) Destroy (list);
+				});
+			}
+		}
 	}
 
 	public class InputField : Selectable
