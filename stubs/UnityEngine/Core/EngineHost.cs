@@ -10,15 +10,12 @@ namespace UnityEngine
     //   RegisterScene(buildIndex, name, build)  a scene: `build` makes its root objects (Awake/OnEnable run after it returns)
     //   RegisterResource(path, asset)           an asset that Resources.Load(path) returns
     //   Prefab(path, build) -> GameObject       builds a prefab (kept out of the scene, no messages) and registers it;
-    //                                           like Placeholder, its objects make missing children and components
-    //   Placeholder(name) -> GameObject         a new object in the scene that acts as a placeholder: Transform.Find
-    //                                           makes missing children, GetComponent adds missing components
+    //                                           its objects are placeholders: they make missing children and components
     //   LoadScene(buildIndex)                   loads a scene now (boot)
-    //   Frame() / Frames(n) / Wait(seconds)     runs frames; each advances game time by FrameTime (fixed, so runs repeat)
+    //   Frame()                                 runs a frame; each advances game time by FrameTime (fixed, so runs repeat)
     //   Run(action)                             runs host code (a click) as an event handler: exceptions are logged
     //   Roots()                                 the live root objects of the loaded scene and DontDestroyOnLoad, in order
     //   PathOf(go) / Find(path)                 "Root/Child/Grandchild" of an object, and the object at such a path
-    //   SetKey(key, down) / SetMouse(pos, button, down)   input state; nothing is pressed otherwise
     //   QuitRequested                           Application.Quit() was called
     //   Reset()                                 destroys everything, forgets scenes, resources, prefs cache, log handlers
     //   Log                                     where Debug output goes (stderr unless set; null for none)
@@ -32,7 +29,6 @@ namespace UnityEngine
         public static string DeviceId = Setting("UNITY_DEVICE_ID", "0123456789abcdef0123456789abcdef");
         public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static float FrameTime { get { return Engine.step; } set { Engine.step = value; } }
-        public static int FrameCount { get { return Engine.frameCount; } }
         public static bool QuitRequested { get { return Engine.quitRequested; } }
 
         static string Setting(string name, string fallback)
@@ -57,7 +53,6 @@ namespace UnityEngine
             RegisterResource(path, root);
             return root;
         }
-        public static GameObject Placeholder(string name) { return new GameObject(name, true) { placeholder = true }; }
         internal static GameObject NewAsset(string name, bool rect)
         {
             GameObject go = new GameObject(name, rect);
@@ -68,12 +63,6 @@ namespace UnityEngine
 
         public static void LoadScene(int buildIndex) { SceneManagement.SceneManager.LoadNow(buildIndex); }
         public static void Frame() { Engine.Frame(); }
-        public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
-        public static void Wait(float seconds)
-        {
-            float end = Engine.time + seconds;
-            do Engine.Frame(); while (Engine.time < end - Engine.step * 0.001f);
-        }
 
         // Runs host-side code such as a click as the engine runs an event handler: an exception is logged, not thrown.
         public static void Run(Action action)
@@ -101,13 +90,6 @@ namespace UnityEngine
                     if (t != null) return t.gameObject;
                 }
             return null;
-        }
-
-        public static void SetKey(KeyCode key, bool down) { if (down) Input.held.Add((int)key); else Input.held.Remove((int)key); }
-        public static void SetMouse(Vector3 position, int button, bool down)
-        {
-            Input.mouse = position;
-            if (down) Input.held.Add(-1 - button); else Input.held.Remove(-1 - button);
         }
 
         public static void Reset()

@@ -7,7 +7,7 @@ namespace UnityEngine
 
     public struct Touch { }
 
-    // Nothing is pressed unless the host says so (EngineHost.SetKey / SetMouse); Down and Up hold for one frame.
+    // Nothing is pressed: the host clicks the UI directly (Down and Up would hold for one frame).
     public static class Input
     {
         internal static readonly HashSet<int> held = new HashSet<int>();
