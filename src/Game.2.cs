@@ -83,7 +83,7 @@ namespace cyberio
                 foreach (short clubDataID in this.g_ClubData.Keys)
                 {
                     this.g_ClubData[clubDataID].Name = "Club " + this.g_ClubData[clubDataID].ClubDataID.ToString();
-                    this.g_ClubData[clubDataID].LogoFilename = null;
+                    this.g_ClubData[clubDataID].LogoFilename = string.Empty;
                 }
             }
             if (datachunks.Length > 2)

@@ -99,5 +99,25 @@ namespace Game.Tests
             Assert.NotEqual(clubs[clubID], Club.GetName(clubID));
             Assert.Contains("GameCanvas/ClubPickerScreen/ClubPickerPanel/ClubPickerClub  \"" + Club.GetName(clubID) + "\"\n", Host.Show());
         }
+
+        [Fact]
+        public void NoDataPackClubPickerStepsThroughPlaceholderClubs()
+        {
+            Click(StartScreen + "BottomPanel/OptionsPanel/SettingsBtn");
+            Click("OverlayCanvas/ModalPanel(Clone)/SettingsModal/BottomPanel/SettingsContents/DataPack/Button");
+            Click("OverlayCanvas/ModalPanel(Clone)/DataPackModal/BottomPanel/NoDataPack");
+            Click(StartScreen + "ClubCareerBackGround/Grid/NewGameBtn");
+            OpenClubPicker();
+
+            // Each club shows its placeholder name, and the arrow steps to the next one.
+            string club = "GameCanvas/ClubPickerScreen/ClubPickerPanel/ClubPickerClub  \"Club ";
+            short first = ClubPickerScreen.getPickedClubID();
+            Assert.Contains(club + cyberio.Game.instance.g_ClubData[first].ClubDataID + "\"\n", Host.Show());
+            Click("GameCanvas/ClubPickerScreen/ClubPickerPanel/ClubRightBtn");
+            short second = ClubPickerScreen.getPickedClubID();
+            Assert.NotEqual(first, second);
+            Assert.Contains(club + cyberio.Game.instance.g_ClubData[second].ClubDataID + "\"\n", Host.Show());
+            Assert.Empty(Host.Errors);
+        }
     }
 }
