@@ -1,4 +1,5 @@
-using System;
+// Stand-in for the game's wrapper of its advert SDK, which is not here: it takes the calls and shows nothing.
+// No interstitial ever loads, and the rewarded video stays unavailable (ModalController.rewardAdFailedToLoad).
 using UnityEngine;
 
 namespace cyberio
@@ -14,17 +15,14 @@ namespace cyberio
 
         public void LoadInterstitial()
         {
-            throw new NotImplementedException();
         }
 
         public void ShowInterstitial()
         {
-            throw new NotImplementedException();
         }
 
         public void ShowRewardVideo()
         {
-            throw new NotImplementedException();
         }
     }
 }

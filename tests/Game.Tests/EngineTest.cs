@@ -32,6 +32,20 @@ namespace Game.Tests
             Directory.Delete(folder, true);
         }
 
+        // A new career as the README's commands start it: New Game, the first country, Take Control at the first
+        // club; back when the overview shows.
+        protected static short StartCareer()
+        {
+            Click(StartScreen + "ClubCareerBackGround/Grid/NewGameBtn");
+            Click("GameCanvas/countryPickerScreen/CountryList/ScrollView/CountryListPanel/CountryBox0");
+            Click("GameCanvas/countryPickerScreen/ConfirmBtn");
+            Host.Wait(1f);
+            Click("GameCanvas/ClubPickerScreen/ClubPickerPanel/TakeControlBtn");
+            for (int i = 0; i < 120 && !Host.Shown("GameCanvas/overviewScreen/OverviewContainer2/Position"); i++) Host.Wait(0.5f);
+            Assert.Empty(Host.Errors);
+            return cyberio.Game.GetCurrentUserClubID();
+        }
+
         // A click as the host's "click" command makes it: then a second of frames.
         protected static void Click(string path)
         {

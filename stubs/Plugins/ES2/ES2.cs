@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
@@ -153,6 +154,7 @@ static class ES2Serializer
         Converters = { new UserTypeConverter() },
         TypeNameHandling = TypeNameHandling.Auto,
         ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+        ObjectCreationHandling = ObjectCreationHandling.Replace,
     });
 
     static Dictionary<Type, ES2Type> userTypes;
@@ -207,6 +209,19 @@ static class ES2Serializer
                 }
             }
             return members;
+        }
+
+        // A type without a parameterless constructor is made blank and filled from what was saved, as ES2 does,
+        // rather than through a constructor that parses records.
+        protected override JsonObjectContract CreateObjectContract(Type objectType)
+        {
+            JsonObjectContract contract = base.CreateObjectContract(objectType);
+            if (!objectType.IsValueType && objectType.GetConstructor(Type.EmptyTypes) == null)
+            {
+                contract.DefaultCreator = () => RuntimeHelpers.GetUninitializedObject(objectType);
+                contract.DefaultCreatorNonPublic = false;
+            }
+            return contract;
         }
 
         protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
