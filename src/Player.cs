@@ -591,12 +591,38 @@ namespace cyberio
 
         public static bool SetReserveTeam(int playerID)
         {
-            throw new NotImplementedException();
+            return SetReserveTeam(playerID, true);
         }
 
         public static bool SetReserveTeam(int playerID, bool flag)
         {
-            throw new NotImplementedException();
+            // Moves the player into the reserves. flag keeps the first team at its minimum
+            // (checkMinFirstTeam): false, and nothing moved, when he is needed there. The game's
+            // own moves pass false and always move him.
+            PlayerStatusInfo status = GetStatus(playerID);
+            if (status == null)
+            {
+                return false;
+            }
+            if (flag && status.firstTeam && CountFirstTeam(GetClubID(playerID)) <= Team.LINEUP_SIZE)
+            {
+                return false;
+            }
+            status.firstTeam = false;
+            return true;
+        }
+
+        static int CountFirstTeam(int clubID)
+        {
+            int count = 0;
+            foreach (int id in Club.GetPlayers((short)clubID))
+            {
+                if (GetFirstTeam(id))
+                {
+                    count++;
+                }
+            }
+            return count;
         }
 
         /// <summary>
@@ -604,32 +630,84 @@ namespace cyberio
         /// </summary>
         public static bool checkMinFirstTeam(int clubID)
         {
-            throw new NotImplementedException();
+            // The minimum is a full line-up: eleven and the bench.
+            return CountFirstTeam(clubID) >= Team.LINEUP_SIZE;
         }
 
         public static bool MoveToReserveTeamNewPlayer(int playerID, bool flag)
         {
-            throw new NotImplementedException();
+            // Makes room in a full first team for a new player (ModalController's squad modal):
+            // the player goes to the reserves (flag as in SetReserveTeam) and leaves the line-up.
+            if (!SetReserveTeam(playerID, flag))
+            {
+                return false;
+            }
+            if (Array.IndexOf(Game.instance.ManagedClub[Game.instance.g_currUser].currentTactics.lineUp, playerID) != -1)
+            {
+                SwapDepartingPlayerFromLineup(playerID);
+            }
+            return true;
         }
 
         public static void MoveToFirstTeamNewPlayer(int playerID)
         {
-            throw new NotImplementedException();
+            // The room was made by MoveToReserveTeamNewPlayer.
+            SetFirstTeam(playerID, false);
         }
 
         public static void SwapDepartingPlayerFromLineup(int playerID)
         {
-            throw new NotImplementedException();
+            SwapDepartingPlayerFromLineup(playerID, false);
         }
 
         public static void SwapDepartingPlayerFromLineup(int playerID, bool flag)
         {
-            throw new NotImplementedException();
+            // The player leaves the managed club's line-up: his slot goes to the best rated fit
+            // first-team player outside it, a keeper for a keeper where there is one, and the
+            // set-piece roles he held go with the slot. flag: he has left the club, so a reserve
+            // may come in when no first-team player is free. With nobody free the slot is left
+            // empty (0), which the tactics screen fills by an auto-pick.
+            cTactics tactics = Game.instance.ManagedClub[Game.instance.g_currUser].currentTactics;
+            int slot = Array.IndexOf(tactics.lineUp, playerID);
+            if (slot == -1)
+            {
+                return;
+            }
+            bool keeper = PlayerData.IsGoalKeeper(playerID);
+            int best = 0;
+            int bestScore = -1;
+            foreach (int id in Club.GetPlayers(Game.GetCurrentUserClubID()))
+            {
+                if (id == playerID || Array.IndexOf(tactics.lineUp, id) != -1 || IsInjured(id, Game.instance.CurrentDate))
+                {
+                    continue;
+                }
+                if (!GetFirstTeam(id) && !flag)
+                {
+                    continue;
+                }
+                int score = (GetFirstTeam(id) ? 200 : 0) + (PlayerData.IsGoalKeeper(id) == keeper ? 100 : 0) + GetRatingQuick(id);
+                if (score > bestScore)
+                {
+                    best = id;
+                    bestScore = score;
+                }
+            }
+            tactics.lineUp[slot] = best;
+
+            cInstructions inst = tactics.inst;
+            if (inst.captainid == playerID) inst.captainid = best;
+            if (inst.penaltytakerid == playerID) inst.penaltytakerid = best;
+            if (inst.deadballtakerleftid == playerID) inst.deadballtakerleftid = best;
+            if (inst.deadballtakerrightid == playerID) inst.deadballtakerrightid = best;
+            if (inst.cornertakerleftid == playerID) inst.cornertakerleftid = best;
+            if (inst.cornertakerrightid == playerID) inst.cornertakerrightid = best;
         }
 
         public static void RemoveInvalidPlayersFromLineup(int playerID, bool flag)
         {
-            throw new NotImplementedException();
+            // The player has left (or is leaving) the managed club: out of its line-up.
+            SwapDepartingPlayerFromLineup(playerID, flag);
         }
 
         public static bool IsOnShortList(int playerID)

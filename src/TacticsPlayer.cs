@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace cyberio
 {
@@ -17,19 +18,40 @@ namespace cyberio
         public bool isOnFormationLeft;
         public GameObject dragDropElement;
 
+        /// <summary>
+        /// A new shirt from the prefab under parent. The shirt itself (PlayerShirt, with its
+        /// DragDropElement) is what a drag moves.
+        /// </summary>
         public static TacticsPlayer CreateNew(int playerID, Transform parent, TacticsUsage usage)
         {
-            throw new NotImplementedException();
+            GameObject playerObject = (GameObject)Instantiate(Resources.Load("Tactics/TacticsPlayer"), parent, false);
+            playerObject.name = "Player" + playerID;
+
+            TacticsPlayer tacticsPlayer = playerObject.GetComponent<TacticsPlayer>();
+            tacticsPlayer.playerID = playerID;
+            tacticsPlayer.usedFor = usage;
+            tacticsPlayer.dragDropElement = playerObject.transform.Find("PlayerShirt").gameObject;
+            return tacticsPlayer;
         }
 
         public void HideRoleArrow()
         {
-            throw new NotImplementedException();
+            transform.Find("RoleArrow").gameObject.SetActive(false);
         }
 
+        /// <summary>
+        /// Shows the arrow of the role's movement; no role, no arrow.
+        /// </summary>
         public void SetRoleArrowSprite(Tactics.PlayerRoles role)
         {
-            throw new NotImplementedException();
+            if (role == Tactics.PlayerRoles.EMPTY)
+            {
+                HideRoleArrow();
+                return;
+            }
+            GameObject roleArrow = transform.Find("RoleArrow").gameObject;
+            roleArrow.GetComponent<Image>().sprite = Resources.Load<Sprite>("Tactics/RoleArrows/" + role);
+            roleArrow.SetActive(true);
         }
     }
 }
