@@ -180,12 +180,33 @@ namespace cyberio
 
         public static short GetNumberOfLeagueGamesPlayed(short clubID)
         {
-            throw new NotImplementedException();
+            // From the club's row of its league table this season; 0 in none.
+            foreach (League league in Game.instance.g_season.Leagues)
+            {
+                int index = Array.IndexOf(league.ClubID, clubID);
+                if (index != -1 && index < league.NumClubs)
+                {
+                    return league.GamesPld[index];
+                }
+            }
+            return 0;
         }
 
         public static int GetNumberOfGames(short clubID, DateTime startDate, DateTime endDate)
         {
-            throw new NotImplementedException();
+            // The club's fixtures from startDate up to (not including) endDate, in any competition.
+            int games = 0;
+            foreach (FixtureSet set in Game.instance.g_season.Schedule.schedule.List)
+            {
+                foreach (Fixture fixture in set.Fixtures)
+                {
+                    if (fixture.Time >= startDate && fixture.Time < endDate && Fixture.IsFixtureForClub(fixture, clubID))
+                    {
+                        games++;
+                    }
+                }
+            }
+            return games;
         }
 
         public static List<ClubScheduleInfo> GetSchedule(short clubID)
@@ -265,17 +286,81 @@ namespace cyberio
 
         public static int GetCurrentInjuryCount(short clubID)
         {
-            throw new NotImplementedException();
+            return GetPlayers(clubID).FindAll(playerID => Player.IsInjured(playerID, Game.instance.CurrentDate)).Count;
         }
 
         public static Dictionary<int, PlayerStats> GetCurrentSeasonStats(short clubID, DateTime startDate, DateTime endDate)
         {
-            throw new NotImplementedException();
+            // The club's players' appearances, goals and mean performance in the played fixtures
+            // from startDate up to (not including) endDate (possession[0] is 0 until played).
+            Dictionary<int, PlayerStats> stats = new Dictionary<int, PlayerStats>();
+            Dictionary<int, int> performanceTotals = new Dictionary<int, int>();
+            foreach (FixtureSet set in Game.instance.g_season.Schedule.schedule.List)
+            {
+                foreach (Fixture fixture in set.Fixtures)
+                {
+                    if (fixture.Time < startDate || fixture.Time >= endDate || fixture.possession[0] == 0 || !Fixture.IsFixtureForClub(fixture, clubID))
+                    {
+                        continue;
+                    }
+                    bool home = fixture.clubid[0] == clubID;
+                    int[] playerIDs = home ? fixture.tm1_playerid : fixture.tm2_playerid;
+                    byte[] performances = home ? fixture.tm1_performance : fixture.tm2_performance;
+                    short[] started = home ? fixture.tm1_timestarted : fixture.tm2_timestarted;
+                    for (int i = 0; i < playerIDs.Length; i++)
+                    {
+                        // -1: on the bench all game.
+                        if (playerIDs[i] <= 0 || started[i] < 0)
+                        {
+                            continue;
+                        }
+                        PlayerStats ps;
+                        if (!stats.TryGetValue(playerIDs[i], out ps))
+                        {
+                            ps = new PlayerStats { ClubID = clubID, Season = Game.instance.g_season.SeasonID };
+                            stats.Add(playerIDs[i], ps);
+                            performanceTotals.Add(playerIDs[i], 0);
+                        }
+                        if (started[i] == 0)
+                        {
+                            ps.App++;
+                        }
+                        else
+                        {
+                            ps.SubApp++;
+                        }
+                        if (fixture.manofmatch == playerIDs[i])
+                        {
+                            ps.MoM++;
+                        }
+                        performanceTotals[playerIDs[i]] += performances[i];
+                        ps.AvP = (float)performanceTotals[playerIDs[i]] / (ps.App + ps.SubApp);
+                    }
+                    foreach (Goal goal in fixture.goal)
+                    {
+                        if (stats.ContainsKey(goal.playerid))
+                        {
+                            stats[goal.playerid].GS++;
+                        }
+                    }
+                }
+            }
+            return stats;
         }
 
         public static ClubMinMaxRating GetPlayersMaxMinRating(short clubID, int firstIndex, int lastIndex)
         {
-            throw new NotImplementedException();
+            // The highest and lowest rating among the squad's players ranked firstIndex to lastIndex
+            // (from 0, best first); both 0 when the squad has none there.
+            List<int> ratings = GetPlayers(clubID).ConvertAll(p => (int)Player.GetRatingQuick(p));
+            ratings.Sort((a, b) => b.CompareTo(a));
+            ClubMinMaxRating range = new ClubMinMaxRating();
+            if (firstIndex < ratings.Count)
+            {
+                range.Max = ratings[firstIndex];
+                range.Min = ratings[Math.Min(lastIndex, ratings.Count - 1)];
+            }
+            return range;
         }
 
         public static byte GetAverageRating(short clubID)
@@ -334,17 +419,30 @@ namespace cyberio
 
         public static int GetClubsLeagueReputation(short clubID)
         {
-            throw new NotImplementedException();
+            // The mean reputation (1-20) of the clubs of the club's league.
+            List<short> clubs = Game.instance.g_LeagueData[GetLeagueDataId(clubID)].ClubIDs;
+            if (clubs.Count == 0)
+            {
+                return GetReputation(clubID);
+            }
+            int total = 0;
+            foreach (short club in clubs)
+            {
+                total += GetReputation(club);
+            }
+            return (int)Math.Round((double)total / clubs.Count);
         }
 
         public static int GetSizeOfClub(short clubID)
         {
-            throw new NotImplementedException();
+            // The club's standing on the 1-10 scale of staff ratings (Staff.ProcessTransfers): half
+            // its reputation, rounded up.
+            return (GetReputation(clubID) + 1) / 2;
         }
 
         public static int GetAttendance(short clubID, DateTime date)
         {
-            throw new NotImplementedException();
+            return Economy.CalcClubAttendance(clubID, date);
         }
 
         public static int GetWages(short clubID)
@@ -365,17 +463,60 @@ namespace cyberio
 
         public static int GetTakeoverPrice(short clubID)
         {
-            throw new NotImplementedException();
+            // Credits: 50 for each point of reputation and 10 for each point of average rating,
+            // rounded to the nearest 50.
+            int price = GetReputation(clubID) * 50 + GetAverageRating(clubID) * 10;
+            return Helpers.toNearest(price, 50);
         }
 
         public static int GetExpectedLeagueObjective(short clubID, int leagueDataID)
         {
-            throw new NotImplementedException();
+            // The board's objective (the board-expectation-N texts) by the club's rank in the
+            // league by top-fifteen rating, as Game.CalculateBoardExpectations sets it for the
+            // managed club: 1 win the league, 2 top quarter, 3 mid-table, 4 avoid relegation,
+            // 5 promotion.
+            LeagueData leagueData = Game.instance.g_LeagueData[leagueDataID];
+            int rating = GetTopFifteenTeamRating(clubID);
+            int rank = 1;
+            foreach (short other in leagueData.ClubIDs)
+            {
+                if (other != clubID && GetTopFifteenTeamRating(other) > rating)
+                {
+                    rank++;
+                }
+            }
+            int count = leagueData.ClubIDs.Count;
+            if (rank == 1)
+            {
+                return 1;
+            }
+            if (rank <= Math.Floor(count / 4.0))
+            {
+                return leagueData.Division > 1 ? 5 : 2;
+            }
+            if (rank <= Math.Floor(count / 4 * 3.0))
+            {
+                return 3;
+            }
+            return 4;
         }
 
         public static int GetExpectedLeaguePosition(int objective, int leagueDataID)
         {
-            throw new NotImplementedException();
+            // The lowest place (from 1) that meets the objective of GetExpectedLeagueObjective.
+            int count = Game.instance.g_LeagueData[leagueDataID].ClubIDs.Count;
+            switch (objective)
+            {
+                case 1:
+                    return 1;
+                case 2:
+                case 5:
+                    return Math.Max(1, count / 4);
+                case 3:
+                    return Math.Max(1, count / 4 * 3);
+                default:
+                    return Math.Max(1, count - count / 4);
+            }
         }
 
         public static short GetExpectedCupPosition(short clubID, Cup cup)
@@ -396,7 +537,19 @@ namespace cyberio
 
         public static void CalculateExpectedNumGames(short clubID)
         {
-            throw new NotImplementedException();
+            // The games of the month that each player expects to play (Game.g_playersExpectedGames,
+            // read by ProcessClubMorale): every one for the best eleven by rating, half for the
+            // next seven, none for the rest.
+            DateTime now = Game.instance.CurrentDate;
+            DateTime monthStart = new DateTime(now.Year, now.Month, 1);
+            int games = GetNumberOfGames(clubID, monthStart, monthStart.AddMonths(1));
+            List<int> players = GetPlayers(clubID);
+            players.Sort(CustomSort.SortByRatingDesc);
+            Game.instance.g_playersExpectedGames = new Dictionary<int, int>();
+            for (int i = 0; i < players.Count; i++)
+            {
+                Game.instance.g_playersExpectedGames[players[i]] = i < 11 ? games : (i < 18 ? games / 2 : 0);
+            }
         }
 
         public static void ProcessClubMorale(short clubID, List<int> players)

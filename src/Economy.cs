@@ -32,7 +32,15 @@ namespace cyberio
 
         public static int CalcMatchAttendance(short homeClubID, short awayClubID, DateTime date)
         {
-            throw new NotImplementedException();
+            // The home crowd, a tenth of the away club's following and a fifth more for a derby, as
+            // far as the home stadium holds them.
+            double attendance = CalcClubPotentialAttendance(homeClubID, date) + CalcClubPotentialAttendance(awayClubID, date) / 10.0;
+            if (Club.AreRivals(homeClubID, awayClubID))
+            {
+                attendance *= 1.2;
+            }
+            int capacity = StadiumData.GetSize(Club.GetStadiumDataID(homeClubID));
+            return Math.Min(capacity, (int)attendance);
         }
 
         public static int CalcLeagueAveAttendance(int leagueDataID)
@@ -74,12 +82,17 @@ namespace cyberio
 
         public static double CalcSponsorshipMoney(short clubID, DateTime date)
         {
-            throw new NotImplementedException();
+            // A week's sponsorship: three tenths of a full gate, as the weekly accounts book it
+            // (Game.Continue).
+            return CalcClubAttendance(clubID, date) * CalcClubTicketPrice(clubID, date) * 0.3;
         }
 
         public static double CalcChairmanInjection(short clubID, DateTime date)
         {
-            throw new NotImplementedException();
+            // The chairman's money for a year: a year's wage bill, in proportion to the club's
+            // reputation (out of 20). ManagedClub.NewSeason pays a quarter of it each season.
+            double yearlyWages = Club.GetWages(clubID) * 52.0;
+            return Helpers.RoundMonetaryValue(yearlyWages * Club.GetReputation(clubID) / 20.0);
         }
 
         public static double CalcStartBalance(short clubID, DateTime date)
