@@ -216,6 +216,18 @@ namespace cyberio
             GameStart();
         }
 
+        // The free pack's timer: the pack is there again once the server's clock (this one plus
+        // serverTimeDifference) has passed freePackDate.
+        void Update()
+        {
+            if (freePackState == PackState.Offline)
+            {
+                return;
+            }
+            int serverTime = (int)(DateTime.UtcNow - epochStart).TotalSeconds + serverTimeDifference;
+            freePackState = serverTime >= freePackDate ? PackState.PackAvailable : PackState.WaitForNextPack;
+        }
+
         // Signs in to Google Play once a run (on Android), then syncs with the server.
         public void GameStart()
         {
@@ -349,19 +361,31 @@ namespace cyberio
             throw new NotImplementedException();
         }
 
+        // A verified VIP purchase: VIP doubles the rewards from here on; the badge flies into the shop.
         public void AddVIP(GameObject source)
         {
-            throw new NotImplementedException();
+            VIP = 1;
+            ui.updateBottomBar();
+            if (source != null)
+            {
+                ui.DrawVIPFlying(source);
+            }
         }
 
+        // Credits given by a verified purchase or a reward that the server has added to its balance.
         public void AddSMCredits(int credits, GameObject source = null)
         {
-            throw new NotImplementedException();
+            SMCredits += credits;
+            if (source != null && credits > 0)
+            {
+                ui.DrawCreditsFlying(source);
+            }
         }
 
+        // The balance that the server answered with; the callers redraw the bars.
         public void SaveSMCreditValue(int credits)
         {
-            throw new NotImplementedException();
+            SMCredits = credits;
         }
 
         public void SetFacebookConnectFreePackClaimed()

@@ -30,8 +30,9 @@ namespace cyberio
         {
             transform.Find("TeamName").GetComponent<Text>().text = Club.GetName(clubID);
 
+            // Run by Game, which stays active: the shop hides the bar on mobile (UI.ScreenSpecifics).
             string logoName = Game.instance.g_ClubData[clubID].LogoFilename;
-            StartCoroutine(Game.instance.LoadImage(Helpers.GetClubImageUrl(logoName), logoName, transform.Find("ClubLogo/ClubLogo-Img").GetComponent<Image>(), Game.instance.cachedClubImages, "SM2019_club_image_cache", "https://logo-cdn.example/images/logos/clubs/"));
+            Game.instance.StartCoroutine(Game.instance.LoadImage(Helpers.GetClubImageUrl(logoName), logoName, transform.Find("ClubLogo/ClubLogo-Img").GetComponent<Image>(), Game.instance.cachedClubImages, "SM2019_club_image_cache", "https://logo-cdn.example/images/logos/clubs/"));
         }
     }
 }
