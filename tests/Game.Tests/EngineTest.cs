@@ -2,6 +2,7 @@
 // server stand-in running in-process.
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using Example;
 using GameServer;
 using UnityEngine;
@@ -15,7 +16,7 @@ namespace Game.Tests
     {
         protected const string StartScreen = "GameCanvas/StartScreen/";
         readonly string folder = Path.Combine(Path.GetTempPath(), "engine-test-" + Guid.NewGuid().ToString("N"));
-        readonly Server server;
+        Server server;
 
         protected EngineTest()
         {
@@ -44,6 +45,18 @@ namespace Game.Tests
             for (int i = 0; i < 120 && !Host.Shown("GameCanvas/overviewScreen/OverviewContainer2/Position"); i++) Host.Wait(0.5f);
             Assert.Empty(Host.Errors);
             return cyberio.Game.GetCurrentUserClubID();
+        }
+
+        // The server stand-in's state changed as its operator would: stopped, state.json edited, started again
+        // at the same address.
+        protected void EditServerState(Action<JsonNode> edit)
+        {
+            string url = server.Url, data = server.DataFolder, file = server.StateFile;
+            server.Dispose();
+            JsonNode state = JsonNode.Parse(File.ReadAllText(file));
+            edit(state);
+            File.WriteAllText(file, state.ToJsonString());
+            server = Server.Start(url, data);
         }
 
         // A click as the host's "click" command makes it: then a second of frames.

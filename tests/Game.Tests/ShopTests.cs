@@ -1,0 +1,80 @@
+// The shop through the host: store purchases end unpaid, and credit spends go through only within the balance
+// that the server stand-in keeps.
+using System.Linq;
+using Example;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ShopTests : EngineTest
+    {
+        const string Shop = "GameCanvas/shopScreen/";
+        const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
+
+        static void OpenShopTab(string tab)
+        {
+            if (Host.Shown(Modal)) Click(Modal + "LimitedTimeShopOffer(Clone)/TopPanel/CloseBtn");
+            Click("OverlayCanvas/SideBar/Menu/Panel/Shop");
+            Click("OverlayCanvas/SideBar/ShopTabs/" + tab);
+        }
+
+        [Fact]
+        public void CreditPackPurchaseEndsUnpaid()
+        {
+            StartCareer();
+            OpenShopTab("Credits");
+            Assert.Contains(Shop + "Credits/Credits2/Amount  \"1,325\"\n", Host.Show());
+
+            // The store declines: the confirm modal closes and no credits come.
+            Click(Shop + "Credits/Credits2/BuyBtn");
+            Click(Modal + "ConfirmModal(Clone)/BottomPanel/ConfirmBtn");
+            Assert.False(Host.Shown(Modal));
+            Assert.Equal(0, cyberio.Game.instance.SMCredits);
+
+            // A purchase that the store completes goes to the server, which verifies none: the game says so.
+            string receipt = "{\"Payload\":\"{\\\"json\\\":\\\"{\\\\\\\"purchaseToken\\\\\\\":\\\\\\\"token-1\\\\\\\"}\\\"}\"}";
+            UnityEngine.EngineHost.Run(() => UnityPurchasing.CompletePurchaseForTest("cyberio_credits_2", receipt, "order-1"));
+            Host.Wait(1f);
+            Assert.Contains("GameCanvas/Toast/Text  \"Your purchase could not be verified.\"\n", Host.Show());
+            Assert.Equal(0, cyberio.Game.instance.SMCredits);
+            Assert.Equal("0", Host.Show().Split('\n').First(l => l.StartsWith("OverlayCanvas/BottomBar/CurrencyBar/SMCredits/CoinAmount")).Split('"')[1]);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void ClubPointsAreBoughtOnlyWithinTheBalance()
+        {
+            // The operator gives the customer 200 credits; the new career's account data brings them.
+            EditServerState(state => state["Customers"][0]["Credits"] = 200);
+            StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            Assert.Equal(200, game.SMCredits);
+            int points = game.ClubPoints;
+
+            // 275 credits is more than the balance: refused, nothing spent.
+            OpenShopTab("Points");
+            Click(Shop + "Points/Points2/BuyBtn");
+            Click(Modal + "ConfirmModal(Clone)/BottomPanel/ConfirmBtn");
+            Assert.Contains(Modal + "ConfirmModal(Clone)/BottomPanel/ModalText  \"You do not have enough credits.\"\n", Host.Show());
+            Assert.Equal(200, game.SMCredits);
+            Assert.Equal(points, game.ClubPoints);
+            Click(Modal + "ConfirmModal(Clone)/BottomPanel/CancelBtn");
+
+            // 125 credits for one club point goes through and the server's balance drops.
+            Click(Shop + "Points/Points1/BuyBtn");
+            Click(Modal + "ConfirmModal(Clone)/BottomPanel/ConfirmBtn");
+            Assert.Equal(75, game.SMCredits);
+            Assert.Equal(points + 1, game.ClubPoints);
+            Assert.Contains("OverlayCanvas/BottomBar/CurrencyBar/SMCredits/CoinAmount  \"75\"\n", Host.Show());
+
+            // Now the server refuses 125 more, though a stale balance in the game would allow it.
+            game.SaveSMCreditValue(200);
+            Click(Shop + "Points/Points1/BuyBtn");
+            Click(Modal + "ConfirmModal(Clone)/BottomPanel/ConfirmBtn");
+            Assert.Contains(Modal + "ConfirmModal(Clone)/BottomPanel/ModalText  \"You do not have enough credits.\"\n", Host.Show());
+            Assert.Equal(points + 1, game.ClubPoints);
+            Assert.Empty(Host.Errors);
+        }
+    }
+}
