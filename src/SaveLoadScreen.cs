@@ -36,9 +36,16 @@ namespace cyberio
             loadGame = isLoadGame;
         }
 
+        // While an upload runs, no other cloud copy can start.
         public static void disableCloudSlotButtons()
         {
-            throw new NotImplementedException();
+            foreach (Button button in instance.GetComponentsInChildren<Button>())
+            {
+                if (button.name == "CloudBtn" || button.name == "RestoreBtn")
+                {
+                    button.interactable = false;
+                }
+            }
         }
 
         public void drawSaveSlots()
@@ -92,8 +99,28 @@ namespace cyberio
                 slotBtn.transform.Find("Text").GetComponent<Text>().text = loadGame ? Translation.GetText("Load-Game") : newGame ? Translation.GetText("select") : Translation.GetText("save");
                 slotBtn.onClick.AddListener(() => { SlotSelected(slot); });
 
+                // A used slot can be deleted, or backed up to the cloud slot of the same number.
+                Button deleteBtn = row.transform.Find("DeleteBtn").GetComponent<Button>();
+                deleteBtn.gameObject.SetActive(used);
+                deleteBtn.transform.Find("Text").GetComponent<Text>().text = Translation.GetText("delete");
+                deleteBtn.onClick.AddListener(() => {
+                    Save.DeleteSaveGame(slot);
+                    drawSaveSlots();
+                });
+
+                Button cloudBtn = row.transform.Find("CloudBtn").GetComponent<Button>();
+                cloudBtn.gameObject.SetActive(used);
+                cloudBtn.interactable = true;
+                cloudBtn.transform.Find("Text").GetComponent<Text>().text = Translation.GetText("save-to-cloud");
+                cloudBtn.onClick.AddListener(() => {
+                    UI.GetInstance().ShowGenericLoading();
+                    Save.CopySaveToCloud(slot, slot);
+                });
+
                 row.SetActive(true);
             }
+
+            Save.GetAndDrawCloudSaveSlotMetadata();
         }
 
         void SlotSelected(int slot)
@@ -117,9 +144,43 @@ namespace cyberio
             }
         }
 
+        // The server's copies: each can be restored into the local slot of the same number, or deleted.
         public void drawCloudSaveSlots(Dictionary<int, SaveMetadata> slotToMetaData)
         {
-            throw new NotImplementedException();
+            Transform content = transform.Find("BottomPanel/CloudScrollView/Content");
+            GameObject slotTemplate = content.Find("CloudSlot").gameObject;
+            slotTemplate.SetActive(false);
+
+            foreach (Transform child in content)
+            {
+                if (child.gameObject != slotTemplate)
+                {
+                    Destroy(child.gameObject);
+                }
+            }
+
+            foreach (KeyValuePair<int, SaveMetadata> cloudSlot in slotToMetaData)
+            {
+                int slot = cloudSlot.Key;
+
+                GameObject row = Instantiate(slotTemplate, content, false);
+                row.name = "CloudSlot" + slot;
+                row.transform.Find("Name").GetComponent<Text>().text = cloudSlot.Value.Name;
+                row.transform.Find("GameDate").GetComponent<Text>().text = Translation.GetText("Game-Date") + ": " + cloudSlot.Value.GameDate.ToString("dd/MM/yyyy");
+
+                Button restoreBtn = row.transform.Find("RestoreBtn").GetComponent<Button>();
+                restoreBtn.transform.Find("Text").GetComponent<Text>().text = Translation.GetText("update-button");
+                restoreBtn.onClick.AddListener(() => { Save.GetFileFromCloud(slot, slot); });
+
+                Button deleteBtn = row.transform.Find("DeleteBtn").GetComponent<Button>();
+                deleteBtn.transform.Find("Text").GetComponent<Text>().text = Translation.GetText("delete");
+                deleteBtn.onClick.AddListener(() => {
+                    Save.DeleteFromCloud(slot);
+                    Destroy(row);
+                });
+
+                row.SetActive(true);
+            }
         }
     }
 }

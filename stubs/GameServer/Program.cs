@@ -111,14 +111,26 @@ namespace GameServer
                 string last = path.Length > 0 ? path[path.Length - 1] : string.Empty;
                 string folder = path.Length > 1 ? path[path.Length - 2] : string.Empty;
                 Dictionary<string, string> fields = ParseForm(request.Url.Query.TrimStart('?'));
-                if (request.HasEntityBody)
+                bool put = request.HttpMethod == "PUT" && (folder == "sm18saves" || folder == "cloud-saves");
+                if (request.HasEntityBody && !put)
                 {
                     using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
                         foreach (KeyValuePair<string, string> f in ParseForm(reader.ReadToEnd())) fields[f.Key] = f.Value;
                 }
 
                 JsonNode answer = null;
-                if (last == "sp-ajax19.php")
+                if (put)
+                {
+                    MemoryStream data = new MemoryStream();
+                    request.InputStream.CopyTo(data);
+                    lock (gate)
+                    {
+                        answer = PutCloudFile(folder, last, fields, data.ToArray());
+                        Save();
+                    }
+                    if (answer == null) { status = 404; answer = new JsonObject { ["success"] = false, ["error"] = "unknown save" }; }
+                }
+                else if (last == "sp-ajax19.php")
                 {
                     lock (gate)
                     {

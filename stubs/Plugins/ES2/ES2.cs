@@ -79,6 +79,13 @@ public static class ES2
         File.WriteAllBytes(FullPath(file), bytes);
     }
 
+    public static byte[] LoadRaw(string path)
+    {
+        string file, tag;
+        Split(path, out file, out tag);
+        return File.ReadAllBytes(FullPath(file));
+    }
+
     static string FullPath(string file)
     {
         Directory.CreateDirectory(UnityEngine.Application.persistentDataPath);

@@ -1,0 +1,60 @@
+// Save and load (Save.SaveGame, Save.LoadData from the start screen's Continue), slot deletion and the cloud backup
+// through the save/load modal, with the server stand-in in-process.
+using System.Collections.Generic;
+using System.Linq;
+using cyberio;
+using Example;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SaveTests : EngineTest
+    {
+        const string SaveLoad = "OverlayCanvas/ModalPanel(Clone)/SaveLoadModal(Clone)/BottomPanel/";
+        const string Position = "GameCanvas/overviewScreen/OverviewContainer2/Position";
+
+        static void OpenSaveLoadModal()
+        {
+            Click("OverlayCanvas/SideBar/Menu/Settings");
+            Click("OverlayCanvas/ModalPanel(Clone)/SettingsModal/BottomPanel/SettingsContents/Save/Button");
+        }
+
+        // What a career holds: the date, the club and its squad, every league table, the inbox and the accounts.
+        static List<string> Career()
+        {
+            cyberio.Game game = cyberio.Game.instance;
+            ManagedClub managed = game.ManagedClub[game.g_currUser];
+            short clubID = cyberio.Game.GetCurrentUserClubID();
+            List<string> state = new List<string> { game.CurrentDate.ToString("s"), clubID.ToString(), managed.Balance.ToString(), managed.TransferBudget.ToString() };
+            state.Add(string.Join(",", Club.GetPlayers(clubID).OrderBy(p => p)));
+            foreach (League league in game.g_season.Leagues)
+                state.Add(string.Join(",", league.ClubIX.Take(league.NumClubs).Select(ix => league.ClubID[ix] + ":" + league.GamesPld[ix] + ":" + league.GoalsFor[ix])));
+            state.AddRange(managed.messages.Select(m => m.Date.ToString("s") + " " + m.Text));
+            return state;
+        }
+
+        [Fact]
+        public void ACloudBackupIsRestoredIntoADeletedSlot()
+        {
+            string club = Club.GetName(StartCareer());
+            OpenSaveLoadModal();
+            Click(SaveLoad + "ScrollView/Content/Slot0/CloudBtn");
+            Host.Wait(1f);
+            Assert.Contains(SaveLoad + "CloudScrollView/Content/CloudSlot0/Name  \"" + club + "\"\n", Host.Show());
+
+            Click(SaveLoad + "ScrollView/Content/Slot0/DeleteBtn");
+            Assert.Equal(0, Save.GetNumSaveSlots());
+            Assert.Contains(SaveLoad + "ScrollView/Content/Slot0/Name  \"-\"\n", Host.Show());
+
+            Click(SaveLoad + "CloudScrollView/Content/CloudSlot0/RestoreBtn");
+            Assert.Equal(1, Save.GetNumSaveSlots());
+            Assert.Contains(SaveLoad + "ScrollView/Content/Slot0/Name  \"" + club + "\"\n", Host.Show());
+
+            // A cloud copy deleted is gone from the server's list too.
+            Click(SaveLoad + "CloudScrollView/Content/CloudSlot0/DeleteBtn");
+            Click(SaveLoad + "ScrollView/Content/Slot0/DeleteBtn");
+            Assert.False(Host.Shown(SaveLoad + "CloudScrollView/Content/CloudSlot0"));
+            Assert.Empty(Host.Errors);
+        }
+    }
+}
