@@ -133,6 +133,18 @@ namespace Example
                 Unassigned(mc, "playerProfileScreen", "inboxScreen");
             });
 
+            // The squad screen: its list panel holds the row template, and SquadList makes a row for each player
+            // that the panel does not hold yet.
+            EngineHost.Prefab("Screens/squadScreen", go =>
+            {
+                go.AddComponent<Squad>();
+                GameObject container = Child(go, "SquadContainer");
+                foreach (string header in new[] { "PlayerGeneralHeaders", "PlayerStatslHeader", "PlayerAttrlHeader", "PlayerContractHeader" })
+                    Child(container, header);
+                GameObject row = Child(EngineHost.Filled(Child(Child(container, "ScrollView"), "SquadPanel")), "PlayerRow");
+                Child(Child(Child(Child(row, "PlayerContent"), "PlayerCondition"), "progbar"), "Image");
+            });
+
             // The mobile prefab's own references: the debug tools screen and the overlays it adds.
             GameObject debugTools = EngineHost.Prefab("PrefabControllerMobile/DebugTools", go => go.SetActive(false));
             GameObject sceneBackground = EngineHost.Prefab("PrefabControllerMobile/SceneBackground", go => go.AddComponent<Image>());

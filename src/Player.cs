@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace cyberio
 {
@@ -191,7 +192,15 @@ namespace cyberio
 
         public static Color GetPositionColour(int playerID)
         {
-            throw new NotImplementedException();
+            // The colour of the line of his key position: keeper, defence, midfield, attack.
+            int position = GetPosition(playerID, true);
+            if ((position & Constants.CONST_POSITION_MASK_GK) != 0)
+                return Helpers.HexToColour("F2C12EFF");
+            if ((position & Constants.CONST_POSITION_MASK_FWD) != 0)
+                return Helpers.HexToColour("E8463AFF");
+            if ((position & Constants.CONST_POSITION_MASK_MID) != 0)
+                return Helpers.HexToColour("3CB44BFF");
+            return Helpers.HexToColour("2F8FE0FF");
         }
 
         public static byte GetRating(int playerID)
@@ -384,7 +393,22 @@ namespace cyberio
         /// </summary>
         public static string GetPlayerInfoString(int playerID, int clubID, GameObject row)
         {
-            throw new NotImplementedException();
+            // Injured, banned for the next fixture, out on loan, or listed for a transfer or a
+            // loan; the first that holds, else nothing.
+            string info = string.Empty;
+            NextFixtureInfo nextFixture = Game.instance.GetNextFixture((short)clubID);
+            if (IsInjured(playerID, Game.instance.CurrentDate))
+                info = Translation.GetText("injured");
+            else if (nextFixture != null && IsSuspended(playerID, GetAssociationID(playerID), nextFixture.fixture.competitiontype, nextFixture.fixture.competitionid))
+                info = Translation.GetText("suspended");
+            else if (GetClubID(playerID) != clubID)
+                info = Translation.GetText("on-loan");
+            else if (Transfers.IsOnTransferList(playerID))
+                info = Translation.GetText("transfer-listed");
+            else if (Transfers.IsOnLoanList(playerID))
+                info = Translation.GetText("loan-listed");
+            row.transform.Find("PlayerContent/PlayerInfo").GetComponent<Text>().text = info;
+            return info;
         }
 
         public static byte GetFitness(int playerID)
@@ -746,7 +770,24 @@ namespace cyberio
 
         public static int GetValue(int playerID, bool flag, DateTime date)
         {
-            throw new NotImplementedException();
+            // What a club would take for him: two years of the wages his rating earns at his club's
+            // level, more for a young player who will grow past his rating, less for one past 30.
+            if (date == DateTime.MinValue)
+            {
+                date = Game.instance.CurrentDate;
+            }
+            double value = CalcWages(playerID, GetClubID(playerID), date) * 52.0 * 2;
+            int age = GetAge(playerID);
+            int growth = GetPotential(playerID) - GetRating(playerID, date);
+            if (age < 24 && growth > 0)
+            {
+                value *= 1 + growth / 20.0;
+            }
+            else if (age > 30)
+            {
+                value *= Math.Max(0.2, 1 - (age - 30) * 0.15);
+            }
+            return Helpers.RoundMonetaryValue(value);
         }
 
         public static int GetValueForShop(int playerID, DateTime date)

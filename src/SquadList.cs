@@ -951,8 +951,14 @@ namespace cyberio {
             panel = newPanel;
         }
 
+        /// <summary>
+        /// Makes the player's row the selected one; his photo is drawn when he has one.
+        /// </summary>
         public void SelectPlayerRow(int playerID) {
-            throw new NotImplementedException();
+            Transform row = panel.transform.Find("Player" + playerID);
+            SelectedRow = row != null ? row.gameObject : null;
+            selectedPlayerID = playerID;
+            drawPlayerImage = playerPhotoFileNames.TryGetValue(playerID, out selectedPhotoFileName);
         }
     }
 

@@ -10,7 +10,10 @@ namespace UnityEngine
     //   RegisterScene(buildIndex, name, build)  a scene: `build` makes its root objects (Awake/OnEnable run after it returns)
     //   RegisterResource(path, asset)           an asset that Resources.Load(path) returns
     //   Prefab(path, build) -> GameObject       builds a prefab (kept out of the scene, no messages) and registers it;
-    //                                           its objects are placeholders: they make missing children and components
+    //                                           its objects are placeholders: they make missing children and components,
+    //                                           except those that build passes to Filled(go)
+    //   Filled(go) -> GameObject                a prefab's object that the code fills itself (a list's content): it makes
+    //                                           no missing children, so the code finds none of the entries it has not made
     //   LoadScene(buildIndex)                   loads a scene now (boot)
     //   Frame()                                 runs a frame; each advances game time by FrameTime (fixed, so runs repeat)
     //   Run(action)                             runs host code (a click) as an event handler: exceptions are logged
@@ -49,10 +52,13 @@ namespace UnityEngine
             Engine.BeginBatch();
             try { build(root); }
             finally { Engine.EndBatch(null); }
-            foreach (Transform t in root.tf.Descendants()) t.go.placeholder = true;
+            foreach (Transform t in root.tf.Descendants()) t.go.placeholder = !filled.Contains(t.go);
+            filled.Clear();
             RegisterResource(path, root);
             return root;
         }
+        static readonly HashSet<GameObject> filled = new HashSet<GameObject>();
+        public static GameObject Filled(GameObject go) { filled.Add(go); return go; }
         internal static GameObject NewAsset(string name, bool rect)
         {
             GameObject go = new GameObject(name, rect);
