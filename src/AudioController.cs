@@ -15,6 +15,7 @@ namespace cyberio
 
         public SoundToPlay backgroundMusic;
         public bool musicOn;
+        public int buttonClickSounds;
 
         void Awake()
         {
@@ -27,9 +28,13 @@ namespace cyberio
             changeVolume(PlayerPrefs.GetInt("Music") == 1);
         }
 
+        // The button click sound, when sound effects are on (SFX 0); no sound plays in this world.
         public void PlayButtonOnclick()
         {
-            throw new NotImplementedException();
+            if (PlayerPrefs.GetInt("SFX") == 0)
+            {
+                buttonClickSounds++;
+            }
         }
 
         public void changeVolume(bool on)

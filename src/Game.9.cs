@@ -289,6 +289,8 @@ namespace cyberio
             PlayerPrefs.SetString("prefservercid", customer["CustomerID"]);
             PlayerPrefs.SetString("prefserversaveslots", customer["SaveSlots"]);
             PlayerPrefs.SetString("prefofferdate", customer["OfferDate"]);
+            // "0" while the account has no Facebook login yet: the connect modal then claims the login reward.
+            PlayerPrefs.SetString("prefpreviousfacebookid", customer["FacebookID"]);
             VIP = customer["VIP"].AsInt;
             SMCredits = customer["Credits"].AsInt;
             GiftsWaiting = Convert.ToInt32((string)customer["GiftsWaiting"]);

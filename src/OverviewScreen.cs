@@ -38,6 +38,31 @@ namespace cyberio
                 inboxTab.onClick.AddListener(() => ShowTab(true));
                 facilitiesTab.onClick.AddListener(() => ShowTab(false));
             }
+
+            DrawRewards();
+        }
+
+        // The reward slots: the free pack, and Facebook (connect for its reward; once connected, the friends
+        // leaderboard with the gifts waiting, as FacebookManager's login callbacks leave them).
+        void DrawRewards()
+        {
+            Button freePack = transform.Find("Rewards/Slots/FreePack").GetComponent<Button>();
+            freePack.onClick.RemoveAllListeners();
+            freePack.onClick.AddListener(() => ModalController.Instance().ShowFreeBonusModal());
+
+            bool connected = PlayerPrefs.HasKey("preffacebookid") && PlayerPrefs.GetString("preffacebookid").ToLower() != "0";
+            Button facebook = transform.Find("Rewards/Slots/Facebook").GetComponent<Button>();
+            facebook.gameObject.SetActive(!connected);
+            facebook.onClick.RemoveAllListeners();
+            facebook.onClick.AddListener(() => ModalController.Instance().ConnectToFacebookModal());
+
+            Button addFriends = transform.Find("Rewards/Slots/AddFriends").GetComponent<Button>();
+            addFriends.gameObject.SetActive(connected && !Game.isDesktop);
+            addFriends.transform.Find("Image/Title").GetComponent<Text>().text = Translation.GetText("friends-leaderboard");
+            addFriends.onClick.RemoveAllListeners();
+            addFriends.onClick.AddListener(() => ModalController.Instance().FacebookInviteModal());
+            addFriends.transform.Find("ball").gameObject.SetActive(Game.instance.GiftsWaiting > 0);
+            addFriends.transform.Find("ball/MessageBlob/Text").GetComponent<Text>().text = Game.instance.GiftsWaiting.ToString();
         }
 
         void ShowTab(bool inbox)

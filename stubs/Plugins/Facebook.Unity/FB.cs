@@ -1,5 +1,6 @@
-// Stand-in for the Facebook SDK: signs in one local user (the machine's user name) and answers the Graph
-// queries the game makes about that user from a small local graph (no friends, no requests). Events are taken
+// Stand-in for the Facebook SDK: signs in one local user (the setting FACEBOOK_USER, else the machine's user name)
+// and answers the Graph queries the game makes about that user from a small local graph: the user's friends are the
+// local users that the setting FACEBOOK_FRIENDS names (comma-separated), ids "local-NAME"; no requests. Events are taken
 // and dropped; dialogs (share, app requests) end cancelled, and canvas payments are declined.
 using System;
 using System.Collections.Generic;
@@ -60,7 +61,7 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            string userId = "local-" + Environment.UserName;
+            string userId = "local-" + UserName;
             AccessToken.CurrentAccessToken = new AccessToken { UserId = userId, TokenString = "local-token-" + userId };
             if (callback != null) callback(new Result { ResultDictionary = new Dictionary<string, object> { { "user_id", userId } } });
         }
@@ -84,8 +85,18 @@ namespace Facebook.Unity
             {
                 string userId = AccessToken.CurrentAccessToken.UserId;
                 result.ResultDictionary["id"] = userId;
-                result.ResultDictionary["name"] = Environment.UserName;
-                result.ResultDictionary["picture"] = new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", string.Empty } } } };
+                result.ResultDictionary["name"] = UserName;
+                result.ResultDictionary["picture"] = Picture(userId);
+            }
+            else if (path == "me/friends")
+            {
+                var friends = new List<object>();
+                foreach (string name in (Environment.GetEnvironmentVariable("FACEBOOK_FRIENDS") ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    string id = "local-" + name.Trim();
+                    friends.Add(new Dictionary<string, object> { { "id", id }, { "name", name.Trim() }, { "picture", Picture(id) } });
+                }
+                result.ResultDictionary["data"] = friends;
             }
             else if (path.EndsWith("/picture"))
             {
@@ -96,6 +107,21 @@ namespace Facebook.Unity
                 result.ResultDictionary["data"] = new List<object>();
             }
             callback(result);
+        }
+
+        static string UserName
+        {
+            get
+            {
+                string name = Environment.GetEnvironmentVariable("FACEBOOK_USER");
+                return string.IsNullOrEmpty(name) ? Environment.UserName : name;
+            }
+        }
+
+        // A picture that is never fetched: the "/ID/picture" query has none to give.
+        static Dictionary<string, object> Picture(string userId)
+        {
+            return new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", "local-picture/" + userId + ".png" } } } };
         }
 
         public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds, int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback = null)

@@ -1,4 +1,5 @@
-// Stand-in for Google Play Games: Authenticate signs in one local user (the machine's user name) and
+// Stand-in for Google Play Games: Authenticate signs in one local user (the setting PLAY_GAMES_USER, else the
+// machine's user name) and
 // Activate makes the platform Social.Active, so Social.localUser is that user.
 using System;
 using UnityEngine;
@@ -52,8 +53,10 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            user.id = "g-local-" + Environment.UserName;
-            user.userName = Environment.UserName;
+            string name = Environment.GetEnvironmentVariable("PLAY_GAMES_USER");
+            if (string.IsNullOrEmpty(name)) name = Environment.UserName;
+            user.id = "g-local-" + name;
+            user.userName = name;
             user.authenticated = true;
             callback(true);
         }
