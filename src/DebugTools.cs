@@ -4,9 +4,10 @@ namespace cyberio
 {
     public class DebugTools
     {
+        // The respawn log goes to the game's console log.
         public static void AddRespawnLogMessage(string message)
         {
-            throw new NotImplementedException();
+            Game.LogConsole(message);
         }
     }
 }

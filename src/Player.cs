@@ -20,6 +20,8 @@ namespace cyberio
         const int PEAK_AGE = 26;
         const int KEEPER_EXTRA_YEARS = 2;
         const int DECLINE_AFTER_PEAK_YEARS = 4;
+        // The age of a respawned player (as Transfers gives one to a club).
+        const int RESPAWN_AGE = 18;
         // Months before a contract ends that the managed club is warned.
         const int CONTRACT_WARNING_MONTHS = 4;
 
@@ -995,12 +997,35 @@ namespace cyberio
         /// </summary>
         public static void RetireAssoc(int associd, List<int> playersToRespawn)
         {
-            throw new NotImplementedException();
+            // Those who have reached their retirement age retire (status 1) and leave their club.
+            foreach (int playerID in Association.GetPlayerList(associd))
+            {
+                if (PlayerData.GetRetired(playerID) || GetAge(playerID) < GetRetirementAge(playerID))
+                {
+                    continue;
+                }
+
+                short clubID = GetClubID(playerID);
+                if (clubID != Club.NOCLUB)
+                {
+                    ClubPlayer.RemovePlayer(clubID, playerID);
+                    Game.instance.g_playerclub[playerID] = Club.NOCLUB;
+                }
+                Game.instance.g_PlayerData[playerID].Status = 1;
+                playersToRespawn.Add(playerID);
+            }
         }
 
+        /// <summary>
+        /// A new player of the same nationality and type (Generator.RespawnPlayer) enters the game
+        /// unsigned for each retired one, at the age a youth player turns professional.
+        /// </summary>
         public static void Respawn(List<int> playersToRespawn)
         {
-            throw new NotImplementedException();
+            foreach (int playerID in playersToRespawn)
+            {
+                Generator.RespawnPlayer(playerID, Game.instance.CurrentDate, RESPAWN_AGE, PlayerData.GetCountryDataID(playerID));
+            }
         }
     }
 }

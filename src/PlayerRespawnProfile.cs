@@ -7,9 +7,12 @@ namespace cyberio
     {
         public int firstRespawnPlayerId;
 
+        /// <summary>
+        /// Notes, before a month's retirements, the id that the first of its respawns takes.
+        /// </summary>
         public void FillRespawnProfile()
         {
-            throw new NotImplementedException();
+            firstRespawnPlayerId = Game.instance.g_PlayerData_NextPlayerID;
         }
     }
 }

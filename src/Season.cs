@@ -20,8 +20,8 @@ namespace cyberio
         // The season calendar runs in weeks from the start date, a Saturday. Kick-offs fall on
         // fixture hours (Constants.CONST_FIXTURE_HOURS): league rounds and the Shield on Saturdays,
         // cup rounds on Wednesdays (cup 0) and Tuesdays (cup 1).
-        const int LEAGUE_KICKOFF_HOUR = 15;
-        const int CUP_KICKOFF_HOUR = 20;
+        internal const int LEAGUE_KICKOFF_HOUR = 15;
+        internal const int CUP_KICKOFF_HOUR = 20;
 
         /// <summary>
         /// Sets up the season seasonID of an association in the given season object: a table and a
@@ -281,7 +281,7 @@ namespace cyberio
             return cup;
         }
 
-        static Fixture NewFixture(DateTime time, short home, short away, int competitiontype, int competitionid, int countryid, int stadiumid)
+        internal static Fixture NewFixture(DateTime time, short home, short away, int competitiontype, int competitionid, int countryid, int stadiumid)
         {
             Fixture fixture = new Fixture();
             fixture.Time = time;
@@ -297,7 +297,7 @@ namespace cyberio
         /// <summary>
         /// The schedule holds one FixtureSet per kick-off time, in date order.
         /// </summary>
-        static void AddFixture(Schedule schedule, Fixture fixture)
+        internal static void AddFixture(Schedule schedule, Fixture fixture)
         {
             List<FixtureSet> fixtureSets = schedule.schedule.List;
             int i = fixtureSets.Count;
@@ -319,39 +319,288 @@ namespace cyberio
             }
         }
 
+        /// <summary>
+        /// The season after the given one: each year of the id one on ("2018/2019" gives
+        /// "2019/2020", "2018" gives "2019").
+        /// </summary>
         public static string GetNextSeasonID(string seasonID)
         {
-            throw new NotImplementedException();
+            string[] years = seasonID.Split('/');
+            for (int i = 0; i < years.Length; i++)
+            {
+                years[i] = (int.Parse(years[i]) + 1).ToString();
+            }
+            return string.Join("/", years);
         }
 
+        /// <summary>
+        /// The fixture set that kicks off at the given time, or null when none does.
+        /// </summary>
         public static FixtureSet FindFixturesForDate(FixtureSetList schedule, DateTime date)
         {
-            throw new NotImplementedException();
+            foreach (FixtureSet fixtureSet in schedule.List)
+            {
+                if (fixtureSet.Date == date)
+                {
+                    return fixtureSet;
+                }
+                if (fixtureSet.Date > date)
+                {
+                    break;
+                }
+            }
+            return null;
         }
 
+        /// <summary>
+        /// The end of an association's league season, once its last league fixture is played: the
+        /// final tables go into the season log (promotion and relegation places, the play-off
+        /// places left for the play-offs to fill), each league's winner into its honours and
+        /// trophies, the top of the top division into the continental competitions (clubs) of the
+        /// next season, the association joins CountriesBetweenSeasons and its play-offs are drawn.
+        /// Game.BringSeasonsUpToDate applies the log when the next season begins.
+        /// </summary>
         public static void ProcessEndOfSeason(int associd)
         {
-            throw new NotImplementedException();
+            Game game = Game.instance;
+            Helpers.calculateTableEntries();
+
+            List<string> seasonIDs = Association.GetAllSeasonIDsForDate(associd, game.CurrentDate);
+            SeasonLog seasonLog = CreateOrGetSeasonLog(associd, seasonIDs[seasonIDs.Count - 1]);
+
+            foreach (League league in game.g_season.Leagues)
+            {
+                if (league.AssocID != associd)
+                {
+                    continue;
+                }
+
+                LeagueData leagueData = game.g_LeagueData[league.LeagueDataID];
+                SeasonLog.LeagueLog leagueLog = seasonLog.Leagues[leagueData.Division - 1];
+                // Top down for promotion, bottom up for relegation, so that the last place of each
+                // is the one nearest mid-table, which a play-off decides when the league has one.
+                int numPromoted = leagueData.NumPromoted - (leagueData.NumPlayoffPromoted > 0 ? 1 : 0);
+                for (int i = 0; i < numPromoted; i++)
+                {
+                    leagueLog.PromotedClubs[i] = league.ClubID[league.ClubIX[i]];
+                }
+                int numRelegated = leagueData.NumRelegated - (leagueData.NumPlayoffRelegated > 0 ? 1 : 0);
+                for (int i = 0; i < numRelegated; i++)
+                {
+                    leagueLog.RelegatedClubs[i] = league.ClubID[league.ClubIX[league.NumClubs - 1 - i]];
+                }
+
+                short champion = league.ClubID[league.ClubIX[0]];
+                leagueData.Honours[(short)game.CurrentDate.Year] = champion;
+                Trophy.AddToTrophyWinList(champion, game.CurrentDate.Year, leagueData.Name, leagueData.LeagueID);
+
+                // The association's places in the continental competitions go to the top of its
+                // top division, for the competitions' next season.
+                if (league.Division == 1)
+                {
+                    foreach (ContinentalComp comp in game.g_continentalCompetitions.Values)
+                    {
+                        ContinentalCompAssocInfo assocInfo = comp.associations.Find(a => a.associd == associd);
+                        if (assocInfo != null)
+                        {
+                            comp.clubs.RemoveAll(c => Club.GetAssociationID(c) == associd);
+                            for (int i = 0; i < assocInfo.minteams; i++)
+                            {
+                                comp.clubs.Add(league.ClubID[league.ClubIX[i]]);
+                            }
+                        }
+                    }
+                }
+            }
+
+            if (!game.g_season.CountriesBetweenSeasons.Contains(associd))
+            {
+                game.g_season.CountriesBetweenSeasons.Add(associd);
+            }
+            ProcessLeaguePlayoffs(associd, false);
         }
 
+        /// <summary>
+        /// Draws the league play-offs of an association whose season has ended (force: whether
+        /// or not it has): in a league with NumPlayoffPromoted, the four clubs after the automatic
+        /// promotion places play two-legged semi-finals (1st v 4th, 2nd v 3rd, the lower placed
+        /// at home first) and a final whose clubs the semi-finals fill (game.5 PostFixture); with
+        /// NumPlayoffRelegated, the club in the last relegation place meets the club after the
+        /// promotion places of the division below over two legs. A league that already has its
+        /// play-off fixtures is left alone.
+        /// </summary>
         public static void ProcessLeaguePlayoffs(int associd, bool force)
         {
-            throw new NotImplementedException();
+            Game game = Game.instance;
+            Season season = game.g_season;
+            if (!force && !season.CountriesBetweenSeasons.Contains(associd))
+            {
+                return;
+            }
+
+            DateTime lastMatch = season.Schedule.GetLastMatchDateForCountry(associd).Date;
+            DateTime firstLeg = lastMatch.AddDays(4).AddHours(CUP_KICKOFF_HOUR);
+            DateTime secondLeg = lastMatch.AddDays(7).AddHours(LEAGUE_KICKOFF_HOUR);
+            DateTime final = lastMatch.AddDays(14).AddHours(LEAGUE_KICKOFF_HOUR);
+
+            foreach (League league in season.Leagues)
+            {
+                if (league.AssocID != associd)
+                {
+                    continue;
+                }
+                LeagueData leagueData = game.g_LeagueData[league.LeagueDataID];
+
+                if (leagueData.NumPlayoffPromoted > 0 && !HasFixtures(season.Schedule, Constants.CONST_LTYPE_PROMOTION_PLAYOFF_SEMI, league.LeagueDataID))
+                {
+                    int first = leagueData.NumPromoted - 1;
+                    short[] clubs = new short[4];
+                    for (int i = 0; i < 4; i++)
+                    {
+                        clubs[i] = league.ClubID[league.ClubIX[first + i]];
+                    }
+                    AddTwoLegs(season.Schedule, clubs[3], clubs[0], Constants.CONST_LTYPE_PROMOTION_PLAYOFF_SEMI, league.LeagueDataID, associd, firstLeg, secondLeg);
+                    AddTwoLegs(season.Schedule, clubs[2], clubs[1], Constants.CONST_LTYPE_PROMOTION_PLAYOFF_SEMI, league.LeagueDataID, associd, firstLeg, secondLeg);
+                    AddFixture(season.Schedule, NewFixture(final, Club.NOCLUB, Club.NOCLUB, Constants.CONST_LTYPE_PROMOTION_PLAYOFF_SEMI, league.LeagueDataID, associd, 0));
+                }
+
+                League below = season.Leagues.Find(l => l.AssocID == associd && l.Division == league.Division + 1);
+                if (leagueData.NumPlayoffRelegated > 0 && below != null && !HasFixtures(season.Schedule, Constants.CONST_LTYPE_RELEGATION_PLAYOFF_SEMI, league.LeagueDataID))
+                {
+                    short upper = league.ClubID[league.ClubIX[league.NumClubs - leagueData.NumRelegated]];
+                    short lower = below.ClubID[below.ClubIX[game.g_LeagueData[below.LeagueDataID].NumPromoted]];
+                    AddTwoLegs(season.Schedule, lower, upper, Constants.CONST_LTYPE_RELEGATION_PLAYOFF_SEMI, league.LeagueDataID, associd, firstLeg, secondLeg);
+                }
+            }
+        }
+
+        static bool HasFixtures(Schedule schedule, int competitiontype, int competitionid)
+        {
+            foreach (FixtureSet fixtureSet in schedule.schedule.List)
+            {
+                if (fixtureSet.Fixtures.Exists(f => f.competitiontype == competitiontype && f.competitionid == competitionid))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        static void AddTwoLegs(Schedule schedule, short home, short away, int competitiontype, int competitionid, int associd, DateTime firstLeg, DateTime secondLeg)
+        {
+            AddFixture(schedule, NewFixture(firstLeg, home, away, competitiontype, competitionid, associd, Club.GetStadiumDataID(home)));
+            AddFixture(schedule, NewFixture(secondLeg, away, home, competitiontype, competitionid, associd, Club.GetStadiumDataID(away)));
         }
 
         public static bool SeasonLogExists(int associd, string seasonID)
         {
-            throw new NotImplementedException();
+            return FindSeasonLog(associd, seasonID) != null;
         }
 
+        static SeasonLog FindSeasonLog(int associd, string seasonID)
+        {
+            AssociationSeasonLogList logs;
+            if (Game.instance.g_association_seasonlog.TryGetValue(associd, out logs))
+            {
+                foreach (SeasonLog seasonLog in logs.List)
+                {
+                    if (seasonLog.SeasonID == seasonID)
+                    {
+                        return seasonLog;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The association's log of the season, made on first use with a league log per division
+        /// whose places are empty (Club.NOCLUB) until the season's end fills them.
+        /// </summary>
         public static SeasonLog CreateOrGetSeasonLog(int associd, string seasonID)
         {
-            throw new NotImplementedException();
+            SeasonLog seasonLog = FindSeasonLog(associd, seasonID);
+            if (seasonLog != null)
+            {
+                return seasonLog;
+            }
+
+            Game game = Game.instance;
+            seasonLog = new SeasonLog();
+            seasonLog.SeasonID = seasonID;
+            seasonLog.Leagues = new List<SeasonLog.LeagueLog>();
+            for (int division = 1; ; division++)
+            {
+                LeagueData leagueData = null;
+                foreach (LeagueData ld in game.g_LeagueData.Values)
+                {
+                    if (ld.AssociationID == associd && ld.Division == division)
+                    {
+                        leagueData = ld;
+                        break;
+                    }
+                }
+                if (leagueData == null)
+                {
+                    break;
+                }
+                SeasonLog.LeagueLog leagueLog = new SeasonLog.LeagueLog();
+                leagueLog.PromotedClubs = new short[leagueData.NumPromoted];
+                leagueLog.RelegatedClubs = new short[leagueData.NumRelegated];
+                seasonLog.Leagues.Add(leagueLog);
+            }
+
+            if (!game.g_association_seasonlog.ContainsKey(associd))
+            {
+                game.g_association_seasonlog.Add(associd, new AssociationSeasonLogList());
+            }
+            game.g_association_seasonlog[associd].Add(seasonLog);
+            return seasonLog;
         }
 
+        /// <summary>
+        /// Carries out what the season log settled, before the next season is set up: the clubs
+        /// relegated from each division go to the one below and those promoted from it come up, in
+        /// the leagues' club lists (g_LeagueData, from which Season.Init builds the leagues) and
+        /// the clubs' LeagueID. A place a play-off never filled (Club.NOCLUB) moves nobody.
+        /// </summary>
         public static void ProcessSeasonLog(int associd, SeasonLog seasonLog)
         {
-            throw new NotImplementedException();
+            Game game = Game.instance;
+            List<LeagueData> divisions = new List<LeagueData>();
+            for (int division = 1; division <= seasonLog.Leagues.Count; division++)
+            {
+                foreach (LeagueData ld in game.g_LeagueData.Values)
+                {
+                    if (ld.AssociationID == associd && ld.Division == division)
+                    {
+                        divisions.Add(ld);
+                        break;
+                    }
+                }
+            }
+
+            for (int i = 0; i + 1 < divisions.Count; i++)
+            {
+                foreach (short clubID in seasonLog.Leagues[i].RelegatedClubs)
+                {
+                    MoveClub(clubID, divisions[i], divisions[i + 1]);
+                }
+                foreach (short clubID in seasonLog.Leagues[i + 1].PromotedClubs)
+                {
+                    MoveClub(clubID, divisions[i + 1], divisions[i]);
+                }
+            }
+        }
+
+        static void MoveClub(short clubID, LeagueData from, LeagueData to)
+        {
+            if (clubID == Club.NOCLUB || !from.ClubIDs.Remove(clubID))
+            {
+                return;
+            }
+            to.ClubIDs.Add(clubID);
+            Game.instance.g_ClubData[clubID].LeagueID = to.LeagueID;
         }
     }
 }

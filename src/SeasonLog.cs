@@ -7,6 +7,7 @@ namespace cyberio
     /// </summary>
     public class SeasonLog
     {
+        public string SeasonID;
         /// <summary>
         /// One entry per division, the top division first (index Division - 1).
         /// </summary>

@@ -140,5 +140,95 @@ namespace Game.Tests
             Assert.All(Enumerable.Range(0, league.NumClubs), i => Assert.Equal(1, league.GamesPld[i]));
             Assert.Equal(expected.IndexOf(clubID) + 1, Club.GetLeaguePosition(clubID));
         }
+
+        // Runs the calendar hour by hour up to the given time, making the calls that Game.Continue makes at each hour
+        // (cup draws at 12 on Sundays and Thursdays, the continental draws at 20, the new season at 1 on the 1st)
+        // and, as a matchday does, plays each fixture when it kicks off (the stronger club wins 1-0; level
+        // ratings draw 1-1), passes it to the cups' PostFixture as Game.PostFixture does, and ends a league
+        // season once its last league fixture is played.
+        static void PlayUntil(DateTime end)
+        {
+            cyberio.Game game = cyberio.Game.instance;
+            Season season = game.g_season;
+            while (game.CurrentDate < end)
+            {
+                game.CurrentDate = game.CurrentDate.AddHours(1);
+                DateTime now = game.CurrentDate;
+                FixtureSet set = Season.FindFixturesForDate(season.Schedule.schedule, now);
+                if (set != null)
+                {
+                    foreach (Fixture f in set.Fixtures.Where(f => f.possession[0] == 0 && f.clubid[0] != 0).ToList())
+                    {
+                        float home = Club.GetAverageRatingPrecise(f.clubid[0]), away = Club.GetAverageRatingPrecise(f.clubid[1]);
+                        f.score = home > away ? new byte[] { 1, 0 } : home < away ? new byte[] { 0, 1 } : new byte[] { 1, 1 };
+                        f.possession = new byte[] { 50, 50 };
+                        if (f.competitiontype == Constants.CONST_LTYPE_CUP) Cup.PostFixture(f, now, false);
+                        if (f.competitiontype == Constants.CONST_LTYPE_CONTINENTAL) ContinentalComp.PostFixture(f, now);
+                    }
+                    Helpers.calculateTableEntries();
+                    foreach (int associd in game.ChosenCountries)
+                        if (!season.CountriesBetweenSeasons.Contains(associd) && season.Leagues.Any(l => l.AssocID == associd)
+                            && !AllFixtures().Any(f => f.countryid == associd && f.competitiontype == Constants.CONST_LTYPE_LEAGUE && f.possession[0] == 0))
+                            Season.ProcessEndOfSeason(associd);
+                }
+                if (now.Hour == 1 && now.Day == 1)
+                    game.BringSeasonsUpToDate();
+                if (now.Hour == 12)
+                    foreach (Cup cup in season.Cups.Where(c => c.DrawIsDue && (c.CompetitionID == 0 && now.DayOfWeek == DayOfWeek.Sunday || c.CompetitionID == 1 && now.DayOfWeek == DayOfWeek.Thursday)))
+                        Cup.DrawNextRound(cup.AssocID, season, cup);
+                if (now.Hour == 20)
+                    foreach (ContinentalComp c in game.g_continentalCompetitions.Values)
+                    {
+                        if (c.Status == ContinentalCompStatus.NotInitialised) c.Init(season.SeasonID);
+                        else if (c.Status == ContinentalCompStatus.GroupStageComplete) ContinentalComp.DrawCupFromGroups(c.competitionid);
+                        else if (c.Status == ContinentalCompStatus.AwaitingCupDraw) ContinentalComp.DrawNextRound(c.competitionid, season.SeasonID, c.CurrentCupTurnID);
+                    }
+            }
+        }
+
+        [Fact]
+        public void SeasonEndPromotesRelegatesCrownsCupWinnersAndSchedulesTheNext()
+        {
+            short clubID = StartCareer(1);
+            cyberio.Game game = cyberio.Game.instance;
+            int associd = Club.GetAssociationID(clubID);
+            List<LeagueData> divisions = game.g_LeagueData.Values.Where(l => l.AssociationID == associd).OrderBy(l => l.Division).ToList();
+            string seasonID = game.g_association[associd].CurrentSeason;
+
+            // The last day of the season: every league, cup and continental game is played.
+            PlayUntil(new DateTime(2019, 6, 30, 23, 0, 0));
+            Assert.DoesNotContain(AllFixtures(), f => f.possession[0] == 0);
+            Assert.Contains(associd, game.g_season.CountriesBetweenSeasons);
+            Func<int, List<short>> table = leagueID =>
+            {
+                League league = Helpers.GetLeagueFromSeason(leagueID);
+                return league.ClubIX.Select(ix => league.ClubID[ix]).ToList();
+            };
+            List<short> top = table(divisions[0].LeagueID), second = table(divisions[1].LeagueID);
+            List<short> relegated = top.Skip(top.Count - divisions[0].NumRelegated).ToList();
+            List<short> promoted = second.Take(divisions[1].NumPromoted).ToList();
+            Assert.Equal(top[0], divisions[0].Honours[2019]);
+
+            // Each knockout cup and the continental competition ends with one club left, the winner of its final.
+            foreach (Cup cup in game.g_season.Cups.Where(c => c.AssocID == associd).Append(game.g_continentalCompetitions[0].cup))
+            {
+                Fixture final = cup.Turn.Last().Fixture.Single();
+                Assert.Equal(final.clubid[final.score[0] >= final.score[1] ? 0 : 1], Assert.Single(cup.InCup));
+            }
+            Assert.Equal(game.g_continentalCompetitions[0].cup.InCup[0], game.g_continental_seasonlog[0][seasonID]);
+
+            // The 1st of July: the next season, with the relegated clubs down and the promoted up.
+            PlayUntil(new DateTime(2019, 7, 1, 1, 0, 0));
+            Assert.Equal("2019/2020", game.g_association[associd].CurrentSeason);
+            Assert.DoesNotContain(associd, game.g_season.CountriesBetweenSeasons);
+            Assert.All(promoted, c => Assert.Equal(divisions[0].LeagueID, Club.GetLeagueDataId(c)));
+            Assert.All(relegated, c => Assert.Equal(divisions[1].LeagueID, Club.GetLeagueDataId(c)));
+            Assert.Equal(top.Except(relegated).Concat(promoted).OrderBy(c => c), divisions[0].ClubIDs.OrderBy(c => c));
+            AssertSeasonRules(associd);
+            DateTime start = Association.GetSeasonStartDate(associd, "2019/2020");
+            Assert.All(AllFixtures().Where(f => f.countryid == associd && f.competitiontype != Constants.CONST_LTYPE_CONTINENTAL), f => Assert.True(f.Time >= start));
+            Assert.NotNull(game.GetNextFixture(clubID));
+            Assert.Empty(Host.Errors);
+        }
     }
 }
