@@ -240,7 +240,7 @@ namespace Example
             return "nothing to click at " + path;
         }
 
-        // Types TEXT into the input field at PATH and ends the edit. Under a placeholder (a prefab that is not
+        // Types TEXT into the input field at PATH and ends the edit (or sets the slider at PATH to the number TEXT). Under a placeholder (a prefab that is not
         // here) the field is made as the code's own Find and GetComponent would make it.
         public static string Type(string path, string text)
         {
@@ -253,6 +253,16 @@ namespace Example
                 if (parent != null) break;
             }
             if (go == null || !go.activeInHierarchy) return "no active object " + path;
+            // A slider takes the number typed as its new value, as a drag would set it.
+            List<Slider> sliders = Own<Slider>(go);
+            if (sliders.Count > 0)
+            {
+                float value;
+                if (!float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+                    return "type PATH NUMBER for the slider at " + path;
+                EngineHost.Run(() => sliders[0].value = value);
+                return null;
+            }
             InputField field = go.GetComponent<InputField>();
             if (field == null) return "no input field at " + path;
             EngineHost.Run(() => { field.text = text; field.onEndEdit.Invoke(text); });

@@ -211,7 +211,19 @@ namespace cyberio
 
         public static List<ClubScheduleInfo> GetSchedule(short clubID)
         {
-            throw new NotImplementedException();
+            // The club's fixtures of the season, each with its home club.
+            List<ClubScheduleInfo> schedule = new List<ClubScheduleInfo>();
+            foreach (FixtureSet set in Game.instance.g_season.Schedule.schedule.List)
+            {
+                foreach (Fixture fixture in set.Fixtures)
+                {
+                    if (Fixture.IsFixtureForClub(fixture, clubID))
+                    {
+                        schedule.Add(new ClubScheduleInfo { HomeClubID = fixture.clubid[0] });
+                    }
+                }
+            }
+            return schedule;
         }
 
         public static int GetStadiumDataID(short clubID)

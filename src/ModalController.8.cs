@@ -87,9 +87,40 @@ namespace cyberio
             }
         }
 
+        /// <summary>
+        /// The world search: the countries of the continents (those with a top division), a row
+        /// each; a country opens the list of its clubs (ClubListScreen).
+        /// </summary>
         public void SelectContinent(params int[] continentIDs)
         {
-            throw new NotImplementedException();
+            GameObject prefab = null;
+            prefab = UI.GetInstance().LoadScreenFromAssetBundleOrResources(ref prefab, "SelectCountryModal", "Modals");
+            GameObject modal = DisplayModal(prefab, Translation.GetText("world-search"));
+            if (modal == null)
+            {
+                return;
+            }
+
+            Transform content = modal.transform.Find("BottomPanel/ScrollView/Content");
+            GameObject template = content.Find("Btn").gameObject;
+            template.SetActive(false);
+            foreach (int continentID in continentIDs)
+            {
+                foreach (int countryID in Game.instance.GetCountriesFromContinent(continentID))
+                {
+                    int country = countryID;
+                    GameObject row = Instantiate(template, content, false);
+                    row.name = country.ToString();
+                    row.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text = CountryData.GetName(country);
+                    row.transform.Find("Flag").GetComponent<UnityEngine.UI.Image>().sprite = ImageController.GetCountryFlag(Game.instance.g_CountryData[country].Code);
+                    row.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+                    {
+                        CloseModal();
+                        UI.GetInstance().ChangeScreen((int)Constants.Screens.CLUB_LIST_SCREEN, country);
+                    });
+                    row.SetActive(true);
+                }
+            }
         }
 
         public void ShowPlayerPosModal()
@@ -144,7 +175,26 @@ namespace cyberio
 
         void calculateStarRating(GameObject ratingContainer, short clubID)
         {
-            throw new NotImplementedException();
+            // The club picker's stars (ClubPickerScreen.calculateStarRating): half-star steps of
+            // the top-fifteen rating, none under 60, five from 94, with the picker's sprites.
+            byte overallRating = Club.GetTopFifteenTeamRating(clubID);
+            int[] halfStarFrom = { 60, 65, 70, 74, 78, 82, 87, 91, 94 };
+            double stars = 0;
+            for (int i = 0; i < halfStarFrom.Length; i++)
+            {
+                if (overallRating >= halfStarFrom[i])
+                {
+                    stars = 1 + i * 0.5;
+                }
+            }
+
+            ClubPickerScreen picker = UI.GetInstance().clubPickerScreen;
+            for (int j = 1; j < 6; j++)
+            {
+                UnityEngine.UI.Image star = ratingContainer.transform.Find("Star" + j).GetComponent<UnityEngine.UI.Image>();
+                star.sprite = stars >= 1 ? picker.StarOn : (stars >= 0.5 ? picker.StarHalf : picker.StarOff);
+                stars--;
+            }
         }
     }
 }

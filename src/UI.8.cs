@@ -96,7 +96,10 @@ namespace cyberio
                     overviewScreen = screen.GetComponent<OverviewScreen>();
                     inboxScreen = screen.GetComponentInChildren<InboxScreen>(true);
                     break;
-                case (int)Constants.Screens.RECIVE_OFFERS_SCREEN: clubWorldScreen = screen.GetComponent<ClubWorldScreen>(); break;
+                case (int)Constants.Screens.RECIVE_OFFERS_SCREEN:
+                    clubWorldScreen = screen.GetComponent<ClubWorldScreen>();
+                    clubWorldScreen.initWorldScreen();
+                    break;
                 case (int)Constants.Screens.SEARCH_SCREEN: searchScreen = screen.GetComponent<ClubSearchScreen>(); break;
                 case (int)Constants.Screens.SHOP_SCREEN: shopScreen = screen.GetComponent<ShopScreen>(); break;
                 case (int)Constants.Screens.SQUAD_SCREEN: squadScreen = screen.GetComponent<Squad>(); break;

@@ -627,6 +627,9 @@ namespace cyberio
                 if (fixture.score[friendlyIndex] > fixture.score[otherIndex])
                 {
                     instance.g_boardConfidencePercentage += instance.Random.GetRand(1, 10);
+                    // A win earns the manager the 25 points that the leaderboard is sent.
+                    instance.AddManagerPoints(new ManagerPointAward { ManagerPoints = 25 }, true);
+                    Helpers.updateManagerPoints();
                 }
                 else if (fixture.score[friendlyIndex] < fixture.score[otherIndex])
                 {
