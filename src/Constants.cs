@@ -22,7 +22,7 @@ namespace cyberio
         // level, indexed by the new level (one entry more than the points).
         public static int[] CONST_MANAGER_LEVEL_POINTS = Enumerable.Range(1, 20).Select(level => level * 100).ToArray();
         public static ManagerLevelReward[] CONST_MANAGER_LEVEL_REWARDS = Enumerable.Range(0, 21).Select(level => new ManagerLevelReward { ClubPoints = level * 10 }).ToArray();
-        public static FacilityTree[] CONST_FACILITY_TECH_TREES;
+        public static FacilityTree[] CONST_FACILITY_TECH_TREES = Facilities.CreateTechTrees();
         // Cup ids of the name pack (section 3): the country code and index into Game.g_CupData (0 the
         // cup, 2 the shield), or the continental competition id.
         public static Dictionary<byte, CupTypeData> CUP_DATA_ID_MAP = new Dictionary<byte, CupTypeData>()

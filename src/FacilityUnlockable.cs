@@ -16,5 +16,8 @@ namespace cyberio
         public string Description;
         public string imagePath;
         public List<FacilityBenefit> Benefits;
+        public int NumLevels;
+        // What each level adds to the facility's boost (Facilities.GetFacilityBoost).
+        public float BoostPerLevel;
     }
 }

@@ -705,6 +705,8 @@ namespace cyberio
             }
 
             this.g_PlayerData_NextPlayerID = j + 1;
+            // Respawned players take the ids after the data file's; generated names come from those below.
+            this.g_player_respawnprofile.firstRespawnPlayerId = this.g_PlayerData_NextPlayerID;
 
 
             /* Assign player's traits */

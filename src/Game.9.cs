@@ -182,12 +182,18 @@ namespace cyberio
         public List<ScoutSearch> g_ScoutingSearch = new List<ScoutSearch>();
         public Dictionary<int, bool> g_PlayersScouted = new Dictionary<int, bool>();
         public Dictionary<int, CoachReport> g_coachReports = new Dictionary<int, CoachReport>();
+        public int g_ScoutingSearchNextID;
 
         // Training and youth
         public Dictionary<int, TrainingPlayer> g_TrainingPlayer = new Dictionary<int, TrainingPlayer>();
+        public int[] g_TrainingDrillSlots = { -1, -1, -1, -1 };
+        public LastTrainingReport g_LastTrainingReport = new LastTrainingReport();
         public List<RequiredYouthPlayer> g_RequiredYouthPlayer = new List<RequiredYouthPlayer>();
         public List<int> g_PromotedYouthPlayers = new List<int>();
         public int g_NewPromotedYouthPlayers;
+
+        // Facilities: level by facility id (Facilities)
+        public Dictionary<int, int> g_FacilityLevels = new Dictionary<int, int>();
 
         // Awards
         public Dictionary<int, ManagerList> g_ManagersOfTheMonth = new Dictionary<int, ManagerList>();

@@ -515,23 +515,57 @@ namespace cyberio
             return false;
         }
 
+        /// <summary>
+        /// The name of the player's current injury (text "injury-type-" and its type).
+        /// </summary>
         public static string getInjuryName(int playerID)
         {
-            throw new NotImplementedException();
-        }
-
-        public static DateTime getInjuryReturnDate(int playerID)
-        {
-            throw new NotImplementedException();
+            int idx = CurrentInjuryIndex(playerID);
+            return idx == -1 ? string.Empty : Translation.GetText("injury-type-" + Game.instance.g_injuredPlayers.InjuryType[playerID][idx]);
         }
 
         /// <summary>
-        /// Credits to heal the player's injury at once.
+        /// The day the player is fit again: the end of his current injury, today when he is fit.
+        /// </summary>
+        public static DateTime getInjuryReturnDate(int playerID)
+        {
+            int idx = CurrentInjuryIndex(playerID);
+            return idx == -1 ? Game.instance.CurrentDate : Game.instance.g_injuredPlayers.InjuryEnd[playerID][idx];
+        }
+
+        // The injury of the three parallel lists that keeps the player out today and the longest,
+        // or -1.
+        static int CurrentInjuryIndex(int playerID)
+        {
+            InjuredPlayers injured = Game.instance.g_injuredPlayers;
+            ListDate starts;
+            if (!injured.InjuryStart.TryGetValue(playerID, out starts))
+            {
+                return -1;
+            }
+            DateTime date = Game.instance.CurrentDate;
+            int found = -1;
+            for (int i = 0; i < starts.Count(); i++)
+            {
+                if (starts[i] <= date && date < injured.InjuryEnd[playerID][i] && (found == -1 || injured.InjuryEnd[playerID][i] > injured.InjuryEnd[playerID][found]))
+                {
+                    found = i;
+                }
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// Credits to heal the player's injury at once: HEAL_COST_PER_WEEK for each week, or part
+        /// of one, that he has still to miss.
         /// </summary>
         public static int getHealCost(int playerID)
         {
-            throw new NotImplementedException();
+            double days = (getInjuryReturnDate(playerID) - Game.instance.CurrentDate).TotalDays;
+            return HEAL_COST_PER_WEEK * Math.Max(1, (int)Math.Ceiling(days / 7));
         }
+
+        const int HEAL_COST_PER_WEEK = 5;
 
         public static bool IsSuspended(int playerID, int associationID, int competitionType, int competitionID)
         {

@@ -54,6 +54,14 @@ public class ScoutScreen : FacilitiesTechTree
     }
 
     /// <summary>
+    /// True once drawScoutScreen has found the screen's panels, so rows can be added.
+    /// </summary>
+    public bool IsDrawn()
+    {
+        return scoutReportsPanel != null;
+    }
+
+    /// <summary>
     /// Refreshes scout and report data, then the unviewed-count badges.
     /// </summary>
     public void ScoutScreenRefresh()

@@ -36,5 +36,9 @@ namespace cyberio
         /// </summary>
         public DateTime dateend;
         public List<ScoutSearchPlayer> results;
+        /// <summary>
+        /// The finished report has been looked at (Scouting.SetScoutReportViewed).
+        /// </summary>
+        public bool viewed;
     }
 }

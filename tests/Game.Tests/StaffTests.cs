@@ -1,0 +1,109 @@
+// Scouting, training, medical and facilities (issues 11 and 12): a career is started through the host as
+// CareerTests does, then the daily jobs of Game.Continue and the screens' buttons are driven.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using cyberio;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class StaffTests : EngineTest
+    {
+        // A new career at the first club of the first country, on the overview.
+        static cyberio.Game StartCareer()
+        {
+            Click(StartScreen + "ClubCareerBackGround/Grid/NewGameBtn");
+            Click("GameCanvas/countryPickerScreen/CountryList/ScrollView/CountryListPanel/CountryBox0");
+            Click("GameCanvas/countryPickerScreen/ConfirmBtn");
+            short clubID = ClubPickerScreen.getPickedClubID();
+            UI ui = UI.GetInstance();
+            EngineHost.Run(() => ui.StartCoroutine(ui.clubPickerScreen.PickClub(clubID)));
+            for (int i = 0; i < 120 && !Host.Shown("GameCanvas/overviewScreen/OverviewContainer2/Position"); i++) Host.Wait(0.5f);
+            Assert.Empty(Host.Errors);
+            return cyberio.Game.instance;
+        }
+
+        // Runs a daily job on each of the next days, at its hour.
+        static void Days(cyberio.Game game, int days, int hour, Action job)
+        {
+            for (int d = 0; d < days; d++)
+            {
+                game.CurrentDate = game.CurrentDate.Date.AddDays(1).AddHours(hour);
+                EngineHost.Run(job);
+            }
+        }
+
+        [Fact]
+        public void ScoutSentToACountryReportsPlayersWithPredictions()
+        {
+            cyberio.Game game = StartCareer();
+            short clubID = cyberio.Game.GetCurrentUserClubID();
+            int scoutId = Scouting.GetAvailableScoutId();
+            Assert.NotEqual(-1, scoutId);
+
+            int country = Club.GetCountryDataID(clubID);
+            bool[] scoutFor = { true, true, false };
+            List<int> positions = Constants.GetAllPlayerPositions().ToList();
+            Assert.True(Scouting.CreateScoutCountryReport(scoutId, new List<int> { country }, scoutFor, positions, new List<int>()));
+            // The scout is busy: a second assignment is refused.
+            Assert.False(Scouting.CreateScoutCountryReport(scoutId, new List<int> { country }, scoutFor, positions, new List<int>()));
+            ScoutSearch search = game.g_ScoutingSearch.Single();
+            int days = (int)Scout.GetTotalAssignmentDuration(scoutId, search.id, ScoutAssignmentTypes.Country);
+
+            bool stopped = false;
+            Days(game, days - 1, 8, () => stopped |= Scouting.Process());
+            Assert.False(stopped);
+            Assert.Equal(DateTime.MaxValue, search.dateend);
+
+            Days(game, 1, 8, () => stopped = Scouting.Process());
+            System.IO.File.WriteAllText("/tmp/staff/err.txt", string.Join("\n", Host.Errors));
+            Assert.Equal("", string.Join("\n", Host.Errors));
+            Assert.True(stopped);
+            Assert.Equal(game.CurrentDate, search.dateend);
+            Assert.NotEmpty(search.results);
+            foreach (ScoutSearchPlayer found in search.results)
+            {
+                Assert.Equal(country, Club.GetCountryDataID(Player.GetClubID(found.playerid)));
+                Assert.NotEqual(clubID, Player.GetClubID(found.playerid));
+                Assert.NotEqual(string.Empty, ScoutScreen.GetPlayerScoutResultString(found));
+            }
+            Assert.Equal(1, Scouting.GetNumUnviewedCountryScoutReports());
+            Assert.Equal(scoutId, Scouting.GetAvailableScoutId());
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void AWeekOfTrainingRaisesTheDrilledAttributes()
+        {
+            cyberio.Game game = StartCareer();
+            short clubID = cyberio.Game.GetCurrentUserClubID();
+            // No drill in a slot: no training.
+            Assert.False(Training.CanTrainingBeRun());
+            TrainingDrills.selectDrill(0, 0);
+            TrainingDrills.selectDrill(1, 1);
+            // A locked drill stays out of the session.
+            TrainingDrills.selectDrill(2, TrainingDrills.NUM_BASIC_DRILLS);
+            Assert.Equal(new[] { 0, 1 }, Training.GetSlotDrills());
+
+            Days(game, 7, 10, Training.Process);
+            Assert.False(Training.CanTrainingBeRun());
+
+            int[] drilled = TrainingDrills.DRILL_ATTRIBUTES[0].Concat(TrainingDrills.DRILL_ATTRIBUTES[1]).ToArray();
+            List<int> outfield = Club.GetPlayers(clubID).Where(p => !PlayerData.IsGoalKeeper(p)).ToList();
+            int gained = outfield.Sum(p => game.g_TrainingPlayer[p].attributeAlterations.Sum());
+            Assert.True(gained > 0);
+            Assert.All(outfield, p => Assert.Equal(game.g_TrainingPlayer[p].attributeAlterations.Sum(),
+                drilled.Sum(a => game.g_TrainingPlayer[p].attributeAlterations[a])));
+
+            // The report holds the last day's changes, under the drills that made them.
+            LastTrainingReport report = game.g_LastTrainingReport;
+            Assert.Equal(game.CurrentDate, report.lastTrainingRun);
+            Assert.Equal(new[] { 0, 1 }, report.lastTrainingDrills);
+            Assert.All(report.lastAttributeChanges, kv => Assert.All(kv.Value.list, c => Assert.Contains(c.attributeId, TrainingDrills.DRILL_ATTRIBUTES[kv.Key])));
+            Assert.Empty(Host.Errors);
+        }
+    }
+}
