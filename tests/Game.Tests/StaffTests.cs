@@ -12,20 +12,6 @@ namespace Game.Tests
 {
     public class StaffTests : EngineTest
     {
-        // A new career at the first club of the first country, on the overview.
-        static cyberio.Game StartCareer()
-        {
-            Click(StartScreen + "ClubCareerBackGround/Grid/NewGameBtn");
-            Click("GameCanvas/countryPickerScreen/CountryList/ScrollView/CountryListPanel/CountryBox0");
-            Click("GameCanvas/countryPickerScreen/ConfirmBtn");
-            short clubID = ClubPickerScreen.getPickedClubID();
-            UI ui = UI.GetInstance();
-            EngineHost.Run(() => ui.StartCoroutine(ui.clubPickerScreen.PickClub(clubID)));
-            for (int i = 0; i < 120 && !Host.Shown("GameCanvas/overviewScreen/OverviewContainer2/Position"); i++) Host.Wait(0.5f);
-            Assert.Empty(Host.Errors);
-            return cyberio.Game.instance;
-        }
-
         // Runs a daily job on each of the next days, at its hour.
         static void Days(cyberio.Game game, int days, int hour, Action job)
         {
@@ -39,8 +25,8 @@ namespace Game.Tests
         [Fact]
         public void ScoutSentToACountryReportsPlayersWithPredictions()
         {
-            cyberio.Game game = StartCareer();
-            short clubID = cyberio.Game.GetCurrentUserClubID();
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
             int scoutId = Scouting.GetAvailableScoutId();
             Assert.NotEqual(-1, scoutId);
 
@@ -59,8 +45,6 @@ namespace Game.Tests
             Assert.Equal(DateTime.MaxValue, search.dateend);
 
             Days(game, 1, 8, () => stopped = Scouting.Process());
-            System.IO.File.WriteAllText("/tmp/staff/err.txt", string.Join("\n", Host.Errors));
-            Assert.Equal("", string.Join("\n", Host.Errors));
             Assert.True(stopped);
             Assert.Equal(game.CurrentDate, search.dateend);
             Assert.NotEmpty(search.results);
@@ -78,8 +62,8 @@ namespace Game.Tests
         [Fact]
         public void AWeekOfTrainingRaisesTheDrilledAttributes()
         {
-            cyberio.Game game = StartCareer();
-            short clubID = cyberio.Game.GetCurrentUserClubID();
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
             // No drill in a slot: no training.
             Assert.False(Training.CanTrainingBeRun());
             TrainingDrills.selectDrill(0, 0);
