@@ -34,6 +34,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASavedCareerLoadsAsItWasAndPlayGoesOn()
+        {
+            StartCareer();
+            OpenSaveLoadModal();
+            Click(SaveLoad + "ScrollView/Content/Slot0/Button");
+            Assert.Empty(Host.Errors);
+            List<string> saved = Career();
+
+            // Quit and start again: Continue loads the most recent save.
+            Host.Boot();
+            Click(StartScreen + "ContinuePanel/ContinueGameButton");
+            for (int i = 0; i < 60 && !Host.Shown(Position); i++) Host.Wait(0.5f);
+            Assert.Empty(Host.Errors);
+            Assert.Equal(saved, Career());
+        }
+
+        [Fact]
         public void ACloudBackupIsRestoredIntoADeletedSlot()
         {
             string club = Club.GetName(StartCareer());
