@@ -16,7 +16,7 @@ namespace cyberio
 
 		public void updateFitness(string homeAway, int playerNum, float fitness)
 		{
-			throw new NotImplementedException();
+			teams[homeAway].playerStats[playerNum].fitness = fitness;
 		}
 	}
 }

@@ -8,17 +8,29 @@ namespace cyberio
 	/// </summary>
 	public class cSquad
 	{
+		// Substitutions a side may make in a match (TacticsScreen allows three).
+		public const int MAX_SUBS = 3;
+
+		public List<cSquadPlayer> players = new List<cSquadPlayer>();
+		public int subsMade;
+
+		public cSquad(int numPlayers)
+		{
+			for (int i = 0; i < numPlayers; i++)
+				players.Add(new cSquadPlayer());
+		}
+
 		/// <summary>
 		/// Times of the yellow cards of the player at index (player number - 1).
 		/// </summary>
 		public List<float> getYCs(int index)
 		{
-			throw new NotImplementedException();
+			return players[index].ycTimes;
 		}
 
 		public bool usedAllSubs()
 		{
-			throw new NotImplementedException();
+			return subsMade >= MAX_SUBS;
 		}
 	}
 }
