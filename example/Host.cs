@@ -85,8 +85,21 @@ namespace Example
             canvas.AddComponent<Canvas>();
             canvas.AddComponent<CanvasScaler>();
             Child(canvas, "LoadSpinner").AddComponent<CanvasGroup>();
+            Child(Child(canvas, "Toast"), "Text").AddComponent<Text>().transform.parent.gameObject.AddComponent<Toast>();
             Child(new GameObject("PitchExtras"), "Sun").AddComponent<MatchTimeOfDay>();
-            Child(Child(new GameObject("MatchCameras"), "TVCamera"), "DirectionTarget");
+            // The match cameras by the names MatchCameraController looks for, each a MatchCamera over a
+            // Camera, and the camera of the interface (UICamera); the controller goes on last, as its
+            // Awake takes them.
+            GameObject cameras = new GameObject("MatchCameras");
+            foreach (string name in new[] { "MainCamera", "OverheadCamera", "ReplayCamera", "IntroCamera", "ShotCamera", "GoalECamera", "GoalWCamera", "PitchPointCamera", "TVCamera", "OverviewCamera", "2DCamera" })
+            {
+                GameObject cam = Child(cameras, name);
+                Child(cam, "Camera").AddComponent<Camera>();
+                cam.AddComponent<MatchCamera>();
+            }
+            Child(EngineHost.Find("MatchCameras/TVCamera"), "DirectionTarget");
+            Child(cameras, "UICamera").AddComponent<Camera>();
+            cameras.AddComponent<MatchCameraController>();
             new GameObject("PitchHolder").AddComponent<SeController>();
             new GameObject("PlayerGenerator").AddComponent<PlayerModelGenerator>();
         }

@@ -7,7 +7,8 @@ namespace cyberio
     {
         public void SetVisible(bool visible)
         {
-            throw new NotImplementedException();
+            foreach (Renderer r in GetComponentsInChildren<Renderer>(true))
+                r.enabled = visible;
         }
     }
 }

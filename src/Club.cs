@@ -113,7 +113,9 @@ namespace cyberio
 
         public static ClubKitStyle GetKitStyle(int kitID)
         {
-            throw new NotImplementedException();
+            // Kit ids run through the kit styles in their order.
+            int styles = Enum.GetValues(typeof(ClubKitStyle)).Length;
+            return (ClubKitStyle)(((kitID % styles) + styles) % styles);
         }
 
         public static short GetAssociationID(short clubID)

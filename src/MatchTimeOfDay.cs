@@ -8,9 +8,17 @@ namespace cyberio
     /// </summary>
     public class MatchTimeOfDay : MonoBehaviour
     {
+        /// <summary>
+        /// Evening kick-offs (from 18:00) are played at night under the floodlights; by day the
+        /// sun stands at a height drawn at random.
+        /// </summary>
         public void RandomiseTimeOfDay(short homeClubID)
         {
-            throw new NotImplementedException();
+            SeController se = SeController.instance;
+            DateTime kickOff = DateTime.Parse(se.seFixInfo.fixtureInfo.date);
+            se.nightMatch = kickOff.Hour >= 18;
+            float height = se.nightMatch ? -10f : 20f + se.Random.GetRand(41);
+            transform.rotation = Quaternion.Euler(height, transform.eulerAngles.y, 0f);
         }
     }
 }

@@ -198,8 +198,8 @@ namespace cyberio
 
 		// Debug settings
 		public bool debugUseAheadTime;
-		public float debugGameSpeed;
-		public float debugTimeScale;
+		public float debugGameSpeed = 1f;
+		public float debugTimeScale = 1f;
 		public bool debugKnobbleBots;
 		public bool debugSpotHome;
 		public int debugSpotType;
@@ -251,22 +251,128 @@ namespace cyberio
 
 		public bool IsFreeBall()
 		{
-			throw new NotImplementedException();
+			// nobody has the ball: it is loose (FREE_BALL) or held by no player in open play
+			return match != null && (match.engineState == engineStates.FREE_BALL || (match.ball.player == null && match.engineState == engineStates.PLAYER_IN_CONTROL && CurrentTimeThisState() > 0 && match.action == (int)cSoccerEngine.actions.NONE));
 		}
 
 		public void soundPause()
 		{
-			throw new NotImplementedException();
+			foreach (AudioSource source in sounds)
+				if (source != null)
+					source.Pause();
 		}
 
 		public void soundUnPause()
 		{
-			throw new NotImplementedException();
+			foreach (AudioSource source in sounds)
+				if (source != null)
+					source.UnPause();
 		}
 
 		public string debugHomeAwayStr(string label, int[] values)
 		{
-			throw new NotImplementedException();
+			return label + " " + values[0] + " - " + values[1];
+		}
+
+		// The events shown so far: goals, cards and substitutions of each side.
+		int[] shownGoals = new int[2], shownYellows = new int[2], shownReds = new int[2];
+
+		/// <summary>
+		/// Each frame the match clock moves on by the frame's time at the chosen speed (none while
+		/// paused or in the tactics screen); the engine plays each state as the clock reaches it,
+		/// the pitch shows where everyone is in the current state, and the scores, events and
+		/// statistics follow. At full time the result goes back to the game.
+		/// </summary>
+		void Update()
+		{
+			if (sm == null || HasFinishedMatch)
+				return;
+			match = sm.match;
+			matchStarted = true;
+
+			TimeScale = (matchSpeeds != null && matchSpeeds.Length > 0 ? matchSpeeds[Mathf.Clamp(speedLevel, 0, matchSpeeds.Length - 1)] : 1f) * debugGameSpeed;
+			float dt = Time.deltaTime;
+			float timeScale = debugReplay(TimeScale, dt);
+			if (matchPaused || tacticsOpen)
+				timeScale = 0;
+			time += dt * timeScale;
+
+			// A speed-through plays the rest of the match at once.
+			if (debugSpeedThrough && !tacticsOpen)
+			{
+				while (!match.finished && match.isTacticsChangeSuggested() == string.Empty)
+					match.runState();
+				time = match.time + match.timeTaken;
+			}
+			while (!match.finished && time >= match.time + match.timeTaken && match.isTacticsChangeSuggested() == string.Empty)
+				match.runState();
+			if (time > match.time + match.timeTaken)
+				time = match.time + match.timeTaken;
+
+			float liveTime = time - match.time;
+			ballPos = match.ball.getPosition(liveTime);
+			match.ball.currentPos = ballPos;
+			foreach (cTeam team in match.teams.Values)
+				foreach (cPlayer p in team.players.Values)
+					p.currentPitchPos = p.getPosition(liveTime);
+
+			ShowScoreAndEvents();
+			CheckForcedTactics();
+			debugPrint();
+
+			if (match.finished)
+			{
+				HasFinishedMatch = true;
+				matchRunning = false;
+				LoadBackToMainMenu();
+			}
+		}
+
+		void ShowScoreAndEvents()
+		{
+			cMatchStats stats = sm.matchStats;
+			homeScoreText.text = stats.teams["home"].score.ToString();
+			awayScoreText.text = stats.teams["away"].score.ToString();
+			homeScoreOverviewText.text = homeScoreText.text;
+			awayScoreOverviewText.text = awayScoreText.text;
+			string[] sides = { "home", "away" };
+			for (int i = 0; i < 2; i++)
+			{
+				cTeamStats ts = stats.teams[sides[i]];
+				int goals = 0;
+				foreach (int id in ts.scorerIDs)
+				{
+					foreach (cScorerInfo g in ts.scorerInfo[id])
+					{
+						if (goals++ >= shownGoals[i])
+						{
+							CreateMatchEventUI(sides[i], id, engineStates.GOAL, g.goalType);
+							shownGoals[i] = goals;
+						}
+					}
+				}
+				int yellows = 0;
+				foreach (int id in ts.ycIDs)
+				{
+					for (int k = 0; k < ts.ycInfo[id].Count; k++)
+					{
+						if (yellows++ >= shownYellows[i])
+						{
+							if (k == 0)
+								CreateMatchEventUI(sides[i], id, engineStates.YELLOW_CARD);
+							else
+								UpdateMatchEvents(sides[i], id, "yellow");
+							shownYellows[i] = yellows;
+						}
+					}
+				}
+				for (int k = shownReds[i]; k < ts.rcIDs.Count; k++)
+				{
+					CreateMatchEventUI(sides[i], ts.rcIDs[k], engineStates.RED_CARD);
+					shownReds[i] = k + 1;
+				}
+			}
+			updateMatchStats();
 		}
 	}
 }

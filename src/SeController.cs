@@ -593,6 +593,7 @@ namespace cyberio
 		/// </summary>
 		public void SetMatchProperties() {
 			seFixInfo = Game.instance.g_fixInfo;
+			seed = seFixInfo.fixtureInfo.seed;
 			seLiveScores = Game.instance.g_LiveScores;
 			seLiveTable = Game.instance.g_LiveTable;
 			seAllGames = Game.instance.g_allGames;

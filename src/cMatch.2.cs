@@ -340,6 +340,13 @@ namespace cyberio
 		/// </summary>
 		public void runState()
 		{
+			// The state whose play was shown until now ends: everything moves on to the next.
+			if (pendingResult != null)
+			{
+				cPlayResult done = pendingResult;
+				pendingResult = null;
+				advance(done);
+			}
 			if (finished)
 				return;
 			cPlayResult res = playState();
@@ -357,8 +364,12 @@ namespace cyberio
 				teams["away"].updateBrains(res.t);
 			}
 			countPossession(res.t);
-			advance(res);
+			timeTaken = res.t;
+			pendingResult = res;
 		}
+
+		// the outcome of the state being played, carried out when its time is up
+		cPlayResult pendingResult;
 
 		bool isOpenPlay(int state)
 		{
@@ -457,7 +468,6 @@ namespace cyberio
 		void advance(cPlayResult res)
 		{
 			float t = res.t;
-			timeTaken = t;
 			prevBallPos = ball.getPosition(0);
 			ball.prepareNextState(t);
 			foreach (cTeam team in teams.Values)

@@ -114,7 +114,7 @@ namespace UnityEngine
                     int slash = p.IndexOf('/');
                     if (root.name == p.Substring(0, slash))
                     {
-                        Transform t = root.tf.FindExisting(p.Substring(slash + 1));
+                        Transform t = root.tf.Find(p.Substring(slash + 1));
                         if (t != null && t.go.activeInHierarchy) return t.go;
                     }
                     if (name.StartsWith("/")) continue;

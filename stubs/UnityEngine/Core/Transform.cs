@@ -15,7 +15,16 @@ namespace UnityEngine
         public Transform parent { get { return parentTf; } set { SetParent(value, true); } }
         public Transform root { get { Transform t = this; while (t.parentTf != null) t = t.parentTf; return t; } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
+        public Transform GetChild(int index)
+        {
+            // A placeholder makes the children asked for by index, as it does those asked for by name.
+            while (go.placeholder && index >= children.Count && index >= 0)
+            {
+                GameObject child = new GameObject("(child " + children.Count + ")", true) { placeholder = true };
+                child.tf.SetParent(this, false);
+            }
+            return children[index];
+        }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
@@ -77,11 +86,14 @@ namespace UnityEngine
         public Transform Find(string n)
         {
             Transform t = FindExisting(n);
-            if (t != null || !go.placeholder) return t;
+            if (t != null) return t;
             t = this;
             foreach (string part in n.Split('/'))
             {
                 Transform c = t.FindExisting(part);
+                // Missing children are made only under a placeholder (a path may reach one
+                // through real objects).
+                if (c == null && !t.go.placeholder) return null;
                 if (c == null)
                 {
                     GameObject child = new GameObject(part, true) { placeholder = true };

@@ -13,6 +13,10 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
+		// Audio is a holder of the values set: paused or not.
+		public bool isPaused { get; private set; }
+		public void Pause() { isPaused = true; }
+		public void UnPause() { isPaused = false; }
 	}
 
 	public sealed class AudioListener : Behaviour { }

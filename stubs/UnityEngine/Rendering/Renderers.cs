@@ -61,7 +61,16 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
 
-		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone (); } set { m_Materials = (Material[])value.Clone (); m_Instanced = false; } }
+		public Material[] sharedMaterials {
+			get {
+				// A renderer of a prefab that is not here holds blank materials in the slots its
+				// mesh's parts would have (the code reads up to the second).
+				if (m_Materials.Length == 0 && gameObject.placeholder)
+					m_Materials = new Material[] { new Material (), new Material () };
+				return (Material[])m_Materials.Clone ();
+			}
+			set { m_Materials = (Material[])value.Clone (); m_Instanced = false; }
+		}
 
 		public Material sharedMaterial {
 			get { return m_Materials.Length > 0 ? m_Materials [0] : null; }
