@@ -772,17 +772,22 @@ namespace cyberio
 
         public static bool IsOnShortList(int playerID)
         {
-            throw new NotImplementedException();
+            return Game.instance.ManagedClub[Game.instance.g_currUser].PlayerShortlist.ContainsKey(playerID);
         }
 
         public static void AddToShortList(int playerID, bool flag)
         {
-            throw new NotImplementedException();
+            // The managed club's shortlist, kept by player id.
+            Dictionary<int, PlayerShortlist> shortlist = Game.instance.ManagedClub[Game.instance.g_currUser].PlayerShortlist;
+            if (!shortlist.ContainsKey(playerID))
+            {
+                shortlist.Add(playerID, new PlayerShortlist());
+            }
         }
 
         public static void RemoveFromShortList(int playerID, bool flag)
         {
-            throw new NotImplementedException();
+            Game.instance.ManagedClub[Game.instance.g_currUser].PlayerShortlist.Remove(playerID);
         }
 
         public static void SetTransferDate(int playerID, DateTime date)

@@ -274,7 +274,8 @@ namespace cyberio
             int winningPlayer = 0; //not for first load
             int secondPlayer = 0; //not for first load
             int club_countryDataId = Club.GetCountryDataID(clubId);
-            int startPlayer = Game.instance.g_PlayerData_NextPlayerID - Game.instance.Random.GetRand(3000, 4000);
+            // Player ids start at 1: a world of fewer players than the look-back starts there.
+            int startPlayer = Math.Max(1, Game.instance.g_PlayerData_NextPlayerID - Game.instance.Random.GetRand(3000, 4000));
             for (int p = startPlayer; p < Game.instance.g_PlayerData_NextPlayerID; p++)
             {
                 if (position == 0 || (PlayerData.GetPosition(p) & position) > 0)

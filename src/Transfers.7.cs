@@ -377,37 +377,87 @@ namespace cyberio
 
         public static void addPlayerToTransferProfile(TransferProfile profile, short age, RatingBanding ratingBanding, int position)
         {
-            throw new NotImplementedException();
+            // A player joins the squad: the count and average age move, and his rating band gains one
+            // of his line.
+            profile.averageAge = (short)((profile.averageAge * profile.numPlayers + age) / (profile.numPlayers + 1));
+            profile.numPlayers++;
+            addPlayerToBanding(ratingBanding, position);
         }
 
         public static void removePlayerFromTransferProfile(TransferProfile profile, short age, RatingBanding ratingBanding, int position, int countryDataID)
         {
-            throw new NotImplementedException();
+            // A player leaves the squad: the count, average age and nationality count move, and his
+            // rating band loses one of his line.
+            if (profile.numPlayers > 1)
+            {
+                profile.averageAge = (short)Math.Max(0, (profile.averageAge * profile.numPlayers - age) / (profile.numPlayers - 1));
+            }
+            profile.numPlayers = (short)Math.Max(0, profile.numPlayers - 1);
+            short country = (short)countryDataID;
+            if (profile.nationalities.ContainsKey(country))
+            {
+                profile.nationalities[country]--;
+                if (profile.nationalities[country] <= 0)
+                {
+                    profile.nationalities.Remove(country);
+                }
+            }
+            switch (Helpers.GetPlayerBasicPosition(position))
+            {
+                case Constants.CONST_POSITION_BASIC_GK: if (ratingBanding.numKeepers > 0) ratingBanding.numKeepers--; break;
+                case Constants.CONST_POSITION_BASIC_DEF: if (ratingBanding.numDefenders > 0) ratingBanding.numDefenders--; break;
+                case Constants.CONST_POSITION_BASIC_MID: if (ratingBanding.numMidfielders > 0) ratingBanding.numMidfielders--; break;
+                default: if (ratingBanding.numForwards > 0) ratingBanding.numForwards--; break;
+            }
         }
 
         public static Dictionary<short, RatingBanding> getRatingBandDiffereces(Dictionary<short, RatingBanding> originalRatingBandings, Dictionary<short, RatingBanding> ratingBandings)
         {
-            throw new NotImplementedException();
+            // Per rating band, the players of each line the club has lost since its original
+            // make-up: what it needs to buy back (none where it has as many or more).
+            Dictionary<short, RatingBanding> differences = new Dictionary<short, RatingBanding>();
+            foreach (short band in originalRatingBandings.Keys)
+            {
+                RatingBanding original = originalRatingBandings[band];
+                RatingBanding current = ratingBandings.ContainsKey(band) ? ratingBandings[band] : new RatingBanding();
+                RatingBanding difference = new RatingBanding();
+                difference.numKeepers = (byte)Math.Max(0, original.numKeepers - current.numKeepers);
+                difference.numDefenders = (byte)Math.Max(0, original.numDefenders - current.numDefenders);
+                difference.numMidfielders = (byte)Math.Max(0, original.numMidfielders - current.numMidfielders);
+                difference.numForwards = (byte)Math.Max(0, original.numForwards - current.numForwards);
+                difference.averageAge = original.averageAge;
+                differences[band] = difference;
+            }
+            return differences;
         }
 
         public static void removePlayerFromClubTransferList(short clubID, int playerID)
         {
-            throw new NotImplementedException();
+            ListInt transferList;
+            if (Game.instance.g_clubdata_transferlist.TryGetValue(clubID, out transferList))
+            {
+                transferList.List.Remove(playerID);
+            }
         }
 
         public static void removePlayerFromTransferList(int playerID)
         {
-            throw new NotImplementedException();
+            // Off the managed club's list, as removePlayerFromLoanList does for the loan list.
+            if (Transfers.instance != null)
+            {
+                Transfers.instance.transferList.Remove(playerID);
+            }
         }
 
         public static bool playerIsTransferBanned(int playerID)
         {
-            throw new NotImplementedException();
+            // Players whose contract talks failed (processContractOffers) are on the black list.
+            return playerOnBlackList(playerID);
         }
 
         public static void RespawnPlayerForClub(short clubID, Constants.PlayerPosition position)
         {
-            throw new NotImplementedException();
+            giveRespawnToClub(clubID, (int)position);
         }
 
         public static void SendPlayerRetirementWarningMessages()

@@ -1,0 +1,186 @@
+// Transfers: the managed club's bids, its own players' sales and the computer clubs' market, run day by day through
+// Transfers.Process as Game.Continue runs it at hour 9, on a career started through ClubPickerScreen.PickClub.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using cyberio;
+using Example;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+    public class TransferTests : EngineTest
+    {
+        const string CountryPicker = "GameCanvas/countryPickerScreen/";
+        readonly ITestOutputHelper output;
+        public TransferTests(ITestOutputHelper output) { this.output = output; }
+
+        static cyberio.Game G { get { return cyberio.Game.instance; } }
+
+        static short StartCareer()
+        {
+            // A new process starts with no transfer data; the menu's exit to the start screen clears it the same way.
+            Transfers.ResetTransferData();
+            Click(StartScreen + "ClubCareerBackGround/Grid/NewGameBtn");
+            Click(CountryPicker + "CountryList/ScrollView/CountryListPanel/CountryBox0");
+            Click(CountryPicker + "ConfirmBtn");
+            Host.Wait(1f);
+            short clubID = ClubPickerScreen.getPickedClubID();
+            UI ui = UI.GetInstance();
+            EngineHost.Run(() => ui.StartCoroutine(ui.clubPickerScreen.PickClub(clubID)));
+            for (int i = 0; i < 120 && !Host.Shown("GameCanvas/overviewScreen/OverviewContainer2/Position"); i++) Host.Wait(0.5f);
+            Assert.Empty(Host.Errors);
+            return clubID;
+        }
+
+        // The next day at hour 9, and its transfers as Game.Continue runs them then.
+        static void NextDay()
+        {
+            G.CurrentDate = G.CurrentDate.Date.AddDays(1).AddHours(9);
+            Transfers.Process();
+            Staff.ProcessTransfers();
+        }
+
+        // The weakest player of another club of the managed club's league.
+        static int RivalPlayer(short clubID)
+        {
+            short rival = G.g_LeagueData[Club.GetLeagueDataId(clubID)].ClubIDs.First(c => c != clubID);
+            return Club.GetPlayers(rival).OrderBy(p => Player.GetRatingQuick(p)).First();
+        }
+
+        static bool HasMessage(int type, int playerID)
+        {
+            return G.ManagedClub[0].messages.Any(m => m.Type == type && m.Params.Any(p => p is int && (int)p == playerID));
+        }
+
+        // The contract a manager offers: twice the wages the player would earn at the club, for three years.
+        static void OfferContract(short clubID, int playerID)
+        {
+            Transfers.confirmContractOffer(playerID, 0, Player.GetWages(playerID, clubID) * 2, 0, 3,
+                Player.ConvertContractYearsToDate(3, G.CurrentDate, G.g_ClubData[clubID].LeagueID), 0, 0);
+        }
+
+        [Fact]
+        public void BidIsAnsweredOnALaterDayAndThePlayerJoinsAfterHisContract()
+        {
+            short clubID = StartCareer();
+            int target = RivalPlayer(clubID);
+            short seller = Player.GetClubID(target);
+            double budget = G.ManagedClub[0].TransferBudget;
+            int fee = Player.GetValue(target, true, G.CurrentDate) * 2;
+
+            Assert.True(Transfers.placeTransferBid(clubID, target, fee));
+            TransferBid bid = Transfers.GetTransferBid(clubID, target);
+            Assert.Equal(BIDSTATUS.NONE, bid.processed);
+
+            // The selling club accepts the next day and the player's contract is to be agreed.
+            NextDay();
+            Assert.Equal(BIDSTATUS.PENDING, bid.processed);
+            Assert.True(HasMessage(MessageType.MESSAGE_TRANSFER_PLAYER_ACCEPT, target));
+            Assert.Equal(seller, Player.GetClubID(target));
+
+            // The window is open: he signs the contract on the next day and joins, and the fee is paid.
+            Assert.False(Transfers.outsideTransferWindow((short)G.ManagedClub[0].AssociationID));
+            OfferContract(clubID, target);
+            NextDay();
+            Assert.Equal(clubID, Player.GetClubID(target));
+            Assert.DoesNotContain(target, Club.GetPlayers(seller));
+            Assert.Equal(budget - fee, G.ManagedClub[0].TransferBudget);
+            Transfer transfer = G.g_transferhistory.Last(t => t.PlayersIn[0] == target);
+            Assert.Equal(seller, transfer.ClubIDOld);
+            Assert.Equal(fee, transfer.Amount);
+        }
+
+        [Fact]
+        public void BidAboveTheBudgetIsRefusedAtTheContract()
+        {
+            short clubID = StartCareer();
+            int target = RivalPlayer(clubID);
+            short seller = Player.GetClubID(target);
+            double budget = G.ManagedClub[0].TransferBudget;
+
+            // The selling club takes the fee; the contract is refused for want of budget (Transfers.managedClubBalanceSufficient).
+            Assert.True(Transfers.placeTransferBid(clubID, target, (float)budget + 1000));
+            NextDay();
+            TransferBid bid = Transfers.GetTransferBid(clubID, target);
+            Assert.Equal(BIDSTATUS.PENDING, bid.processed);
+            OfferContract(clubID, target);
+            NextDay();
+            Assert.Equal(16, bid.processed);
+            Assert.Contains(G.ManagedClub[0].messages, m => m.Type == 230 && (int)m.Params[1] == target);
+            Assert.Equal(seller, Player.GetClubID(target));
+            Assert.Equal(budget, G.ManagedClub[0].TransferBudget);
+        }
+
+        [Fact]
+        public void LoanBidBringsThePlayerInUntilTheLoanEnds()
+        {
+            short clubID = StartCareer();
+            int target = RivalPlayer(clubID);
+            short parent = Player.GetClubID(target);
+
+            Assert.True(Transfers.placeLoanBid(clubID, target, 0, 6));
+            Assert.Equal(parent, Player.GetClubID(target));
+            NextDay();
+            Assert.Equal(clubID, Player.GetClubID(target));
+            Assert.True(PlayerData.GetOnLoan(target));
+            Assert.Equal(parent, Transfers.GetLoanPlayerParentClubID(target));
+            Transfer loan = G.g_transferhistory.Last(t => t.PlayersIn[0] == target);
+            Assert.Equal(TRANSFERTYPE.LOAN, loan.Amount);
+            Assert.True(loan.LoanEndDate > G.CurrentDate);
+            Assert.Contains(G.ManagedClub[0].messages, m => m.Type == 231 && (int)m.Params[0] == target);
+        }
+
+        [Fact]
+        public void ListedPlayerDrawsABidAndLeavesWhenItIsAccepted()
+        {
+            short clubID = StartCareer();
+            // A club of 24 draws no bids (Transfers.managedClubCanReceiveBid): a loan makes it 25.
+            Assert.True(Transfers.placeLoanBid(clubID, RivalPlayer(clubID), 0, 6));
+            NextDay();
+            int listed = Club.GetPlayers(clubID).OrderBy(p => Player.GetRatingQuick(p)).Skip(12).First();
+            Assert.True(Transfers.AddToTransferList(listed));
+            double balance = G.ManagedClub[0].Balance;
+
+            TransferBid bid = null;
+            for (int day = 0; day < 30 && bid == null; day++)
+            {
+                NextDay();
+                bid = Transfers.instance.transferBids.FirstOrDefault(b => b.clubidto == clubID && b.playerid == listed && b.processed == BIDSTATUS.NONE);
+            }
+            Assert.NotNull(bid);
+            Assert.Contains(G.ManagedClub[0].messages, m => m.Type == 203 && (int)m.Params[1] == listed);
+
+            Transfers.acceptTransferBid(bid);
+            NextDay();
+            Assert.Equal(bid.clubidfrom, Player.GetClubID(listed));
+            Assert.DoesNotContain(listed, Club.GetPlayers(clubID));
+            Assert.DoesNotContain(listed, Transfers.instance.transferList);
+            Assert.Equal(balance + bid.amount, G.ManagedClub[0].Balance);
+        }
+
+        [Fact]
+        public void ComputerClubsBuyAndSellOverAWindow()
+        {
+            short clubID = StartCareer();
+            short assoc = (short)G.ManagedClub[0].AssociationID;
+            int first = G.g_transferhistory.Count;
+            DateTime end = Transfers.getCurrentTransferWindowEndDate(assoc);
+            while (G.CurrentDate < end) NextDay();
+
+            // Fees paid between two computer clubs, each player now in his buyer's squad.
+            List<Transfer> sales = G.g_transferhistory.Skip(first).Where(t => t.ClubIDOld != 0 && t.ClubIDNew != 0
+                && t.ClubIDOld != clubID && t.ClubIDNew != clubID && t.Amount > 0).ToList();
+            Assert.NotEmpty(sales);
+            foreach (Transfer sale in sales.Where(t => G.g_transferhistory.Last(h => h.PlayersIn[0] == t.PlayersIn[0]) == t))
+            {
+                Assert.Equal(sale.ClubIDNew, Player.GetClubID(sale.PlayersIn[0]));
+                Assert.Contains(sale.PlayersIn[0], Club.GetPlayers(sale.ClubIDNew));
+                Assert.DoesNotContain(sale.PlayersIn[0], Club.GetPlayers(sale.ClubIDOld));
+            }
+            Assert.True(Transfers.outsideTransferWindow(assoc));
+        }
+    }
+}
