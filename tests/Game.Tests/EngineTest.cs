@@ -23,6 +23,8 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(folder, "game"));
             server = Server.Start("http://127.0.0.1:0/", Path.Combine(folder, "server"));
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+            // A new process starts with no transfer data (static in Transfers); the menu clears it the same way.
+            cyberio.Transfers.ResetTransferData();
             Host.Boot();
         }
 

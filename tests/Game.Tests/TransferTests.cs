@@ -7,33 +7,12 @@ using cyberio;
 using Example;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
     public class TransferTests : EngineTest
     {
-        const string CountryPicker = "GameCanvas/countryPickerScreen/";
-        readonly ITestOutputHelper output;
-        public TransferTests(ITestOutputHelper output) { this.output = output; }
-
         static cyberio.Game G { get { return cyberio.Game.instance; } }
-
-        static short StartCareer()
-        {
-            // A new process starts with no transfer data; the menu's exit to the start screen clears it the same way.
-            Transfers.ResetTransferData();
-            Click(StartScreen + "ClubCareerBackGround/Grid/NewGameBtn");
-            Click(CountryPicker + "CountryList/ScrollView/CountryListPanel/CountryBox0");
-            Click(CountryPicker + "ConfirmBtn");
-            Host.Wait(1f);
-            short clubID = ClubPickerScreen.getPickedClubID();
-            UI ui = UI.GetInstance();
-            EngineHost.Run(() => ui.StartCoroutine(ui.clubPickerScreen.PickClub(clubID)));
-            for (int i = 0; i < 120 && !Host.Shown("GameCanvas/overviewScreen/OverviewContainer2/Position"); i++) Host.Wait(0.5f);
-            Assert.Empty(Host.Errors);
-            return clubID;
-        }
 
         // The next day at hour 9, and its transfers as Game.Continue runs them then.
         static void NextDay()
