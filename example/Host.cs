@@ -158,6 +158,22 @@ namespace Example
                 Child(Child(Child(Child(row, "PlayerContent"), "PlayerCondition"), "progbar"), "Image");
             });
 
+            // The scouting screen: its scout list holds the scout row template, its two report lists the report row
+            // template and the "None" row; ScoutScreen makes a row for each scout and assignment not listed yet.
+            EngineHost.Prefab("Screens/scoutScreen", go =>
+            {
+                go.AddComponent<ScoutScreen>();
+                GameObject assignments = Child(go, "ScoutAssignments");
+                Child(EngineHost.Filled(Child(Child(assignments, "Scouts"), "ScoutList")), "HelperRow");
+                GameObject reports = Child(assignments, "BottomPanel");
+                foreach (string container in new[] { "CurrentContainer", "PastContainer" })
+                {
+                    GameObject panel = EngineHost.Filled(Child(Child(Child(reports, container), "ScrollView"), "SquadPanel"));
+                    Child(panel, "PlayerRow");
+                    Child(panel, "NoResultsRow");
+                }
+            });
+
             // The mobile prefab's own references: the debug tools screen and the overlays it adds.
             GameObject debugTools = EngineHost.Prefab("PrefabControllerMobile/DebugTools", go => go.SetActive(false));
             GameObject sceneBackground = EngineHost.Prefab("PrefabControllerMobile/SceneBackground", go => go.AddComponent<Image>());

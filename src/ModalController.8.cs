@@ -155,22 +155,34 @@ namespace cyberio
 
         public GameObject ShowCustomDropdownGridModal(string title)
         {
-            throw new NotImplementedException();
+            // A modal of image buttons that the caller clones from BottomPanel/ScrollView/Content/ImageButton.
+            GameObject modalScreen = null;
+            modalScreen = UI.GetInstance().LoadScreenFromAssetBundleOrResources(ref modalScreen, "CustomDropdownGridModal", "Modals");
+            return DisplayModal(modalScreen, title);
         }
 
         public GameObject ShowCustomDropdownVerticalModal(string title)
         {
-            throw new NotImplementedException();
+            // A modal of buttons in a column that the caller clones from BottomPanel/ScrollView/Content/Btn.
+            GameObject modalScreen = null;
+            modalScreen = UI.GetInstance().LoadScreenFromAssetBundleOrResources(ref modalScreen, "CustomDropdownVerticalModal", "Modals");
+            return DisplayModal(modalScreen, title);
         }
 
         public GameObject ShowSelectScoutPositionModal()
         {
-            throw new NotImplementedException();
+            // The pitch of positions that ScoutStartAssignmentModal.ChooseSearchPosition fills.
+            GameObject modalScreen = null;
+            modalScreen = UI.GetInstance().LoadScreenFromAssetBundleOrResources(ref modalScreen, "SelectScoutPositionModal", "Modals");
+            return DisplayModal(modalScreen, Translation.GetText("position"));
         }
 
         public GameObject ShowCountryScoutReportModal()
         {
-            throw new NotImplementedException();
+            // The finished country report that ScoutScreen.ViewCountryScoutReport fills.
+            GameObject modalScreen = null;
+            modalScreen = UI.GetInstance().LoadScreenFromAssetBundleOrResources(ref modalScreen, "CountryScoutReportModal", "Modals");
+            return DisplayModal(modalScreen, Translation.GetText("scout-report"));
         }
 
         void calculateStarRating(GameObject ratingContainer, short clubID)

@@ -13,7 +13,7 @@ namespace cyberio
     {
         // Chance a day that a drill raises one of its attributes for a player, before his age and
         // his room to grow (potential above rating) are counted.
-        const double BASE_IMPROVEMENT_CHANCE = 0.1;
+        const double BASE_IMPROVEMENT_CHANCE = 0.03;
         // Most a player's attribute can gain from training.
         const int MAX_ATTRIBUTE_ALTERATION = 20;
         // Chance a day that a player in training is injured, and the days an injury lasts.

@@ -218,6 +218,8 @@ namespace cyberio
 
                     break;
                 case (int) Constants.Screens.SCOUTS_SCREEN:
+                    scoutScreen.drawScoutScreen();
+
                     if (!Game.isDesktop)
                     {
                         secondSideBars[currentSideBar].GetComponent<TabsBlue>().TabSelectedIndex(2);
