@@ -96,6 +96,8 @@ namespace UnityEngine
                 if (c == null && !t.go.placeholder) return null;
                 if (c == null)
                 {
+                    // A list that the code fills (EngineHost.Filled) makes no missing entries.
+                    if (!t.go.placeholder) return null;
                     GameObject child = new GameObject(part, true) { placeholder = true };
                     child.tf.SetParent(t, false);
                     c = child.tf;
