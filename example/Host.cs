@@ -139,6 +139,19 @@ namespace Example
             EngineHost.Prefab("StartUpFiles/SplashLoadingScreenMobile_19", go => Child(Child(go, "LoadingPanel"), "Text").AddComponent<Text>());
             GameObject modalPanel = EngineHost.Prefab("ModalController/ModalPanel", go => { go.AddComponent<Image>(); go.AddComponent<Button>(); });
             EngineHost.Prefab("StartUpFiles/SaveLoadModal", go => go.AddComponent<SaveLoadScreen>());
+            // The rating's five stars, white (unlit) and gold (lit) at each place (RateAppManager.cs).
+            EngineHost.Prefab("StartUpFiles/RateAppModal", go =>
+            {
+                RateAppManager rate = go.AddComponent<RateAppManager>();
+                GameObject stars = Child(Child(go, "BottomPanel"), "Stars");
+                rate.whiteStars = new GameObject[5];
+                rate.goldStars = new GameObject[5];
+                for (int i = 0; i < 5; i++)
+                {
+                    rate.whiteStars[i] = Child(stars, "WhiteStar" + (i + 1));
+                    rate.goldStars[i] = Child(rate.whiteStars[i], "GoldStar");
+                }
+            });
             EngineHost.Prefab("StartUpFiles/ModalController", go =>
             {
                 ModalController mc = go.AddComponent<ModalController>();

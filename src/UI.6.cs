@@ -76,6 +76,9 @@ namespace cyberio
                         }
                     }
                     break;
+                case (int) Constants.Screens.COMMUNITY_SCREEN:
+                    communityScreen.DrawCommunityScreen();
+                    break;
                 case (int) Constants.Screens.SHOP_SCREEN:
                     if (opts != null)
                     {

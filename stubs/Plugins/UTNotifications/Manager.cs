@@ -1,5 +1,6 @@
-// Stand-in for UTNotifications: local notifications are kept in a list and never shown; there is no push
-// provider, so no registration id or received notification ever arrives. JSON is the SimpleJSON replacement.
+// Stand-in for UTNotifications: local notifications are kept (Scheduled, by id) and never shown. Push goes to a
+// local provider that gives the device a registration id when push is initialised; no notification ever arrives.
+// JSON is the SimpleJSON replacement.
 using System.Collections.Generic;
 
 namespace UTNotifications
@@ -7,6 +8,12 @@ namespace UTNotifications
     public class ReceivedNotification
     {
         public IDictionary<string, string> userData = new Dictionary<string, string>();
+    }
+
+    public class LocalNotification
+    {
+        public int triggerInSeconds;
+        public string title, text;
     }
 
     public class Manager
@@ -19,21 +26,26 @@ namespace UTNotifications
         public event OnSendRegistrationIdHandler OnSendRegistrationId;
         public event OnNotificationsReceivedHandler OnNotificationsReceived;
 
-        readonly Dictionary<int, string> scheduled = new Dictionary<int, string>();
+        // The local notifications waiting, by id.
+        public readonly Dictionary<int, LocalNotification> Scheduled = new Dictionary<int, LocalNotification>();
 
         public bool Initialize(bool willHandleReceivedNotifications, int startId = 0, bool incrementalId = false)
         {
+            if (willHandleReceivedNotifications && OnSendRegistrationId != null)
+            {
+                OnSendRegistrationId("local", "local-" + UnityEngine.SystemInfo.deviceUniqueIdentifier);
+            }
             return true;
         }
 
         public void ScheduleNotification(int triggerInSeconds, string title, string text, int id)
         {
-            scheduled[id] = title + ": " + text;
+            Scheduled[id] = new LocalNotification { triggerInSeconds = triggerInSeconds, title = title, text = text };
         }
 
         public void CancelNotification(int id)
         {
-            scheduled.Remove(id);
+            Scheduled.Remove(id);
         }
 
         public void HideNotification(int id) { }
