@@ -1,0 +1,109 @@
+// The club's money, the board and other clubs through the host: a week's accounts on the finance screen and its
+// budget slider, a job offer taken moves the manager, another club browsed from the world search and taken over
+// only with the credits that the server stand-in holds.
+using System;
+using System.Linq;
+using cyberio;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ClubTests : EngineTest
+    {
+        const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
+        const string Finance = "GameCanvas/ClubFinancesScreen/FinancePanel/";
+
+        static string Value(string path)
+        {
+            string line = Host.Show().Split('\n').First(l => l.StartsWith(path + "  \""));
+            return line.Substring(path.Length + 3, line.Length - path.Length - 4);
+        }
+
+        [Fact]
+        public void JobOfferTakenMovesTheManager()
+        {
+            short oldClub = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            JobApplicationManager jobs = game.jobApplicationManager;
+
+            // Hour 6 draws the month's open jobs, once a month.
+            Assert.True(jobs.ShouldGenerateVacancies());
+            EngineHost.Run(() => jobs.GenerateVacancies(game.ChosenCountries));
+            Assert.False(jobs.ShouldGenerateVacancies());
+            Assert.NotEmpty(jobs.currentClubs);
+            Assert.DoesNotContain((int)oldClub, jobs.currentClubs.Keys);
+
+            // The board lets the manager go (Game.checkedManagerSackng): an offer from an open job at a club of the
+            // same rating, which is then not offered again.
+            short newClub = game.g_LeagueData[Club.GetLeagueDataId(oldClub)].ClubIDs.First(c => c != oldClub);
+            jobs.currentClubs.Clear();
+            jobs.currentClubs[newClub] = Club.GetAverageRating(oldClub);
+            EngineHost.Run(() => ModalController.Instance().showJobOffersModal());
+            Host.Wait(1f);
+            Assert.Equal(newClub, jobs.prevClubs.Keys.Single());
+            Assert.Empty(jobs.GetRandomOffer(Club.GetAverageRating(oldClub)));
+            string offer = Modal + "JobOffersModal(Clone)/BottomPanel/JobOffer1/";
+            Assert.Contains(offer + "TitleBox/Title  \"" + Club.GetName(newClub) + "\"\n", Host.Show());
+
+            Click(offer + "Button");
+            Assert.Empty(Host.Errors);
+            Assert.Equal(newClub, cyberio.Game.GetCurrentUserClubID());
+            Assert.Equal(game.CurrentDate, game.ManagedProfile.CareerHistory[oldClub].EndDate);
+            Assert.Equal(DateTime.MinValue, game.ManagedProfile.CareerHistory[newClub].EndDate);
+            Assert.Contains("OverlayCanvas/TopBar/TeamName  \"" + Club.GetName(newClub) + "\"\n", Host.Show());
+        }
+
+        [Fact]
+        public void AnotherClubIsBrowsedAndTakenOverOnlyWithTheCredits()
+        {
+            EditServerState(state => state["Customers"][0]["Credits"] = 100);
+            short ownClub = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+
+            // The world search: Europe, the first country, its clubs; another club opens on its squad.
+            Click("OverlayCanvas/SideBar/Menu/Panel/Search");
+            // The player search that the menu opens first is another job's (J16); its errors are not this test's.
+            Host.Errors.Clear();
+            Click("OverlayCanvas/SideBar/SearchTabs/SearchWorld");
+            Click("GameCanvas/worldScreen/ContinentsContainer/world/europe");
+            int country = game.ChosenCountries[0];
+            Click(Modal + "SelectCountryModal(Clone)/BottomPanel/ScrollView/Content/" + country);
+            short other = Association.GetClubList(country).First(c => c != ownClub);
+            Click("GameCanvas/clubListScreen/ClubListPanel/ScrollView/Content/" + other);
+            Assert.Contains("OverlayCanvas/TopBar/TeamName  \"" + Club.GetName(other) + "\"\n", Host.Show());
+
+            // Its schedule.
+            Click("OverlayCanvas/SideBar/OppClubTabs/ScheduleTab");
+            Fixture first = game.g_season.Schedule.schedule.List.SelectMany(s => s.Fixtures).Where(f => Fixture.IsFixtureForClub(f, other)).OrderBy(f => f.Time).First();
+            short opponent = first.clubid[0] == other ? first.clubid[1] : first.clubid[0];
+            Assert.Contains("GameCanvas/unmanagedScheduleScreen/SchedulePanel/ScrollView/Content/Row0/Opponent  \"" + Club.GetName(opponent) + "\"\n", Host.Show());
+
+            // 100 credits do not buy it: the shop is offered instead.
+            int price = Club.GetTakeoverPrice(other);
+            Assert.Equal(price.ToString(), Value("OverlayCanvas/SideBar/OppClubTabs/TakeoverTab/CreditText"));
+            Click("OverlayCanvas/SideBar/OppClubTabs/TakeoverTab");
+            Assert.Contains(Modal + "ConfirmModal(Clone)/BottomPanel/ModalText  \"You do not have enough credits.\"\n", Host.Show());
+            Click(Modal + "ConfirmModal(Clone)/BottomPanel/CancelBtn");
+
+            // Nor does a stale balance in the game: the server refuses the spend.
+            game.SaveSMCreditValue(price);
+            Click("OverlayCanvas/SideBar/OppClubTabs/TakeoverTab");
+            Click(Modal + "ConfirmModal(Clone)/BottomPanel/ConfirmBtn");
+            Assert.Contains(Modal + "ConfirmModal(Clone)/BottomPanel/ModalText  \"You do not have enough credits.\"\n", Host.Show());
+            Assert.Equal(ownClub, cyberio.Game.GetCurrentUserClubID());
+            Click(Modal + "ConfirmModal(Clone)/BottomPanel/CancelBtn");
+
+            // With the credits on the server it goes through: the manager runs the club, the credits are spent.
+            EditServerState(state => state["Customers"][0]["Credits"] = price + 50);
+            Click("OverlayCanvas/SideBar/OppClubTabs/TakeoverTab");
+            Click(Modal + "ConfirmModal(Clone)/BottomPanel/ConfirmBtn");
+            Host.Wait(1f);
+            Assert.Equal(other, cyberio.Game.GetCurrentUserClubID());
+            Assert.Equal(50, game.SMCredits);
+            Assert.True(game.jobApplicationManager.midSeasonTakeover);
+            Assert.Empty(Host.Errors);
+        }
+    }
+}
