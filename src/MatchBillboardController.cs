@@ -309,7 +309,7 @@ namespace cyberio
                 "\",\"age\":\"" + age + "\",\"gender\":\"" + gender + "\"},\"device\":{\"ua\":\"" + version + 
                 "\"},\"ad\":[{\"quantity\":" + adQuantity + ",\"tag_id\":" + tagID + "}]}";
 
-            UnityWebRequest webRequest = UnityWebRequest.Put("https://game-api.bidstack.com/session/start", Encoding.UTF8.GetBytes(formField));
+            UnityWebRequest webRequest = UnityWebRequest.Put(AjaxRequest.GAME_SERVER_URL + "session/start", Encoding.UTF8.GetBytes(formField));
 
             webRequest.method = "POST";
             webRequest.SetRequestHeader("Accept-Encoding", "gzip");
@@ -390,7 +390,7 @@ namespace cyberio
                                "\"value\":" + Mathf.RoundToInt(timeBetweenAds) + "}]" +
                                "}}";
 
-            UnityWebRequest webRequest = UnityWebRequest.Put("https://game-api.bidstack.com/session/end", Encoding.UTF8.GetBytes(formField));
+            UnityWebRequest webRequest = UnityWebRequest.Put(AjaxRequest.GAME_SERVER_URL + "session/end", Encoding.UTF8.GetBytes(formField));
 
             webRequest.method = "POST";
             webRequest.SetRequestHeader("Accept-Encoding", "gzip");

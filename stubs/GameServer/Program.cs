@@ -112,7 +112,11 @@ namespace GameServer
                 string folder = path.Length > 1 ? path[path.Length - 2] : string.Empty;
                 Dictionary<string, string> fields = ParseForm(request.Url.Query.TrimStart('?'));
                 bool put = request.HttpMethod == "PUT" && (folder == "sm18saves" || folder == "cloud-saves");
-                if (request.HasEntityBody && !put)
+                if (request.HasEntityBody && folder == "session")
+                {
+                    using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8)) fields["json"] = reader.ReadToEnd();
+                }
+                else if (request.HasEntityBody && !put)
                 {
                     using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
                         foreach (KeyValuePair<string, string> f in ParseForm(reader.ReadToEnd())) fields[f.Key] = f.Value;
@@ -155,6 +159,17 @@ namespace GameServer
                     type = "text/plain; charset=utf-8";
                     if (text == null) { status = 404; text = "unknown name pack"; }
                     body = Encoding.UTF8.GetBytes(text);
+                }
+                else if (folder == "session")
+                {
+                    // The ad network's session start and end (MatchBillboardController), answered gzipped as it reads them.
+                    type = "application/json";
+                    body = Gzip(Encoding.UTF8.GetBytes(AdSession(last, Url, fields).ToJsonString()));
+                }
+                else if (folder == "adverts")
+                {
+                    type = "image/png";
+                    body = BlankAdvert;
                 }
                 else if (folder == "sm18saves" || folder == "cloud-saves")
                 {
@@ -238,6 +253,8 @@ namespace GameServer
             s.NamePacks.Add(new NamePack { ID = 21, Name = "Mixed Names Pack", Rating = "3.5" });
             s.NamePacks.Add(new NamePack { ID = 22, Name = "Reshuffled World Pack", Rating = "3" });
             s.BannedWords.AddRange(new[] { "admin", "moderator", "support" });
+            // Pitch-side adverts: the ad-network session (type 2) in half the matches, else this server's own.
+            s.Adverts = new Adverts { MatchAdvertType = 2, MatchAdsToRequest = 2, PercentageOfMatchesToShowOurAds = 50, MatchAdvertLength = 20f, SelfHostedAdvertURLs = { "adverts/1", "adverts/2" } };
             s.Faq.Add(new FaqCategory
             {
                 title = "Data packs",
