@@ -566,14 +566,86 @@ namespace cyberio
             }
         }
 
+        /// <summary>
+        /// Morale of the given players of the club against the games of the month they expect
+        /// (CalculateExpectedNumGames), in proportion to the club's games of the month played so
+        /// far: a player who has played fewer loses a point, one who has played as many (and
+        /// expects some) gains one.
+        /// </summary>
         public static void ProcessClubMorale(short clubID, List<int> players)
         {
-            throw new NotImplementedException();
+            Dictionary<int, int> expected = Game.instance.g_playersExpectedGames;
+            if (expected == null || players.Count == 0)
+            {
+                return;
+            }
+            DateTime now = Game.instance.CurrentDate;
+            DateTime monthStart = new DateTime(now.Year, now.Month, 1);
+            int monthGames = GetNumberOfGames(clubID, monthStart, monthStart.AddMonths(1));
+            int clubGames = 0;
+            Dictionary<int, int> appearances = new Dictionary<int, int>();
+            foreach (FixtureSet set in Game.instance.g_season.Schedule.schedule.List)
+            {
+                foreach (Fixture fixture in set.Fixtures)
+                {
+                    if (fixture.Time < monthStart || fixture.Time > now || fixture.possession[0] == 0 || !Fixture.IsFixtureForClub(fixture, clubID))
+                    {
+                        continue;
+                    }
+                    clubGames++;
+                    int[] ids = fixture.clubid[0] == clubID ? fixture.tm1_playerid : fixture.tm2_playerid;
+                    byte[] performance = fixture.clubid[0] == clubID ? fixture.tm1_performance : fixture.tm2_performance;
+                    for (int i = 0; i < ids.Length; i++)
+                    {
+                        if (ids[i] != 0 && performance[i] > 0)
+                        {
+                            int count;
+                            appearances.TryGetValue(ids[i], out count);
+                            appearances[ids[i]] = count + 1;
+                        }
+                    }
+                }
+            }
+            if (monthGames == 0 || clubGames == 0)
+            {
+                return;
+            }
+            foreach (int playerID in players)
+            {
+                int expectedGames;
+                if (!expected.TryGetValue(playerID, out expectedGames))
+                {
+                    continue;
+                }
+                int expectedSoFar = expectedGames * clubGames / monthGames;
+                int games;
+                appearances.TryGetValue(playerID, out games);
+                if (games < expectedSoFar)
+                {
+                    Player.ChangeMorale(playerID, -1);
+                }
+                else if (expectedSoFar > 0)
+                {
+                    Player.ChangeMorale(playerID, 1);
+                }
+            }
         }
 
+        /// <summary>
+        /// The inbox preview of the managed club's next fixture (type MATCH_PREVIEW, which
+        /// Game.PostFixture clears once the match is played): the opponent, the competition and
+        /// the kick-off.
+        /// </summary>
         public static void CreatePreviewMatchMessage(Fixture fixture)
         {
-            throw new NotImplementedException();
+            short clubID = Game.GetCurrentUserClubID();
+            List<Message> messages = Game.instance.ManagedClub[Game.instance.g_currUser].messages;
+            if (messages.Exists(m => m.Type == MessageType.MATCH_PREVIEW))
+            {
+                return;
+            }
+            short opponent = fixture.clubid[0] == clubID ? fixture.clubid[1] : fixture.clubid[0];
+            Messages.Add(MessageType.MATCH_PREVIEW, opponent, Helpers.getCompetitionName(fixture.competitiontype, fixture.competitionid, fixture.countryid), fixture.Time);
         }
     }
 }

@@ -41,9 +41,20 @@ namespace cyberio
             return fixture.clubid[0] == clubID || fixture.clubid[1] == clubID;
         }
 
+        /// <summary>
+        /// Cup, continental and play-off ties are big matches (Game.PostFixture's morale rules).
+        /// </summary>
         public static bool IsBigMatch(Fixture fixture)
         {
-            throw new NotImplementedException();
+            switch (fixture.competitiontype)
+            {
+                case Constants.CONST_LTYPE_CUP:
+                case Constants.CONST_LTYPE_CONTINENTAL:
+                case Constants.CONST_LTYPE_PROMOTION_PLAYOFF_SEMI:
+                case Constants.CONST_LTYPE_RELEGATION_PLAYOFF_SEMI:
+                    return true;
+            }
+            return false;
         }
     }
 }

@@ -1,23 +1,87 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace cyberio
 {
+    /// <summary>
+    /// The managed club's inbox (ManagedClub.messages): the list on the overview screen, and the
+    /// message modal (ModalController.showInboxModal) with the list and the chosen message.
+    /// </summary>
     public class InboxScreen : MonoBehaviour
     {
+        const string LIST = "InboxContainer/ScrollView/Content";
+        const string MODAL_LIST = "BottomPanel/Inbox/" + LIST;
+
+        /// <summary>
+        /// The list on the overview: a row a message, newest last; a row opens the message.
+        /// </summary>
         public void DrawInboxScreen()
         {
-            throw new NotImplementedException();
+            DrawList(transform.Find(LIST), -1);
         }
 
+        /// <summary>
+        /// The list in the message modal, with the message msgID (an index into the inbox)
+        /// marked.
+        /// </summary>
         public void DrawInbox(GameObject modal, int msgID, bool scrollToMessage)
         {
-            throw new NotImplementedException();
+            DrawList(modal.transform.Find(MODAL_LIST), msgID);
         }
 
+        /// <summary>
+        /// The message msgID (an index into the inbox) in the modal: its date and text.
+        /// </summary>
         public void DisplayMessageContent(GameObject modal, int msgID)
         {
-            throw new NotImplementedException();
+            List<Message> messages = Game.instance.ManagedClub[Game.instance.g_currUser].messages;
+            if (msgID < 0 || msgID >= messages.Count)
+            {
+                return;
+            }
+            Message message = messages[msgID];
+            Transform content = modal.transform.Find("BottomPanel/Message");
+            content.Find("Date").GetComponent<Text>().text = FormatDate(message.Date);
+            content.Find("Text").GetComponent<Text>().text = message.Text;
+        }
+
+        void DrawList(Transform list, int selected)
+        {
+            // Rows are clones of the template row, drawn again each time.
+            Transform template = list.Find("MessageRow");
+            template.gameObject.SetActive(false);
+            for (int i = list.childCount - 1; i >= 0; i--)
+            {
+                Transform child = list.GetChild(i);
+                if (child != template)
+                {
+                    Destroy(child.gameObject);
+                    child.SetParent(null);
+                }
+            }
+
+            List<Message> messages = Game.instance.ManagedClub[Game.instance.g_currUser].messages;
+            for (int i = 0; i < messages.Count; i++)
+            {
+                int msgID = i;
+                GameObject row = Instantiate(template.gameObject, list, false);
+                row.name = "Message" + i;
+                row.SetActive(true);
+                row.transform.Find("Date").GetComponent<Text>().text = FormatDate(messages[i].Date);
+                row.transform.Find("Text").GetComponent<Text>().text = messages[i].Text;
+                row.transform.Find("Selected").gameObject.SetActive(i == selected);
+                Button button = row.GetComponent<Button>();
+                button.onClick.RemoveAllListeners();
+                button.onClick.AddListener(() => ModalController.Instance().showInboxModal(msgID));
+            }
+        }
+
+        static string FormatDate(DateTime date)
+        {
+            return date.ToString("dd MMM yyyy", CultureInfo.CreateSpecificCulture(Helpers.GetLocale()));
         }
     }
 }

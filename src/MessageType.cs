@@ -18,5 +18,7 @@ namespace cyberio
         public const int MESSAGE_TRANSFERWINDOW_OPEN_CLOSED = 250;
         public const int FirstTeamPlayerGiven = 251;
         public const int MESSAGE_CLUB_WENT_BANKRUPT = 252;
+        // The number Game.PostFixture clears after the managed club's match.
+        public const int MATCH_PREVIEW = 1009;
     }
 }

@@ -22,9 +22,14 @@ namespace cyberio
             Game.instance.ManagedClub[Game.instance.g_currUser].messages.Add(message);
         }
 
+        /// <summary>
+        /// Run on the first of each month: the messages of the months before the last one go.
+        /// </summary>
         public static void CleanupInbox()
         {
-            throw new NotImplementedException();
+            DateTime monthStart = new DateTime(Game.instance.CurrentDate.Year, Game.instance.CurrentDate.Month, 1);
+            DateTime keepFrom = monthStart.AddMonths(-1);
+            Game.instance.ManagedClub[Game.instance.g_currUser].messages.RemoveAll(m => m.Date < keepFrom);
         }
 
         public static void DeleteAllMessages()

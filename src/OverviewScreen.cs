@@ -28,6 +28,12 @@ namespace cyberio
             DrawNextFixture(transform.Find(Game.isDesktop ? "NextFixture" : "OverviewContainer").gameObject, clubID);
             DrawLeagueTable(transform.Find(Game.isDesktop ? "LeagueTable" : "OverviewContainer2").gameObject, clubID);
 
+            // The managed club's overview holds its inbox.
+            if (clubID == Game.GetCurrentUserClubID() && UI.GetInstance().inboxScreen != null)
+            {
+                UI.GetInstance().inboxScreen.DrawInboxScreen();
+            }
+
             if (!Game.isDesktop)
             {
                 // The two header tabs switch the lower panel between the inbox and the facilities.

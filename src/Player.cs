@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,6 +15,8 @@ namespace cyberio
         // Morale runs 0..10 (UI.GetMoralSprite); a player the managed club does not hold sits in
         // the middle of "average".
         public const byte DEFAULT_MORALE = 6;
+        // Morale runs from 0 to 10 (LoadTeamToSE).
+        public const byte MAX_MORALE = 10;
         public const byte MAX_FITNESS = 100;
         // Outfield players peak from 26 to 28 and keepers two years later; the decline starts
         // four years after the peak.
@@ -431,19 +434,29 @@ namespace cyberio
             return status != null && GetClubID(playerID) == Game.GetCurrentUserClubID() ? status.morale : DEFAULT_MORALE;
         }
 
+        /// <summary>
+        /// The text of a morale value 0 to 10 ("morale-" and the value).
+        /// </summary>
         public static string GetMoraleName(int morale)
         {
-            throw new NotImplementedException();
+            return Translation.GetText("morale-" + Math.Max(0, Math.Min(MAX_MORALE, morale)));
         }
 
+        /// <summary>
+        /// Morale is kept for the managed club's players, from 0 to MAX_MORALE.
+        /// </summary>
         public static void SetMorale(int playerID, int morale)
         {
-            throw new NotImplementedException();
+            PlayerStatusInfo status = GetStatus(playerID);
+            if (status != null)
+            {
+                status.morale = (byte)Math.Max(0, Math.Min(MAX_MORALE, morale));
+            }
         }
 
         public static void ChangeMorale(int playerID, int change)
         {
-            throw new NotImplementedException();
+            ChangeMorale(playerID, change, false);
         }
 
         /// <summary>
@@ -451,7 +464,11 @@ namespace cyberio
         /// </summary>
         public static void ChangeMorale(int playerID, int change, bool afterMatch)
         {
-            throw new NotImplementedException();
+            PlayerStatusInfo status = GetStatus(playerID);
+            if (status != null)
+            {
+                SetMorale(playerID, status.morale + change);
+            }
         }
 
         public static void RefreshPlayerHappiness()
@@ -1013,14 +1030,63 @@ namespace cyberio
             return new DateTime(expiry.Year, endMonth, DateTime.DaysInMonth(expiry.Year, endMonth));
         }
 
+        /// <summary>
+        /// The clubs the computer runs renew the contracts that have run out, for the length and
+        /// wages such a club offers.
+        /// </summary>
         public static void ProcessUnmanagedClubsPlayerContracts()
         {
-            throw new NotImplementedException();
+            short managedClubID = Game.GetCurrentUserClubID();
+            foreach (KeyValuePair<int, short> kvp in Game.instance.g_playerclub)
+            {
+                int playerID = kvp.Key;
+                short clubID = kvp.Value;
+                if (clubID == Club.NOCLUB || clubID == managedClubID || !Club.Exists(clubID) || Data(playerID).ContractExpiry > Game.instance.CurrentDate)
+                {
+                    continue;
+                }
+                int years = GenerateNewContractLengthForUnmanagedClub(playerID);
+                CreateNewContract(playerID, GenerateNewContractWages(playerID, clubID, (byte)years), ConvertContractYearsToDate(years, Game.instance.CurrentDate, Game.instance.g_ClubData[clubID].LeagueID));
+            }
         }
 
+        /// <summary>
+        /// A club the computer runs with fewer players than a match line-up signs the best free
+        /// agent (no club, not retired) of its association, on the contract such a club offers.
+        /// </summary>
         public static void ProcessFreeAgents()
         {
-            throw new NotImplementedException();
+            List<int> freeAgents = new List<int>();
+            foreach (int playerID in Game.instance.g_PlayerData.Keys)
+            {
+                if (GetClubID(playerID) == Club.NOCLUB && !PlayerData.GetRetired(playerID))
+                {
+                    freeAgents.Add(playerID);
+                }
+            }
+            if (freeAgents.Count == 0)
+            {
+                return;
+            }
+            freeAgents.Sort(CustomSort.SortByRatingDesc);
+            short managedClubID = Game.GetCurrentUserClubID();
+            foreach (short clubID in Game.instance.g_ClubPlayer.Keys.ToList())
+            {
+                if (clubID == Club.NOCLUB || clubID == managedClubID || !Club.Exists(clubID) || Club.GetPlayers(clubID).Count >= Team.LINEUP_SIZE)
+                {
+                    continue;
+                }
+                int signing = freeAgents.Find(p => PlayerData.GetCountryDataID(p) == Club.GetAssociationID(clubID));
+                if (signing == 0)
+                {
+                    continue;
+                }
+                freeAgents.Remove(signing);
+                Game.instance.g_playerclub[signing] = clubID;
+                ClubPlayer.AddPlayer(clubID, signing, Game.instance.CurrentDate);
+                int years = GenerateNewContractLengthForUnmanagedClub(signing);
+                CreateNewContract(signing, GenerateNewContractWages(signing, clubID, (byte)years), ConvertContractYearsToDate(years, Game.instance.CurrentDate, Game.instance.g_ClubData[clubID].LeagueID));
+            }
         }
 
         /// <summary>
@@ -1028,7 +1094,22 @@ namespace cyberio
         /// </summary>
         public static bool Process()
         {
-            throw new NotImplementedException();
+            // The managed club's players who are fit to play get back some of the fitness a
+            // match or an injury took: a tenth a day.
+            ManagedClub managedClub = Game.GetCurrentUserClub(Game.instance.g_currUser);
+            if (managedClub == null || managedClub.ClubID == Club.NOCLUB)
+            {
+                return false;
+            }
+            foreach (int playerID in Club.GetPlayers(managedClub.ClubID))
+            {
+                PlayerStatusInfo status = GetStatus(playerID);
+                if (status != null && !IsInjured(playerID, Game.instance.CurrentDate))
+                {
+                    status.fitness = (byte)Math.Min(MAX_FITNESS, status.fitness + MAX_FITNESS / 10);
+                }
+            }
+            return false;
         }
 
         /// <summary>

@@ -80,9 +80,15 @@ namespace cyberio
         /// </summary>
         public const int MEDIA_QUESTION_MESSAGE = 300;
 
+        /// <summary>
+        /// After the managed club's match: media questions of the days before go unanswered and
+        /// leave the inbox.
+        /// </summary>
         public static void ClearOldMessages()
         {
-            throw new NotImplementedException();
+            DateTime today = Game.instance.CurrentDate.Date;
+            int last = MEDIA_QUESTION_MESSAGE + (int)QuestionType.NewSigning;
+            Game.instance.ManagedClub[Game.instance.g_currUser].messages.RemoveAll(m => m.Type >= MEDIA_QUESTION_MESSAGE && m.Type <= last && m.Date < today);
         }
     }
 }

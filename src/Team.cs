@@ -139,9 +139,23 @@ namespace cyberio
             return available;
         }
 
+        /// <summary>
+        /// What the club's best eleven bring in their best formation on the current date (the
+        /// total that PickFormation compares): the sum of the starters' ratings in their slots.
+        /// </summary>
         public static int GetStrength(short clubid)
         {
-            throw new NotImplementedException();
+            List<int> players = GetAvailablePlayers(clubid, Game.instance.CurrentDate, -1, -1, true);
+            int[] lineup = new int[NUM_STARTERS];
+            int best = 0;
+            for (int formationid = 0; formationid < FormationData.g_formations.Length; formationid++)
+            {
+                if (FormationData.g_formations[formationid].Length == NUM_STARTERS)
+                {
+                    best = Math.Max(best, FillStarters(formationid, players, lineup, Game.instance.CurrentDate));
+                }
+            }
+            return best;
         }
 
         public static byte PickFormation(short clubid)
@@ -261,7 +275,50 @@ namespace cyberio
         /// </summary>
         public static void LoadTeam(Team tm, int teamIndex, short clubid, DateTime fixtureTime, bool managedMatch, int fatigueChance, int rotationChance, int competitionType, int competitionID, int moraleBooster)
         {
-            throw new NotImplementedException();
+            // The managed club plays the line-up and instructions set on the tactics screen
+            // (ManagedClub.currentTactics); every other club picks its best formation and side of
+            // the players available for the fixture, and the normal instructions.
+            tm.clubid = clubid;
+            tm.aim = 1;
+            ManagedClub managedClub = Game.instance.ManagedClub[Game.instance.g_currUser];
+            if (clubid == managedClub.ClubID)
+            {
+                cTactics tactics = managedClub.currentTactics;
+                cInstructions inst = tactics.inst;
+                tm.formationid = inst.formationid;
+                tm.lineup = new int[LINEUP_SIZE];
+                Array.Copy(tactics.lineUp, tm.lineup, Math.Min(LINEUP_SIZE, tactics.lineUp.Length));
+                tm.plyrinst = (int[])inst.plyrinst.Clone();
+                tm.playerRoles = (int[])inst.playerRoles.Clone();
+                tm.captain = inst.captain;
+                tm.penaltytaker = inst.penaltytaker;
+                tm.deadballtakerleft = inst.deadballtakerleft;
+                tm.deadballtakerright = inst.deadballtakerright;
+                tm.cornertakerleft = inst.cornertakerleft;
+                tm.cornertakerright = inst.cornertakerright;
+                tm.passingstyleid = inst.passingstyleid;
+                tm.mentality = inst.mentality;
+                tm.tacklingstyle = inst.tacklingstyle;
+                tm.pressingid = inst.pressingid;
+                tm.tempoid = inst.tempoid;
+                tm.attackingstyle = inst.attackingstyle;
+                tm.counterattack = inst.counterattack;
+                tm.menbehindball = inst.menbehindball;
+                tm.tightmarking = inst.tightmarking;
+                tm.playoffside = inst.playoffside;
+                tm.useplaymaker = inst.useplaymaker;
+                tm.usetargetman = inst.usetargetman;
+                tm.width = inst.width;
+                tm.backline = inst.backline;
+                tm.creativity = inst.creativity;
+                tm.attforwards = inst.attforwards;
+                tm.attmidfielders = inst.attmidfielders;
+                tm.attwingers = inst.attwingers;
+                return;
+            }
+
+            PickTeam(tm, PickFormation(clubid), fixtureTime, teamIndex, competitionType, competitionID);
+            PickTactics(tm, teamIndex, managedMatch, fixtureTime, moraleBooster);
         }
     }
 }

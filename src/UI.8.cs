@@ -119,7 +119,7 @@ namespace cyberio
                 case (int)Constants.Screens.UNMANAGED_PLAYER_SCREEN: unmanagedSquadScreen = screen.GetComponent<Squad>(); break;
                 case (int)Constants.Screens.UNMANAGED_SCHEDULE_SCREEN: unmanagedScheduleScreen = screen.GetComponent<ScheduleScreen>(); break;
                 case (int)Constants.Screens.UNMANAGED_STADIUM_SCREEN: unmanagedStadiumScreen = screen.GetComponent<StadiumScreen>(); break;
-                case (int)Constants.Screens.MATCH_REPORT_SCREEN: matchReportScreen = screen.GetComponent<MatchReportScreen>(); break;
+                case (int)Constants.Screens.MATCH_REPORT_SCREEN: matchReportScreen = screen.GetComponent<MatchReportScreen>(); matchReportScreen.InitMatchReportScreen(); break;
                 case (int)Constants.Screens.CUP_DRAW_SCREEN: cupDrawScreen = screen.GetComponent<CupDrawScreen>(); break;
                 case (int)Constants.Screens.UNMANAGED_TRANSFERS_SCREEN: unmanagedTransfersScreen = screen.GetComponent<ClubTransfersScreen>(); break;
                 case (int)Constants.Screens.CLUB_TRANSFERS_SCREEN: clubTransfersScreen = screen.GetComponent<ClubTransfersScreen>(); break;
