@@ -25,6 +25,8 @@ namespace cyberio
         public string SeasonID;
         public ContinentalCompStatus Status;
         public List<CupGroup> groups = new List<CupGroup>();
+        // The group stage's matchdays, each with the fixtures of every group.
+        public List<Turn> groupMatchdays = new List<Turn>();
         public Cup cup = new Cup();
         public int CurrentCupTurnID;
         public Dictionary<int, int> matchban = new Dictionary<int, int>();
@@ -54,9 +56,9 @@ namespace cyberio
 
         /// <summary>
         /// Sets up the competition for the season: its entrants (clubs) drawn into numgroups
-        /// groups that play each other home and away, every round of the competition dated in
-        /// cup.Turn (the group matchdays with their fixtures, the knockout rounds to be drawn from
-        /// the groups' top two), and the group stage begun. startmonth becomes the month of the
+        /// groups that play each other home and away (groupMatchdays, with their fixtures), the
+        /// knockout rounds dated in cup.Turn, to be drawn from the groups' top two, and the group
+        /// stage begun. startmonth becomes the month of the
         /// first group matchday.
         /// </summary>
         public void Init(string seasonID)
@@ -100,6 +102,7 @@ namespace cyberio
 
             // Group matchdays: each group a round robin (circle method), the second half with home
             // and away swapped.
+            groupMatchdays = new List<Turn>();
             int roundsPerHalf = clubsPerGroup - 1;
             for (int round = 0; round < 2 * roundsPerHalf; round++)
             {
@@ -124,9 +127,9 @@ namespace cyberio
                         Season.AddFixture(game.g_season.Schedule, fixture);
                     }
                 }
-                cup.Turn.Add(turn);
+                groupMatchdays.Add(turn);
             }
-            CurrentCupTurnID = cup.Turn.Count;
+            CurrentCupTurnID = 0;
 
             // Knockout rounds: two legs each, the final one match.
             for (int round = 0; round < cup.NumRounds; round++)
@@ -141,7 +144,7 @@ namespace cyberio
                 }
             }
 
-            startmonth = cup.Turn[0].Date.Month;
+            startmonth = groupMatchdays[0].Date.Month;
             Status = ContinentalCompStatus.GroupStage;
         }
 
@@ -240,11 +243,7 @@ namespace cyberio
         {
             Game game = Game.instance;
             ContinentalComp comp = game.g_continentalCompetitions[fixture.competitionid];
-            int turnID = comp.cup.Turn.FindIndex(t => t.Date == fixture.Time);
-            Turn turn = comp.cup.Turn[turnID];
-            int groupTurns = 2 * (comp.groups[0].numclubs - 1);
-
-            if (turnID < groupTurns)
+            if (comp.groupMatchdays.Exists(t => t.Date == fixture.Time))
             {
                 CupGroup group = comp.groups.Find(g => Array.IndexOf(g.clubid, fixture.clubid[0]) != -1);
                 for (int side = 0; side < 2; side++)
@@ -265,20 +264,17 @@ namespace cyberio
                 }
                 SortGroup(group);
 
-                bool groupStageOver = true;
-                for (int t = 0; t < groupTurns; t++)
-                {
-                    groupStageOver &= !comp.cup.Turn[t].Fixture.Exists(f => f.possession[0] == 0);
-                }
-                if (groupStageOver)
+                if (!comp.groupMatchdays.Exists(t => t.Fixture.Exists(f => f.possession[0] == 0)))
                 {
                     comp.Status = ContinentalCompStatus.GroupStageComplete;
                 }
                 return;
             }
 
+            int turnID = comp.cup.Turn.FindIndex(t => t.Date == fixture.Time);
+            Turn turn = comp.cup.Turn[turnID];
             bool final = turnID == comp.cup.Turn.Count - 1;
-            bool secondLeg = !final && (turnID - groupTurns) % 2 == 1;
+            bool secondLeg = !final && turnID % 2 == 1;
             if (final || secondLeg)
             {
                 int[] goals = { fixture.score[0] + fixture.pen[0], fixture.score[1] + fixture.pen[1] };
@@ -337,7 +333,9 @@ namespace cyberio
             Season season = Game.instance.g_season;
             foreach (ContinentalComp comp in Game.instance.g_continentalCompetitions.Values)
             {
-                foreach (Turn turn in comp.cup.Turn)
+                List<Turn> turns = new List<Turn>(comp.groupMatchdays);
+                turns.AddRange(comp.cup.Turn);
+                foreach (Turn turn in turns)
                 {
                     foreach (Fixture fixture in turn.Fixture)
                     {

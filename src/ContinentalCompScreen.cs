@@ -42,9 +42,9 @@ namespace cyberio
                     short clubID = group.clubid[ix];
                     // Games played: the club's group games with a result.
                     int played = 0;
-                    for (int t = 0; t < 2 * (group.numclubs - 1); t++)
+                    foreach (Turn turn in comp.groupMatchdays)
                     {
-                        played += comp.cup.Turn[t].Fixture.FindAll(f => f.possession[0] != 0 && Fixture.IsFixtureForClub(f, clubID)).Count;
+                        played += turn.Fixture.FindAll(f => f.possession[0] != 0 && Fixture.IsFixtureForClub(f, clubID)).Count;
                     }
 
                     GameObject row = Instantiate(templateRow, groupObj.transform, false);
@@ -60,8 +60,7 @@ namespace cyberio
                 groupObj.SetActive(true);
             }
 
-            int groupTurns = comp.groups.Count > 0 ? 2 * (comp.groups[0].numclubs - 1) : 0;
-            CupScreen.DrawRounds(transform.Find("Rounds").gameObject, comp.cup.Turn.GetRange(groupTurns, comp.cup.Turn.Count - groupTurns), comp.cup.NumRounds);
+            CupScreen.DrawRounds(transform.Find("Rounds").gameObject, comp.cup.Turn, comp.cup.NumRounds);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace cyberio
 
         /// <summary>
         /// Glues the drawn fixtures of the cups' rounds (Cup.Turn of the domestic cups and of the
-        /// continental competitions) that are not in the schedule yet onto it, from
+        /// continental competitions, and the latter's group matchdays) that are not in the schedule yet onto it, from
         /// UnplayedScheduleDate on, and moves that date to now.
         /// </summary>
         public void BringUpToDate()
@@ -30,6 +30,7 @@ namespace cyberio
             foreach (ContinentalComp comp in game.g_continentalCompetitions.Values)
             {
                 turns.AddRange(comp.qualifiers.Turn);
+                turns.AddRange(comp.groupMatchdays);
                 turns.AddRange(comp.cup.Turn);
             }
 
