@@ -115,7 +115,7 @@ namespace Example
                 foreach (FieldInfo f in typeof(UI).GetFields())
                     if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == typeof(UI).Assembly) Unassigned(ui, f.Name);
                 Unassigned(ui, "topBar", "sideBar", "bottomBar");
-                Child(go, "Toast").AddComponent<Toast>().gameObject.SetActive(false);
+                Child(go, "Toast").AddComponent<Toast>();
             });
             EngineHost.Prefab("StartUpFiles/OverlayCanvas", go =>
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -125,32 +126,146 @@ namespace cyberio
 
         public void ShowPlayerPosModal()
         {
-            throw new NotImplementedException();
+            // The search's positions: the group heading, Any, then one button per position
+            // (Constants.GetAllPlayerPositions), the children in that order as
+            // ClubSearchScreen.ResetSelectedPositions counts them; chosen ones are highlighted.
+            GameObject prefab = null;
+            prefab = UI.GetInstance().LoadScreenFromAssetBundleOrResources(ref prefab, "PlayerPosModal", "Modals");
+            GameObject modal = DisplayModal(prefab, Translation.GetText("position"));
+            if (modal == null)
+            {
+                return;
+            }
+            playerPosModal = modal;
+
+            Transform content = modal.transform.Find("BottomPanel/ScrollView/Content");
+            content.Find("PositionGroup");
+            GameObject anyBtn = content.Find("AnyBtn").gameObject;
+            anyBtn.GetComponentInChildren<Text>().text = Translation.GetText("any");
+            anyBtn.GetComponent<Image>().color = Helpers.HexToColour(ClubSearchScreen.selectedPositions.Count == 0 ? ClubSearchScreen.selectedColour : ClubSearchScreen.unselectedColour);
+            anyBtn.GetComponent<Button>().onClick.AddListener(() =>
+            {
+                ClubSearchScreen.SetPositionToSearch(-1, anyBtn);
+            });
+            foreach (int position in Constants.GetAllPlayerPositions())
+            {
+                int pos = position;
+                GameObject btn = Instantiate(anyBtn, content, false);
+                btn.name = Helpers.GetPlayerPositionString(pos);
+                btn.GetComponentInChildren<Text>().text = Helpers.GetPlayerPositionString(pos);
+                btn.GetComponent<Image>().color = Helpers.HexToColour(ClubSearchScreen.selectedPositions.Contains(pos) ? ClubSearchScreen.selectedColour : ClubSearchScreen.unselectedColour);
+                btn.GetComponent<Button>().onClick.RemoveAllListeners();
+                btn.GetComponent<Button>().onClick.AddListener(() =>
+                {
+                    ClubSearchScreen.SetPositionToSearch(pos, btn);
+                });
+            }
+            GameObject okBtn = modal.transform.Find("BottomPanel/OkButton").gameObject;
+            okBtn.GetComponentInChildren<Text>().text = Translation.GetText("ok");
+            okBtn.GetComponent<Button>().onClick.AddListener(() => { CloseModal(); });
         }
 
         public void ShowPlayerRolesModal()
         {
-            throw new NotImplementedException();
+            // A row per player role (Constants.CONST_POSITION_DESCRIPTION_ 0 to 20).
+            GameObject modal = ShowCustomDropdownVerticalModal(Translation.GetText("position"));
+            if (modal == null)
+            {
+                return;
+            }
+            for (int role = Constants.CONST_POSITION_DESCRIPTION_GOALKEEPER; role <= Constants.CONST_POSITION_DESCRIPTION_GENERALFWD; role++)
+            {
+                int roleID = role;
+                string roleName = Helpers.GetPlayerDescriptionString(roleID);
+                AddDropdownRow(modal, roleID.ToString(), roleName, () =>
+                {
+                    ClubSearchScreen.SetRoleToSearch(roleID, roleName);
+                    CloseModal();
+                });
+            }
         }
 
         public void ShowPlayerNatModal()
         {
-            throw new NotImplementedException();
+            // A row per country by name: the players' nationality (PlayerData.CountryDataID).
+            GameObject modal = ShowCustomDropdownVerticalModal(Translation.GetText("nationality"));
+            if (modal == null)
+            {
+                return;
+            }
+            foreach (KeyValuePair<int, CountryData> country in Game.instance.g_CountryData.OrderBy(c => c.Value.Name))
+            {
+                int countryID = country.Key;
+                string countryName = CountryData.GetName(countryID);
+                AddDropdownRow(modal, countryID.ToString(), countryName, () =>
+                {
+                    ClubSearchScreen.SetNatToSearch(countryID, countryName);
+                    CloseModal();
+                });
+            }
         }
 
         public void ShowCountryModal()
         {
-            throw new NotImplementedException();
+            // A row per country that has leagues in the game: the country of the player's club,
+            // whose leagues and clubs the next two filters then offer.
+            GameObject modal = ShowCustomDropdownVerticalModal(Translation.GetText("country"));
+            if (modal == null)
+            {
+                return;
+            }
+            foreach (int associd in Game.instance.g_LeagueData.Values.Select(l => (int)l.AssociationID).Distinct().OrderBy(a => CountryData.GetName(a)))
+            {
+                int countryID = associd;
+                string countryName = CountryData.GetName(countryID);
+                AddDropdownRow(modal, countryID.ToString(), countryName, () =>
+                {
+                    ClubSearchScreen.SetCountryToSearch(countryID, countryName);
+                    ClubSearchScreen.PopulateLeagues(countryID);
+                    CloseModal();
+                });
+            }
         }
 
         public void ShowLeaguesModal(Dictionary<int, LeagueData> leagues)
         {
-            throw new NotImplementedException();
+            // The chosen country's leagues (ClubSearchScreen.PopulateLeagues); a league brings its
+            // clubs to the club filter.
+            GameObject modal = ShowCustomDropdownVerticalModal(Translation.GetText("league"));
+            if (modal == null)
+            {
+                return;
+            }
+            foreach (KeyValuePair<int, LeagueData> league in leagues.ToList())
+            {
+                LeagueData leagueData = league.Value;
+                AddDropdownRow(modal, league.Key.ToString(), leagueData.Name, () =>
+                {
+                    ClubSearchScreen.SetLeagueIdToSearch(league.Key, leagueData.Name);
+                    ClubSearchScreen.PopulateClubs(leagueData);
+                    CloseModal();
+                });
+            }
         }
 
         public void ShowClubsModal(Dictionary<int, Club> clubs)
         {
-            throw new NotImplementedException();
+            // The chosen league's clubs (ClubSearchScreen.PopulateClubs).
+            GameObject modal = ShowCustomDropdownVerticalModal(Translation.GetText("club"));
+            if (modal == null)
+            {
+                return;
+            }
+            foreach (KeyValuePair<int, Club> club in clubs.ToList())
+            {
+                int clubID = club.Key;
+                string clubName = Club.GetName((short)clubID);
+                AddDropdownRow(modal, clubID.ToString(), clubName, () =>
+                {
+                    ClubSearchScreen.SetClubIdToSearch(clubID, clubName);
+                    CloseModal();
+                });
+            }
         }
 
         public GameObject ShowCustomDropdownGridModal(string title)
@@ -167,6 +282,21 @@ namespace cyberio
             GameObject modalScreen = null;
             modalScreen = UI.GetInstance().LoadScreenFromAssetBundleOrResources(ref modalScreen, "CustomDropdownVerticalModal", "Modals");
             return DisplayModal(modalScreen, title);
+        }
+
+        /// <summary>
+        /// A row of a ShowCustomDropdownVerticalModal list, cloned from its template, which then
+        /// hides.
+        /// </summary>
+        void AddDropdownRow(GameObject modal, string name, string text, UnityEngine.Events.UnityAction onClick)
+        {
+            GameObject template = modal.transform.Find("BottomPanel/ScrollView/Content/Btn").gameObject;
+            GameObject row = Instantiate(template, template.transform.parent, false);
+            template.SetActive(false);
+            row.name = name;
+            row.GetComponentInChildren<Text>().text = text;
+            row.GetComponent<Button>().onClick.AddListener(onClick);
+            row.SetActive(true);
         }
 
         public GameObject ShowSelectScoutPositionModal()

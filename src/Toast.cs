@@ -8,7 +8,7 @@ namespace cyberio
     /// <summary>
     /// The short messages that pop up over the screen (GameCanvas/Toast, OverlayCanvas/SaveToast
     /// and OverlayCanvas/MusicToast): the message goes in the child "Text", the toast shows and
-    /// hides itself again after a few seconds.
+    /// hides the message again after a few seconds.
     /// </summary>
     public class Toast : MonoBehaviour
     {
@@ -18,6 +18,7 @@ namespace cyberio
         public void ShowToast(string text)
         {
             transform.Find("Text").GetComponent<Text>().text = text;
+            transform.Find("Text").gameObject.SetActive(true);
             gameObject.SetActive(true);
             if (hiding != null)
             {
@@ -30,7 +31,8 @@ namespace cyberio
         {
             yield return new WaitForSeconds(SHOW_SECONDS);
             hiding = null;
-            gameObject.SetActive(false);
+            // The toast itself stays active, as the screens find it by name (GameObject.Find("Toast")).
+            transform.Find("Text").gameObject.SetActive(false);
         }
 
         public void ShowSaveToast()
