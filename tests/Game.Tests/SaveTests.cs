@@ -37,6 +37,8 @@ namespace Game.Tests
         public void ASavedCareerLoadsAsItWasAndPlayGoesOn()
         {
             StartCareer();
+            Click("OverlayCanvas/TopBar/ContinueBtn");
+            Host.Wait(3f);
             OpenSaveLoadModal();
             Click(SaveLoad + "ScrollView/Content/Slot0/Button");
             Assert.Empty(Host.Errors);
@@ -48,6 +50,11 @@ namespace Game.Tests
             for (int i = 0; i < 60 && !Host.Shown(Position); i++) Host.Wait(0.5f);
             Assert.Empty(Host.Errors);
             Assert.Equal(saved, Career());
+
+            Click("OverlayCanvas/TopBar/ContinueBtn");
+            Host.Wait(3f);
+            Assert.Empty(Host.Errors);
+            Assert.True(cyberio.Game.instance.CurrentDate > System.DateTime.Parse(saved[0]));
         }
 
         [Fact]
