@@ -102,7 +102,8 @@ namespace cyberio
 						Injury injury = new Injury();
 						injury.playerid = GetPlayer(tm, slot);
 						injury.time = random.GetRand(Math.Max(1, (int)started[side][slot]), finished[side][slot]);
-						injury.type = random.GetRand(0, 9);
+						// One of the injury types that have a name (text "injury-type-N").
+						injury.type = random.GetRand(0, 3);
 						int length = random.GetRand(3, 35);
 						// The fitness facility shortens the injury, as for a match in the engine.
 						switch (Facilities.GetFacilityLevel(64))

@@ -109,6 +109,52 @@ namespace cyberio
                         values["Rounds"] = FormatValue(p[5]);
                     }
                     break;
+                case MessageType.MATCH_PREVIEW:
+                    // { the opponent, the competition's name, the kick-off }
+                    values["Opponent"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Competition"] = FormatValue(p[1]);
+                    values["Date"] = FormatValue(p[2]);
+                    break;
+                case 105:
+                    // Game.PostFixture: { the player, the opponent, the days out, the return date, the injury type }
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
+                    values["Opponent"] = Club.GetName(Convert.ToInt16(p[1]));
+                    values["Days"] = FormatValue(p[2]);
+                    values["Date"] = FormatValue(p[3]);
+                    values["Injury"] = Translation.GetText("injury-type-" + FormatValue(p[4]));
+                    break;
+                case 106:
+                    // Game.PostFixture: { the player, the opponent, the games banned, the competition type }
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
+                    values["Opponent"] = Club.GetName(Convert.ToInt16(p[1]));
+                    values["Games"] = FormatValue(p[2]);
+                    break;
+                case 220:
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
+                    break;
+                case RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.LowBalance:
+                    // { the club, its balance }
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Balance"] = Helpers.GetValueText(Convert.ToDouble(p[1]), true);
+                    break;
+                case RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.Discipline:
+                    // { the club, the banned player }
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[1]));
+                    break;
+                case RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.Cup:
+                    // { the association, the round, the club, the opponent }
+                    values["Round"] = FormatValue(p[1]);
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[2]));
+                    values["Opponent"] = Club.GetName(Convert.ToInt16(p[3]));
+                    break;
+                case RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.NewSigning:
+                    // { the player, the selling club, the buying club, the fee }
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
+                    values["Selling Club"] = Club.GetName(Convert.ToInt16(p[1]));
+                    values["Buying Club"] = Club.GetName(Convert.ToInt16(p[2]));
+                    values["Fee"] = Helpers.GetValueText(Convert.ToDouble(p[3]), true);
+                    break;
                 case MessageType.MESSAGE_TRANSFERWINDOW_OPEN_CLOSED:
                     // { open, the date it closes or opens, the association }
                     key += (bool)p[0] ? "-open" : "-closed";

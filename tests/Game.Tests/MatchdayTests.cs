@@ -48,7 +48,10 @@ namespace Game.Tests
                 Assert.Equal(own.Time, game.CurrentDate);
                 Assert.True(game.CurrentDate > start);
                 Assert.Equal(MatchDay.FLOW_POS_FIXTURES, game.g_matchday_flowpos);
-                Assert.Contains(game.ManagedClub[game.g_currUser].messages, m => m.Type == MessageType.MATCH_PREVIEW);
+                // The preview names the opponent, and the overview's inbox shows it.
+                Message preview = game.ManagedClub[game.g_currUser].messages.Single(m => m.Type == MessageType.MATCH_PREVIEW);
+                Assert.Contains(Club.GetName(own.clubid[own.clubid[0] == clubID ? 1 : 0]), preview.Text);
+                Assert.Contains("/Text  \"" + preview.Text + "\"\n", Host.Show());
 
                 // Preview, tactics, the day's fixtures, then the match and its report.
                 Continue();
