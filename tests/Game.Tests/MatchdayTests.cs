@@ -1,6 +1,6 @@
 // A matchday through the top bar's Continue (UI.ContinueButtonClick → Game.Continue → Matchday), with the
-// managed club's match skipped to the quick simulation; and the quick simulation's rule that the stronger
-// side wins more often.
+// managed club's match skipped to the quick simulation; and the quick simulation's rules: the stronger
+// side wins more often, a cup tie always has a winner.
 using System.Collections.Generic;
 using System.Linq;
 using cyberio;
@@ -86,7 +86,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void QuickSimulationFavoursTheStrongerSide()
+        public void QuickSimulationFavoursTheStrongerSideAndSettlesCupTies()
         {
             short clubID = StartCareer();
             cyberio.Game game = cyberio.Game.instance;
@@ -118,6 +118,32 @@ namespace Game.Tests
                 else if (fixture.score[strongSide] < fixture.score[1 - strongSide]) wins[1]++;
             }
             Assert.True(2 * wins[0] > 3 * wins[1], "strong " + wins[0] + ", weak " + wins[1]);
+
+            // A cup tie always has a winner: a level score goes to a shoot-out that one side wins.
+            short a = clubs[clubs.Count / 2], b = clubs[clubs.Count / 2 + 1];
+            int shootOuts = 0;
+            for (int i = 0; i < 30; i++)
+            {
+                Fixture tie = new Fixture();
+                tie.Time = game.CurrentDate.AddDays(i);
+                tie.clubid[0] = a;
+                tie.clubid[1] = b;
+                tie.competitiontype = Constants.CONST_LTYPE_CUP;
+                tie.countryid = Club.GetAssociationID(a);
+                tie.stadiumid = Club.GetStadiumDataID(a);
+                cyberio.Game.PreFixture(tie, tie.Time);
+                EngineQuick.PlayFixture(tie);
+                if (tie.score[0] == tie.score[1])
+                {
+                    shootOuts++;
+                    Assert.NotEqual(tie.pen[0], tie.pen[1]);
+                }
+                else
+                {
+                    Assert.Equal(0, tie.pen[0] + tie.pen[1]);
+                }
+            }
+            Assert.True(shootOuts > 0);
             NoErrors();
         }
     }
