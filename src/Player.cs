@@ -823,7 +823,17 @@ namespace cyberio
 
         public static void ReleasePlayer(int playerID)
         {
-            throw new NotImplementedException();
+            // The profile's release button: asked first, then the player leaves as a free agent
+            // (Transfers.ReleasePlayer) unless the squad would fall short without him.
+            string title = Translation.GetText("msg-player-release-title");
+            ModalController.Instance().ShowConfirmModal(title, GetName(playerID, false), () =>
+            {
+                ModalController.Instance().CloseAllModals();
+                if (Transfers.ReleasePlayer(playerID))
+                {
+                    Helpers.ShowToast(title + ": " + GetName(playerID, false));
+                }
+            });
         }
 
         public static int GetValue(int playerID, bool flag, DateTime date)
