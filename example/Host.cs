@@ -139,6 +139,13 @@ namespace Example
             EngineHost.Prefab("StartUpFiles/SplashLoadingScreenMobile_19", go => Child(Child(go, "LoadingPanel"), "Text").AddComponent<Text>());
             GameObject modalPanel = EngineHost.Prefab("ModalController/ModalPanel", go => { go.AddComponent<Image>(); go.AddComponent<Button>(); });
             EngineHost.Prefab("StartUpFiles/SaveLoadModal", go => go.AddComponent<SaveLoadScreen>());
+            // The name field shows what is typed in its UsernameInput text (ModalController.ShowUsernameChangeModal).
+            EngineHost.Prefab("StartUpFiles/ChangeNameModal", go =>
+            {
+                go.AddComponent<UsernameChange>();
+                GameObject field = Child(Child(Child(Child(go, "BottomPanel"), "ScrollView"), "InfoPanel"), "InputField");
+                field.AddComponent<InputField>().textComponent = Child(field, "UsernameInput").AddComponent<Text>();
+            });
             // The rating's five stars, white (unlit) and gold (lit) at each place (RateAppManager.cs).
             EngineHost.Prefab("StartUpFiles/RateAppModal", go =>
             {

@@ -108,8 +108,10 @@ namespace cyberio {
             // whichever modal opened it.
             UsernameChange.SetStartGameStatus(startGame);
 
-            //destroy the clone from the bottom left hand corner
-            Destroy(GameObject.Find("ChangeNameModal(Clone)"));
+            //destroy the clone from the bottom left hand corner (a stray one, not the modal just opened)
+            GameObject strayClone = GameObject.Find("ChangeNameModal(Clone)");
+            if (strayClone != modal)
+                Destroy(strayClone);
 
         }
 

@@ -61,7 +61,18 @@ namespace cyberio
 
         public void StartTicketFileUpload(string saveName, int saveSlot, int ticketId)
         {
-            throw new NotImplementedException();
+            StartCoroutine(UploadTicketFile(saveName, saveSlot, ticketId));
+        }
+
+        // The save goes with the support ticket, for the support team to look at.
+        IEnumerator UploadTicketFile(string saveName, int saveSlot, int ticketId)
+        {
+            string uploadURL = AjaxRequest.GAME_SERVER_URL + "ticket-saves/" + ticketId
+                + "?custid=" + PlayerPrefs.GetString("prefservercid")
+                + "&savename=" + Uri.EscapeDataString(saveName)
+                + "&saveslot=" + saveSlot;
+            UnityWebRequest request = UnityWebRequest.Put(uploadURL, ES2.LoadRaw(saveName));
+            yield return request.Send();
         }
     }
 }

@@ -111,7 +111,7 @@ namespace GameServer
                 string last = path.Length > 0 ? path[path.Length - 1] : string.Empty;
                 string folder = path.Length > 1 ? path[path.Length - 2] : string.Empty;
                 Dictionary<string, string> fields = ParseForm(request.Url.Query.TrimStart('?'));
-                bool put = request.HttpMethod == "PUT" && (folder == "sm18saves" || folder == "cloud-saves");
+                bool put = request.HttpMethod == "PUT" && (folder == "sm18saves" || folder == "cloud-saves" || folder == "ticket-saves");
                 if (request.HasEntityBody && folder == "session")
                 {
                     using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8)) fields["json"] = reader.ReadToEnd();
@@ -129,7 +129,7 @@ namespace GameServer
                     request.InputStream.CopyTo(data);
                     lock (gate)
                     {
-                        answer = PutCloudFile(folder, last, fields, data.ToArray());
+                        answer = folder == "ticket-saves" ? PutTicketFile(last, fields, data.ToArray()) : PutCloudFile(folder, last, fields, data.ToArray());
                         Save();
                     }
                     if (answer == null) { status = 404; answer = new JsonObject { ["success"] = false, ["error"] = "unknown save" }; }
@@ -304,7 +304,7 @@ namespace GameServer
     public class Ticket
     {
         public int ticketID, CustomerID, status, lastMessageTime, bugcategory;
-        public string name = string.Empty;
+        public string name = string.Empty, saveFile = string.Empty;
         public List<TicketMessage> messages = new List<TicketMessage>();
     }
 

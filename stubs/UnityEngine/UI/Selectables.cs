@@ -213,6 +213,9 @@ namespace UnityEngine.UI
 		// Nothing takes keyboard focus in the stand-in.
 		public bool isFocused { get { return false; } }
 
+		// The Text that shows what is typed, kept in step with text.
+		public Text textComponent { get; set; }
+
 		public string text {
 			get { return m_Text; }
 			set {
@@ -220,6 +223,8 @@ namespace UnityEngine.UI
 				if (m_Text == value)
 					return;
 				m_Text = value;
+				if (textComponent != null)
+					textComponent.text = m_Text;
 				onValueChanged.Invoke (m_Text);
 			}
 		}
