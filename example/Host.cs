@@ -194,6 +194,19 @@ namespace Example
                 }
             });
 
+            // The stadium screen: the builder's edit overlay holds a box for each of the eight stadium pieces, in ring
+            // order, and the pitch box (StadiumBuilder.SetupEditBoxes takes them by index).
+            EngineHost.Prefab("Screens/stadiumScreen", go =>
+            {
+                go.AddComponent<StadiumScreen>();
+                GameObject builder = Child(go, "Stadiumbuilder");
+                builder.AddComponent<StadiumBuilder>();
+                Child(builder, "PitchModelHolder").AddComponent<StadiumBuilderModel>();
+                GameObject edit = Child(builder, "EditModeScreen");
+                foreach (string box in new[] { "StandN", "CornerNE", "StandE", "CornerSE", "StandS", "CornerSW", "StandW", "CornerNW", "Pitch" })
+                    Child(edit, box);
+            });
+
             // The mobile prefab's own references: the debug tools screen and the overlays it adds.
             GameObject debugTools = EngineHost.Prefab("PrefabControllerMobile/DebugTools", go => go.SetActive(false));
             GameObject sceneBackground = EngineHost.Prefab("PrefabControllerMobile/SceneBackground", go => go.AddComponent<Image>());

@@ -2,5 +2,6 @@ namespace cyberio
 {
     public enum AchievementType
     {
+        UpgradeStadium
     }
 }

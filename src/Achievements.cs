@@ -1,12 +1,13 @@
-using System;
-
 namespace cyberio
 {
     public class Achievements
     {
+        /// <summary>
+        /// The stadium has been upgraded (a stand finished building).
+        /// </summary>
         public static void SetUpradeStadium()
         {
-            throw new NotImplementedException();
+            FacebookManager.SetAchievement(AchievementType.UpgradeStadium);
         }
     }
 }

@@ -141,7 +141,9 @@ namespace cyberio
 
         public static int GetPlayerDataID(int playerID)
         {
-            return Game.instance.g_PlayerData[playerID].PlayerDataID;
+            // Game.TrackEvent passes player 0 (no player) by default.
+            PlayerData data;
+            return Game.instance.g_PlayerData.TryGetValue(playerID, out data) ? data.PlayerDataID : 0;
         }
 
         public static string GetForename(int playerID)

@@ -32,12 +32,51 @@ namespace cyberio {
             return new StadiumBuilding(stands, roof);
         }
 
+        /// <summary>
+        /// Seats of a piece at each level (0 none, up to Stadium.MAX_STAND_LEVEL): a corner, a goal
+        /// end (locations 2 and 6), a side stand (0 and 4).
+        /// </summary>
+        public static readonly StadiumCapacities[] CAPACITIES = {
+            new StadiumCapacities(0, 0, 0),
+            new StadiumCapacities(500, 1500, 1500),
+            new StadiumCapacities(1000, 3000, 3000),
+            new StadiumCapacities(1500, 4500, 4500),
+            new StadiumCapacities(2000, 6000, 6000),
+            new StadiumCapacities(2500, 7500, 7500),
+            new StadiumCapacities(3000, 9000, 9000),
+            new StadiumCapacities(3500, 10500, 10500),
+            new StadiumCapacities(4000, 12000, 12000)
+        };
+
+        /// <summary>
+        /// Days it takes to build a piece up to each level, by kind as in CAPACITIES.
+        /// </summary>
+        public static readonly StadiumBuildTimes[] BUILD_TIMES = {
+            new StadiumBuildTimes(0, 0, 0),
+            new StadiumBuildTimes(14, 21, 28),
+            new StadiumBuildTimes(21, 28, 35),
+            new StadiumBuildTimes(28, 35, 42),
+            new StadiumBuildTimes(35, 42, 49),
+            new StadiumBuildTimes(42, 49, 56),
+            new StadiumBuildTimes(49, 56, 63),
+            new StadiumBuildTimes(56, 63, 70),
+            new StadiumBuildTimes(63, 70, 77)
+        };
+
         public static int GetStadiumPieceCapacity(int level, int pieceLocation) {
-            throw new NotImplementedException();
+            StadiumCapacities capacities = CAPACITIES[Math.Max(0, Math.Min(Stadium.MAX_STAND_LEVEL, level))];
+            if (pieceLocation % 2 != 0) {
+                return capacities.cornerAmount;
+            }
+            return pieceLocation % 4 == 0 ? capacities.standAmount : capacities.goalAmount;
         }
 
         public static int GetStadiumPieceBuildDays(int level, int pieceLocation) {
-            throw new NotImplementedException();
+            StadiumBuildTimes times = BUILD_TIMES[Math.Max(0, Math.Min(Stadium.MAX_STAND_LEVEL, level))];
+            if (pieceLocation % 2 != 0) {
+                return times.cornerDays;
+            }
+            return pieceLocation % 4 == 0 ? times.standDays : times.goalDays;
         }
 
         /// <summary>

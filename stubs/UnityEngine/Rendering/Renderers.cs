@@ -73,7 +73,12 @@ namespace UnityEngine
 		}
 
 		public Material sharedMaterial {
-			get { return m_Materials.Length > 0 ? m_Materials [0] : null; }
+			get {
+				// As sharedMaterials: a placeholder's renderer holds blank materials.
+				if (m_Materials.Length == 0 && gameObject.placeholder)
+					m_Materials = new Material[] { new Material (), new Material () };
+				return m_Materials.Length > 0 ? m_Materials [0] : null;
+			}
 			set {
 				if (m_Materials.Length == 0)
 					m_Materials = new Material[1];
