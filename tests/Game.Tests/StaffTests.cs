@@ -89,5 +89,90 @@ namespace Game.Tests
             Assert.All(report.lastAttributeChanges, kv => Assert.All(kv.Value.list, c => Assert.Contains(c.attributeId, TrainingDrills.DRILL_ATTRIBUTES[kv.Key])));
             Assert.Empty(Host.Errors);
         }
+    
+
+        const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
+
+        [Fact]
+        public void ClubPointsBuyAFacilityLevelThatItsReadersUse()
+        {
+            StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            const string Tree = "GameCanvas/youthScreen/TreeContainer/TrainingOptions/Branch-intake/";
+            EngineHost.Run(() => UI.GetInstance().ChangeScreen((int)Constants.Screens.YOUTH_ACADEMY_SCREEN, new FacilityScreenStackOpts { forceScreen = 1 }));
+            Host.Wait(1f);
+            Assert.Equal(1.0, YouthAcademy.GetInstance().GetNumberOfPlayersPerMonth());
+
+            // No club points: the upgrade is refused and the shop offered.
+            Click(Tree + "Facility-1");
+            Click(Modal + "FacilityUpgradeModal(Clone)/BottomPanel/UpgradeBtn");
+            Assert.Contains("\"You do not have enough club points.\"", Host.Show());
+            Assert.Equal(0, Facilities.GetFacilityLevel(1));
+            EngineHost.Run(() => ModalController.Instance().CloseAllModals());
+            Host.Wait(1f);
+
+            // A facility of the second tier stays locked until the first tier is complete.
+            game.AddClubPoints(3);
+            Click(Tree + "Facility-2");
+            Click(Modal + "FacilityUpgradeModal(Clone)/BottomPanel/UpgradeBtn");
+            Assert.Equal(0, Facilities.GetFacilityLevel(2));
+            Assert.Equal(3, game.ClubPoints);
+            EngineHost.Run(() => ModalController.Instance().CloseAllModals());
+            Host.Wait(1f);
+
+            // The points buy a level: the intake of the youth academy grows.
+            Click(Tree + "Facility-1");
+            Click(Modal + "FacilityUpgradeModal(Clone)/BottomPanel/UpgradeBtn");
+            Assert.Equal(1, Facilities.GetFacilityLevel(1));
+            Assert.Equal(1, game.ClubPoints);
+            Assert.Equal(1.5, YouthAcademy.GetInstance().GetNumberOfPlayersPerMonth());
+            Assert.Contains(Tree + "Facility-1/Level  \"1/2\"", Host.Show());
+
+            // A reset gives the points back.
+            EngineHost.Run(Facilities.ResetFacilities);
+            Assert.Equal(3, game.ClubPoints);
+            Assert.Equal(0, Facilities.GetFacilityLevel(1));
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void AStandUpgradeIsChargedAndBuilt()
+        {
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            const string Builder = "GameCanvas/stadiumScreen/Stadiumbuilder/";
+            EngineHost.Run(() => UI.GetInstance().ChangeScreen((int)Constants.Screens.STADIUM_SCREEN));
+            Host.Wait(1f);
+            int capacity = StadiumData.GetSize(Club.GetStadiumDataID(clubID));
+            int level = Stadium.yourStadium[2].pieceLevel;
+            ManagedClub club = game.ManagedClub[game.g_currUser];
+            double budget = club.TransferBudget;
+
+            Click(Builder + "EditPanel/EditButton");
+            Click(Builder + "EditModeScreen/StandE");
+            Click(Builder + "UpgradeModal/BottomPanel/BuildButton");
+
+            // Charged, under construction until its build time is up.
+            Assert.True(club.TransferBudget < budget);
+            Assert.True(Stadium.yourStadium[2].underConstruction);
+            Assert.Equal(level + 1, Stadium.yourStadium[2].pieceLevel);
+            Assert.True(game.g_StadiumUpgradeInProgress);
+            Assert.Equal(game.CurrentDate.AddDays(StadiumStaticData.GetStadiumPieceBuildDays(level + 1, 2)), game.g_StadiumPieceConstructionFinish);
+            int added = StadiumStaticData.GetStadiumPieceCapacity(level + 1, 2) - StadiumStaticData.GetStadiumPieceCapacity(level, 2);
+            Assert.Equal(added, game.g_BuildingSeats);
+            Assert.Equal(capacity, StadiumData.GetSize(Club.GetStadiumDataID(clubID)));
+            Assert.Contains(Builder + "ConstructionPanel/DatePanel/FinishDateBox  \"" + Helpers.GetCurrentDateString(game.g_StadiumPieceConstructionFinish) + "\"", Host.Show());
+
+            // Continue past the finish date: the stand is built and its seats count for the crowd.
+            game.CurrentDate = game.g_StadiumPieceConstructionFinish.AddHours(-1);
+            Click("OverlayCanvas/TopBar/ContinueBtn");
+            for (int i = 0; i < 20 && game.g_StadiumUpgradeInProgress; i++) Host.Wait(1f);
+            Assert.False(game.g_StadiumUpgradeInProgress);
+            Assert.False(Stadium.yourStadium[2].underConstruction);
+            Assert.Equal(capacity + added, StadiumData.GetSize(Club.GetStadiumDataID(clubID)));
+            Assert.Equal(Math.Min(capacity + added, Economy.CalcClubPotentialAttendance(clubID, game.CurrentDate)), Club.GetAttendance(clubID, game.CurrentDate));
+            Assert.Equal(Club.GetAttendance(clubID, game.CurrentDate), club.Attendance);
+            Assert.Empty(Host.Errors);
+        }
     }
 }
