@@ -48,6 +48,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FirstErrorOutsideTheMatchOpensTheErrorModalOnce()
+        {
+            EngineHost.Run(() => Debug.LogError("Saving failed"));
+            EngineHost.Run(() => Debug.LogError("Saving failed again"));
+            Host.Wait(1f);
+            const string Error = "OverlayCanvas/ModalPanel(Clone)/ConfirmModal(Clone)/";
+            string screen = Host.Show();
+            Assert.Contains(Error + "BottomPanel/ModalText  \"Something went wrong. Would you like to report the problem?\"\n", screen);
+            Assert.Single(screen.Split('\n'), l => l.StartsWith(Error + "TopPanel  "));
+
+            // Confirm opens the bug report, which is sent with the error.
+            Click(Error + "BottomPanel/ConfirmBtn");
+            Assert.True(Host.Shown(Help + "ScrollView/InfoPanel/InputField/SubmitBtn"));
+            Assert.False(Host.Shown(Help + "HelpMenu"));
+            Type(Help + "ScrollView/InfoPanel/InputField", "I pressed save");
+            Click(Help + "ScrollView/InfoPanel/InputField/SubmitBtn");
+            Assert.Contains("GameCanvas/Toast/Text  \"Thank you, your Bug Report has been sent.\"\n", Host.Show());
+        }
+
+        [Fact]
         public void SupportTicketRoundTrip()
         {
             Click(StartScreen + "BottomPanel/OptionsPanel/SettingsBtn");
