@@ -84,9 +84,24 @@ namespace Example
             GameObject canvas = new GameObject("OverlayCanvasMatch");
             canvas.AddComponent<Canvas>();
             canvas.AddComponent<CanvasScaler>();
-            Child(canvas, "LoadSpinner").AddComponent<CanvasGroup>();
+            GameObject spinner = Child(canvas, "LoadSpinner");
+            spinner.AddComponent<CanvasGroup>();
+            GameObject loadingPanel = Child(spinner, "LoadingPanel");
+            Child(loadingPanel, "Text").AddComponent<Text>();
+            Child(loadingPanel, "Logo").AddComponent<Image>();
             Child(Child(canvas, "Toast"), "Text").AddComponent<Text>().transform.parent.gameObject.AddComponent<Toast>();
-            Child(new GameObject("PitchExtras"), "Sun").AddComponent<MatchTimeOfDay>();
+            // The pitch's surroundings: the sun, the stadium that is built round the pitch, and the
+            // advertising hoardings on the four sides (models that are not here), with their controller.
+            GameObject extras = new GameObject("PitchExtras");
+            Child(extras, "Sun").AddComponent<MatchTimeOfDay>();
+            Placeholder(extras, "Stadium").AddComponent<StadiumGenerator>();
+            Placeholder(extras, "PitchGrass").AddComponent<MeshRenderer>();
+            // The goals (1 at -x, 2 at +x) with their nets, and the far views of them.
+            foreach (string goal in new[] { "Goal1", "Goal2", "Goal1Far", "Goal2Far" })
+                Placeholder(extras, goal);
+            foreach (string side in new[] { "E", "N", "W", "S" })
+                Placeholder(extras, "Hoardings" + side).AddComponent<MeshRenderer>();
+            extras.AddComponent<MatchBillboardController>();
             // The match cameras by the names MatchCameraController looks for, each a MatchCamera over a
             // Camera, and the camera of the interface (UICamera); the controller goes on last, as its
             // Awake takes them.
@@ -133,6 +148,11 @@ namespace Example
                 game.upload = go.AddComponent<Upload>();
                 Unassigned(game, "ui", "tutorial");    // Game.Start finds them in the scene
             });
+            // The match overlay holds the last-five possession panel that SeController finds by name
+            // (SeController.4.cs:230, at OverlayCanvasMatch/MatchOverlay/Last5Possesion in SeController.6.cs:182).
+            EngineHost.Prefab("UI/MatchOverlay", go => Child(go, "Last5Possesion"));
+            // The match day's tutorial panel (SeController.cs: "UI/Tutorial"), the match scene's kind.
+            EngineHost.Prefab("UI/Tutorial", go => go.AddComponent<Tutorial>().isMatchDayScene = true);
             // The code spells this folder "StartUpfiles" (PrefabControllerMobile.cs:148).
             EngineHost.Prefab("StartUpfiles/AudioController", go => go.AddComponent<AudioController>());
             EngineHost.Prefab("StartUpfiles/AdsController", go => go.AddComponent<AdsController>());
@@ -249,6 +269,14 @@ namespace Example
             go.AddComponent<CanvasScaler>();
         }
 
+        // A child made from a prefab that is not here (a blank placeholder).
+        static GameObject Placeholder(GameObject parent, string name)
+        {
+            GameObject child = Object.Instantiate(Resources.Load<GameObject>(name));
+            child.name = name;
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
         static GameObject Child(GameObject parent, string name)
         {
             GameObject child = new GameObject(name, typeof(RectTransform));

@@ -5,7 +5,7 @@ namespace cyberio
 	/// </summary>
 	public class ACTION
 	{
-		public const int DRIBBLE = 1;
-		public const int SHOOT = 2;
+		public const int DRIBBLE = (int)cSoccerEngine.actions.DRIBBLE;
+		public const int SHOOT = (int)cSoccerEngine.actions.SHOOT;
 	}
 }

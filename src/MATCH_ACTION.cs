@@ -5,7 +5,7 @@ namespace cyberio
 	/// </summary>
 	public class MATCH_ACTION
 	{
-		public const int RECEIVE = 1;
-		public const int SHIELD = 2;
+		public const int RECEIVE = (int)cSoccerEngine.actions.CONTROL;
+		public const int SHIELD = (int)cSoccerEngine.actions.HOLD_BALL;
 	}
 }

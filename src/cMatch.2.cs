@@ -234,17 +234,17 @@ namespace cyberio
 
 		public v3d clampToPitch(v3d pos, float delta = 0f)
 		{
-			v3d ret = v3d.clone(pos);
+			// in place (callers keep using pos), and returned
 			float hx = cSoccerEngine.pitchHalfLength - delta, hy = cSoccerEngine.pitchHalfWidth - delta;
-			ret.vx = Math.Max(-hx, Math.Min(hx, ret.vx));
-			ret.vy = Math.Max(-hy, Math.Min(hy, ret.vy));
-			return ret;
+			pos.vx = Math.Max(-hx, Math.Min(hx, pos.vx));
+			pos.vy = Math.Max(-hy, Math.Min(hy, pos.vy));
+			return pos;
 		}
 
 		public v3d clampInsideWalls(v3d pos)
 		{
 			// The walls stand dimensions.wall beyond the lines.
-			return clampToPitch(pos, -soccerEngine.matchSetup.dimensions.wall);
+			return clampToPitch(v3d.clone(pos), -soccerEngine.matchSetup.dimensions.wall);
 		}
 
 		/// <summary>

@@ -9,8 +9,9 @@ namespace cyberio
 	public class cMatchSetup
 	{
 		// Shot tuning in metres: the highest ball kicked or volleyed (above it, headed), the
-		// reach of tap-ins and placed shots, the largest aim errors, and the tap-in margins by
-		// the posts.
+		// reach of tap-ins and placed shots, the largest aim errors, the tap-in margins by the
+		// posts, and the shooting range (cPlayer.inShootingRange): how far out and wide a shot
+		// or header is tried, and how wide near the goal line.
 		public static Dictionary<string, float> aiDefines = new Dictionary<string, float>()
 		{
 			{ "maxHeightKick", 0.6f },
@@ -21,7 +22,14 @@ namespace cyberio
 			{ "maxShotErrV", 1f },
 			{ "maxHeadedShotErrV", 1.5f },
 			{ "inPostAimTapIn", 0.5f },
-			{ "outPostTapIn", 1f }
+			{ "outPostTapIn", 1f },
+			{ "narrowShotDist", 6f },
+			{ "narrowShotAllowedWidth", 12f },
+			{ "neverShootNarrowDist", 2f },
+			{ "maxShotDist", 30f },
+			{ "maxShotWidth", 25f },
+			{ "maxHeaderDist", 14f },
+			{ "maxHeaderWidth", 12f }
 		};
 		// Running speeds in m/s.
 		public static Dictionary<string, float> movements = new Dictionary<string, float>()

@@ -621,7 +621,8 @@ namespace cyberio {
                 if (avoidPos.vx >= pos.vx) {
 
                     v3d avoidDir = v3d.sub(pos, avoidPos);
-                    if (v3d.xyDirectionTo(dribbleDir1, avoidDir) >= 0 && v3d.xyDirectionTo(dribbleDir2, avoidDir) <= 0) {
+                    // One standing on the very spot has no direction (angleTo would divide by 0).
+                    if (v3d.length(avoidDir) > 0 && v3d.xyDirectionTo(dribbleDir1, avoidDir) >= 0 && v3d.xyDirectionTo(dribbleDir2, avoidDir) <= 0) {
                         avoids.Add(new cOpponent(avoidDir, v3d.angleTo(dribbleDir1, avoidDir), avoidIndex));
                     }
                 }
@@ -637,7 +638,7 @@ namespace cyberio {
                     if (avoidPos.vx >= pos.vx) {
 
                         v3d avoidDir = v3d.sub(pos, avoidPos);
-                        if (v3d.xyDirectionTo(dribbleDir1, avoidDir) >= 0 && v3d.xyDirectionTo(dribbleDir2, avoidDir) <= 0) {
+                        if (v3d.length(avoidDir) > 0 && v3d.xyDirectionTo(dribbleDir1, avoidDir) >= 0 && v3d.xyDirectionTo(dribbleDir2, avoidDir) <= 0) {
                             avoids.Add(new cOpponent(avoidDir, v3d.angleTo(dribbleDir1, avoidDir), avoidIndex));
                         }
                     }

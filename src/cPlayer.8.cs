@@ -80,9 +80,9 @@ namespace cyberio
 			{
 				float gd = team.goalDirection;
 				List<float> dribChance = new List<float>(){ 0.0f, 0.03f, 0.06f };
-				// Creativity must be 1 to 3 to index dribChance. For example, creativity 3 gives a
-				// 6% chance per call, and creativity 1 gives none.
-				int tacticCreatIndex = SeController.instance.seTacticAction.creativity-1;
+				// The team's creativity instruction (1 to 3) indexes dribChance. For example,
+				// creativity 3 gives a 6% chance per call, and creativity 1 gives none.
+				int tacticCreatIndex = team.inst.creativity-1;
 				if (soccerEngine.rand.Float() < dribChance[tacticCreatIndex])
 				{
 					float offsideLine = team.getOtherTeam().findOffsideLine() - 4;

@@ -173,11 +173,19 @@ namespace cyberio
 
 		public static void checkNaN(cRun run)
 		{
+			// A run spoilt by a maths error (NaN) is dropped: the player stands where it starts
+			// and its stop is 0, which the callers take as no run (cTeam.formationToBallPos).
+			bool nan = float.IsNaN(run.stop);
 			foreach (cRunSection sec in run.sections)
-			{
-				if (float.IsNaN(sec.t) || float.IsNaN(sec.pos.vx) || float.IsNaN(sec.pos.vy) || float.IsNaN(sec.vel.vx) || float.IsNaN(sec.vel.vy) || float.IsNaN(sec.acc.vx) || float.IsNaN(sec.acc.vy))
-					throw new InvalidOperationException("cRun: NaN in run section at t " + sec.t);
-			}
+				nan |= float.IsNaN(sec.t) || float.IsNaN(sec.pos.vx) || float.IsNaN(sec.pos.vy) || float.IsNaN(sec.vel.vx) || float.IsNaN(sec.vel.vy) || float.IsNaN(sec.acc.vx) || float.IsNaN(sec.acc.vy);
+			if (!nan)
+				return;
+			v3d start = run.sections[0].pos;
+			if (float.IsNaN(start.vx) || float.IsNaN(start.vy))
+				start = new v3d(0, 0, 0);
+			run.sections = new List<cRunSection> { new cRunSection(0, v3d.clone(start), new v3d(0, 0, 0), new v3d(0, 0, 0)) };
+			run.numSections = 1;
+			run.stop = 0;
 		}
 
 		public static bool pointInsideAABB(v3d p, v2d[] box)

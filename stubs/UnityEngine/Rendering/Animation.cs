@@ -47,7 +47,17 @@ namespace UnityEngine
 		Dictionary<int, float> layerWeights { get { return m_LayerWeights ?? (m_LayerWeights = new Dictionary<int, float> ()); } }
 
 		public float speed { get; set; } = 1f;
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		// A model that is not here has a controller all the same, with no clips.
+		RuntimeAnimatorController m_Controller;
+		public RuntimeAnimatorController runtimeAnimatorController {
+			get {
+				if (m_Controller == null && gameObject.placeholder)
+					m_Controller = new BlankController ();
+				return m_Controller;
+			}
+			set { m_Controller = value; }
+		}
+		sealed class BlankController : RuntimeAnimatorController { }
 
 		public void SetFloat (string name, float value) { floats [name] = value; }
 		public float GetFloat (string name) { float v; floats.TryGetValue (name, out v); return v; }
