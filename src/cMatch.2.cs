@@ -257,14 +257,22 @@ namespace cyberio
 
 		public cTactics getTeamTactics(string homeAway, bool latest = false)
 		{
-			// The tactics in force, or with latest the newest change still to be carried out.
+			// The tactics in force, or with latest the newest change still to be carried out; a
+			// copy, which the tactics screen edits and hands back to setTeamTactics.
 			List<cTactics> list = tactics[homeAway];
+			cTactics t = list[0];
 			if (latest)
-				return list[list.Count - 1];
-			for (int i = list.Count - 1; i >= 0; i--)
-				if (!list[i].pending)
-					return list[i];
-			return list[0];
+				t = list[list.Count - 1];
+			else
+				for (int i = list.Count - 1; i >= 0; i--)
+					if (!list[i].pending)
+					{
+						t = list[i];
+						break;
+					}
+			cInstructions inst = new cInstructions();
+			inst.copy(t.inst);
+			return new cTactics(t.time, inst, (int[])t.lineUp.Clone(), t.pending);
 		}
 
 		public void setTeamTactics(cTactics tactics, string homeAway)
@@ -895,7 +903,7 @@ namespace cyberio
 				cTactics pending = list.FindLast(t => t.pending);
 				if (pending == null)
 					continue;
-				cTactics current = getTeamTactics(team.homeAway);
+				cTactics current = list.FindLast(t => !t.pending);
 				for (int i = 0; i < team.numStarting && i < pending.lineUp.Length; i++)
 				{
 					int onSlot = pending.lineUp[i];
