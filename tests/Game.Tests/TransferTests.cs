@@ -41,10 +41,26 @@ namespace Game.Tests
                 Player.ConvertContractYearsToDate(3, G.CurrentDate, G.g_ClubData[clubID].LeagueID), 0, 0);
         }
 
+        // The Continue on show (the top bar's, or a draw's or match screen's), as a player clicks it, until done.
+        static readonly string[] ContinueBtns = { "OverlayCanvas/TopBar/ContinueBtn", "GameCanvas/cupDrawScreen/ContinueBtn", "GameCanvas/matchPreviewScreen/ContinueBtn", "GameCanvas/matchReportScreen/TopPanel/ContinueBtn" };
+        static void ContinueUntil(Func<bool> done)
+        {
+            for (int n = 0; n < 40 && !done(); n++)
+            {
+                string button = ContinueBtns.FirstOrDefault(Host.Shown);
+                if (button == null && Host.Shown("OverlayCanvas/ModalPanel(Clone)")) { EngineHost.Run(() => ModalController.Instance().CloseAllModals()); Host.Wait(1f); continue; }
+                Assert.True(button != null, Host.Show());
+                Click(button);
+                for (int i = 0; i < 60 && !EngineHost.Find(button).GetComponent<UnityEngine.UI.Button>().interactable; i++) Host.Wait(0.5f);
+            }
+            Assert.True(done());
+        }
+
         [Fact]
         public void BidIsAnsweredOnALaterDayAndThePlayerJoinsAfterHisContract()
         {
             short clubID = StartCareer();
+            G.ManagedClub[G.g_currUser].MatchdayType = 0;
             int target = RivalPlayer(clubID);
             short seller = Player.GetClubID(target);
             double budget = G.ManagedClub[0].TransferBudget;
@@ -53,17 +69,20 @@ namespace Game.Tests
             Assert.True(Transfers.placeTransferBid(clubID, target, fee));
             TransferBid bid = Transfers.GetTransferBid(clubID, target);
             Assert.Equal(BIDSTATUS.NONE, bid.processed);
+            DateTime placed = G.CurrentDate;
 
-            // The selling club accepts the next day and the player's contract is to be agreed.
-            NextDay();
+            // Continue: the selling club accepts on a later day and the player's contract is to be agreed.
+            ContinueUntil(() => bid.processed != BIDSTATUS.NONE);
+            Assert.True(G.CurrentDate.Date > placed.Date);
             Assert.Equal(BIDSTATUS.PENDING, bid.processed);
             Assert.True(HasMessage(MessageType.MESSAGE_TRANSFER_PLAYER_ACCEPT, target));
             Assert.Equal(seller, Player.GetClubID(target));
 
-            // The window is open: he signs the contract on the next day and joins, and the fee is paid.
+            // The window is open: he signs the contract on a later day and joins, and the fee is paid.
             Assert.False(Transfers.outsideTransferWindow((short)G.ManagedClub[0].AssociationID));
             OfferContract(clubID, target);
-            NextDay();
+            ContinueUntil(() => Player.GetClubID(target) != seller);
+            Assert.Empty(Host.Errors);
             Assert.Equal(clubID, Player.GetClubID(target));
             Assert.DoesNotContain(target, Club.GetPlayers(seller));
             Assert.Equal(budget - fee, G.ManagedClub[0].TransferBudget);
