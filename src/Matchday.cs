@@ -175,6 +175,15 @@ namespace cyberio
             if (played)
             {
                 Helpers.calculateTableEntries();
+
+                // An association whose last league fixture has now been played ends its season.
+                foreach (int associd in game.ChosenCountries)
+                {
+                    if (!game.g_season.CountriesBetweenSeasons.Contains(associd) && !game.g_season.Schedule.schedule.List.Exists(s => s.Fixtures.Exists(f => f.countryid == associd && f.competitiontype == Constants.CONST_LTYPE_LEAGUE && f.possession[0] == 0)))
+                    {
+                        Season.ProcessEndOfSeason(associd);
+                    }
+                }
             }
         }
 

@@ -141,11 +141,11 @@ namespace Game.Tests
             Assert.Equal(expected.IndexOf(clubID) + 1, Club.GetLeaguePosition(clubID));
         }
 
-        // Runs the calendar hour by hour up to the given time, making the calls that Game.Continue makes at each hour
-        // (cup draws at 12 on Sundays and Thursdays, the continental draws at 20, the new season at 1 on the 1st)
-        // and, as a matchday does, plays each fixture when it kicks off (the stronger club wins 1-0; level
-        // ratings draw 1-1), passes it to the cups' PostFixture as Game.PostFixture does, and ends a league
-        // season once its last league fixture is played.
+        // Runs the calendar hour by hour up to the given time, making the calls that Game.Continue makes at each hour:
+        // Matchday.Process at the fixture hours (the quick simulation of the fixtures due, the season's end once an
+        // association's last league fixture is played), where the managed club's own match is simulated at once and
+        // the others of its kick-off are played in the next hour; the cup draws at 12 on Sundays and Thursdays, the continental draws at 20,
+        // the new season at 1 on the 1st.
         static void PlayUntil(DateTime end)
         {
             cyberio.Game game = cyberio.Game.instance;
@@ -154,22 +154,13 @@ namespace Game.Tests
             {
                 game.CurrentDate = game.CurrentDate.AddHours(1);
                 DateTime now = game.CurrentDate;
-                FixtureSet set = Season.FindFixturesForDate(season.Schedule.schedule, now);
-                if (set != null)
+                if (Array.IndexOf(Constants.CONST_FIXTURE_HOURS, (byte)now.Hour) != -1 && Matchday.Process())
                 {
-                    foreach (Fixture f in set.Fixtures.Where(f => f.possession[0] == 0 && f.clubid[0] != 0).ToList())
-                    {
-                        float home = Club.GetAverageRatingPrecise(f.clubid[0]), away = Club.GetAverageRatingPrecise(f.clubid[1]);
-                        f.score = home > away ? new byte[] { 1, 0 } : home < away ? new byte[] { 0, 1 } : new byte[] { 1, 1 };
-                        f.possession = new byte[] { 50, 50 };
-                        if (f.competitiontype == Constants.CONST_LTYPE_CUP) Cup.PostFixture(f, now, false);
-                        if (f.competitiontype == Constants.CONST_LTYPE_CONTINENTAL) ContinentalComp.PostFixture(f, now);
-                    }
-                    Helpers.calculateTableEntries();
-                    foreach (int associd in game.ChosenCountries)
-                        if (!season.CountriesBetweenSeasons.Contains(associd) && season.Leagues.Any(l => l.AssocID == associd)
-                            && !AllFixtures().Any(f => f.countryid == associd && f.competitiontype == Constants.CONST_LTYPE_LEAGUE && f.possession[0] == 0))
-                            Season.ProcessEndOfSeason(associd);
+                    Fixture own = game.g_matchday_nextfix;
+                    cyberio.Game.PreFixture(own, own.Time);
+                    EngineQuick.PlayFixture(own);
+                    cyberio.Game.PostFixture(own, own.Time);
+                    game.timeLocked = false;
                 }
                 if (now.Hour == 1 && now.Day == 1)
                     game.BringSeasonsUpToDate();
@@ -213,7 +204,7 @@ namespace Game.Tests
             foreach (Cup cup in game.g_season.Cups.Where(c => c.AssocID == associd).Append(game.g_continentalCompetitions[0].cup))
             {
                 Fixture final = cup.Turn.Last().Fixture.Single();
-                Assert.Equal(final.clubid[final.score[0] >= final.score[1] ? 0 : 1], Assert.Single(cup.InCup));
+                Assert.Equal(final.clubid[final.score[0] + final.pen[0] >= final.score[1] + final.pen[1] ? 0 : 1], Assert.Single(cup.InCup));
             }
             Assert.Equal(game.g_continentalCompetitions[0].cup.InCup[0], game.g_continental_seasonlog[0][seasonID]);
 
@@ -229,6 +220,36 @@ namespace Game.Tests
             Assert.All(AllFixtures().Where(f => f.countryid == associd && f.competitiontype != Constants.CONST_LTYPE_CONTINENTAL), f => Assert.True(f.Time >= start));
             Assert.NotNull(game.GetNextFixture(clubID));
             Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void CompetitionScreensShowThePlayedMatchdays()
+        {
+            short clubID = StartCareer(1);
+            cyberio.Game game = cyberio.Game.instance;
+            Fixture first = AllFixtures().First(f => f.competitiontype == Constants.CONST_LTYPE_LEAGUE && Fixture.IsFixtureForClub(f, clubID));
+            PlayUntil(first.Time.AddHours(1));
+            Assert.NotEqual(0, first.possession[0]);
+
+            // Competitions: the club's league table, each club with its game played.
+            Click("OverlayCanvas/SideBar/Menu/Panel/Competitions");
+            string table = Host.Show();
+            Assert.Contains("GameCanvas/leagueTablesScreen/Table/Row" + Club.GetLeaguePosition(clubID) + "/ClubName  \"" + Club.GetName(clubID) + "\"\n", table);
+            Assert.Equal(10, table.Split('\n').Count(l => l.EndsWith("/Played  \"1\"") && l.Contains("leagueTablesScreen")));
+
+            // Results: the league's latest kick-off, the club's game with its score.
+            Click("GameCanvas/leagueTablesScreen/ResultsBtn");
+            string results = Host.Show();
+            Assert.Contains("GameCanvas/matchdayResultsFixturesScreen/Date  \"" + first.Time.ToString("ddd dd MMM yyyy HH:mm") + "\"\n", results);
+            Assert.Contains("/HomeTeam  \"" + Club.GetName(first.clubid[0]) + "\"\n", results);
+            Assert.Contains("/Score  \"" + first.score[0] + " - " + first.score[1] + "\"\n", results);
+
+            // The cup: its first round drawn, with the ties' clubs.
+            Click("OverlayCanvas/SideBar/Menu/Panel/Competitions");
+            Click("OverlayCanvas/SideBar/CompetitionTabs/Cup0");
+            Cup cup = game.g_season.Cups.Single(c => c.CompetitionID == 0 && c.AssocID == Club.GetAssociationID(clubID));
+            Assert.Contains("GameCanvas/cupScreen/Rounds/Round1/Tie1/HomeTeam  \"" + Club.GetName(cup.Turn[0].Fixture[0].clubid[0]) + "\"\n", Host.Show());
+            Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
         }
     }
 }
