@@ -56,6 +56,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BoardConfidenceFollowsTheLeagueTable()
+        {
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            League league = Helpers.GetLeagueFromSeason(Club.GetLeagueDataId(clubID));
+
+            // Eight games each (hour 6's update once eight are played): the others win half of them.
+            Func<int, double> confidenceAfterWins = wins =>
+            {
+                for (int i = 0; i < league.NumClubs; i++)
+                {
+                    league.GamesPld[i] = 8;
+                    league.GamesWon[i] = (byte)(league.ClubID[i] == clubID ? wins : 4);
+                    league.GamesDrawn[i] = 0;
+                }
+                League.SortLeagueTables(league);
+                Assert.Equal(8, Club.GetNumberOfLeagueGamesPlayed(clubID));
+                game.ManagedProfile.UpdateResultsAndBoardConfidence();
+                return game.ManagedProfile.boardConfidence;
+            };
+
+            double winning = confidenceAfterWins(8);
+            double losing = confidenceAfterWins(1);
+            Assert.True(winning > 50 && losing < 50, winning + " " + losing);
+
+            // The manager's profile shows it.
+            Click("OverlayCanvas/BottomBar/ClubPoints/managerName");
+            Assert.Equal((int)Math.Round(losing) + "%", Value("GameCanvas/managerScreen/ProfilePanel/Confidence/Board/Value"));
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
         public void AnotherClubIsBrowsedAndTakenOverOnlyWithTheCredits()
         {
             EditServerState(state => state["Customers"][0]["Credits"] = 100);
