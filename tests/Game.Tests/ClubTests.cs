@@ -22,6 +22,55 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WeekOfAccountsAndBudgetSlider()
+        {
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            ManagedClub club = game.ManagedClub[game.g_currUser];
+            double startBalance = club.Balance;
+
+            // Continue runs the calendar to the Saturday's accounts (hour 1).
+            DateTime saturday = game.CurrentDate.Date.AddDays(((int)DayOfWeek.Saturday - (int)game.CurrentDate.DayOfWeek + 7) % 7).AddHours(1);
+            string[] continueBtns = { "OverlayCanvas/TopBar/ContinueBtn", "GameCanvas/cupDrawScreen/ContinueBtn", "GameCanvas/matchReportScreen/TopPanel/ContinueBtn" };
+            for (int i = 0; i < 20 && game.CurrentDate < saturday; i++)
+            {
+                Click(continueBtns.First(Host.Shown));
+                Host.Wait(2f);
+            }
+            Assert.True(game.CurrentDate >= saturday);
+            Assert.Empty(Host.Errors);
+
+            // The week's sheet: the wage bill, a third of it for the staff, the running costs, the week's income.
+            Assert.Equal(2, club.BalanceSheet.Count);
+            BalanceSheet week = club.BalanceSheet[1];
+            int wages = Club.GetWages(clubID);
+            Assert.Equal(wages, week.PlayerWages);
+            Assert.Equal(wages / 3, week.StaffWages);
+            Assert.True(week.TrainingGround > 0 && week.YouthAcademy > 0 && week.Administration > 0 && week.Overheads > 0);
+            Assert.True(week.Sponsor > 0 && week.Merchandise > 0);
+            double income = week.GateReceipts + week.SeasonTicketReceipts + week.Sponsor + week.Merchandise + week.TVRevenue + week.OtherIncome;
+            double outgoings = week.PlayerWages + week.StaffWages + week.GroundMaintenance + week.TrainingGround + week.YouthAcademy
+                + week.Administration + week.Overheads + week.OtherOutgoings;
+            Assert.Equal(startBalance + income - outgoings, club.Balance, 0);
+
+            // The finance screen shows the week and the balance.
+            Click("OverlayCanvas/BottomBar/CurrencyBar/ClubCash");
+            Assert.Equal(Helpers.GetValueText(week.PlayerWages, true), Value(Finance + "Outgoings/Row0/Week"));
+            Assert.Equal(Helpers.GetValueText(week.StaffWages, true), Value(Finance + "Outgoings/Row1/Week"));
+            Assert.Equal(Helpers.GetValueText(club.Balance, true), Value(Finance + "SummaryPanel/Balance/CurrentValue"));
+
+            // The slider moves money from wages to transfers, never below a year of wages (to the slider's float).
+            double total = club.WageBudget + club.TransferBudget;
+            double transfers = club.TransferBudget;
+            Assert.Null(Host.Command("type " + Finance + "SummaryPanel/Slider 0"));
+            Assert.True(club.TransferBudget > transfers);
+            Assert.Equal(total, club.WageBudget + club.TransferBudget, 0);
+            Assert.Equal(wages * 52.0, club.WageBudget, wages * 52.0 * 1e-6);
+            Assert.Equal(Helpers.GetValueText(club.TransferBudget, true), Value(Finance + "SummaryPanel/TransferBudget/CurrentValue"));
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
         public void JobOfferTakenMovesTheManager()
         {
             short oldClub = StartCareer();
@@ -96,8 +145,6 @@ namespace Game.Tests
 
             // The world search: Europe, the first country, its clubs; another club opens on its squad.
             Click("OverlayCanvas/SideBar/Menu/Panel/Search");
-            // The player search that the menu opens first is another job's (J16); its errors are not this test's.
-            Host.Errors.Clear();
             Click("OverlayCanvas/SideBar/SearchTabs/SearchWorld");
             Click("GameCanvas/worldScreen/ContinentsContainer/world/europe");
             int country = game.ChosenCountries[0];
