@@ -101,7 +101,8 @@ namespace Example
                 Placeholder(extras, goal);
             foreach (string side in new[] { "E", "N", "W", "S" })
                 Placeholder(extras, "Hoardings" + side).AddComponent<MeshRenderer>();
-            extras.AddComponent<MatchBillboardController>();
+            // The prefab's scrolling curves are art that is not here: a blank one.
+            extras.AddComponent<MatchBillboardController>().scrollingAnimCurves = new List<AnimationCurve> { new AnimationCurve() };
             // The match cameras by the names MatchCameraController looks for, each a MatchCamera over a
             // Camera, and the camera of the interface (UICamera); the controller goes on last, as its
             // Awake takes them.
