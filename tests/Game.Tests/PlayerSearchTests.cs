@@ -47,5 +47,24 @@ namespace Game.Tests
             Assert.All(shown, name => Assert.Contains(name, keepers));
             Assert.All(Host.Show().Split('\n').Where(l => l.StartsWith(rows) && l.Contains("/PlayerPos  ")), l => Assert.EndsWith("\"GK\"", l));
         }
+
+        [Fact]
+        public void TransferListTabListsTheListedPlayers()
+        {
+            StartCareer();
+            if (Host.Shown(Modal + "LimitedTimeShopOffer(Clone)")) Click(Modal + "LimitedTimeShopOffer(Clone)/TopPanel/CloseBtn");
+            Click("OverlayCanvas/SideBar/Menu/Panel/Transfers");
+            Click("OverlayCanvas/SideBar/TransfersTabs/TransferList");
+            Assert.Empty(Host.Errors);
+
+            string rows = "GameCanvas/transferScreen/List/ScrollView/Content/";
+            List<string> shown = Host.Show().Split('\n').Where(l => l.StartsWith(rows) && l.Contains("/PlayerName  "))
+                .Select(l => l.Substring(l.IndexOf("  \"") + 3).TrimEnd('"')).ToList();
+            List<string> listed = cyberio.Game.instance.g_PlayerData.Keys
+                .Where(p => PlayerData.PlayerExists(p) && Transfers.IsPlayerOnTransferList(p, true)).Select(p => Player.GetName(p)).ToList();
+            Assert.NotEmpty(shown);
+            Assert.Equal(System.Math.Min(30, listed.Count), shown.Count);
+            Assert.All(shown, name => Assert.Contains(name, listed));
+        }
     }
 }
