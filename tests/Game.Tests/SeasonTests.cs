@@ -211,6 +211,11 @@ namespace Game.Tests
             // The 1st of July: the next season, with the relegated clubs down and the promoted up.
             PlayUntil(new DateTime(2019, 7, 1, 1, 0, 0));
             Assert.Equal("2019/2020", game.g_association[associd].CurrentSeason);
+            Assert.Equal("2019/2020", game.g_continentalCompetitions[0].SeasonID);
+            Assert.Equal(ContinentalCompStatus.GroupStage, game.g_continentalCompetitions[0].Status);
+            // Its entrants from the association are the top of the last top-division table.
+            int places = game.g_continentalCompetitions[0].associations.Single(a => a.associd == associd).minteams;
+            Assert.Equal(top.Take(places).OrderBy(c => c), game.g_continentalCompetitions[0].clubs.Where(c => Club.GetAssociationID(c) == associd).OrderBy(c => c));
             Assert.DoesNotContain(associd, game.g_season.CountriesBetweenSeasons);
             Assert.All(promoted, c => Assert.Equal(divisions[0].LeagueID, Club.GetLeagueDataId(c)));
             Assert.All(relegated, c => Assert.Equal(divisions[1].LeagueID, Club.GetLeagueDataId(c)));
