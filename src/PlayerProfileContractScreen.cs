@@ -113,6 +113,9 @@ namespace cyberio
         public void ChangeOfferType(OfferTypes offerType)
         {
             this.offerType = offerType;
+            // The tab shows with its offer (the action buttons switch to it before or after this),
+            // and its wheels are drawn on an active tab.
+            gameObject.SetActive(true);
             transferOptions.SetActive(offerType == OfferTypes.Transfer);
             loanOptions.SetActive(offerType == OfferTypes.Loan);
             respondOptions.SetActive(offerType == OfferTypes.Respond);
