@@ -184,5 +184,22 @@ namespace Game.Tests
             Assert.True(game.jobApplicationManager.midSeasonTakeover);
             Assert.Empty(Host.Errors);
         }
+
+        // Points carry over a level's threshold, the new level pays its club points, and the next Continue shows
+        // the level-up (Game.AddManagerPoints, as a win's award calls it).
+        [Fact]
+        public void ManagerPointsLevelTheManagerUp()
+        {
+            StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            int level = game.ManagerLevel, clubPoints = game.ClubPoints;
+            for (int i = 0; i < 5; i++) game.AddManagerPoints(new ManagerPointAward { ManagerPoints = 25 }, false);
+            Assert.Equal(level + 1, game.ManagerLevel);
+            Assert.Equal(125 - Constants.CONST_MANAGER_LEVEL_POINTS[level], game.ManagerPoints);
+            Assert.Equal(clubPoints + Constants.CONST_MANAGER_LEVEL_REWARDS[level + 1].ClubPoints, game.ClubPoints);
+            Click("OverlayCanvas/TopBar/ContinueBtn");
+            Assert.Contains("OverlayCanvas/ModalPanel(Clone)/LevelupModal(Clone)/TopPanel  \"Congratulations\"\n", Host.Show());
+            Assert.Empty(Host.Errors);
+        }
     }
 }
