@@ -93,6 +93,18 @@ namespace cyberio
                     }
                     break;
                 case ScreenTypes.Front:
+                    // The limited-time offer (showLimitedTimeOffer's Buy leads here) while it lasts: the second
+                    // bundle's contents as cyberio_credits_1_0.
+                    Transform offer = panel.Find("SpecialOffer");
+                    offer.gameObject.SetActive(Game.CanHaveSpecialOffer());
+                    if (Game.CanHaveSpecialOffer())
+                    {
+                        offer.Find("Credits").GetComponent<Text>().text = string.Format("{0:#,###0}", bundleCredits[1]);
+                        offer.Find("Cash").GetComponent<Text>().text = Helpers.GetValueText(Game.instance.GetCashAmount(bundleCash[1]), true);
+                        offer.Find("ClubPoints").GetComponent<Text>().text = ClubPointsText(bundleClubPoints[1]);
+                        DrawStoreProduct(offer, "cyberio_credits_1_0", prices, 0);
+                    }
+
                     // VIP is bought once; the free pack opens from here as from the overview's rewards.
                     Transform vip = panel.Find("VIP");
                     vip.gameObject.SetActive(Game.instance.VIP == 0);
