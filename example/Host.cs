@@ -116,7 +116,8 @@ namespace Example
             Child(EngineHost.Find("MatchCameras/TVCamera"), "DirectionTarget");
             Child(cameras, "UICamera").AddComponent<Camera>();
             cameras.AddComponent<MatchCameraController>();
-            new GameObject("PitchHolder").AddComponent<SeController>();
+            // The match speeds that the speed control steps through (the prefab's list).
+            new GameObject("PitchHolder").AddComponent<SeController>().matchSpeeds = new float[] { 1f, 2f, 4f, 8f };
             new GameObject("PlayerGenerator").AddComponent<PlayerModelGenerator>();
         }
 

@@ -306,6 +306,16 @@ namespace cyberio
 			}
 			while (!match.finished && time >= match.time + match.timeTaken && match.isTacticsChangeSuggested() == string.Empty)
 				match.runState();
+			// Highlights: the play that is not shown (away from the goals in open play) is played
+			// at once; key highlights (1) show it near the goals, extended ones (2) from further out.
+			if (highlightMode == 1 || highlightMode == 2)
+			{
+				while (!match.finished && match.isTacticsChangeSuggested() == string.Empty && !IsHighlight(highlightMode == 1 ? 30f : 15f))
+				{
+					match.runState();
+					time = match.time;
+				}
+			}
 			if (time > match.time + match.timeTaken)
 				time = match.time + match.timeTaken;
 
@@ -326,6 +336,15 @@ namespace cyberio
 				matchRunning = false;
 				LoadBackToMainMenu();
 			}
+		}
+
+		// A state worth showing: a dead ball, a goal, a card or an injury, or open play with the
+		// ball within minX of a goal line's distance from halfway.
+		bool IsHighlight(float minX)
+		{
+			int state = match.engineState;
+			bool openPlay = state == engineStates.PLAYER_IN_CONTROL || state == engineStates.FREE_BALL || state == engineStates.INTERCEPT || state == engineStates.SLIDING_TACKLE || state == engineStates.KEEPER_MAKING_SAVE;
+			return !openPlay || Mathf.Abs(match.ball.getPosition(0).vx) >= minX;
 		}
 
 		void ShowScoreAndEvents()
