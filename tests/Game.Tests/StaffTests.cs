@@ -174,5 +174,38 @@ namespace Game.Tests
             Assert.Equal(Club.GetAttendance(clubID, game.CurrentDate), club.Attendance);
             Assert.Empty(Host.Errors);
         }
+            [Fact]
+        public void AnInjuredPlayersDaysOutCountDownOnTheMedicalScreen()
+        {
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            int playerID = Club.GetPlayers(clubID).First();
+            DateTime today = game.CurrentDate.Date.AddHours(8);
+            game.CurrentDate = today;
+            game.g_injuredPlayers.InjuryStart[playerID] = new ListDate();
+            game.g_injuredPlayers.InjuryEnd[playerID] = new ListDate();
+            game.g_injuredPlayers.InjuryType[playerID] = new ListInt();
+            game.g_injuredPlayers.InjuryStart[playerID].Add(today);
+            game.g_injuredPlayers.InjuryEnd[playerID].Add(today.AddDays(3));
+            game.g_injuredPlayers.InjuryType[playerID].Add(2);
+            string row = "GameCanvas/medicalScreen/InjuredPlayers/ScrollView/SquadPanel/Player-" + playerID + "/";
+
+            EngineHost.Run(() => UI.GetInstance().ChangeScreen((int)Constants.Screens.MEDICAL_SCREEN));
+            Host.Wait(1f);
+            Assert.Contains(row + "Injury  \"Ankle Sprain\"", Host.Show());
+            Assert.Contains(row + "DaysOut  \"3 days\"", Host.Show());
+
+            Days(game, 1, 8, () => Physio.Process());
+            Host.Wait(1f);
+            Assert.Contains(row + "DaysOut  \"2 days\"", Host.Show());
+
+            // Fit again on the day his injury ends: off the list, and the physio says so.
+            Days(game, 2, 8, () => Physio.Process());
+            Host.Wait(1f);
+            Assert.DoesNotContain(row, Host.Show());
+            Assert.False(Player.IsInjured(playerID, game.CurrentDate));
+            Assert.Contains(game.ManagedClub[game.g_currUser].messages, m => m.Type == Physio.MESSAGE_PLAYER_FIT_AGAIN);
+            Assert.Empty(Host.Errors);
+        }
     }
 }
