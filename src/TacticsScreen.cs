@@ -727,7 +727,9 @@ namespace cyberio
                         if (droppedOnPlayer.usedFor == TacticsUsage.LINEUP)
                         {
                             SwapPositions(draggedPlayer, droppedOnPlayer);
-                            PlayerInstructionSwap(droppedOnPlayer.playerID, draggedPlayer.playerID, (byte)droppedOnPlayer.lineupIndex);
+                            // SwapPositions has exchanged the slots: the pitch slot is now the
+                            // dragged player's.
+                            PlayerInstructionSwap(droppedOnPlayer.playerID, draggedPlayer.playerID, (byte)draggedPlayer.lineupIndex);
                         }
                         else
                         {
