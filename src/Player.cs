@@ -380,17 +380,60 @@ namespace cyberio
 
         public static List<byte> GetPlayerForm(int playerID)
         {
-            throw new NotImplementedException();
+            // His performances in the last five fixtures he played in, the latest first.
+            List<byte> form = new List<byte>();
+            List<FixtureSet> sets = Game.instance.g_season.Schedule.schedule.List;
+            for (int s = sets.Count - 1; s >= 0 && form.Count < 5; s--)
+            {
+                for (int f = sets[s].Fixtures.Count - 1; f >= 0 && form.Count < 5; f--)
+                {
+                    Fixture fixture = sets[s].Fixtures[f];
+                    if (fixture.possession[0] == 0)
+                    {
+                        continue;
+                    }
+                    int home = Array.IndexOf(fixture.tm1_playerid, playerID);
+                    int away = Array.IndexOf(fixture.tm2_playerid, playerID);
+                    if (home != -1 && fixture.tm1_timestarted[home] >= 0)
+                    {
+                        form.Add(fixture.tm1_performance[home]);
+                    }
+                    else if (away != -1 && fixture.tm2_timestarted[away] >= 0)
+                    {
+                        form.Add(fixture.tm2_performance[away]);
+                    }
+                }
+            }
+            return form;
         }
 
         public static List<PlayerStats> GetStats(int playerID)
         {
-            throw new NotImplementedException();
+            // This season at his club, over all competitions (Club.GetCurrentSeasonStats); none
+            // when he has not played.
+            List<PlayerStats> stats = new List<PlayerStats>();
+            short clubID = GetClubID(playerID);
+            if (clubID == Club.NOCLUB)
+            {
+                return stats;
+            }
+            int associationID = Club.GetAssociationID(clubID);
+            DateTime seasonStart = Association.GetSeasonStartDate(associationID, Association.GetCurrentSeasonID(associationID));
+            PlayerStats season;
+            if (Club.GetCurrentSeasonStats(clubID, seasonStart, DateTime.MaxValue).TryGetValue(playerID, out season))
+            {
+                season.associationid = associationID;
+                stats.Add(season);
+            }
+            return stats;
         }
 
         public static List<int> GetFavouriteTeamMates(int playerID)
         {
-            throw new NotImplementedException();
+            // The team mates from his own country, the best rated first.
+            List<int> mates = Club.GetPlayers(GetClubID(playerID)).FindAll(id => id != playerID && PlayerData.GetCountryDataID(id) == PlayerData.GetCountryDataID(playerID));
+            mates.Sort((a, b) => GetRatingQuick(b).CompareTo(GetRatingQuick(a)));
+            return mates;
         }
 
         /// <summary>
@@ -860,7 +903,8 @@ namespace cyberio
 
         public static int GetValueForShop(int playerID, DateTime date)
         {
-            throw new NotImplementedException();
+            // What signing him outright in the shop is worth: his value.
+            return GetValue(playerID, false, date);
         }
 
         /// <summary>
@@ -868,7 +912,9 @@ namespace cyberio
         /// </summary>
         public static int GetCreditPlayerValue(int value)
         {
-            throw new NotImplementedException();
+            // At the rate of the shop's smallest cash injection: 250 credits for its cash amount
+            // (Game.GetCashAmount of 100,000,000), at least one credit.
+            return Math.Max(1, (int)Math.Ceiling(value * 250.0 / Game.instance.GetCashAmount(100000000)));
         }
 
         public static int GetWages(int playerID, int clubID)
