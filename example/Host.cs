@@ -229,6 +229,14 @@ namespace Example
                     Child(edit, box);
             });
 
+            // The player profile modal: the compare tab's squad list (SquadList, as above).
+            EngineHost.Prefab("Modals/PlayerProfileModal", go =>
+            {
+                go.AddComponent<PlayerProfileScreen>();
+                GameObject list = Child(Child(Child(Child(go, "BottomPanel"), "Container"), "SquadContent"), "SquadContainer");
+                Child(EngineHost.Filled(Child(Child(list, "ScrollView"), "SquadPanel")), "PlayerRow");
+            });
+
             // The mobile prefab's own references: the debug tools screen and the overlays it adds.
             GameObject debugTools = EngineHost.Prefab("PrefabControllerMobile/DebugTools", go => go.SetActive(false));
             GameObject sceneBackground = EngineHost.Prefab("PrefabControllerMobile/SceneBackground", go => go.AddComponent<Image>());

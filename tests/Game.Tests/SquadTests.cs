@@ -20,7 +20,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TacticsScreenKeepsLineupFormationRolesAndTakers()
+        public void TacticsAreKeptForTheNextMatch()
         {
             short clubID = StartCareer();
             OpenScreen("Tactics");
@@ -73,6 +73,59 @@ namespace Game.Tests
             Click(Tactics + "AutoPickButton");
             Assert.Equal(picked.lineup.Take(11).OrderBy(p => p), lineup.Take(11).OrderBy(p => p));
 
+            // The next match plays what the screen kept.
+            Team next = new Team();
+            Team.LoadTeam(next, 0, clubID, cyberio.Game.instance.CurrentDate, true, 0, 0, -1, -1, 0);
+            Assert.Equal(3, next.formationid);
+            Assert.Equal(lineup, next.lineup);
+            Assert.Equal(tactics.inst.captain, next.captain);
+            Assert.Equal(tactics.inst.playerRoles, next.playerRoles);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void SquadListProfileAndCompare()
+        {
+            short clubID = StartCareer();
+            OpenScreen("Club");
+            const string Panel = "GameCanvas/squadScreen/SquadContainer/ScrollView/SquadPanel/";
+            const string Profile = "OverlayCanvas/ModalPanel(Clone)/PlayerProfileModal(Clone)/BottomPanel/Container/";
+            int[] lineup = cyberio.Game.instance.ManagedClub[0].currentTactics.lineUp;
+            int starter = lineup[1];
+            Assert.All(Club.GetPlayers(clubID), p => Assert.True(Host.Shown(Panel + "Player" + p)));
+
+            // His profile: details, contract and attributes.
+            Click(Panel + "Player" + starter);
+            string shown = Host.Show();
+            Assert.Contains(Profile + "PlayerCardContainer/PlayerCard/PlayerName  \"" + Player.GetName(starter, true) + "\"", shown);
+            Assert.Contains(Profile + "ProfileContent/PlayerBio/ContractBox/WageValue  \"" + Helpers.GetValueText(Player.GetWages(starter, clubID), true) + "\"", shown);
+            Click("OverlayCanvas/ModalPanel(Clone)/PlayerProfileModal(Clone)/BottomPanel/ProfileNavBar/AwardsTab");
+            Assert.Contains(Profile + "AwardsContent/Technical/AttributeGrid/Attributepanel(Clone)/Text  \"Tackling\"", Host.Show());
+
+            // Compared with a team mate of his position picked from the squad: the two cards side by side.
+            int mate = Club.GetPlayers(clubID).First(p => p != starter && (Player.GetPosition(p) & Player.GetPosition(starter)) != 0);
+            Click(Profile + "ActionButtons/ComparePlayer");
+            Click(Profile + "SquadContent/SquadContainer/ScrollView/SquadPanel/Player" + mate + "/PlayerContent/CompareBtn");
+            shown = Host.Show();
+            Assert.Contains(Profile + "ComparePlayer/Player1/PlayerName  \"" + Player.GetName(starter, true) + "\"", shown);
+            Assert.Contains(Profile + "ComparePlayer/Player2/PlayerName  \"" + Player.GetName(mate, true) + "\"", shown);
+
+            // Moved to the reserves: out of the line-up, and on the reserves tab alone.
+            Click(Profile + "ActionButtons/MoveToReserve");
+            Assert.DoesNotContain(starter, lineup);
+            Assert.All(lineup, p => Assert.NotEqual(0, p));
+            EngineHost.Run(() => ModalController.Instance().CloseAllModals());
+            Click("GameCanvas/squadScreen/SquadButtons/ReserveTeamButton");
+            Assert.All(Club.GetPlayers(clubID), p => Assert.Equal(p == starter, Host.Shown(Panel + "Player" + p)));
+
+            // The first team sorted by rating, lowest first.
+            Click("GameCanvas/squadScreen/SquadButtons/FirstTeamButton");
+            Click("GameCanvas/squadScreen/SquadContainer/PlayerGeneralHeaders/Rating");
+            Transform panel = GameObject.Find(Panel.TrimEnd('/')).transform;
+            int[] ratings = Enumerable.Range(0, panel.childCount).Select(i => panel.GetChild(i))
+                .Where(t => t.gameObject.activeSelf).Select(t => (int)Player.GetRating(t.GetComponent<PlayerRow>().playerID)).ToArray();
+            Assert.Equal(ratings.OrderBy(r => r), ratings);
+            Assert.Equal(Club.GetPlayers(clubID).Count - 1, ratings.Length);
             Assert.Empty(Host.Errors);
         }
     }
