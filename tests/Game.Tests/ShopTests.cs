@@ -49,6 +49,7 @@ namespace Game.Tests
             EditServerState(state => state["Customers"][0]["Credits"] = 200);
             StartCareer();
             cyberio.Game game = cyberio.Game.instance;
+            for (int i = 0; i < 50 && game.SMCredits != 200; i++) Host.Wait(0.1f);
             Assert.Equal(200, game.SMCredits);
             int points = game.ClubPoints;
 
