@@ -859,9 +859,68 @@ namespace cyberio
             }
         }
 
+        /// <summary>
+        /// The shop's signing (the profile's "Buy Player" and the shop's Spotlight): he joins the managed club at
+        /// once from clubID, paid in credits, his shop value at GetCreditPlayerValue, which the server takes from
+        /// the balance it keeps. flag false asks first (ModalController.ShowConfirmModalToConfirmPurchase, which
+        /// looks his club up from the player and signs with flag true).
+        /// </summary>
         public static void SignPlayer(int playerID, int clubID, bool flag)
         {
-            throw new NotImplementedException();
+            if (!flag)
+            {
+                ModalController.ShowConfirmModalToConfirmPurchase(playerID, playerID, 4);
+                return;
+            }
+            int credits = GetCreditPlayerValue(GetValueForShop(playerID, Game.instance.CurrentDate));
+            if (Game.instance.SMCredits < credits)
+            {
+                Shop.ShowNotEnoughCreditsModal();
+                return;
+            }
+            UI.GetInstance().ShowGenericLoading();
+            AjaxRequest ajax = new AjaxRequest();
+            var data = new Dictionary<string, string>();
+            data.Add("action", "sync");
+            data.Add("productname", "signplayer");
+            data.Add("credits", credits.ToString());
+            data.Add("playerdataid", PlayerData.GetPlayerDataID(playerID).ToString());
+            data.Add("clubdataid", Club.GetClubDataID(Game.instance.ManagedClub[0].ClubID).ToString());
+            ajax.Post(data, response => SignPlayerCallback(response, playerID, (short)clubID));
+        }
+
+        static void SignPlayerCallback(WWW response, int playerID, short clubID)
+        {
+            UI.GetInstance().HideGenericLoading();
+            SimpleJSON.JSONNode node = SimpleJSON.JSON.Parse(response.text);
+            if (node == null || !node["success"].AsBool)
+            {
+                Shop.ShowNotEnoughCreditsModal();
+                return;
+            }
+            Game.instance.SaveSMCreditValue(node["balance"].AsInt);
+
+            // Signed as a club signs a player whose contract it agreed (Transfers.acceptContractOffer): the
+            // contract the club would offer, at the club's status, off the shortlist and the lists in progress.
+            ManagedClub manclub = Game.instance.ManagedClub[Game.instance.g_currUser];
+            short clubToID = manclub.ClubID;
+            int years = GenerateNewContractLengthForUnmanagedClub(playerID, 1);
+            Transfer transfer = Transfers.transferPlayer(playerID, clubID, clubToID, GetValueForShop(playerID, Game.instance.CurrentDate),
+                GenerateNewContractWages(playerID, clubToID, (byte)years), ConvertContractYearsToDate(years, Game.instance.CurrentDate, Game.instance.g_ClubData[clubToID].LeagueID));
+            if (transfer == null)
+            {
+                return;
+            }
+            PlayerStatusInfo.Init(manclub.PlayerStatus, playerID, 0);
+            SetTransferDate(playerID, Game.instance.CurrentDate);
+            SetFirstTeam(playerID, false);
+            RemoveFromShortList(playerID, false);
+            Transfers.removePlayerFromInProgressList(playerID);
+
+            UI.GetInstance().UpdateTopBar();
+            UI.GetInstance().updateBottomBar();
+            Save.SaveData(Save.currentSlot, true);
+            Helpers.ShowToast(Translation.GetText("cheat-buy-player-title") + ": " + GetName(playerID, false));
         }
 
         public static void ReleasePlayer(int playerID)

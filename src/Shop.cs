@@ -418,7 +418,7 @@ namespace cyberio
             }
         }
 
-        private static void ShowNotEnoughCreditsModal()
+        public static void ShowNotEnoughCreditsModal()
         {
             ModalController.Instance().ShowConfirmModal(Translation.GetText("not-enough-credits"), Translation.GetText("not-enough-credits"), delegate {
                 UI.GetInstance().ChangeScreen((int)GameScreens.SHOP, ShopScreen.ScreenTypes.Credits);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -117,7 +118,51 @@ namespace cyberio
                     freePack.onClick.RemoveAllListeners();
                     freePack.onClick.AddListener(() => ModalController.Instance().ShowFreeBonusModal());
                     break;
+                case ScreenTypes.Spotlight:
+                    // Players to sign outright for credits (Player.SignPlayer), each at his shop value's credits.
+                    List<int> players = SpotlightPlayers();
+                    for (int i = 0; i < SPOTLIGHT_PLAYERS; i++)
+                    {
+                        Transform item = panel.Find("Player" + (i + 1));
+                        item.gameObject.SetActive(i < players.Count);
+                        if (i >= players.Count)
+                        {
+                            continue;
+                        }
+                        int playerID = players[i];
+                        int value = Player.GetValueForShop(playerID, Game.instance.CurrentDate);
+                        item.Find("Name").GetComponent<Text>().text = Player.GetName(playerID, false);
+                        item.Find("Position").GetComponent<Text>().text = Helpers.GetPlayerPositionString(Player.GetPosition(playerID, true));
+                        item.Find("Rating").GetComponent<Text>().text = Player.GetRating(playerID).ToString();
+                        item.Find("Club").GetComponent<Text>().text = Club.GetName(Player.GetClubID(playerID));
+                        item.Find("Value").GetComponent<Text>().text = Helpers.GetValueText(value, true);
+                        Button buy = DrawCreditPrice(item, Player.GetCreditPlayerValue(value));
+                        buy.onClick.AddListener(() => Player.SignPlayer(playerID, Player.GetClubID(playerID), false));
+                    }
+                    break;
             }
+        }
+
+        const int SPOTLIGHT_PLAYERS = 4;
+
+        // The spotlight: players of other clubs, not out on loan, better than the managed club's squad (its
+        // rating for shop prices), drawn with the seed kept in PlayerPrefs "spotlightseed"; a new career sets it
+        // to 0 (ManagedClub.Init), and the first visit then draws a new one.
+        static List<int> SpotlightPlayers()
+        {
+            int seed = PlayerPrefs.GetInt("spotlightseed", 0);
+            if (seed == 0)
+            {
+                seed = new System.Random().Next(1, int.MaxValue);
+                PlayerPrefs.SetInt("spotlightseed", seed);
+            }
+            short clubID = Game.instance.ManagedClub[Game.instance.g_currUser].ClubID;
+            double squadRating = Shop.AverageTeamRatingForShopPrices();
+            List<int> candidates = Game.instance.g_playerclub
+                .Where(kv => kv.Value != Club.NOCLUB && kv.Value != clubID && !PlayerData.GetOnLoan(kv.Key) && Player.GetRating(kv.Key) > squadRating)
+                .Select(kv => kv.Key).OrderBy(p => p).ToList();
+            System.Random random = new System.Random(seed);
+            return candidates.OrderBy(p => random.Next()).Take(SPOTLIGHT_PLAYERS).ToList();
         }
 
         static string ClubPointsText(int points)

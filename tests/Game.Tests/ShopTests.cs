@@ -77,5 +77,32 @@ namespace Game.Tests
             Assert.Equal(points + 1, game.ClubPoints);
             Assert.Empty(Host.Errors);
         }
+
+        [Fact]
+        public void SpotlightPlayerIsSignedForCreditsFromTheBalance()
+        {
+            EditServerState(state => state["Customers"][0]["Credits"] = 2000);
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            for (int i = 0; i < 50 && game.SMCredits != 2000; i++) Host.Wait(0.1f);
+            OpenShopTab("Spotlight");
+            string shown = Host.Show();
+            string name = Line(shown, Shop + "Spotlight/Player1/Name");
+            int cost = int.Parse(Line(shown, Shop + "Spotlight/Player1/Cost").Split(' ')[0].Replace(",", ""));
+            int playerID = game.g_playerclub.Keys.First(p => cyberio.Player.GetName(p, false) == name && cyberio.Player.GetClubID(p) != clubID);
+
+            // Buy asks to confirm; he joins the squad at once and the server's balance pays.
+            Click(Shop + "Spotlight/Player1/BuyBtn");
+            Click(Modal + "ConfirmModal(Clone)/BottomPanel/ConfirmBtn");
+            Assert.Equal(clubID, cyberio.Player.GetClubID(playerID));
+            Assert.Contains(playerID, cyberio.Club.GetPlayers(clubID));
+            Assert.Equal(2000 - cost, game.SMCredits);
+            Assert.Empty(Host.Errors);
+        }
+
+        static string Line(string shown, string path)
+        {
+            return shown.Split('\n').First(l => l.StartsWith(path + "  ")).Split('"')[1];
+        }
     }
 }
