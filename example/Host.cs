@@ -240,7 +240,7 @@ namespace Example
             // The mobile prefab's own references: the debug tools screen and the overlays it adds.
             GameObject debugTools = EngineHost.Prefab("PrefabControllerMobile/DebugTools", go => go.SetActive(false));
             GameObject sceneBackground = EngineHost.Prefab("PrefabControllerMobile/SceneBackground", go => go.AddComponent<Image>());
-            GameObject tutorial = EngineHost.Prefab("PrefabControllerMobile/Tutorial", go => go.AddComponent<Tutorial>());
+            GameObject tutorial = EngineHost.Prefab("PrefabControllerMobile/Tutorial", go => { go.AddComponent<Tutorial>(); go.SetActive(false); });
             GameObject saveToast = EngineHost.Prefab("PrefabControllerMobile/SaveToast", go => { go.AddComponent<Toast>(); go.SetActive(false); });
             GameObject musicToast = EngineHost.Prefab("PrefabControllerMobile/MusicToast", go => { go.AddComponent<Toast>(); go.SetActive(false); });
             mobile = EngineHost.Prefab("PrefabControllerMobile/PrefabControllerMobile", go =>

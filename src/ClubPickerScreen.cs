@@ -1267,6 +1267,11 @@ namespace cyberio
 			ImageController.LoadTrophyImages();
 			ManagerTraits.fillLevelManagerTraits();
 			ui.DrawInGameUI();
+			// The new career offers the tutorial (its first stage asks) while the install has it on.
+			if (Game.instance.tutorial.getEnableTutorial()) {
+				Game.instance.tutorial.InitTutorial();
+				Game.instance.tutorial.DrawCurrentStage();
+			}
 
 			HideClubPickerUI();
 

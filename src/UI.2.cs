@@ -524,12 +524,13 @@ namespace cyberio
             // add button sounds
             UI.GetInstance().AddButtonClickSounds(screens[Screen.StartScreen]);
 
-            // On the very first run music is turned on and the flag is set, so this block runs
+            // On the very first run music and the tutorial are turned on and the flag is set, so this block runs
             // only once per install.
             if (PlayerPrefs.GetInt("FirstTimeRunning") == 0)
             {
                 PlayerPrefs.SetInt("FirstTimeRunning", 1);
                 PlayerPrefs.SetInt("Music", 1);
+                PlayerPrefs.SetInt("showtutorial", 1);
                 AudioController.Instance.changeVolume(true);
             }
         }

@@ -25,8 +25,12 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
             // A new process starts with no transfer data (static in Transfers); the menu clears it the same way.
             cyberio.Transfers.ResetTransferData();
+            // An install that has run before, so its careers start without the first run's tutorial (TutorialTests').
+            if (!FirstRun) PlayerPrefs.SetInt("FirstTimeRunning", 1);
             Host.Boot();
         }
+
+        protected virtual bool FirstRun { get { return false; } }
 
         public void Dispose()
         {
