@@ -166,6 +166,12 @@ namespace cyberio
         /// </summary>
         public void RefreshContractWageDemandsPanel()
         {
+            // The budgets modal calls this on every move of its slider, for a transfer bid too: only
+            // contract talks have this panel on show.
+            if (offerType != OfferTypes.Contract)
+            {
+                return;
+            }
             ManagedClub managedClub = Game.instance.ManagedClub[Game.instance.g_currUser];
             int demand = Transfers.getPlayerWageDemands(playerID, managedClub.ClubID, Game.instance.CurrentDate, contractYears);
             Transform options = negotiateContract.transform.Find("TransferOptions");
