@@ -233,8 +233,12 @@ namespace Example
             EngineHost.Prefab("Modals/PlayerProfileModal", go =>
             {
                 go.AddComponent<PlayerProfileScreen>();
-                GameObject list = Child(Child(Child(Child(go, "BottomPanel"), "Container"), "SquadContent"), "SquadContainer");
+                GameObject container = Child(Child(go, "BottomPanel"), "Container");
+                GameObject list = Child(Child(container, "SquadContent"), "SquadContainer");
                 Child(EngineHost.Filled(Child(Child(list, "ScrollView"), "SquadPanel")), "PlayerRow");
+                // The coach report's five stars (PlayerProfileScreen.DrawCoachReportStarRating).
+                GameObject stars = EngineHost.Filled(Child(Child(Child(Child(container, "CoachReportContent"), "Report"), "CoachingRatingPanel"), "StarRatingContainer"));
+                for (int i = 1; i <= 5; i++) Child(stars, "Star" + i).AddComponent<Image>();
             });
 
             // The mobile prefab's own references: the debug tools screen and the overlays it adds.

@@ -296,7 +296,8 @@ namespace cyberio
 
         public static int GetOverallRating(int playerID)
         {
-            throw new NotImplementedException();
+            // The overall rating that the player cards show (Attributes' groupedAttrs[0]).
+            return GetRating(playerID);
         }
 
         public static byte GetMatchDayRating(int playerID)

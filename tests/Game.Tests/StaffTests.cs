@@ -91,6 +91,51 @@ namespace Game.Tests
         }
     
 
+        const string Profile = "OverlayCanvas/ModalPanel(Clone)/PlayerProfileModal(Clone)/BottomPanel/";
+
+        static void OpenProfile(int playerID)
+        {
+            EngineHost.Run(() => ModalController.Instance().CloseAllModals());
+            EngineHost.Run(() => ModalController.Instance().ShowPlayerProfileModal(playerID));
+            Host.Wait(1f);
+        }
+
+        [Fact]
+        public void PlayerScoutAndCoachReportsCompleteDaysLater()
+        {
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            game.CurrentDate = game.CurrentDate.Date.AddHours(8);
+
+            // A scout sent from another club's player's profile: a week later his report is on the profile.
+            int target = Club.GetPlayers(game.g_LeagueData[Club.GetLeagueDataId(clubID)].ClubIDs.First(c => c != clubID)).First();
+            OpenProfile(target);
+            Click(Profile + "Container/ActionButtons/ScoutPlayer");
+            Assert.Contains(Profile + "Container/ProfileContent/PlayerScoutReport/InProgress/Duration  \"Scouting in progress - 7 days\"", Host.Show());
+            Days(game, 6, 8, () => Scouting.Process());
+            Assert.Null(Scouting.FindPlayerReportWithinScoutReports(target));
+            Days(game, 1, 8, () => Scouting.Process());
+            OpenProfile(target);
+            ScoutSearchPlayer found = Scouting.FindPlayerReportWithinScoutReports(target);
+            Assert.Contains(Profile + "Container/ProfileContent/PlayerScoutReport/ReportText  \"" + ScoutScreen.GetPlayerScoutResultString(found) + "\"", Host.Show());
+
+            // A coach report on one of his own players: in progress for 30 days, then his ratings and the best of his position.
+            int own = Club.GetPlayers(clubID).First();
+            OpenProfile(own);
+            Click(Profile + "Container/ActionButtons/CoachReport");
+            Assert.Contains("CoachReportContent/ReportInProgress/InProgressReport/text  \"Your coach is preparing a report on this player. It will be ready in 30 days.\"", Host.Show());
+            game.CurrentDate = game.CurrentDate.AddDays(30);
+            OpenProfile(own);
+            Click(Profile + "ProfileNavBar/CoachReportTab");
+            string shown = Host.Show();
+            Assert.Contains(Profile + "Container/CoachReportContent/Report/CurrentOverall/OVRRATING/Num  \"" + game.g_coachReports[own].currentRating + "\"", shown);
+            List<int> best = Club.GetPlayers(clubID).Where(p => Player.GetPosition(p) == Player.GetPosition(own)).OrderByDescending(Player.GetRating).Take(3).ToList();
+            Assert.Equal(best, game.g_coachReports[own].similarPlayerIDs.Take(best.Count));
+            foreach (int mate in best.Where(p => p != own))
+                Assert.Contains("SimilarPlayers/Player" + (best.IndexOf(mate) + 1) + "/PlayerName  \"" + Player.GetName(mate, false) + "\"", shown);
+            Assert.Empty(Host.Errors);
+        }
+
         const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
 
         [Fact]
