@@ -46,6 +46,24 @@ namespace cyberio
             Transform content = modal.transform.Find("BottomPanel/Message");
             content.Find("Date").GetComponent<Text>().text = FormatDate(message.Date);
             content.Find("Text").GetComponent<Text>().text = message.Text;
+
+            // A bid for one of the club's players (message 203, Transfers.placeTransferBid) carries the label of
+            // its answer: the button opens the player's profile at the contract tab, where the bid is answered.
+            Transform action = content.Find("ActionBtn");
+            string label = message.Type == 203 && message.Params.Length > 4 ? message.Params[4] as string : null;
+            action.gameObject.SetActive(label != null);
+            if (label != null)
+            {
+                int playerID = (int)message.Params[1];
+                action.Find("Text").GetComponent<Text>().text = label;
+                Button button = action.GetComponent<Button>();
+                button.onClick.RemoveAllListeners();
+                button.onClick.AddListener(() =>
+                {
+                    UI.GetInstance().ShowPlayerPage(playerID);
+                    ModalController.Instance().playerProfileScreen.SwitchTab(PlayerProfileScreen.PlayerTabs.Contract);
+                });
+            }
         }
 
         void DrawList(Transform list, int selected)

@@ -56,7 +56,7 @@ namespace cyberio
                 {
                     int playerID = transfer.PlayersIn[0];
                     GameObject row = AddRow(template, content, playerID);
-                    row.transform.Find("PlayerClub").GetComponent<Text>().text = Club.GetName(transfer.ClubIDOld) + " > " + Club.GetName(transfer.ClubIDNew);
+                    row.transform.Find("PlayerClub").GetComponent<Text>().text = ClubName(transfer.ClubIDOld) + " > " + ClubName(transfer.ClubIDNew);
                     row.transform.Find("PlayerValue").GetComponent<Text>().text = transfer.Amount == TRANSFERTYPE.LOAN ? Translation.GetText("loan") : Helpers.GetValueText(transfer.Amount, true);
                 }
                 return;
@@ -83,9 +83,15 @@ namespace cyberio
             foreach (int playerID in listed.OrderByDescending(p => Player.GetValue(p, false, today)).Take(MAX_ROWS).ToList())
             {
                 GameObject row = AddRow(template, content, playerID);
-                row.transform.Find("PlayerClub").GetComponent<Text>().text = Club.GetName(Player.GetClubID(playerID));
+                row.transform.Find("PlayerClub").GetComponent<Text>().text = ClubName(Player.GetClubID(playerID));
                 row.transform.Find("PlayerValue").GetComponent<Text>().text = Helpers.GetValueText(Player.GetValue(playerID, false, today), true);
             }
+        }
+
+        // A free agent has no club (Club.NOCLUB): named as the player card names him.
+        static string ClubName(short clubID)
+        {
+            return clubID != Club.NOCLUB ? Club.GetName(clubID) : Translation.GetText("free-agent");
         }
 
         static GameObject AddRow(GameObject template, Transform content, int playerID)

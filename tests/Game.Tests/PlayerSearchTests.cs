@@ -65,6 +65,11 @@ namespace Game.Tests
             Assert.NotEmpty(shown);
             Assert.Equal(System.Math.Min(30, listed.Count), shown.Count);
             Assert.All(shown, name => Assert.Contains(name, listed));
+
+            // Free agents have no club: the tab names them so.
+            Click("OverlayCanvas/SideBar/TransfersTabs/FreeTransfer");
+            Assert.Empty(Host.Errors);
+            Assert.Contains(Host.Show().Split('\n'), l => l.StartsWith(rows) && l.EndsWith("/PlayerClub  \"Free Agent\""));
         }
     }
 }

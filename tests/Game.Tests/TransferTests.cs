@@ -151,8 +151,16 @@ namespace Game.Tests
             Assert.NotNull(bid);
             Assert.Contains(G.ManagedClub[0].messages, m => m.Type == 203 && (int)m.Params[1] == listed);
 
-            Transfers.acceptTransferBid(bid);
+            // The manager answers from the bid's message: its button opens his profile at the contract tab.
+            int message = G.ManagedClub[0].messages.FindIndex(m => m.Type == 203 && (int)m.Params[1] == listed);
+            EngineHost.Run(() => ModalController.Instance().CloseAllModals());
+            Click("OverlayCanvas/TopBar/Home");
+            Click("GameCanvas/overviewScreen/InboxContainer/ScrollView/Content/Message" + message);
+            Click("OverlayCanvas/ModalPanel(Clone)/InboxMessageModal_19/BottomPanel/Message/ActionBtn");
+            Click("OverlayCanvas/ModalPanel(Clone)/PlayerProfileModal(Clone)/BottomPanel/Container/ContractContent/TransferBid/RespondOptions/AcceptBtn");
+            Assert.Equal(BIDSTATUS.PENDING, bid.processed);
             NextDay();
+            Assert.Empty(Host.Errors);
             Assert.Equal(bid.clubidfrom, Player.GetClubID(listed));
             Assert.DoesNotContain(listed, Club.GetPlayers(clubID));
             Assert.DoesNotContain(listed, Transfers.instance.transferList);
