@@ -136,6 +136,54 @@ namespace Game.Tests
             Assert.Empty(Host.Errors);
         }
 
+        [Fact]
+        public void TheYouthAcademysIntakeBringsNewPlayers()
+        {
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            // Continue's jobs, hour by hour to the 15th of next month: the new month's retirements and respawns (hour 1 of the 1st),
+            // the transfers (hour 9) and the youth academy (hour 10). The 15th asks for the month's intake.
+            DateTime intakeDay = new DateTime(game.CurrentDate.Year, game.CurrentDate.Month, 15, 10, 0, 0).AddMonths(1);
+            Action<DateTime> runUntil = end =>
+            {
+                while (game.CurrentDate < end)
+                {
+                    game.CurrentDate = game.CurrentDate.AddHours(1);
+                    DateTime now = game.CurrentDate;
+                    if (now.Hour == 1 && now.Day == 1) game.BringSeasonsUpToDate();
+                    if (now.Hour == 9) Transfers.Process();
+                    if (now.Hour == 10) YouthAcademy.Process();
+                }
+            };
+            // The academy draws from the young players respawned for those who retire in the season's first month (hour 1 of its 1st);
+            // the career starts after that day, so its retirements run here first.
+            game.ProcessMonthsRetirementsAndRespawns(Association.GetTopDivision(game.ManagedClub[0].AssociationID).SeasonOneStart);
+            runUntil(intakeDay.AddHours(-1));
+            Assert.Empty(game.g_RequiredYouthPlayer);
+            // The draw of the player asked for (position, potential) made repeatable.
+            game.Random.SetSeed(42);
+            runUntil(intakeDay);
+            RequiredYouthPlayer asked = Assert.Single(game.g_RequiredYouthPlayer);
+
+            // One of the young respawned players of the position asked for is of the club's country and has the potential
+            // asked for: the next day's transfers bring him to the club and the academy.
+            YouthAcademy academy = YouthAcademy.GetInstance();
+            academy.SetPotentialRatingBands();
+            int youngster = game.g_PlayerData.Keys.First(p => PlayerData.PlayerExists(p) && PlayerData.GetRespawned(p) && Player.GetAge(p) <= 20
+                && Helpers.GetPlayerBasicPosition(Player.GetPosition(p, true)) == asked.position);
+            game.g_PlayerData[youngster].GeneratedPotential = (byte)academy.GetPotentialBandingMinPotential(asked.potential);
+            game.g_PlayerData[youngster].CountryDataID = (short)game.ManagedClub[0].AssociationID;
+            runUntil(intakeDay.AddDays(1));
+            Assert.Empty(game.g_RequiredYouthPlayer);
+            Assert.Equal(new[] { youngster }, YouthAcademy.GetPromotedYouthPlayers());
+            Assert.Equal(clubID, Player.GetClubID(youngster));
+
+            EngineHost.Run(() => UI.GetInstance().ChangeScreen((int)Constants.Screens.YOUTH_ACADEMY_SCREEN, new FacilityScreenStackOpts { forceScreen = 2 }));
+            Host.Wait(1f);
+            Assert.Contains("GameCanvas/youthScreen/YouthPlayers/ScrollView/SquadPanel/Player-" + youngster + "/PlayerName  \"" + Player.GetName(youngster, false) + "\"", Host.Show());
+            Assert.Empty(Host.Errors);
+        }
+
         const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
 
         [Fact]
