@@ -920,6 +920,12 @@ namespace cyberio
 
             UI.GetInstance().UpdateTopBar();
             UI.GetInstance().updateBottomBar();
+            // The spotlight on show no longer offers him.
+            ShopScreen shopScreen = UI.GetInstance().shopScreen;
+            if (shopScreen != null && shopScreen.transform.Find("Spotlight").gameObject.activeInHierarchy)
+            {
+                shopScreen.DrawShopScreen(ShopScreen.ScreenTypes.Spotlight);
+            }
             Save.SaveData(Save.currentSlot, true);
             Helpers.ShowToast(Translation.GetText("cheat-buy-player-title") + ": " + GetName(playerID, false));
         }

@@ -97,6 +97,7 @@ namespace Game.Tests
             Assert.Equal(clubID, cyberio.Player.GetClubID(playerID));
             Assert.Contains(playerID, cyberio.Club.GetPlayers(clubID));
             Assert.Equal(2000 - cost, game.SMCredits);
+            Assert.DoesNotContain(Shop + "Spotlight/Player1/Name  \"" + name + "\"", Host.Show());
             Assert.Empty(Host.Errors);
         }
 
