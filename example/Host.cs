@@ -273,7 +273,8 @@ namespace Example
         static void MainCamera(string name)
         {
             GameObject go = new GameObject(name);
-            go.AddComponent<Camera>();
+            // The interface's camera is orthographic (PrefabControllerMobile sets its orthographicSize).
+            go.AddComponent<Camera>().orthographic = true;
             go.tag = "MainCamera";
         }
 

@@ -66,7 +66,27 @@ namespace Game.Tests
             cyberio.Game game = cyberio.Game.instance;
             // No drill in a slot: no training.
             Assert.False(Training.CanTrainingBeRun());
-            TrainingDrills.selectDrill(0, 0);
+
+            // The first drill dragged into the first slot of the training screen, through its drop handler (DragDropController,
+            // carried here by the screen). The drill and the slot are laid out under the screen's points (480, 540) and (1440, 540).
+            EngineHost.Run(() => UI.GetInstance().ChangeScreen((int)Constants.Screens.TRAINING_SCREEN, new FacilityScreenStackOpts { forceScreen = 2 }));
+            Host.Wait(1f);
+            TrainingScreen screen = UI.GetInstance().trainingScreen;
+            Vector3 from = new Vector3(480f, 540f, 0f), to = new Vector3(1440f, 540f, 0f);
+            screen.findDrillGameObject(0).transform.position = Camera.main.ScreenToWorldPoint(from);
+            Transform slot = screen.transform.Find("TrainingDrillsContainer/Slots/Slot0");
+            slot.position = Camera.main.ScreenToWorldPoint(to);
+            slot.GetComponent<BoxCollider2D>();    // the slot's collider, the drop target
+            screen.gameObject.AddComponent<DragDropController>();
+            Host.Wait(0.1f);
+            EngineHost.Pointer(from, true);
+            Host.Wait(0.5f);
+            EngineHost.Pointer(to, true);
+            Host.Wait(0.5f);
+            EngineHost.Pointer(to, false);
+            Host.Wait(0.5f);
+            Assert.Equal(0, TrainingDrills.getSlotDrill(0));
+            Assert.Contains("GameCanvas/trainingScreen/TrainingDrillsContainer/Slots/Slot0/Name  \"" + TrainingDrills.getDrillName(0) + "\"", Host.Show());
             TrainingDrills.selectDrill(1, 1);
             // A locked drill stays out of the session.
             TrainingDrills.selectDrill(2, TrainingDrills.NUM_BASIC_DRILLS);
@@ -87,6 +107,11 @@ namespace Game.Tests
             Assert.Equal(game.CurrentDate, report.lastTrainingRun);
             Assert.Equal(new[] { 0, 1 }, report.lastTrainingDrills);
             Assert.All(report.lastAttributeChanges, kv => Assert.All(kv.Value.list, c => Assert.Contains(c.attributeId, TrainingDrills.DRILL_ATTRIBUTES[kv.Key])));
+            // The screen's training report shows them.
+            EngineHost.Run(() => UI.GetInstance().ChangeScreen((int)Constants.Screens.TRAINING_SCREEN, new FacilityScreenStackOpts { forceScreen = 2 }));
+            Host.Wait(1f);
+            var byDrill = report.lastAttributeChanges.First(kv => kv.Value.list.Count > 0);
+            Assert.Contains(TrainingDrills.getDrillName(byDrill.Key) + ": " + Player.GetName(byDrill.Value.list[0].playerId, false), Host.Show());
             Assert.Empty(Host.Errors);
         }
     

@@ -20,6 +20,8 @@ namespace UnityEngine
     //   Roots()                                 the live root objects of the loaded scene and DontDestroyOnLoad, in order
     //   PathOf(go) / Find(path)                 "Root/Child/Grandchild" of an object, and the object at such a path
     //   QuitRequested                           Application.Quit() was called
+    //   Pointer(position, held)                 the mouse: where it is (screen pixels) and whether its left button is held,
+    //                                           from the next frame on (a drag, for the code that reads Input)
     //   Reset()                                 destroys everything, forgets scenes, resources, prefs cache, log handlers
     //   Log                                     where Debug output goes (stderr unless set; null for none)
     //   Identifier, Version, DeviceId, InternetReachability   plain settings (UNITY_APP_IDENTIFIER, UNITY_APP_VERSION,
@@ -75,6 +77,12 @@ namespace UnityEngine
         {
             try { action(); }
             catch (Exception e) { Engine.LogException(e); }
+        }
+
+        public static void Pointer(Vector3 position, bool held)
+        {
+            Input.mouse = position;
+            if (held) Input.held.Add(-1); else Input.held.Remove(-1);
         }
 
         public static GameObject[] Roots() { return Engine.Roots.FindAll(g => !g.destroyed).ToArray(); }
