@@ -155,6 +155,24 @@ namespace cyberio
                     values["Buying Club"] = Club.GetName(Convert.ToInt16(p[2]));
                     values["Fee"] = Helpers.GetValueText(Convert.ToDouble(p[3]), true);
                     break;
+                case 201:
+                case 203:
+                case 204:
+                case 205:
+                case MessageType.MESSAGE_TRANSFER_PLAYER_ACCEPT:
+                    // Transfers: { the other club, the player, the amount ... }
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[1]));
+                    values["Amount"] = Helpers.GetValueText(Convert.ToDouble(p[2]), true);
+                    break;
+                case 209:
+                case 231:
+                case 232:
+                case MSGTYPE.RELEASEPLAYERFROMCLUB:
+                    // Transfers: { the player, the club ... }; 231's loan ends at {2}
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[1]));
+                    break;
                 case MessageType.MESSAGE_TRANSFERWINDOW_OPEN_CLOSED:
                     // { open, the date it closes or opens, the association }
                     key += (bool)p[0] ? "-open" : "-closed";

@@ -29,11 +29,6 @@ namespace Game.Tests
             return Club.GetPlayers(rival).OrderBy(p => Player.GetRatingQuick(p)).First();
         }
 
-        static bool HasMessage(int type, int playerID)
-        {
-            return G.ManagedClub[0].messages.Any(m => m.Type == type && m.Params.Any(p => p is int && (int)p == playerID));
-        }
-
         // The contract a manager offers: twice the wages the player would earn at the club, for three years.
         static void OfferContract(short clubID, int playerID)
         {
@@ -75,7 +70,8 @@ namespace Game.Tests
             ContinueUntil(() => bid.processed != BIDSTATUS.NONE);
             Assert.True(G.CurrentDate.Date > placed.Date);
             Assert.Equal(BIDSTATUS.PENDING, bid.processed);
-            Assert.True(HasMessage(MessageType.MESSAGE_TRANSFER_PLAYER_ACCEPT, target));
+            Assert.Contains(G.ManagedClub[0].messages, m => m.Type == MessageType.MESSAGE_TRANSFER_PLAYER_ACCEPT
+                && m.Text == Club.GetName(seller) + " accepted the bid of " + Helpers.GetValueText(fee, true) + " for " + Player.GetName(target) + ".");
             Assert.Equal(seller, Player.GetClubID(target));
 
             // The window is open: he signs the contract on a later day and joins, and the fee is paid.
