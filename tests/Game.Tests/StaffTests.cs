@@ -27,15 +27,35 @@ namespace Game.Tests
         {
             short clubID = StartCareer();
             cyberio.Game game = cyberio.Game.instance;
+            int country = Club.GetCountryDataID(clubID);
             int scoutId = Scouting.GetAvailableScoutId();
             Assert.NotEqual(-1, scoutId);
 
-            int country = Club.GetCountryDataID(clubID);
-            bool[] scoutFor = { true, true, false };
-            List<int> positions = Constants.GetAllPlayerPositions().ToList();
-            Assert.True(Scouting.CreateScoutCountryReport(scoutId, new List<int> { country }, scoutFor, positions, new List<int>()));
+            // The scouting screen's assignment: the club's country, the starting eleven, two positions.
+            const string Assign = "OverlayCanvas/ModalPanel(Clone)/AssignScoutModal(Clone)/BottomPanel/";
+            const string Pick = "OverlayCanvas/ModalPanel(Clone)/CustomDropdownGridModal(Clone)/BottomPanel/";
+            const string Status = "OverlayCanvas/ModalPanel(Clone)/CustomDropdownVerticalModal(Clone)/BottomPanel/";
+            const string Positions = "OverlayCanvas/ModalPanel(Clone)/SelectScoutPositionModal(Clone)/BottomPanel/";
+            Click("OverlayCanvas/SideBar/Menu/Panel/Facilities");
+            Click("GameCanvas/facilitiesOverviewScreen/Trees/Tree4");
+            Click("GameCanvas/scoutScreen/toggleBtn");
+            Click("GameCanvas/scoutScreen/ScoutAssignments/Scouts/ScoutList/Scout-" + scoutId + "/AssignBtn");
+            Click(Assign + "leftbuttons/Region");
+            Click(Pick + "ScrollView/Content/" + country);
+            Click(Pick + "OkButton");
+            Click(Assign + "leftbuttons/SelectSquadStatus");
+            Click(Status + "ScrollView/Content/Btn(Clone)");
+            Click(Status + "OkButton");
+            Click(Assign + "leftbuttons/Select Position");
+            Click(Positions + "Pitch/POS-8");
+            Click(Positions + "Pitch/POS-512");
+            Click(Positions + "OkButton");
+            Click(Assign + "CreateButton");
+            Assert.Contains("GameCanvas/Toast/Text  \"The scouting assignment has started.\"", Host.Show());
+            Assert.Contains("Scout-" + scoutId + "/Status  \"Status: Scouting in progress - Country\"", Host.Show());
             // The scout is busy: a second assignment is refused.
-            Assert.False(Scouting.CreateScoutCountryReport(scoutId, new List<int> { country }, scoutFor, positions, new List<int>()));
+            Assert.False(Scouting.CreateScoutCountryReport(scoutId, new List<int> { country }, new[] { true, false, false }, new List<int> { 8 }, new List<int>()));
+            EngineHost.Run(() => ModalController.Instance().CloseAllModals());
             ScoutSearch search = game.g_ScoutingSearch.Single();
             int days = (int)Scout.GetTotalAssignmentDuration(scoutId, search.id, ScoutAssignmentTypes.Country);
 
@@ -48,13 +68,22 @@ namespace Game.Tests
             Assert.True(stopped);
             Assert.Equal(game.CurrentDate, search.dateend);
             Assert.NotEmpty(search.results);
+            Assert.Equal(new[] { true, false, false }, search.scoutfor);
+            Assert.Equal(8 | 512, search.positions);
+            Assert.Equal(1, Scouting.GetNumUnviewedCountryScoutReports());
+
+            // The report from the scouting screen: each player found with the scout's prediction.
+            Click("GameCanvas/scoutScreen/ScoutAssignments/BottomPanel/CurrentContainer/ScrollView/SquadPanel/" + search.searchid + "/PlayerContent/ViewReport");
+            string shown = Host.Show();
             foreach (ScoutSearchPlayer found in search.results)
             {
                 Assert.Equal(country, Club.GetCountryDataID(Player.GetClubID(found.playerid)));
                 Assert.NotEqual(clubID, Player.GetClubID(found.playerid));
-                Assert.NotEqual(string.Empty, ScoutScreen.GetPlayerScoutResultString(found));
+                Assert.NotEqual(0, Player.GetPosition(found.playerid, true) & search.positions);
+                Assert.Contains("PlayerContent/PlayerName  \"" + Player.GetName(found.playerid, false) + "\"", shown);
+                Assert.Contains("PlayerContent/Verdict  \"" + ScoutScreen.GetPlayerScoutResultString(found).Replace("\n", "\\n") + "\"", shown);
             }
-            Assert.Equal(1, Scouting.GetNumUnviewedCountryScoutReports());
+            Assert.Equal(0, Scouting.GetNumUnviewedCountryScoutReports());
             Assert.Equal(scoutId, Scouting.GetAvailableScoutId());
             Assert.Empty(Host.Errors);
         }
