@@ -796,6 +796,10 @@ namespace cyberio
                 this.ui.CheckForOverlayElement(Constants.OverlayElement.TOP_BAR);
                 this.ui.CheckForOverlayElement(Constants.OverlayElement.SIDE_BAR);
                 this.ui.CheckForOverlayElement(Constants.OverlayElement.BOTTOM_BAR);
+                // The scene's tutorial is a new one, set up on the new bars and screens.
+                if (tutorial.getEnableTutorial()) {
+                    tutorial.InitTutorial();
+                }
                 this.matchReportVisible = true;
 
                 // After-match processing runs before the counters and the delayed screen setup.

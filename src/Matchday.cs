@@ -130,6 +130,8 @@ namespace cyberio
             {
                 EngineQuick.PlayFixture(fixture);
                 ProcessAfterMatchDay();
+                // As after a match in the match engine (Game.ResumeGameAfterMatch).
+                game.tutorial.setSkipMatch(false);
                 return;
             }
 

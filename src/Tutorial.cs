@@ -119,7 +119,11 @@ namespace cyberio {
         /// </summary>
         public static int screenIDForNextStage = -1;
         public bool showTutorialOnNextContinue;
-        public bool waitForMatch = false;
+        /// <summary>
+        /// Static like the screen wait, because the main scene's instance is made anew when the
+        /// game comes back from a match.
+        /// </summary>
+        public static bool waitForMatch = false;
         private bool skipMatch = false;
         /// <summary>
         /// When set, Continue only hides the panel, and CompleteAction is what advances the stage.
@@ -455,6 +459,9 @@ namespace cyberio {
             GameObject nextFixtureHighlight;
             // The two layouts place these highlights under different parents.
             GameObject leagueTableHighlight;
+            // Screen 4 is created before its children are searched, as it is not there yet when
+            // the game comes back from a match.
+            UI.GetInstance().CheckForAndCreateScreenIfNeeded(4);
             if (!Game.isDesktop) {
                 nextFixtureHighlight = UI.GetInstance().overviewScreen.transform.Find("OverviewContainer/TutorialFixtureImage").gameObject;
                 leagueTableHighlight = UI.GetInstance().overviewScreen.transform.Find("OverviewContainer2/TutorialLeagueImage").gameObject;
