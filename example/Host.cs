@@ -117,7 +117,14 @@ namespace Example
             Child(cameras, "UICamera").AddComponent<Camera>();
             cameras.AddComponent<MatchCameraController>();
             // The match speeds that the speed control steps through (the prefab's list).
-            new GameObject("PitchHolder").AddComponent<SeController>().matchSpeeds = new float[] { 1f, 2f, 4f, 8f };
+            SeController se = new GameObject("PitchHolder").AddComponent<SeController>();
+            se.matchSpeeds = new float[] { 1f, 2f, 4f, 8f };
+            Unassigned(se, "tacticsScreen", "tutorialObject");    // SeController.Start makes them
+            // The match scene's UI (UI.GetInstance().SetupUIMatch, AddButtonClickSounds in SeController.Start): the
+            // main scene's is gone; its screens are the main scene's, none here.
+            UI ui = new GameObject("UI").AddComponent<UI>();
+            foreach (FieldInfo f in typeof(UI).GetFields())
+                if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == typeof(UI).Assembly) Unassigned(ui, f.Name);
             new GameObject("PlayerGenerator").AddComponent<PlayerModelGenerator>();
         }
 
@@ -153,6 +160,8 @@ namespace Example
             // The match overlay holds the last-five possession panel that SeController finds by name
             // (SeController.4.cs:230, at OverlayCanvasMatch/MatchOverlay/Last5Possesion in SeController.6.cs:182).
             EngineHost.Prefab("UI/MatchOverlay", go => Child(go, "Last5Possesion"));
+            // The match controls' speed slider steps through the match speeds (SeController.SetupMatchControls).
+            EngineHost.Prefab("UI/MatchControls", go => Child(Child(Child(Child(go, "Panel"), "Contents"), "GameSpeed"), "Slider").AddComponent<Slider>().maxValue = 3);
             // The match day's tutorial panel (SeController.cs: "UI/Tutorial"), the match scene's kind.
             EngineHost.Prefab("UI/Tutorial", go => go.AddComponent<Tutorial>().isMatchDayScene = true);
             // The code spells this folder "StartUpfiles" (PrefabControllerMobile.cs:148).

@@ -354,6 +354,9 @@ namespace cyberio
 			awayScoreText.text = stats.teams["away"].score.ToString();
 			homeScoreOverviewText.text = homeScoreText.text;
 			awayScoreOverviewText.text = awayScoreText.text;
+			// The running clock (hidden for the half-time and extra-time breaks), minutes and seconds.
+			TimeSpan clock = TimeSpan.FromSeconds(sm.match.simTimeToMatchTime(time));
+			topPanel.transform.Find("ScorePanel/Time").GetComponent<Text>().text = ((int)clock.TotalMinutes).ToString("00") + ":" + clock.Seconds.ToString("00");
 			string[] sides = { "home", "away" };
 			for (int i = 0; i < 2; i++)
 			{

@@ -467,6 +467,9 @@ namespace cyberio
 					return holdState(1f);
 				case engineStates.SUB_START:
 					return holdState(1f);
+				case cResultType.posTracking:
+					// the keeper has walked out with the ball he caught (keeperCatchBall): he puts it back in play
+					return onBall().selectKeeperAction();
 			}
 			// Open play: the player on the ball decides (fouls and offsides called on the way).
 			return onBall().orchestrate();
@@ -748,7 +751,9 @@ namespace cyberio
 			t = Math.Max(t, team.getOtherTeam().formationToCornerBallPos(flag, side, options));
 			adjustRunSpeeds(t);
 			afterGoalmouthDeadball = team.goalDirection;
-			return next(Math.Min(8f, Math.Max(3f, t)), engineStates.CORNER, null, side, p.playerNum);
+			// the taker, as for a penalty: a corner that goes dead carries him over (createDeadBallEngineStateInfo)
+			cPlayerID[] players = new cPlayerID[] { new cPlayerID(p.playerNum, side), new cPlayerID(p.playerNum, side) };
+			return next(Math.Min(8f, Math.Max(3f, t)), engineStates.CORNER, new Dictionary<string, object> { { "players", players } }, side, p.playerNum);
 		}
 
 		cPlayResult goalScored(Dictionary<string, object> info)
