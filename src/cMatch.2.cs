@@ -118,6 +118,7 @@ namespace cyberio
 		{
 			instance = this;
 			this.soccerEngine = soccerEngine;
+			seed = soccerEngine.rand.getSeed();
 			seController = soccerEngine.seController;
 			fixtureInfo = seController.seFixInfo.fixtureInfo;
 			matchStats = soccerEngine.matchStats;
@@ -281,11 +282,15 @@ namespace cyberio
 			cInstructions inst = new cInstructions();
 			inst.copy(tactics.inst);
 			this.tactics[homeAway].Add(new cTactics(time, inst, (int[])tactics.lineUp.Clone(), true));
+			cInstructions copy = new cInstructions();
+			copy.copy(inst);
+			debugHistory.Add(new cDebugEvent { time = time, side = homeAway, inst = copy, lineUp = (int[])tactics.lineUp.Clone() });
 		}
 
 		public void clearPendingTactics(string homeAway)
 		{
 			tactics[homeAway].RemoveAll(t => t.pending);
+			debugHistory.Add(new cDebugEvent { time = time, side = homeAway });
 		}
 
 		/// <summary>
@@ -308,34 +313,85 @@ namespace cyberio
 				tacticsChangeSuggested = reason;
 		}
 
+		// The debug tools' engine states (SeController.debugReplay; debugMatch's Load, Save, Del
+		// and Back). The engine plays the same match again from the same seed, so a state is the
+		// seed, the match time and the tactics changes handed in up to then (debugHistory); it is
+		// restored by playing the match from kick-off in a new engine, which takes over the scene.
+		int seed;										// the engine's random seed at kick-off
+		List<cDebugEvent> debugHistory = new List<cDebugEvent>();
+		const string DEBUG_STATE_FILE = "debugMatchState.txt";
+
 		public void loadStateFromDebugHistory(float time)
 		{
-			throw new NotImplementedException();
+			loadState(seed, time, debugHistory);
 		}
 
 		public void chopDebugHistory(float time)
 		{
-			throw new NotImplementedException();
+			// the changes after time belong to the play that was rolled back
+			debugHistory.RemoveAll(e => e.time > time);
+			seController.sm.match.debugHistory.RemoveAll(e => e.time > time);
 		}
 
 		public void debugBack(float seconds)
 		{
-			throw new NotImplementedException();
+			float to = Math.Max(0, seController.time - seconds);
+			loadStateFromDebugHistory(to);
+			chopDebugHistory(to);
 		}
 
 		public void saveStatetoDisc()
 		{
-			throw new NotImplementedException();
+			ES2.Save(seed, DEBUG_STATE_FILE + "?tag=seed");
+			ES2.Save(seController.time, DEBUG_STATE_FILE + "?tag=time");
+			ES2.Save(debugHistory, DEBUG_STATE_FILE + "?tag=history");
 		}
 
 		public void loadStateFromDisc()
 		{
-			throw new NotImplementedException();
+			if (!ES2.Exists(DEBUG_STATE_FILE))
+				return;
+			loadState(ES2.Load<int>(DEBUG_STATE_FILE + "?tag=seed"), ES2.Load<float>(DEBUG_STATE_FILE + "?tag=time"), ES2.Load<List<cDebugEvent>>(DEBUG_STATE_FILE + "?tag=history"));
 		}
 
 		public void deleteLoadFile()
 		{
-			throw new NotImplementedException();
+			if (ES2.Exists(DEBUG_STATE_FILE))
+				ES2.Delete(DEBUG_STATE_FILE);
+		}
+
+		// Plays the match from kick-off in a new engine to the state that holds time, handing in
+		// the tactics changes of history as they were made; the match scene goes on from there.
+		void loadState(int seed, float time, List<cDebugEvent> history)
+		{
+			cSoccerEngine engine = new cSoccerEngine(seed, seController);
+			cMatch match = engine.match;
+			match.setController(seController);
+			// the pitch's models by place, as for a new engine of the scene (SeController.debugMatchEnd)
+			foreach (cTeam team in match.teams.Values)
+				foreach (cPlayer player in team.playerCache.Values)
+					player.currentVisual = (team.homeAway == "home" ? seController.team1Players : seController.team2Players)[player.teamPos - 1];
+			match.referee.currentVisual = seController.refereeVisual;
+			match.physio.currentVisual = seController.physioVisual;
+			int next = 0;
+			while (!match.finished)
+			{
+				for (; next < history.Count && history[next].time <= match.time; next++)
+				{
+					cDebugEvent e = history[next];
+					if (e.inst == null)
+						match.clearPendingTactics(e.side);
+					else
+						match.setTeamTactics(new cTactics(e.time, e.inst, e.lineUp, true), e.side);
+				}
+				if (match.time + match.timeTaken > time)
+					break;
+				match.runState();
+				match.clearSuggestedTacticsChange();
+			}
+			seController.sm = engine;
+			seController.match = match;
+			seController.time = Math.Min(time, match.time + match.timeTaken);
 		}
 
 		//***************************************************

@@ -82,8 +82,9 @@ namespace cyberio
 		    this.attributes.stamina = this.skewAttribute(p.stamina, skew); 
 		    this.attributes.volleying = this.skewAttribute(p.volleying, skew); 
 		    this.attributes.savingPenalties = this.skewAttribute(p.savingPenalties, skew); 
-			// Fitness is copied raw on the 0..100 scale, not skewed.
+			// Fitness is copied raw on the 0..100 scale, not skewed, and the height (metres) as it is.
 			this.attributes.fitness = p.fitness;
+			this.attributes.height = p.height;
 		    this.freshness = this.fitnessToFreshness(this.attributes.fitness);
 
 			this.soccerEngine.matchStats.updateFitness(this.team.homeAway, this.playerNum, this.getFitness());

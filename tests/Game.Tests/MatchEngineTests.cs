@@ -22,6 +22,27 @@ namespace Game.Tests
             for (int i = 0; i < 60 && EngineHost.Find(button) != null && !EngineHost.Find(button).GetComponent<UnityEngine.UI.Button>().interactable; i++) Host.Wait(0.5f);
         }
 
+        // Continue to the kick-off, then through the preview, tactics and the day's fixtures into the match scene.
+        static SeController KickOff()
+        {
+            cyberio.Game game = cyberio.Game.instance;
+            for (int i = 0; i < 10 && game.g_matchday_flowpos == MatchDay.FLOW_POS_OFF; i++) Continue();
+            for (int i = 0; i < 4 && SeController.instance == null; i++) Continue();
+            for (int i = 0; i < 10 && (SeController.instance == null || SeController.instance.sm == null); i++) Host.Wait(0.5f);
+            Assert.NotNull(SeController.instance);
+            return SeController.instance;
+        }
+
+        // The rest of the match at once (the speed-through of the match's debug options), to full time and the report.
+        static void SpeedThrough(SeController se)
+        {
+            se.debugSpeedThrough = true;
+            for (int i = 0; i < 200 && !se.HasFinishedMatch; i++) Host.Wait(0.5f);
+            Assert.True(se.sm.match.finished);
+            for (int i = 0; i < 30 && !Host.Shown("GameCanvas/matchReportScreen"); i++) Host.Wait(0.5f);
+            Assert.True(Host.Shown("GameCanvas/matchReportScreen"), Host.Show());
+        }
+
         [Fact]
         public void MatchEnginePlaysTheFixtureAndSavesItsResult()
         {
@@ -30,12 +51,7 @@ namespace Game.Tests
             game.ManagedClub[game.g_currUser].MatchdayType = 1;
             Fixture own = game.GetNextFixture(clubID).fixture;
 
-            // Continue to the kick-off, then through the preview, tactics and the day's fixtures into the match scene.
-            for (int i = 0; i < 10 && game.g_matchday_flowpos == MatchDay.FLOW_POS_OFF; i++) Continue();
-            for (int i = 0; i < 4 && SeController.instance == null; i++) Continue();
-            for (int i = 0; i < 10 && (SeController.instance == null || SeController.instance.sm == null); i++) Host.Wait(0.5f);
-            SeController se = SeController.instance;
-            Assert.NotNull(se);
+            SeController se = KickOff();
             cMatch match = se.sm.match;
             cMatchStats stats = se.sm.matchStats;
             string side = se.homeAway;
@@ -50,12 +66,7 @@ namespace Game.Tests
             tactics.subsPending.Add(match.teams[side].teamInfo.players[11].id);
             Click("OverlayCanvasMatch/MatchOverlay/MatchDayTopPanel/TacticsControls/ConfirmBtn");
 
-            // The rest at once (the speed-through of the match's debug options), to full time and back.
-            se.debugSpeedThrough = true;
-            for (int i = 0; i < 200 && !se.HasFinishedMatch; i++) Host.Wait(0.5f);
-            Assert.True(match.finished);
-            for (int i = 0; i < 30 && !Host.Shown("GameCanvas/matchReportScreen"); i++) Host.Wait(0.5f);
-            Assert.True(Host.Shown("GameCanvas/matchReportScreen"), Host.Show());
+            SpeedThrough(se);
 
             // The saved fixture holds the engine's goals, scorers and substitution.
             Assert.Equal(stats.teams["home"].score, own.score[0]);
@@ -64,6 +75,63 @@ namespace Game.Tests
             Assert.Contains(stats.teams[side].sub, s => s.playerOff == 11 && s.playerOn == 12);
             Assert.NotEmpty(own.sub);
             Assert.True(match.time - match.periodStart >= cMatch.HALF_LENGTH && match.period == 1);
+        }
+
+        // Injuries from the engine's table: with the match debug options' "Lots" every injury check of a foul is at
+        // the worst severity; the saved injuries keep the players out for its days, and the club counts them.
+        [Fact]
+        public void InjuriesInTheMatchKeepThePlayersOut()
+        {
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            Fixture own = game.GetNextFixture(clubID).fixture;
+            SeController se = KickOff();
+            se.debugForceInjuries = 2;
+            SpeedThrough(se);
+
+            Assert.NotEmpty(own.injury);
+            foreach (Injury injury in own.injury)
+            {
+                Assert.Equal(5, se.sm.injuries.data[injury.type].severity);
+                Assert.InRange(injury.length, 90, 270);
+                Assert.True(Player.IsInjured(injury.playerid, game.CurrentDate));
+            }
+            Assert.True(Club.GetCurrentInjuryCount(clubID) >= own.injury.Count(i => Player.GetClubID(i.playerid) == clubID));
+        }
+
+        // The debug tools' engine state: saved mid-match, restored after play has moved on (the same state again),
+        // rolled back two seconds and played on to full time.
+        [Fact]
+        public void EngineStateSavedAndRestored()
+        {
+            short clubID = StartCareer();
+            Fixture own = cyberio.Game.instance.GetNextFixture(clubID).fixture;
+            SeController se = KickOff();
+            Host.Wait(30f);
+            cMatch saved = se.sm.match;
+            float time = se.time;
+            saved.saveStatetoDisc();
+            int state = saved.engineState;
+            float stateTime = saved.time;
+            v3d ball = saved.ball.getPosition(time - saved.time);
+            Host.Wait(30f);
+            Assert.True(se.sm.match.time > time);
+
+            se.sm.match.loadStateFromDisc();
+            cMatch restored = se.sm.match;
+            Assert.NotSame(saved, restored);
+            Assert.Equal(time, se.time);
+            Assert.Equal(stateTime, restored.time);
+            Assert.Equal(state, restored.engineState);
+            v3d ball2 = restored.ball.getPosition(time - restored.time);
+            Assert.Equal(new[] { ball.vx, ball.vy, ball.vz }, new[] { ball2.vx, ball2.vy, ball2.vz });
+
+            restored.debugBack(2f);
+            Assert.Equal(time - 2f, se.time);
+            Assert.True(se.sm.match.time <= se.time);
+            SpeedThrough(se);
+            Assert.Equal(se.sm.matchStats.teams["home"].score, own.score[0]);
+            Assert.Equal(se.sm.matchStats.teams["away"].score, own.score[1]);
         }
     }
 }
