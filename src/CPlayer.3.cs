@@ -907,8 +907,9 @@ namespace cyberio
             if (pos1.vx * match.teams["home"].goalDirection > 0) otherTeam = "away";
             engineStateInfo.Add("keeper", match.teams[otherTeam].teamPos[1].playerNum);
 
-            // During a penalty or corner, the players of that state carry over.
-            if (match.engineState == cResultType.penaltyShot || match.engineState == cResultType.corner)
+            // During a penalty or corner, the players of that state carry over (a shot has put its own
+            // state info in their place: then as in open play).
+            if ((match.engineState == cResultType.penaltyShot || match.engineState == cResultType.corner) && match.engineStateInfo.ContainsKey("players"))
             {
                 engineStateInfo.Add("players", match.engineStateInfo["players"]);
             }
@@ -1021,7 +1022,7 @@ namespace cyberio
                 if (deflect)
                     results = keeperDeflectBall(0);
                 else
-                    results = selectKeeperAction();
+                    results = selectKeeperAction() ?? keeperDeflectBall(0);
             }
             else
             {

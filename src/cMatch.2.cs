@@ -190,9 +190,18 @@ namespace cyberio
 		{
 			cTeam team = teams[side];
 			teamInPlay = side;
-			playerOnBall = team.teamPos[team.numStarting].playerNum;
+			playerOnBall = kickOffTaker(team).playerNum;
 			nextTeamInPlay = side;
 			nextPlayerOnBall = playerOnBall;
+		}
+
+		// The last place of the line-up still on the pitch (a player sent off leaves his place empty).
+		cPlayer kickOffTaker(cTeam team)
+		{
+			int pos = team.numStarting;
+			while (pos > 1 && !team.teamPos.ContainsKey(pos))
+				pos--;
+			return team.teamPos[pos];
 		}
 
 		public void setController(SeController seController)
@@ -524,8 +533,9 @@ namespace cyberio
 				case engineStates.SUB_START:
 					return holdState(1f);
 				case cResultType.posTracking:
-					// the keeper has walked out with the ball he caught (keeperCatchBall): he puts it back in play
-					return onBall().selectKeeperAction();
+					// the keeper has walked out with the ball he caught (keeperCatchBall): he puts it back in
+					// play, or holds it a second longer while there is no one to kick it to
+					return onBall().selectKeeperAction() ?? next(1f, cResultType.posTracking, null, teamInPlay, playerOnBall);
 			}
 			// Open play: the player on the ball decides (fouls and offsides called on the way).
 			return onBall().orchestrate();
@@ -843,7 +853,7 @@ namespace cyberio
 				debugPensOT[teams[scoring].index]++;
 			}
 			if (scorer == 0)
-				scorer = teams[scoring].teamPos[teams[scoring].numStarting].playerNum;
+				scorer = kickOffTaker(teams[scoring]).playerNum;
 			if (!ts.scorerIDs.Contains(scorer))
 			{
 				ts.scorerIDs.Add(scorer);
@@ -859,7 +869,7 @@ namespace cyberio
 			nextEngineState = engineStates.KICK_OFF_PREPARE;
 			nextEngineStateInfo = new Dictionary<string, object>();
 			nextTeamInPlay = conceding;
-			nextPlayerOnBall = teams[conceding].teamPos[teams[conceding].numStarting].playerNum;
+			nextPlayerOnBall = kickOffTaker(teams[conceding]).playerNum;
 			return next(5f, engineStates.GOAL_CELEBRATION, new Dictionary<string, object> { { "team", scoring }, { "playerNum", scorer }, { "goalType", goalType } }, conceding, nextPlayerOnBall);
 		}
 

@@ -560,8 +560,10 @@ namespace cyberio {
                 return y.score.CompareTo(x.score);
             });
 
-            // Assumes at least one long-ball or space-ball option was scored. Any other action
-            // returns null.
+            // With no long-ball or space-ball option scored there is no action, as with any other
+            // action: null.
+            if (scores.Count == 0)
+                return null;
             Dictionary<string, object> options = scores[0].options;
 
             int action = (int)options["action"];

@@ -38,7 +38,8 @@ namespace Game.Tests
         {
             se.debugSpeedThrough = true;
             for (int i = 0; i < 200 && !se.HasFinishedMatch; i++) Host.Wait(0.5f);
-            Assert.True(se.sm.match.finished);
+            Assert.True(se.sm.match.finished, "engine state " + se.sm.match.engineState + " at " + se.sm.match.time + " " + string.Join("\n", Host.Errors.Take(1)));
+            Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors.Take(1)));
             for (int i = 0; i < 30 && !Host.Shown("GameCanvas/matchReportScreen"); i++) Host.Wait(0.5f);
             Assert.True(Host.Shown("GameCanvas/matchReportScreen"), Host.Show());
         }
