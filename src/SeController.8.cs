@@ -334,6 +334,8 @@ namespace cyberio
 			{
 				HasFinishedMatch = true;
 				matchRunning = false;
+				// The billboards' advert session ends with the match.
+				MatchBillboardController.instance.MatchEnded();
 				LoadBackToMainMenu();
 			}
 		}
