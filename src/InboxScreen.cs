@@ -48,13 +48,15 @@ namespace cyberio
             content.Find("Text").GetComponent<Text>().text = message.Text;
 
             // A bid for one of the club's players (message 203, Transfers.placeTransferBid) carries the label of
-            // its answer: the button opens the player's profile at the contract tab, where the bid is answered.
+            // its answer, and an accepted bid of the club (247, Transfers.acceptTransferBid) that of the contract
+            // talks: the button opens the player's profile at the contract tab, where either goes on.
             Transform action = content.Find("ActionBtn");
-            string label = message.Type == 203 && message.Params.Length > 4 ? message.Params[4] as string : null;
+            bool drawTab = message.Type == MessageType.MESSAGE_TRANSFER_REQUEST_DRAW_TAB;
+            string label = message.Type == 203 && message.Params.Length > 4 ? message.Params[4] as string : drawTab ? message.Params[1] as string : null;
             action.gameObject.SetActive(label != null);
             if (label != null)
             {
-                int playerID = (int)message.Params[1];
+                int playerID = (int)message.Params[drawTab ? 0 : 1];
                 action.Find("Text").GetComponent<Text>().text = label;
                 Button button = action.GetComponent<Button>();
                 button.onClick.RemoveAllListeners();

@@ -173,6 +173,9 @@ namespace cyberio
                     values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
                     values["Club Name"] = Club.GetName(Convert.ToInt16(p[1]));
                     break;
+                case MessageType.MESSAGE_TRANSFER_REQUEST_DRAW_TAB:
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
+                    break;
                 case MessageType.MESSAGE_TRANSFER_WINDOW_CLOSING:
                 case MessageType.MESSAGE_TRANSFER_WINDOW_OPENING:
                     // { the association, the date, the days to it }
