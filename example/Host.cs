@@ -225,6 +225,30 @@ namespace Example
                 }
             });
 
+            // The training screen carries the drills' drag and drop (DragDropController moves the drills within it): the drills
+            // in a column, the slots beside them, each with the box that the mouse hits (its BoxCollider2D).
+            EngineHost.Prefab("Screens/trainingScreen", go =>
+            {
+                go.AddComponent<TrainingScreen>();
+                go.AddComponent<DragDropController>();
+                GameObject container = Child(go, "TrainingDrillsContainer");
+                GameObject drills = Child(container, "Drills"), slots = Child(container, "Slots");
+                for (int i = 0; i < TrainingDrills.NumDrills; i++)
+                {
+                    GameObject drill = Child(drills, "Drill-" + i);
+                    drill.transform.localPosition = new Vector3(-2f, 2.5f - 1.2f * i, 0f);
+                    drill.AddComponent<DragDropElement>();
+                    drill.AddComponent<BoxCollider2D>();
+                }
+                for (int i = 0; i < TrainingDrills.NUM_SLOTS; i++)
+                {
+                    GameObject slot = Child(slots, "Slot" + i);
+                    slot.transform.localPosition = new Vector3(2f, 2.5f - 1.2f * i, 0f);
+                    slot.AddComponent<Slot>();
+                    slot.AddComponent<BoxCollider2D>();
+                }
+            });
+
             // The stadium screen: the builder's edit overlay holds a box for each of the eight stadium pieces, in ring
             // order, and the pitch box (StadiumBuilder.SetupEditBoxes takes them by index).
             EngineHost.Prefab("Screens/stadiumScreen", go =>
@@ -309,7 +333,7 @@ namespace Example
         }
 
         // ---- input --------------------------------------------------------------------------------
-        // Runs one command line (click PATH, type PATH TEXT, wait SECONDS, show); null when it went, else why not.
+        // Runs one command line (click PATH, type PATH TEXT, drag PATH PATH, wait SECONDS, show); null when it went, else why not.
         public static string Command(string line)
         {
             string[] parts = line.Trim().Split(new[] { ' ' }, 2);
@@ -320,6 +344,9 @@ namespace Example
                 case "type":
                     string[] args = rest.Split(new[] { ' ' }, 2);
                     return Settle(Type(args[0], args.Length > 1 ? args[1] : ""));
+                case "drag":
+                    string[] ends = rest.Split(new[] { ' ' }, 2);
+                    return ends.Length < 2 ? "drag PATH PATH" : Settle(Drag(ends[0], ends[1]));
                 case "wait":
                     float seconds;
                     if (!float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
@@ -327,7 +354,7 @@ namespace Example
                     Wait(seconds);
                     return null;
                 case "show": return null;
-                default: return "commands: click PATH, type PATH TEXT, wait SECONDS, show, quit";
+                default: return "commands: click PATH, type PATH TEXT, drag PATH PATH, wait SECONDS, show, quit";
             }
         }
 
@@ -352,6 +379,22 @@ namespace Example
                 return null;
             }
             return "nothing to click at " + path;
+        }
+
+        // The mouse pressed on the object at FROM, moved onto the object at TO and let go there, each step held for half a
+        // second, as the scripts that read the mouse (Input) take a drag.
+        public static string Drag(string from, string to)
+        {
+            GameObject start = EngineHost.Find(from), end = EngineHost.Find(to);
+            if (start == null || !start.activeInHierarchy) return "no active object " + from;
+            if (end == null || !end.activeInHierarchy) return "no active object " + to;
+            Vector3 a = Camera.main.WorldToScreenPoint(start.transform.position), b = Camera.main.WorldToScreenPoint(end.transform.position);
+            EngineHost.Pointer(a, true);
+            Wait(0.5f);
+            EngineHost.Pointer(b, true);
+            Wait(0.5f);
+            EngineHost.Pointer(b, false);
+            return null;
         }
 
         // Types TEXT into the input field at PATH and ends the edit (or sets the slider at PATH to the number TEXT). Under a placeholder (a prefab that is not

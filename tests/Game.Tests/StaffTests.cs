@@ -96,27 +96,14 @@ namespace Game.Tests
             // No drill in a slot: no training.
             Assert.False(Training.CanTrainingBeRun());
 
-            // The first drill dragged into the first slot of the training screen, through its drop handler (DragDropController,
-            // carried here by the screen). The drill and the slot are laid out under the screen's points (480, 540) and (1440, 540).
+            // The first drill dragged into the first slot of the training screen (its DragDropController), the second into the second.
             EngineHost.Run(() => UI.GetInstance().ChangeScreen((int)Constants.Screens.TRAINING_SCREEN, new FacilityScreenStackOpts { forceScreen = 2 }));
             Host.Wait(1f);
-            TrainingScreen screen = UI.GetInstance().trainingScreen;
-            Vector3 from = new Vector3(480f, 540f, 0f), to = new Vector3(1440f, 540f, 0f);
-            screen.findDrillGameObject(0).transform.position = Camera.main.ScreenToWorldPoint(from);
-            Transform slot = screen.transform.Find("TrainingDrillsContainer/Slots/Slot0");
-            slot.position = Camera.main.ScreenToWorldPoint(to);
-            slot.GetComponent<BoxCollider2D>();    // the slot's collider, the drop target
-            screen.gameObject.AddComponent<DragDropController>();
-            Host.Wait(0.1f);
-            EngineHost.Pointer(from, true);
-            Host.Wait(0.5f);
-            EngineHost.Pointer(to, true);
-            Host.Wait(0.5f);
-            EngineHost.Pointer(to, false);
-            Host.Wait(0.5f);
+            const string Drills = "GameCanvas/trainingScreen/TrainingDrillsContainer/";
+            Assert.Null(Host.Command("drag " + Drills + "Drills/Drill-0 " + Drills + "Slots/Slot0"));
+            Assert.Null(Host.Command("drag " + Drills + "Drills/Drill-1 " + Drills + "Slots/Slot1"));
             Assert.Equal(0, TrainingDrills.getSlotDrill(0));
-            Assert.Contains("GameCanvas/trainingScreen/TrainingDrillsContainer/Slots/Slot0/Name  \"" + TrainingDrills.getDrillName(0) + "\"", Host.Show());
-            TrainingDrills.selectDrill(1, 1);
+            Assert.Contains(Drills + "Slots/Slot0/Name  \"" + TrainingDrills.getDrillName(0) + "\"", Host.Show());
             // A locked drill stays out of the session.
             TrainingDrills.selectDrill(2, TrainingDrills.NUM_BASIC_DRILLS);
             Assert.Equal(new[] { 0, 1 }, Training.GetSlotDrills());

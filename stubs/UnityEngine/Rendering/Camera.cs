@@ -30,6 +30,14 @@ namespace UnityEngine
 			Vector3 local = new Vector3 (nx * halfHeight * aspect, ny * halfHeight, position.z);
 			return transform.position + transform.rotation * local;
 		}
+
+		// The inverse of ScreenToWorldPoint: z is the distance in front of the camera.
+		public Vector3 WorldToScreenPoint (Vector3 position)
+		{
+			Vector3 local = Quaternion.Inverse (transform.rotation) * (position - transform.position);
+			float halfHeight = orthographic ? orthographicSize : local.z * Mathf.Tan (fieldOfView * 0.5f * Mathf.Deg2Rad);
+			return new Vector3 ((local.x / (halfHeight * aspect) + 1f) * Screen.width / 2f, (local.y / halfHeight + 1f) * Screen.height / 2f, local.z);
+		}
 	}
 
 	public sealed class Light : Behaviour { }
