@@ -77,13 +77,13 @@ namespace cyberio
         public static string GetName(int playerID, bool flag)
         {
             // flag: the full name; otherwise the initial and surname, as the lists show it.
-            return flag ? (Data(playerID).Forename + " " + Data(playerID).Surname).Trim() : GetShortName(playerID);
+            return flag ? (PlayerData.GetForename(playerID) + " " + PlayerData.GetSurname(playerID)).Trim() : GetShortName(playerID);
         }
 
         public static string GetShortName(int playerID)
         {
-            string forename = Data(playerID).Forename;
-            string surname = Data(playerID).Surname;
+            string forename = PlayerData.GetForename(playerID);
+            string surname = PlayerData.GetSurname(playerID);
             if (string.IsNullOrEmpty(forename))
             {
                 return surname;
@@ -93,7 +93,7 @@ namespace cyberio
 
         public static string GetSurname(int playerID)
         {
-            return Data(playerID).Surname;
+            return PlayerData.GetSurname(playerID);
         }
 
         /// <summary>

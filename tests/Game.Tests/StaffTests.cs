@@ -218,6 +218,8 @@ namespace Game.Tests
             Assert.Empty(game.g_RequiredYouthPlayer);
             Assert.Equal(new[] { youngster }, YouthAcademy.GetPromotedYouthPlayers());
             Assert.Equal(clubID, Player.GetClubID(youngster));
+            // Not in the name pack, he is named from the players of his country.
+            Assert.Matches(@"^\w+\. \w+", Player.GetName(youngster, false));
 
             EngineHost.Run(() => UI.GetInstance().ChangeScreen((int)Constants.Screens.YOUTH_ACADEMY_SCREEN, new FacilityScreenStackOpts { forceScreen = 2 }));
             Host.Wait(1f);
