@@ -274,6 +274,20 @@ namespace Example
                 for (int i = 1; i <= 5; i++) Child(stars, "Star" + i).AddComponent<Image>();
             });
 
+            // The player search's range modals: their sliders run over the ranges that the code works in (ModalController.cs.cs:
+            // the age from 15 to its "35+" top, the value in thousands to its 99999 top, the rating from 1 to 99).
+            foreach (string[] range in new[] { new[] { "PlayerAgeModal", "Age", "15", "35" }, new[] { "PlayerValueModal", "Value", "0", "99999" }, new[] { "PlayerRatingModal", "Rating", "1", "99" } })
+                EngineHost.Prefab("Modals/" + range[0], go =>
+                {
+                    GameObject content = Child(Child(go, "BottomPanel"), "Content");
+                    foreach (string end in new[] { "Min", "Max" })
+                    {
+                        Slider slider = Child(content, end + range[1] + "Slider").AddComponent<Slider>();
+                        slider.minValue = int.Parse(range[2]);
+                        slider.maxValue = int.Parse(range[3]);
+                    }
+                });
+
             // The mobile prefab's own references: the debug tools screen and the overlays it adds.
             GameObject debugTools = EngineHost.Prefab("PrefabControllerMobile/DebugTools", go => go.SetActive(false));
             GameObject sceneBackground = EngineHost.Prefab("PrefabControllerMobile/SceneBackground", go => go.AddComponent<Image>());

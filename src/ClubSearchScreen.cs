@@ -432,6 +432,7 @@ public class ClubSearchScreen : MonoBehaviour
 	    GameObject gameCanvas = UI.GetInstance().gameCanvas;
 	    GameObject searchScreen = gameCanvas.transform.Find("searchScreen").gameObject;
       searchScreen.transform.Find("Container/Panel/PanelRight/ClubSearch/Button/Text").GetComponent<Text>().text = "Any";
+      clubID = 0;
       
     }
 
@@ -562,6 +563,26 @@ public class ClubSearchScreen : MonoBehaviour
             results = results.Where(kvp => leagueID == Club.GetLeagueDataId(Player.GetClubID(kvp.Key, game.CurrentDate)))
                                      .ToDictionary(i => i.Key, i => i.Value);
         }        
+
+        if(clubID != 0)
+        {
+            results = results.Where(kvp => clubID == Player.GetClubID(kvp.Key, game.CurrentDate))
+                                     .ToDictionary(i => i.Key, i => i.Value);
+        }
+
+        // Role 0 is the goalkeeper, so a chosen role is told by its slot in selectedAmount.
+        if(selectedAmount[1] != 0)
+        {
+            results = results.Where(kvp => roleID == PlayerData.GetDescription(kvp.Key))
+                                     .ToDictionary(i => i.Key, i => i.Value);
+        }
+
+        // The rating range applies once it is chosen: the reset default of 61 is no lower bound.
+        if(selectedAmount[6] != 0)
+        {
+            results = results.Where(kvp => Player.GetRating(kvp.Key) >= minRating && Player.GetRating(kvp.Key) <= maxRating)
+                                     .ToDictionary(i => i.Key, i => i.Value);
+        }
         
         results = results.Where(kvp => Player.GetAge(kvp.Key) >= minAge)
                                      .ToDictionary(i => i.Key, i => i.Value);

@@ -19,6 +19,7 @@ namespace UnityEngine
     //   Run(action)                             runs host code (a click) as an event handler: exceptions are logged
     //   Roots()                                 the live root objects of the loaded scene and DontDestroyOnLoad, in order
     //   PathOf(go) / Find(path)                 "Root/Child/Grandchild" of an object, and the object at such a path
+    //                                           (Find takes "Child[2]" for the second of the children called Child)
     //   QuitRequested                           Application.Quit() was called
     //   Pointer(position, held)                 the mouse: where it is (screen pixels) and whether its left button is held,
     //                                           from the next frame on (a drag, for the code that reads Input)
@@ -93,14 +94,28 @@ namespace UnityEngine
             for (Transform t = go.transform.parent; t != null; t = t.parent) sb.Insert(0, t.name + "/");
             return sb.ToString();
         }
+        // A part NAME[n] names the n-th (from 1) of the children called NAME, as same-named clones are.
         public static GameObject Find(string path)
         {
-            int slash = path.IndexOf('/');
-            string first = slash < 0 ? path : path.Substring(0, slash);
+            string[] parts = path.Split('/');
             foreach (GameObject root in Roots())
-                if (root.name == first)
+                if (root.name == parts[0])
                 {
-                    Transform t = slash < 0 ? root.transform : root.transform.FindExisting(path.Substring(slash + 1));
+                    Transform t = root.transform;
+                    for (int i = 1; t != null && i < parts.Length; i++)
+                    {
+                        string name = parts[i];
+                        if (name.Length == 0) continue;
+                        int n = 1, open = name.LastIndexOf('[');
+                        if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out n))
+                            name = name.Substring(0, open);
+                        else
+                            n = 1;
+                        Transform found = null;
+                        foreach (Transform c in t.children)
+                            if (!c.go.destroyed && c.go.name == name && --n == 0) { found = c; break; }
+                        t = found;
+                    }
                     if (t != null) return t.gameObject;
                 }
             return null;
