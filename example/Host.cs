@@ -114,7 +114,8 @@ namespace Example
                 cam.AddComponent<MatchCamera>();
             }
             Child(EngineHost.Find("MatchCameras/TVCamera"), "DirectionTarget");
-            Child(cameras, "UICamera").AddComponent<Camera>();
+            // The interface's camera is orthographic, as the main scene's is (TacticsScreen reads the mouse through it).
+            Child(cameras, "UICamera").AddComponent<Camera>().orthographic = true;
             cameras.AddComponent<MatchCameraController>();
             // The match speeds that the speed control steps through (the prefab's list).
             SeController se = new GameObject("PitchHolder").AddComponent<SeController>();
@@ -249,6 +250,17 @@ namespace Example
                 }
             });
 
+            // A tactics shirt (TacticsPlayer.CreateNew): its PlayerShirt is what the mouse presses and drags, with its box
+            // (TacticsScreen.Update casts for it); ScreenSpot stands in for the layout that puts it on the screen.
+            EngineHost.Prefab("Tactics/TacticsPlayer", go =>
+            {
+                go.AddComponent<TacticsPlayer>();
+                go.AddComponent<ScreenSpot>();
+                GameObject shirt = Child(go, "PlayerShirt");
+                shirt.AddComponent<DragDropElement>();
+                shirt.AddComponent<BoxCollider2D>();
+            });
+
             // The stadium screen: the builder's edit overlay holds a box for each of the eight stadium pieces, in ring
             // order, and the pitch box (StadiumBuilder.SetupEditBoxes takes them by index).
             EngineHost.Prefab("Screens/stadiumScreen", go =>
@@ -347,7 +359,7 @@ namespace Example
         }
 
         // ---- input --------------------------------------------------------------------------------
-        // Runs one command line (click PATH, type PATH TEXT, drag PATH PATH, wait SECONDS, show); null when it went, else why not.
+        // Runs one command line (click PATH, type PATH TEXT, drag PATH PATH, tap PATH, wait SECONDS, show); null when it went, else why not.
         public static string Command(string line)
         {
             string[] parts = line.Trim().Split(new[] { ' ' }, 2);
@@ -361,6 +373,7 @@ namespace Example
                 case "drag":
                     string[] ends = rest.Split(new[] { ' ' }, 2);
                     return ends.Length < 2 ? "drag PATH PATH" : Settle(Drag(ends[0], ends[1]));
+                case "tap": return Settle(Tap(rest));
                 case "wait":
                     float seconds;
                     if (!float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
@@ -368,7 +381,7 @@ namespace Example
                     Wait(seconds);
                     return null;
                 case "show": return null;
-                default: return "commands: click PATH, type PATH TEXT, drag PATH PATH, wait SECONDS, show, quit";
+                default: return "commands: click PATH, type PATH TEXT, drag PATH PATH, tap PATH, wait SECONDS, show, quit";
             }
         }
 
@@ -402,13 +415,33 @@ namespace Example
             GameObject start = EngineHost.Find(from), end = EngineHost.Find(to);
             if (start == null || !start.activeInHierarchy) return "no active object " + from;
             if (end == null || !end.activeInHierarchy) return "no active object " + to;
-            Vector3 a = Camera.main.WorldToScreenPoint(start.transform.position), b = Camera.main.WorldToScreenPoint(end.transform.position);
+            Vector3 a = ScreenPoint(start), b = ScreenPoint(end);
             EngineHost.Pointer(a, true);
             Wait(0.5f);
             EngineHost.Pointer(b, true);
             Wait(0.5f);
             EngineHost.Pointer(b, false);
             return null;
+        }
+
+        // The mouse pressed on the object at PATH and let go a tenth of a second later (a tap, as the tactics screen takes one).
+        public static string Tap(string path)
+        {
+            GameObject go = EngineHost.Find(path);
+            if (go == null || !go.activeInHierarchy) return "no active object " + path;
+            Vector3 a = ScreenPoint(go);
+            EngineHost.Pointer(a, true);
+            Wait(0.1f);
+            EngineHost.Pointer(a, false);
+            return null;
+        }
+
+        // Where an object shows on the screen: through the main camera, or in the match (whose GameCamera is off) through
+        // the interface's camera.
+        static Vector3 ScreenPoint(GameObject go)
+        {
+            Camera camera = Camera.main ?? MatchCameraController.instance.UICamera;
+            return camera.WorldToScreenPoint(go.transform.position);
         }
 
         // Types TEXT into the input field at PATH and ends the edit (or sets the slider at PATH to the number TEXT). Under a placeholder (a prefab that is not
