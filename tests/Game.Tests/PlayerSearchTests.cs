@@ -48,6 +48,56 @@ namespace Game.Tests
             Assert.All(Host.Show().Split('\n').Where(l => l.StartsWith(rows) && l.Contains("/PlayerPos  ")), l => Assert.EndsWith("\"GK\"", l));
         }
 
+        // The names that the results list shows.
+        static List<string> ShownNames()
+        {
+            string rows = Search + "SearchResults/ResultsContainer/ScrollView/Panel/";
+            return Host.Show().Split('\n').Where(l => l.StartsWith(rows) && l.Contains("/PlayerName  "))
+                .Select(l => l.Substring(l.IndexOf("  \"") + 3).TrimEnd('"')).ToList();
+        }
+
+        // Searches the managed club's country with one more filter, chosen in its modal; the players listed are those
+        // of the clubs of the country's first league (which the country picks) that pass it.
+        static void AssertSearchLists(short assoc, System.Func<int, bool> passes, params string[] choose)
+        {
+            int leagueID = cyberio.Game.instance.g_LeagueData.First(l => l.Value.AssociationID == assoc).Key;
+            Click(Search + "ResetBtn");
+            Click(Search + "Container/Panel/PanelRight/CountrySearch/Button");
+            Click(Modal + "CustomDropdownVerticalModal(Clone)/BottomPanel/ScrollView/Content/" + assoc);
+            foreach (string step in choose)
+                if (step.StartsWith("type ")) Assert.Null(Host.Type(step.Split(' ')[1], step.Split(' ')[2]));
+                else Click(step);
+            Click(Search + "SearchBtn");
+            Assert.Empty(Host.Errors);
+            List<string> passing = cyberio.Game.instance.g_PlayerData.Keys
+                .Where(p => PlayerData.PlayerExists(p) && cyberio.Game.instance.g_PlayerData[p].Status != 1 && Player.GetClubID(p) != Club.NOCLUB && Club.GetLeagueDataId(Player.GetClubID(p)) == leagueID && passes(p))
+                .Select(p => Player.GetName(p)).ToList();
+            List<string> shown = ShownNames();
+            Assert.NotEmpty(shown);
+            Assert.Equal(System.Math.Min(30, passing.Count), shown.Count);
+            Assert.All(shown, name => Assert.Contains(name, passing));
+            Click(Search + "BackSearchBtn");
+        }
+
+        [Fact]
+        public void ClubRoleAndRatingChosenFilterTheResults()
+        {
+            short clubID = StartCareer();
+            if (Host.Shown(Modal + "LimitedTimeShopOffer(Clone)")) Click(Modal + "LimitedTimeShopOffer(Clone)/TopPanel/CloseBtn");
+            Click("OverlayCanvas/SideBar/Menu/Panel/Search");
+            short assoc = Club.GetAssociationID(clubID);
+            string rows = Modal + "CustomDropdownVerticalModal(Clone)/BottomPanel/ScrollView/Content/";
+
+            // Another club of the country's first league (which its club modal lists); the keeper's role (0, the reset value) ...
+            short other = cyberio.Game.instance.g_LeagueData.Values.First(l => l.AssociationID == assoc).ClubIDs.Select(c => (short)c).First(c => c != clubID);
+            AssertSearchLists(assoc, p => Player.GetClubID(p) == other, Search + "Container/Panel/PanelRight/ClubSearch/Button", rows + other);
+            AssertSearchLists(assoc, p => PlayerData.GetDescription(p) == 0, Search + "Container/Panel/PanelRight/RoleSearch/Button", rows + "0");
+            // ... and ratings of 70 to 72.
+            string slider = Modal + "PlayerRatingModal(Clone)/BottomPanel/Content/";
+            AssertSearchLists(assoc, p => Player.GetRating(p) >= 70 && Player.GetRating(p) <= 72, Search + "Container/Panel/PanelRight/RatingSearch/Button",
+                "type " + slider + "MaxRatingSlider 72", "type " + slider + "MinRatingSlider 70", slider + "ConfirmBtn");
+        }
+
         [Fact]
         public void TransferListTabListsTheListedPlayers()
         {
