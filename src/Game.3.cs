@@ -98,6 +98,11 @@ namespace cyberio
 						{
 							nextScreen = 4;
 						    g_matchday_flowpos = 0;
+							// The managed club's matchday is over: saved at the end of this Continue while Auto-Save is on.
+							if (PlayerPrefs.GetInt("Auto-Save") == 1)
+							{
+								SaveNextContinue = true;
+							}
 						}
 						if (g_matchday_flowpos == 12){
 							hourOfDay = hourOfDay + 2;

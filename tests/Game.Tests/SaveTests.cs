@@ -58,6 +58,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheCareerIsSavedAfterTheClubsMatchdayAndContinueLoadsIt()
+        {
+            string[] buttons = { "OverlayCanvas/TopBar/ContinueBtn", "GameCanvas/cupDrawScreen/ContinueBtn", "GameCanvas/matchPreviewScreen/ContinueBtn", "GameCanvas/matchReportScreen/TopPanel/ContinueBtn" };
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            game.ManagedClub[game.g_currUser].MatchdayType = 0;
+            Fixture own = game.GetNextFixture(clubID).fixture;
+            for (int i = 0; i < 40 && (own.possession[0] == 0 || game.g_matchday_flowpos != MatchDay.FLOW_POS_OFF); i++)
+            {
+                string button = buttons.First(Host.Shown);
+                Click(button);
+                for (int j = 0; j < 60 && !UnityEngine.EngineHost.Find(button).GetComponent<UnityEngine.UI.Button>().interactable; j++) Host.Wait(0.5f);
+            }
+            Assert.Empty(Host.Errors);
+            List<string> played = Career();
+
+            Host.Boot();
+            Click(StartScreen + "ContinuePanel/ContinueGameButton");
+            for (int i = 0; i < 60 && !Host.Shown(Position); i++) Host.Wait(0.5f);
+            Assert.Equal(played, Career());
+        }
+
+        [Fact]
         public void ACloudBackupIsRestoredIntoADeletedSlot()
         {
             string club = Club.GetName(StartCareer());
