@@ -220,6 +220,7 @@ namespace cyberio
             try
             {
                 ES2.Save(Game.instance, "SM2019_save_TEMP?tag=game");
+                SaveVersionData(Game.instance, "SM2019_save_TEMP?tag=version");
                 result = true;
             }
             catch (OutOfMemoryException)
@@ -245,6 +246,38 @@ namespace cyberio
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// The save's version, then what VersionController reads back for it, in the same order.
+        /// </summary>
+        private static void SaveVersionData(Game data, string path)
+        {
+            ES2Writer writer = ES2Writer.Create(path);
+            writer.Write(saveVersion);
+            writer.Write(data.g_ManagersOfTheMonth);
+            writer.Write(data.g_TeamOfTheMonth);
+            writer.Write(data.g_youthPlayersOfTheMonth);
+            writer.Write(data.g_playersOfTheMonth);
+            writer.Write(data.g_Scouts);
+            writer.Write(data.ChosenCountries);
+            writer.Write(data.transferInstance);
+            writer.Write(data.g_coachReports);
+            writer.Write(data.jobApplicationManager);
+            writer.Write(data.g_LeagueFinances);
+            writer.Write(data.g_LeagueFinanceSchedule);
+            writer.Write(data.BalanceSheetTime);
+            // True when no fixture follows.
+            writer.Write(data.g_matchday_nextfix == null);
+            if (data.g_matchday_nextfix != null)
+            {
+                writer.Write(data.g_matchday_nextfix);
+            }
+            writer.Write(data.tutorial);
+            writer.Write(Tutorial.currentStage);
+            writer.Write(Tutorial.waitForScreen);
+            writer.Write(Tutorial.screenIDForNextStage);
+            writer.Save();
         }
 
         /// <summary>
@@ -770,6 +803,12 @@ namespace cyberio
                 UI.SetLoadingScreenStatus(Translation.GetText("loading-transfer-data"), 0.8f);
                 yield return new WaitForSeconds(0.05f);
                 ES2.Load<Game>(saveFilename + "?tag=game");
+                // Then what the save's version holds (the tutorial's stage among it).
+                if (ES2.Exists(saveFilename + "?tag=version"))
+                {
+                    ES2Reader reader = ES2Reader.Create(saveFilename + "?tag=version");
+                    new VersionController(Game.instance, reader).LoadDataForVersion(reader.Read<int>());
+                }
                 UI.SetLoadingScreenStatus(Translation.GetText("loading-please-wait"), 0.9f);
                 yield return new WaitForSeconds(0.05f);
                 yield return new WaitForEndOfFrame();

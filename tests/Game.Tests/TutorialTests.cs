@@ -175,5 +175,33 @@ namespace Game.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("prefanalyticstutorialcomplete"));
             Assert.DoesNotContain(Host.Errors, e => e.Contains("Tutorial"));
         }
+
+        [Fact]
+        public void ACareerSavedInTheTutorialLoadsAtItsStageAndGoesOn()
+        {
+            Tutorial.currentStage = Stage.s1a;
+            Tutorial.waitForMatch = false;
+            StartCareer();
+            Step(Stage.s1a, Panel + "Buttons/Button1");
+            foreach (Stage stage in new[] { Stage.s1b, Stage.s1c, Stage.s1d, Stage.s1e, Stage.s1g })
+                Step(stage);
+            ContinueUntilTutorial();
+            Step(Stage.s2a);
+            Click("OverlayCanvas/SideBar/Menu/Settings");
+            Click(Modal + "SettingsModal/BottomPanel/SettingsContents/Save/Button");
+            Click(Modal + "SaveLoadModal(Clone)/BottomPanel/ScrollView/Content/Slot0/Button");
+
+            // A new process starts at the first stage; the start screen's Continue loads the save.
+            Tutorial.currentStage = Stage.s1a;
+            Tutorial.waitForScreen = false;
+            Tutorial.screenIDForNextStage = -1;
+            Host.Boot();
+            Click(StartScreen + "ContinuePanel/ContinueGameButton");
+            for (int i = 0; i < 60 && !Host.Shown("GameCanvas/overviewScreen/OverviewContainer2/Position"); i++) Host.Wait(0.5f);
+            OpenTab("Club", "ClubTabs/SquadTab");
+            Step(Stage.s2b);
+            Step(Stage.s2c);
+            Assert.Empty(Host.Errors);
+        }
     }
 }

@@ -125,18 +125,30 @@ public abstract class ES2Type
     public abstract void Read(ES2Reader reader, object c);
 }
 
-// Values written by an ES2Type, in order.
+// Values written by an ES2Type, in order; or, made by Create, written in order under the path's tag on Save.
 public class ES2Writer
 {
     internal readonly JArray values = new JArray();
+    string path;
+
+    public static ES2Writer Create(string path)
+    {
+        return new ES2Writer { path = path };
+    }
 
     public void Write<T>(T param)
     {
         values.Add(param == null ? JValue.CreateNull() : JToken.FromObject(param, ES2Serializer.Instance));
     }
+
+    public void Save()
+    {
+        ES2.Save(values, path);
+    }
 }
 
-// Reads the values back in the order they were written.
+// Reads the values back in the order they were written (Create: those saved under the path's tag). A component is
+// read into the scene's own component of that type, as ES2.Load fills it.
 public class ES2Reader
 {
     readonly JArray values;
@@ -147,7 +159,25 @@ public class ES2Reader
         this.values = values;
     }
 
-    public T Read<T>() { return values[next++].ToObject<T>(ES2Serializer.Instance); }
+    public static ES2Reader Create(string path)
+    {
+        return new ES2Reader(ES2.Load<JArray>(path));
+    }
+
+    public T Read<T>()
+    {
+        JToken token = values[next++];
+        if (token.Type != JTokenType.Null && typeof(UnityEngine.Component).IsAssignableFrom(typeof(T)))
+        {
+            UnityEngine.Object target = UnityEngine.Resources.FindObjectsOfTypeAll(typeof(T)).FirstOrDefault();
+            if (target != null)
+            {
+                using (JsonReader reader = token.CreateReader()) ES2Serializer.Instance.Populate(reader, target);
+                return (T)(object)target;
+            }
+        }
+        return token.ToObject<T>(ES2Serializer.Instance);
+    }
     public T[] ReadArray<T>() { return Read<T[]>(); }
     public List<T> ReadList<T>() { return Read<List<T>>(); }
     public Dictionary<TKey, TValue> ReadDictionary<TKey, TValue>() { return Read<Dictionary<TKey, TValue>>(); }

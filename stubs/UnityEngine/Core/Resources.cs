@@ -17,6 +17,8 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return (T)Find(path, typeof(T)); }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Find(path, typeof(T))); }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(1, null); }
+        // The objects of the type in the scenes, hidden ones too.
+        public static Object[] FindObjectsOfTypeAll(Type type) { return new List<Object>(Engine.FindObjects(type, true)).ToArray(); }
 
         internal static void Reset() { Registered.Clear(); loaded.Clear(); }
 
