@@ -92,9 +92,9 @@ namespace cyberio
                         Helpers.ShowToast(Translation.GetText("name-not-allowed"));
                         PlayerPrefs.SetString("playerusernamekey1234", Translation.GetText("Squad-Manager"));
                         ModalController.Instance().ShowUsernameChangeModal(startGame);
-                        if (GameObject.Find("TopBar_19"))
+                        if (GameObject.Find("TopBar"))
                             UI.GetInstance().UpdateTopBar();
-                        if (GameObject.Find("BottomBar_19"))
+                        if (GameObject.Find("BottomBar"))
                             UI.GetInstance().updateBottomBar();
                         if (GameObject.Find("SettingsModal"))
                         {
