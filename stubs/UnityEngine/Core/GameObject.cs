@@ -75,7 +75,10 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             foreach (Component c in Walk(includeInactive)) if (type.IsInstanceOfType(c)) return c;
-            return placeholder ? Engine.PlaceholderAdd(this, type) : null;
+            if (!placeholder) return null;
+            // A hidden placeholder finds the component that it was given before rather than a new one each time.
+            foreach (Component c in Walk(true)) if (type.IsInstanceOfType(c)) return c;
+            return Engine.PlaceholderAdd(this, type);
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
