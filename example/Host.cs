@@ -177,6 +177,15 @@ namespace Example
                 GameObject field = Child(Child(Child(Child(go, "BottomPanel"), "ScrollView"), "InfoPanel"), "InputField");
                 field.AddComponent<InputField>().textComponent = Child(field, "UsernameInput").AddComponent<Text>();
             });
+            // The bug report form that Settings' Submit Bug opens from the prefab bundle (ModalController.showSubmitBugModal;
+            // the help modal is Resources' Modals/SubmitBugModal): SubmitBug finds the report's text (BugInput, the input
+            // field's text) and SubmitBtn.
+            EngineHost.Prefab("SubmitBugModal", go =>
+            {
+                go.AddComponent<SubmitBug>();
+                GameObject field = Child(Child(Child(Child(go, "BottomPanel"), "ScrollView"), "InfoPanel"), "InputField");
+                field.AddComponent<InputField>().textComponent = Child(field, "BugInput").AddComponent<Text>();
+            });
             // The rating's five stars, white (unlit) and gold (lit) at each place (RateAppManager.cs).
             EngineHost.Prefab("StartUpFiles/RateAppModal", go =>
             {
