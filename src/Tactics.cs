@@ -71,43 +71,43 @@ namespace cyberio
         // Text keys of the instruction settings, keyed by the 1-based values of cInstructions.
         // Width 1 is the widest shape and 5 the narrowest (cTeam.getFormationEdges).
         public static Dictionary<byte, string> widthStyle = new Dictionary<byte, string> {
-            { 1, "tactics-width-very-wide" }, { 2, "tactics-width-wide" }, { 3, "tactics-width-normal" },
-            { 4, "tactics-width-narrow" }, { 5, "tactics-width-very-narrow" } };
+            { 1, "tactics-width-1" }, { 2, "tactics-width-2" }, { 3, "tactics-width-3" },
+            { 4, "tactics-width-4" }, { 5, "tactics-width-5" } };
         // Mentality 3 is neutral, 1 the most defensive and 5 the most attacking (cTeam).
         public static Dictionary<byte, string> mentalityStyle = new Dictionary<byte, string> {
-            { 1, "tactics-mentality-very-defensive" }, { 2, "tactics-mentality-defensive" }, { 3, "tactics-mentality-neutral" },
-            { 4, "tactics-mentality-attacking" }, { 5, "tactics-mentality-very-attacking" } };
+            { 1, "tactics-mentality-1" }, { 2, "tactics-mentality-2" }, { 3, "tactics-mentality-3" },
+            { 4, "tactics-mentality-4" }, { 5, "tactics-mentality-5" } };
         // Tempo and pressing are 1..3 (TacticsScreen clamps them), 2 normal (TacticInfo).
         public static Dictionary<byte, string> tempoStyle = new Dictionary<byte, string> {
-            { 1, "tactics-tempo-slow" }, { 2, "tactics-tempo-normal" }, { 3, "tactics-tempo-fast" } };
+            { 1, "tactics-tempo-1" }, { 2, "tactics-tempo-2" }, { 3, "tactics-tempo-3" } };
         // Creativity 1..3 indexes the dribble chances of cPlayer; 1 never tries a trick.
         public static Dictionary<byte, string> creativeStyle = new Dictionary<byte, string> {
-            { 1, "tactics-creativity-disciplined" }, { 2, "tactics-creativity-normal" }, { 3, "tactics-creativity-expressive" } };
+            { 1, "tactics-creativity-1" }, { 2, "tactics-creativity-2" }, { 3, "tactics-creativity-3" } };
         // 2 is normal passing (TacticInfo); 3 and 4 are the direct styles (cPlayer).
         public static Dictionary<byte, string> passingStyles = new Dictionary<byte, string> {
-            { 1, "tactics-passing-short" }, { 2, "tactics-passing-normal" }, { 3, "tactics-passing-direct" },
-            { 4, "tactics-passing-long-ball" } };
+            { 1, "tactics-passing-1" }, { 2, "tactics-passing-2" }, { 3, "tactics-passing-3" },
+            { 4, "tactics-passing-4" } };
         // 1 mixed, 2 both flanks, 3 left flank, 4 right flank, 5 through the middle (cPlayer).
         public static Dictionary<byte, string> attackingStyle = new Dictionary<byte, string> {
-            { 1, "tactics-attack-mixed" }, { 2, "tactics-attack-both-flanks" }, { 3, "tactics-attack-left-flank" },
-            { 4, "tactics-attack-right-flank" }, { 5, "tactics-attack-through-middle" } };
+            { 1, "tactics-attacking-1" }, { 2, "tactics-attacking-2" }, { 3, "tactics-attacking-3" },
+            { 4, "tactics-attacking-4" }, { 5, "tactics-attacking-5" } };
         // 1 is mixed (the engine tosses a coin), 3 the most direct.
         public static Dictionary<byte, string> forwardsInstruction = new Dictionary<byte, string> {
-            { 1, "tactics-forwards-mixed" }, { 2, "tactics-forwards-hold-up" }, { 3, "tactics-forwards-shoot-on-sight" } };
+            { 1, "tactics-forwards-1" }, { 2, "tactics-forwards-2" }, { 3, "tactics-forwards-3" } };
         public static Dictionary<byte, string> midfieldersInstruction = new Dictionary<byte, string> {
-            { 1, "tactics-midfielders-mixed" }, { 2, "tactics-midfielders-stay-back" }, { 3, "tactics-midfielders-get-forward" } };
+            { 1, "tactics-midfielders-1" }, { 2, "tactics-midfielders-2" }, { 3, "tactics-midfielders-3" } };
         public static Dictionary<byte, string> wingersInstruction = new Dictionary<byte, string> {
-            { 1, "tactics-wingers-mixed" }, { 2, "tactics-wingers-get-to-byline" }, { 3, "tactics-wingers-cut-inside" } };
+            { 1, "tactics-wingers-1" }, { 2, "tactics-wingers-2" }, { 3, "tactics-wingers-3" } };
         public static Dictionary<byte, string> pressingStyle = new Dictionary<byte, string> {
-            { 1, "tactics-pressing-low" }, { 2, "tactics-pressing-normal" }, { 3, "tactics-pressing-high" } };
+            { 1, "tactics-pressing-1" }, { 2, "tactics-pressing-2" }, { 3, "tactics-pressing-3" } };
         // 3 is normal tackling (TacticInfo), 1 the softest and 5 the hardest (cPlayer).
         public static Dictionary<byte, string> tacklingStyles = new Dictionary<byte, string> {
-            { 1, "tactics-tackling-very-soft" }, { 2, "tactics-tackling-soft" }, { 3, "tactics-tackling-normal" },
-            { 4, "tactics-tackling-hard" }, { 5, "tactics-tackling-very-hard" } };
+            { 1, "tactics-tackling-1" }, { 2, "tactics-tackling-2" }, { 3, "tactics-tackling-3" },
+            { 4, "tactics-tackling-4" }, { 5, "tactics-tackling-5" } };
         // 1..5 from the deepest line to the highest (TacticsScreen moves the back rows up with it).
         public static Dictionary<byte, string> backLineStyle = new Dictionary<byte, string> {
-            { 1, "tactics-backline-very-deep" }, { 2, "tactics-backline-deep" }, { 3, "tactics-backline-normal" },
-            { 4, "tactics-backline-high" }, { 5, "tactics-backline-very-high" } };
+            { 1, "tactics-backline-1" }, { 2, "tactics-backline-2" }, { 3, "tactics-backline-3" },
+            { 4, "tactics-backline-4" }, { 5, "tactics-backline-5" } };
 
         /// <summary>
         /// Position names by formation grid cell, [y, x] of FormationPosData.pos (x 0 the right
