@@ -304,16 +304,21 @@ namespace cyberio
                 {
                     currentMatchView = MatchViewType.View_3D;
                     PlayerPrefs.SetInt("MatchViewSetting", (int)MatchViewType.View_3D);
+                    MatchCameraController.instance.SwitchToCamera(CameraTypes.TV_CAM);
                 }
             });
             var matchView2DToggle = matchControlsTransform.Find("MatchView/Buttons/2D").GetComponent<Toggle>();
             matchView2DToggle.isOn = currentMatchView == MatchViewType.View_2D;
+            // A match view saved as 2D starts on the 2D camera (the camera controller starts on the TV camera).
+            if (matchView2DToggle.isOn)
+                MatchCameraController.instance.SwitchToCamera(CameraTypes.TWO_D);
             matchView2DToggle.onValueChanged.AddListener(value =>
             {
                 if(value)
                 {
                     currentMatchView = MatchViewType.View_2D;
                     PlayerPrefs.SetInt("MatchViewSetting", (int)MatchViewType.View_2D);
+                    MatchCameraController.instance.SwitchToCamera(CameraTypes.TWO_D);
                 }
             });
 

@@ -274,8 +274,10 @@ namespace cyberio
 			return label + " " + values[0] + " - " + values[1];
 		}
 
-		// The events shown so far: goals, cards and substitutions of each side.
-		int[] shownGoals = new int[2], shownYellows = new int[2], shownReds = new int[2];
+		// The events shown so far: the red cards of each side, and the goals and bookings of each player
+		// (keyed by side, event and slot).
+		int[] shownReds = new int[2];
+		Dictionary<string, int> shownEvents = new Dictionary<string, int>();
 
 		/// <summary>
 		/// Each frame the match clock moves on by the frame's time at the chosen speed (none while
@@ -363,32 +365,26 @@ namespace cyberio
 			for (int i = 0; i < 2; i++)
 			{
 				cTeamStats ts = stats.teams[sides[i]];
-				int goals = 0;
+				// The goals and bookings are listed by player: a player's new ones follow those shown.
+				int shown;
 				foreach (int id in ts.scorerIDs)
 				{
-					foreach (cScorerInfo g in ts.scorerInfo[id])
-					{
-						if (goals++ >= shownGoals[i])
-						{
-							CreateMatchEventUI(sides[i], id, engineStates.GOAL, g.goalType);
-							shownGoals[i] = goals;
-						}
-					}
+					shownEvents.TryGetValue(sides[i] + "goal" + id, out shown);
+					for (int k = shown; k < ts.scorerInfo[id].Count; k++)
+						CreateMatchEventUI(sides[i], id, engineStates.GOAL, ts.scorerInfo[id][k].goalType);
+					shownEvents[sides[i] + "goal" + id] = ts.scorerInfo[id].Count;
 				}
-				int yellows = 0;
 				foreach (int id in ts.ycIDs)
 				{
-					for (int k = 0; k < ts.ycInfo[id].Count; k++)
+					shownEvents.TryGetValue(sides[i] + "yellow" + id, out shown);
+					for (int k = shown; k < ts.ycInfo[id].Count; k++)
 					{
-						if (yellows++ >= shownYellows[i])
-						{
-							if (k == 0)
-								CreateMatchEventUI(sides[i], id, engineStates.YELLOW_CARD);
-							else
-								UpdateMatchEvents(sides[i], id, "yellow");
-							shownYellows[i] = yellows;
-						}
+						if (k == 0)
+							CreateMatchEventUI(sides[i], id, engineStates.YELLOW_CARD);
+						else
+							UpdateMatchEvents(sides[i], id, "yellow");
 					}
+					shownEvents[sides[i] + "yellow" + id] = ts.ycInfo[id].Count;
 				}
 				for (int k = shownReds[i]; k < ts.rcIDs.Count; k++)
 				{
@@ -397,6 +393,9 @@ namespace cyberio
 				}
 			}
 			updateMatchStats();
+			// The players' ratings and fitness, while the Players view shows them.
+			if (playerStatsScreen.activeInHierarchy)
+				UpdatePlayerStats();
 		}
 	}
 }

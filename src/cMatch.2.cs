@@ -579,10 +579,13 @@ namespace cyberio
 			countShot(engineStateInfo);
 			classifyDeadBall();
 
-			// The teams' fitness.
+			// The teams' fitness, and the ratings of those on the pitch: their form, a whole number.
 			foreach (cTeam team in teams.Values)
 				foreach (cPlayer p in team.teamPos.Values)
+				{
 					p.calcFreshness();
+					matchStats.teams[team.homeAway].playerStats[p.playerNum].perf = (float)Math.Round(p.getForm(time));
+				}
 
 			// Tactics changes are carried out at a stoppage; the halves end at one, too.
 			if (!isOpenPlay(engineState))
@@ -863,8 +866,9 @@ namespace cyberio
 			referee.recordStoppage(time, 30, period);
 			// The side that conceded kicks off.
 			string conceding = soccerEngine.otherTeam(scoring);
-			foreach (cPlayer p in teams[scoring].teamPos.Values)
-				p.updateForm((int)cSoccerEngine.formAddonTypes.GOAL, true);
+			// The scorer's form: a goal lifts it, an own goal may lower it.
+			teams[goalType == (int)cSoccerEngine.goalTypes.OWN_GOAL ? conceding : scoring].players[scorer].updateFormAddons(
+				(int)(goalType == (int)cSoccerEngine.goalTypes.OWN_GOAL ? cSoccerEngine.formAddonTypes.OWN_GOAL : cSoccerEngine.formAddonTypes.GOAL));
 			afterGoalmouthDeadball = 0;
 			nextEngineState = engineStates.KICK_OFF_PREPARE;
 			nextEngineStateInfo = new Dictionary<string, object>();
