@@ -1,8 +1,11 @@
 // A matchday through the top bar's Continue (UI.ContinueButtonClick → Game.Continue → Matchday), with the
 // managed club's match skipped to the quick simulation; and the quick simulation's rules: the stronger
-// side wins more often, a cup tie always has a winner.
+// side wins more often, a cup tie always has a winner. The match engine's matchday: its live events,
+// views and ratings.
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using cyberio;
 using Example;
 using UnityEngine;
@@ -25,7 +28,7 @@ namespace Game.Tests
             string button = ContinueBtns.FirstOrDefault(Host.Shown);
             Assert.True(button != null, Host.Show());
             Click(button);
-            for (int i = 0; i < 60 && !EngineHost.Find(button).GetComponent<UnityEngine.UI.Button>().interactable; i++) Host.Wait(0.5f);
+            for (int i = 0; i < 60 && EngineHost.Find(button) != null && !EngineHost.Find(button).GetComponent<UnityEngine.UI.Button>().interactable; i++) Host.Wait(0.5f);
         }
 
         [Fact]
@@ -145,6 +148,75 @@ namespace Game.Tests
             }
             Assert.True(shootOuts > 0);
             NoErrors();
+        }
+
+        [Fact]
+        public void EngineMatchListsItsEventsAndRatesThePlayersFromTheirPlay()
+        {
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            Fixture own = game.GetNextFixture(clubID).fixture;
+            game.Random.SetSeed(4);    // a match whose scorer scores again after another's goal
+            for (int i = 0; i < 20 && SeController.instance == null; i++) Continue();
+            for (int i = 0; i < 10 && SeController.instance.sm == null; i++) Host.Wait(0.5f);
+            SeController se = SeController.instance;
+            cMatch match = se.sm.match;
+            const string Overlay = "OverlayCanvasMatch/MatchOverlay/";
+
+            // The match view's 2D toggle switches to the 2D camera, 3D back to the TV camera.
+            Click(Overlay + "MatchDayTopPanel/MatchControls/Controls");
+            Click("OverlayCanvasMatch/MatchControls/Panel/Contents/MatchView/Buttons/2D");
+            Assert.Equal(CameraTypes.TWO_D, MatchCameraController.instance.currentCamType);
+            Click("OverlayCanvasMatch/MatchControls/Panel/Contents/MatchView/Buttons/3D");
+            Assert.Equal(CameraTypes.TV_CAM, MatchCameraController.instance.currentCamType);
+            Click(Overlay + "MatchDayTopPanel/MatchControls/Controls");
+
+            // The match, fast, on the overview, to the last minutes; then the live list holds a row per goal and one
+            // per booked or sent off player, each of the player that the engine's record (the report's source) names.
+            Click(Overlay + "SideBarMatch/Menu/Panel/Overview");
+            se.debugGameSpeed = 40;
+            for (int i = 0; i < 400 && !(match.periodStart > 0 && match.time - match.periodStart > 40 * 60); i++)
+            {
+                if (se.tacticsOpen) Click(Overlay + "MatchDayTopPanel/TacticsControls/ConfirmBtn");    // half time, a sending off
+                Host.Wait(1f);
+            }
+            NoErrors();
+            string[] sides = { "home", "away" };
+            for (int s = 0; s < 2; s++)
+            {
+                cTeamStats ts = se.sm.matchStats.teams[sides[s]];
+                Func<int, string> name = id => Player.GetShortName(match.teams[sides[s]].teamInfo.players[id].id);
+                List<string> events = ts.scorerIDs.SelectMany(id => ts.scorerInfo[id].Select(g => "goal" + id + " " + name(id)))
+                    .Concat(ts.ycIDs.Select(id => "yellow" + id + " " + name(id))).Concat(ts.rcIDs.Select(id => "red" + id + " " + name(id))).ToList();
+                Transform rows = EngineHost.Find("OverlayCanvasMatch/OverviewMode/Goalscorers/ScrollView" + (s == 0 ? "Home/HomeScorers" : "Away/AwayScorers")).transform;
+                List<string> live = rows.Cast<Transform>().Where(r => r.name != "Scorer1")
+                    .Select(r => r.name + " " + Regex.Match(r.Find("Player").GetComponent<UnityEngine.UI.Text>().text, @"^(.*?) \d").Groups[1].Value).ToList();
+                Assert.Equal(events.OrderBy(e => e), live.OrderBy(e => e));
+            }
+
+            // The Players view shows the engine's ratings.
+            Click(Overlay + "SideBarMatch/Menu/Panel/PlayerStats");
+            cPlayerStats[] rated = se.sm.matchStats.teams["home"].playerStats;
+            for (int i = 1; i <= 11; i++)
+                Assert.Contains("/HomePlayers/Player " + i + "/Rating  \"" + rated[i].perf + "\"", Host.Show());
+
+            // Full time: the report's ratings are the engine's, they differ with the play, and the man of the match
+            // is the best rated of those who played half an hour.
+            se.debugSpeedThrough = true;
+            for (int i = 0; i < 60 && !Host.Shown("GameCanvas/matchReportScreen"); i++) Host.Wait(0.5f);
+            NoErrors();
+            int side = own.clubid[0] == clubID ? 0 : 1;
+            byte[] performance = side == 0 ? own.tm1_performance : own.tm2_performance;
+            Assert.Equal(11, Enumerable.Range(1, 11).Count(i => performance[i - 1] == (byte)se.sm.matchStats.teams[sides[side]].playerStats[i].perf));
+            Assert.True(performance.Take(11).Distinct().Count() > 2, string.Join(" ", performance));
+            List<int> played = new List<int>();
+            for (int i = 0; i < own.tm1_playerid.Length; i++)
+            {
+                if (own.tm1_timefinished[i] - own.tm1_timestarted[i] >= 30) played.Add(own.tm1_performance[i]);
+                if (own.tm2_timefinished[i] - own.tm2_timestarted[i] >= 30) played.Add(own.tm2_performance[i]);
+            }
+            int mom = Array.IndexOf(own.tm1_playerid, own.manofmatch);
+            Assert.Equal(played.Max(), mom >= 0 ? own.tm1_performance[mom] : own.tm2_performance[Array.IndexOf(own.tm2_playerid, own.manofmatch)]);
         }
     }
 }
