@@ -197,9 +197,9 @@ namespace Example
                 Unassigned(mc, "playerProfileScreen", "inboxScreen");
             });
 
-            // The squad screen: its list panel holds the row template, and SquadList makes a row for each player
-            // that the panel does not hold yet.
-            EngineHost.Prefab("Screens/squadScreen", go =>
+            // The squad screens (the managed club's and another club's): the list panel holds the row template, and
+            // SquadList makes a row for each player that the panel does not hold yet.
+            foreach (string squadScreen in new[] { "Screens/squadScreen", "Screens/unmanagedSquadScreen" }) EngineHost.Prefab(squadScreen, go =>
             {
                 go.AddComponent<Squad>();
                 GameObject container = Child(go, "SquadContainer");

@@ -96,7 +96,7 @@ namespace cyberio
                 rowButton.onClick.RemoveAllListeners();
                 if (clubID != managedClubID)
                 {
-                    rowButton.onClick.AddListener(() => UI.GetInstance().ChangeScreen((int)Constants.Screens.UNMANAGED_OVERVIEW_SCREEN, clubID));
+                    rowButton.onClick.AddListener(() => UI.GetInstance().DrawClubScreen(clubID));
                 }
                 row.SetActive(true);
             }

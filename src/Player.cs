@@ -669,6 +669,12 @@ namespace cyberio
 
         public static bool GetFirstTeam(int playerID)
         {
+            // The managed club keeps its first team in PlayerStatus; a computer club has no
+            // reserves, its line-ups are picked from all its players (Team.GetAvailablePlayers).
+            if (GetClubID(playerID) != Game.GetCurrentUserClubID())
+            {
+                return true;
+            }
             PlayerStatusInfo status = GetStatus(playerID);
             return status != null && status.firstTeam;
         }
