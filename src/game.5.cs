@@ -624,6 +624,19 @@ namespace cyberio
                     instance.ManagedClub[instance.g_currUser].BalanceSheet[instance.ManagedClub[instance.g_currUser].CurrentBalanceSheet].GroundMaintenance += maintenanceCost;
                     instance.ManagedClub[instance.g_currUser].Balance += totalIncome;
                 }
+                // The manager's record of the season at the club (ManagerProfile's reputation): a draw
+                // scores the opponent's rating, a win twice it, a loss nothing.
+                CareerEntry career;
+                SeasonHistory history;
+                if (fixture.competitiontype != Constants.CONST_LTYPE_FRIENDLY && instance.ManagedProfile.CareerHistory.TryGetValue(managedClubId, out career) && career.seasonHistory.TryGetValue(instance.g_season.SeasonID, out history))
+                {
+                    int won = Math.Sign(fixture.score[friendlyIndex] - fixture.score[otherIndex]);
+                    history.gamesPlayed++;
+                    history.wins += (byte)(won > 0 ? 1 : 0);
+                    history.draws += (byte)(won == 0 ? 1 : 0);
+                    history.loses += (byte)(won < 0 ? 1 : 0);
+                    history.gamePoints += (won + 1) * Club.GetAverageRating(fixture.clubid[otherIndex]);
+                }
                 if (fixture.score[friendlyIndex] > fixture.score[otherIndex])
                 {
                     instance.g_boardConfidencePercentage += instance.Random.GetRand(1, 10);
