@@ -2,6 +2,7 @@
 // budget slider, a job offer taken moves the manager, another club browsed from the world search and taken over
 // only with the credits that the server stand-in holds.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using cyberio;
 using Example;
@@ -200,6 +201,56 @@ namespace Game.Tests
             Click("OverlayCanvas/TopBar/ContinueBtn");
             Assert.Contains("OverlayCanvas/ModalPanel(Clone)/LevelupModal(Clone)/TopPanel  \"Congratulations\"\n", Host.Show());
             Assert.Empty(Host.Errors);
+        }
+
+        // The managed club's matches through Continue (quick simulation) keep the manager's season record, which the
+        // career page shows as won / drawn / lost.
+        [Fact]
+        public void PlayedMatchesMakeTheManagersSeasonRecord()
+        {
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            game.ManagedClub[game.g_currUser].MatchdayType = 0;
+            string[] continueBtns = { "OverlayCanvas/TopBar/ContinueBtn", "GameCanvas/cupDrawScreen/ContinueBtn", "GameCanvas/matchPreviewScreen/ContinueBtn", "GameCanvas/matchReportScreen/TopPanel/ContinueBtn" };
+            Func<List<Fixture>> played = () => game.g_season.Schedule.schedule.List.SelectMany(s => s.Fixtures)
+                .Where(f => Fixture.IsFixtureForClub(f, clubID) && f.possession[0] != 0 && f.competitiontype != Constants.CONST_LTYPE_FRIENDLY).ToList();
+            for (int i = 0; i < 60 && (played().Count < 3 || !Host.Shown("OverlayCanvas/BottomBar/ClubPoints/managerName")); i++)
+            {
+                Click(continueBtns.First(Host.Shown));
+                Host.Wait(1f);
+            }
+            Assert.Empty(Host.Errors);
+
+            // Each match counted once, by its result; a draw scores the opponent's rating, a win twice it.
+            List<Fixture> matches = played();
+            Func<Fixture, int> result = f => Math.Sign(f.score[f.clubid[0] == clubID ? 0 : 1] - f.score[f.clubid[0] == clubID ? 1 : 0]);
+            SeasonHistory season = game.ManagedProfile.CareerHistory[clubID].seasonHistory[game.g_season.SeasonID];
+            Assert.Equal(matches.Count, season.gamesPlayed);
+            Assert.Equal(matches.Count(f => result(f) > 0), season.wins);
+            Assert.Equal(matches.Count(f => result(f) == 0), season.draws);
+            Assert.Equal(matches.Count(f => result(f) < 0), season.loses);
+            Assert.Equal(matches.Sum(f => (result(f) + 1) * Club.GetAverageRating(f.clubid[f.clubid[0] == clubID ? 1 : 0])), season.gamePoints);
+
+            Click("OverlayCanvas/BottomBar/ClubPoints/managerName");
+            Assert.Equal(season.wins + " / " + season.draws + " / " + season.loses, Value("GameCanvas/managerScreen/ProfilePanel/Career/Row0/Record"));
+        }
+
+        // A row of the league table opens that club on its squad: its First Team lists all its players.
+        [Fact]
+        public void LeagueTableRowOpensAnotherClubsFirstTeam()
+        {
+            short clubID = StartCareer();
+            League league = Helpers.GetLeagueFromSeason(Club.GetLeagueDataId(clubID));
+            int row = Enumerable.Range(0, league.NumClubs).First(p => league.ClubID[league.ClubIX[p]] != clubID);
+            short other = league.ClubID[league.ClubIX[row]];
+            Click("OverlayCanvas/SideBar/Menu/Panel/Competitions");
+            Click("GameCanvas/leagueTablesScreen/Table/Row" + (row + 1));
+            Assert.Empty(Host.Errors);
+            Assert.Contains("OverlayCanvas/TopBar/TeamName  \"" + Club.GetName(other) + "\"\n", Host.Show());
+            const string Panel = "GameCanvas/unmanagedSquadScreen/SquadContainer/ScrollView/SquadPanel/Player";
+            Assert.All(Club.GetPlayers(other), p => Assert.True(Host.Shown(Panel + p)));
+            Click("GameCanvas/unmanagedSquadScreen/SquadButtons/ReserveTeamButton");
+            Assert.All(Club.GetPlayers(other), p => Assert.False(Host.Shown(Panel + p)));
         }
     }
 }
