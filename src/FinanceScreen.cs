@@ -84,6 +84,12 @@ namespace cyberio
             currentTab = FinanceTabs.Summary;
         }
 
+        // Once, when the screen first shows: drawFinanceScreen has found the screen by then.
+        void Start()
+        {
+            InitTabObjects();
+        }
+
         /// <summary>
         /// Listeners are added without clearing, so each call adds another set of tab handlers.
         /// SwitchTab needs the tabButtons and tabContent dictionaries built here.
