@@ -669,11 +669,15 @@ namespace cyberio
 
         public static bool GetFirstTeam(int playerID)
         {
-            // The managed club keeps its first team in PlayerStatus; a computer club has no
-            // reserves, its line-ups are picked from all its players (Team.GetAvailablePlayers).
-            if (GetClubID(playerID) != Game.GetCurrentUserClubID())
+            // The managed club keeps its first team in PlayerStatus; a computer club's is the
+            // line-up that it picks for its fixtures (Team.PickTeam), the rest are its reserves.
+            short clubID = GetClubID(playerID);
+            if (clubID != Game.GetCurrentUserClubID())
             {
-                return true;
+                Team team = new Team();
+                team.clubid = clubID;
+                Team.PickTeam(team, Team.PickFormation(clubID), Game.instance.CurrentDate, 0, -1, -1);
+                return Array.IndexOf(team.lineup, playerID) != -1;
             }
             PlayerStatusInfo status = GetStatus(playerID);
             return status != null && status.firstTeam;

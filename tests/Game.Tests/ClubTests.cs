@@ -235,7 +235,8 @@ namespace Game.Tests
             Assert.Equal(season.wins + " / " + season.draws + " / " + season.loses, Value("GameCanvas/managerScreen/ProfilePanel/Career/Row0/Record"));
         }
 
-        // A row of the league table opens that club on its squad: its First Team lists all its players.
+        // A row of the league table opens that club on its squad: its First Team lists the line-up it picks, its
+        // Reserves the rest.
         [Fact]
         public void LeagueTableRowOpensAnotherClubsFirstTeam()
         {
@@ -248,9 +249,11 @@ namespace Game.Tests
             Assert.Empty(Host.Errors);
             Assert.Contains("OverlayCanvas/TopBar/TeamName  \"" + Club.GetName(other) + "\"\n", Host.Show());
             const string Panel = "GameCanvas/unmanagedSquadScreen/SquadContainer/ScrollView/SquadPanel/Player";
-            Assert.All(Club.GetPlayers(other), p => Assert.True(Host.Shown(Panel + p)));
+            List<int> players = Club.GetPlayers(other), firstTeam = players.Where(p => Host.Shown(Panel + p)).ToList();
+            Assert.Equal(Team.LINEUP_SIZE, firstTeam.Count);
             Click("GameCanvas/unmanagedSquadScreen/SquadButtons/ReserveTeamButton");
-            Assert.All(Club.GetPlayers(other), p => Assert.False(Host.Shown(Panel + p)));
+            Assert.Equal(players.Except(firstTeam), players.Where(p => Host.Shown(Panel + p)));
+            Assert.Empty(Host.Errors);
         }
     }
 }
