@@ -221,7 +221,8 @@ namespace Game.Tests
             }
             Assert.Empty(Host.Errors);
 
-            // Each match counted once, by its result; a draw scores the opponent's rating, a win twice it.
+            // Each match counted once, by its result; a draw scores the opponent's rating, a win twice it (the ratings
+            // of the day, which move a little since).
             List<Fixture> matches = played();
             Func<Fixture, int> result = f => Math.Sign(f.score[f.clubid[0] == clubID ? 0 : 1] - f.score[f.clubid[0] == clubID ? 1 : 0]);
             SeasonHistory season = game.ManagedProfile.CareerHistory[clubID].seasonHistory[game.g_season.SeasonID];
@@ -229,7 +230,7 @@ namespace Game.Tests
             Assert.Equal(matches.Count(f => result(f) > 0), season.wins);
             Assert.Equal(matches.Count(f => result(f) == 0), season.draws);
             Assert.Equal(matches.Count(f => result(f) < 0), season.loses);
-            Assert.Equal(matches.Sum(f => (result(f) + 1) * Club.GetAverageRating(f.clubid[f.clubid[0] == clubID ? 1 : 0])), season.gamePoints);
+            Assert.Equal(matches.Sum(f => (result(f) + 1) * Club.GetAverageRating(f.clubid[f.clubid[0] == clubID ? 1 : 0])), season.gamePoints, 4.0 * matches.Count);
 
             Click("OverlayCanvas/BottomBar/ClubPoints/managerName");
             Assert.Equal(season.wins + " / " + season.draws + " / " + season.loses, Value("GameCanvas/managerScreen/ProfilePanel/Career/Row0/Record"));
