@@ -669,6 +669,16 @@ namespace cyberio
 
         public static bool GetFirstTeam(int playerID)
         {
+            // The managed club keeps its first team in PlayerStatus; a computer club's is the
+            // line-up that it picks for its fixtures (Team.PickTeam), the rest are its reserves.
+            short clubID = GetClubID(playerID);
+            if (clubID != Game.GetCurrentUserClubID())
+            {
+                Team team = new Team();
+                team.clubid = clubID;
+                Team.PickTeam(team, Team.PickFormation(clubID), Game.instance.CurrentDate, 0, -1, -1);
+                return Array.IndexOf(team.lineup, playerID) != -1;
+            }
             PlayerStatusInfo status = GetStatus(playerID);
             return status != null && status.firstTeam;
         }
