@@ -151,8 +151,14 @@ namespace cyberio
                 case RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.NewSigning:
                     // { the player, the selling club, the buying club, the fee }
                     values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
-                    values["Selling Club"] = Club.GetName(Convert.ToInt16(p[1]));
                     values["Buying Club"] = Club.GetName(Convert.ToInt16(p[2]));
+                    if (Convert.ToInt16(p[1]) == Club.NOCLUB)
+                    {
+                        // A free agent comes from no club (Club.NOCLUB), for no fee.
+                        key += "-free";
+                        break;
+                    }
+                    values["Selling Club"] = Club.GetName(Convert.ToInt16(p[1]));
                     values["Fee"] = Helpers.GetValueText(Convert.ToDouble(p[3]), true);
                     break;
                 case 201:
