@@ -20,7 +20,7 @@ namespace cyberio
         /// </summary>
         public void DrawInboxScreen()
         {
-            DrawList(transform.Find(LIST), -1);
+            DrawList(transform.Find(LIST), -1, null);
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace cyberio
         /// </summary>
         public void DrawInbox(GameObject modal, int msgID, bool scrollToMessage)
         {
-            DrawList(modal.transform.Find(MODAL_LIST), msgID);
+            DrawList(modal.transform.Find(MODAL_LIST), msgID, modal);
         }
 
         /// <summary>
@@ -47,19 +47,32 @@ namespace cyberio
             content.Find("Date").GetComponent<Text>().text = FormatDate(message.Date);
             content.Find("Text").GetComponent<Text>().text = message.Text;
 
-            // A bid for one of the club's players (message 203, Transfers.placeTransferBid) carries the label of
-            // its answer, and an accepted bid of the club (247, Transfers.acceptTransferBid) that of the contract
-            // talks: the button opens the player's profile at the contract tab, where either goes on.
+            // A bid for one of the club's players (message 203, Transfers.placeTransferBid) or a loan bid for one
+            // (233, Transfers.placeLoanBid) carries the label of its answer, and an accepted bid of the club (247,
+            // Transfers.acceptTransferBid) that of the contract talks: the button opens the player's profile at the
+            // contract tab, where either goes on. A media question (RandomEvent.SendMediaQuestion) is answered here.
             Transform action = content.Find("ActionBtn");
             bool drawTab = message.Type == MessageType.MESSAGE_TRANSFER_REQUEST_DRAW_TAB;
-            string label = message.Type == 203 && message.Params.Length > 4 ? message.Params[4] as string : drawTab ? message.Params[1] as string : null;
+            bool mediaQuestion = message.Type >= RandomEvent.MEDIA_QUESTION_MESSAGE && message.Type <= RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.NewSigning;
+            string label = message.Type == 203 && message.Params.Length > 4 ? message.Params[4] as string : message.Type == 233 ? message.Params[2] as string
+                : drawTab ? message.Params[1] as string : mediaQuestion ? Translation.GetText("string-msg-respond-to-message") : null;
             action.gameObject.SetActive(label != null);
             if (label != null)
             {
-                int playerID = (int)message.Params[drawTab ? 0 : 1];
                 action.Find("Text").GetComponent<Text>().text = label;
                 Button button = action.GetComponent<Button>();
                 button.onClick.RemoveAllListeners();
+                if (mediaQuestion)
+                {
+                    button.onClick.AddListener(() =>
+                    {
+                        RandomEvent.AnswerMediaQuestion(message);
+                        ModalController.Instance().CloseModal();
+                        UI.GetInstance().inboxScreen.DrawInboxScreen();
+                    });
+                    return;
+                }
+                int playerID = (int)message.Params[drawTab ? 0 : 1];
                 button.onClick.AddListener(() =>
                 {
                     UI.GetInstance().ShowPlayerPage(playerID);
@@ -68,7 +81,7 @@ namespace cyberio
             }
         }
 
-        void DrawList(Transform list, int selected)
+        void DrawList(Transform list, int selected, GameObject modal)
         {
             // Rows are clones of the template row, drawn again each time.
             Transform template = list.Find("MessageRow");
@@ -95,7 +108,35 @@ namespace cyberio
                 row.transform.Find("Selected").gameObject.SetActive(i == selected);
                 Button button = row.GetComponent<Button>();
                 button.onClick.RemoveAllListeners();
-                button.onClick.AddListener(() => ModalController.Instance().showInboxModal(msgID));
+                button.onClick.AddListener(() => OpenMessage(msgID, modal));
+            }
+        }
+
+        /// <summary>
+        /// A row's message: the team of the month or of the season (108, 107, Game.TeamOfTheMonth and
+        /// TeamOfTheSeason) opens its own modal; any other shows in the message modal, the one the
+        /// list is in if it is the modal's.
+        /// </summary>
+        void OpenMessage(int msgID, GameObject modal)
+        {
+            Message message = Game.instance.ManagedClub[Game.instance.g_currUser].messages[msgID];
+            if (message.Type == MessageType.show_team_of_the_month)
+            {
+                // The month before the message, as Game.TeamOfTheMonth counts it (28 days back).
+                ModalController.Instance().showTeamOfTheMonth((BestTeamDictionary)message.Params[0], message.Date.AddSeconds(-2419200));
+            }
+            else if (message.Type == MessageType.publish_team_of_the_season)
+            {
+                ModalController.Instance().showTeamOfTheSeason((BestTeamDictionary)message.Params[0]);
+            }
+            else if (modal != null)
+            {
+                DrawInbox(modal, msgID, false);
+                DisplayMessageContent(modal, msgID);
+            }
+            else
+            {
+                ModalController.Instance().showInboxModal(msgID);
             }
         }
 

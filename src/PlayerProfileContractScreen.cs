@@ -100,7 +100,7 @@ namespace cyberio
             negotiateContract.SetActive(false);
             short managedClubID = Game.GetCurrentUserClubID();
             int bidIndex = Transfers.getUnprocessedBidIndex(playerID, managedClubID);
-            if (ownPlayer && IncomingBid() != null)
+            if (ownPlayer && (IncomingBid() != null || IncomingLoanBid() != null))
             {
                 ChangeOfferType(OfferTypes.Respond);
             }
@@ -138,7 +138,9 @@ namespace cyberio
                     break;
                 case OfferTypes.Respond:
                     TransferBid bid = IncomingBid();
-                    respondOptions.transform.Find("OfferValue").GetComponent<Text>().text = bid == null ? string.Empty : Club.GetName(bid.clubidfrom) + " " + Helpers.GetValueText(bid.amount, true);
+                    LoanBid loanBid = IncomingLoanBid();
+                    respondOptions.transform.Find("OfferValue").GetComponent<Text>().text = bid != null ? Club.GetName(bid.clubidfrom) + " " + Helpers.GetValueText(bid.amount, true)
+                        : loanBid != null ? Club.GetName(loanBid.clubidfrom) + " " + Helpers.GetValueText(loanBid.monthlyfee, true) : string.Empty;
                     respondOptions.transform.Find("PlayerValue").GetComponent<Text>().text = Helpers.GetValueText(value, true);
                     break;
                 case OfferTypes.Contract:
@@ -241,12 +243,27 @@ namespace cyberio
             return Transfers.GetInstance().transferBids.Find(b => b.playerid == playerID && b.clubidto == managedClubID && b.processed == BIDSTATUS.NONE);
         }
 
+        /// <summary>
+        /// The open loan bid of another club for this player of the managed club.
+        /// </summary>
+        LoanBid IncomingLoanBid()
+        {
+            short managedClubID = Game.GetCurrentUserClubID();
+            return Transfers.GetInstance().loanBids.Find(b => b.playerid == playerID && b.clubidto == managedClubID && b.processed == BIDSTATUS.NONE);
+        }
+
         void AcceptBid()
         {
             TransferBid bid = IncomingBid();
+            LoanBid loanBid = IncomingLoanBid();
             if (bid != null)
             {
                 Transfers.acceptTransferBid(bid);
+                respondOptions.SetActive(false);
+            }
+            else if (loanBid != null)
+            {
+                Transfers.acceptLoanBid(loanBid);
                 respondOptions.SetActive(false);
             }
         }
@@ -254,10 +271,16 @@ namespace cyberio
         void RejectBid()
         {
             TransferBid bid = IncomingBid();
+            LoanBid loanBid = IncomingLoanBid();
             if (bid != null)
             {
                 // Refused by the manager, as an unanswered bid is when it lapses (reason 14).
                 Transfers.rejectTransferBid(bid, 14);
+                respondOptions.SetActive(false);
+            }
+            else if (loanBid != null)
+            {
+                Transfers.rejectLoanBid(loanBid);
                 respondOptions.SetActive(false);
             }
         }

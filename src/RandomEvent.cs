@@ -65,13 +65,40 @@ namespace cyberio
             Messages.Add(MEDIA_QUESTION_MESSAGE + (int)type, parameters);
             MEDIA_QUESTION_SENT_TODAY = true;
 
-            ManagerProfile profile = Game.instance.ManagedProfile;
-            CareerEntry career;
-            SeasonHistory history;
-            if (profile != null && profile.CareerHistory.TryGetValue(managedClub.ClubID, out career) && career.seasonHistory.TryGetValue(Game.instance.g_season.SeasonID, out history))
+            SeasonHistory history = GetSeasonHistory(managedClub.ClubID);
+            if (history != null)
             {
                 history.mediaQuestionsReceived++;
             }
+        }
+
+        /// <summary>
+        /// A media question of the inbox answered by the manager (its Respond button): it leaves the
+        /// inbox, and the season's count of questions answered goes up, which against those received
+        /// makes the manager's media confidence (ManagerProfile.CalculateMediaConfidence).
+        /// </summary>
+        public static void AnswerMediaQuestion(Message message)
+        {
+            ManagedClub managedClub = Game.GetCurrentUserClub(Game.instance.g_currUser);
+            managedClub.messages.Remove(message);
+            SeasonHistory history = GetSeasonHistory(managedClub.ClubID);
+            if (history != null)
+            {
+                history.mediaQuestionsAnswered++;
+            }
+        }
+
+        // The manager's record of this season at the club, as his profile keeps it.
+        static SeasonHistory GetSeasonHistory(short clubID)
+        {
+            ManagerProfile profile = Game.instance.ManagedProfile;
+            CareerEntry career;
+            SeasonHistory history;
+            if (profile != null && profile.CareerHistory.TryGetValue(clubID, out career) && career.seasonHistory.TryGetValue(Game.instance.g_season.SeasonID, out history))
+            {
+                return history;
+            }
+            return null;
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace Game.Tests
                 if (button == null && Host.Shown("OverlayCanvas/ModalPanel(Clone)")) { EngineHost.Run(() => ModalController.Instance().CloseAllModals()); Host.Wait(1f); continue; }
                 Assert.True(button != null, Host.Show());
                 Click(button);
-                for (int i = 0; i < 60 && !EngineHost.Find(button).GetComponent<UnityEngine.UI.Button>().interactable; i++) Host.Wait(0.5f);
+                for (int i = 0; i < 60 && Host.Shown(button) && !EngineHost.Find(button).GetComponent<UnityEngine.UI.Button>().interactable; i++) Host.Wait(0.5f);
             }
             Assert.True(done());
         }
@@ -161,6 +161,56 @@ namespace Game.Tests
             Assert.DoesNotContain(listed, Club.GetPlayers(clubID));
             Assert.DoesNotContain(listed, Transfers.instance.transferList);
             Assert.Equal(balance + bid.amount, G.ManagedClub[0].Balance);
+        }
+
+        [Fact]
+        public void FreeAgentSignsAndContinueGoesOn()
+        {
+            short clubID = StartCareer();
+            G.ManagedClub[G.g_currUser].MatchdayType = 0;
+            int agent = G.g_PlayerData.Keys.First(p => PlayerData.PlayerExists(p) && !PlayerData.GetRetired(p) && Player.GetClubID(p) == Club.NOCLUB && Player.GetAge(p) < 37);
+
+            // He signs on a later day; his signing brings the press's question, and Continue goes on past it.
+            OfferContract(clubID, agent);
+            ContinueUntil(() => Player.GetClubID(agent) == clubID);
+            DateTime signed = G.CurrentDate.Date;
+            ContinueUntil(() => G.CurrentDate.Date > signed);
+            Assert.Empty(Host.Errors);
+            Assert.Contains(agent, Club.GetPlayers(clubID));
+            Assert.Contains(G.ManagedClub[0].messages, m => m.Type == RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.NewSigning
+                && m.Text == "The press ask about the signing of " + Player.GetName(agent) + " by " + Club.GetName(clubID) + " on a free transfer.");
+        }
+
+        [Fact]
+        public void LoanBidForALoanListedPlayerIsAcceptedFromTheInbox()
+        {
+            short clubID = StartCareer();
+            // A club of 24 draws no bids (Transfers.managedClubCanReceiveBid): a loan makes it 25.
+            Assert.True(Transfers.placeLoanBid(clubID, RivalPlayer(clubID), 0, 6));
+            NextDay();
+            int listed = Club.GetPlayers(clubID).OrderBy(p => Player.GetRatingQuick(p)).Skip(4).First();
+            Assert.True(Transfers.AddToLoanList(listed));
+
+            LoanBid bid = null;
+            for (int day = 0; day < 30 && bid == null; day++)
+            {
+                NextDay();
+                bid = Transfers.instance.loanBids.FirstOrDefault(b => b.clubidto == clubID && b.playerid == listed && b.processed == BIDSTATUS.NONE);
+            }
+            Assert.NotNull(bid);
+
+            // The bid's message (233) has its answer's button, to the contract tab, where it is accepted.
+            int message = G.ManagedClub[0].messages.FindIndex(m => m.Type == 233 && (int)m.Params[1] == listed);
+            EngineHost.Run(() => ModalController.Instance().CloseAllModals());
+            Click("OverlayCanvas/TopBar/Home");
+            Click("GameCanvas/overviewScreen/InboxContainer/ScrollView/Content/Message" + message);
+            Click("OverlayCanvas/ModalPanel(Clone)/InboxMessageModal_19/BottomPanel/Message/ActionBtn");
+            Click("OverlayCanvas/ModalPanel(Clone)/PlayerProfileModal(Clone)/BottomPanel/Container/ContractContent/TransferBid/RespondOptions/AcceptBtn");
+            NextDay();
+            Assert.Empty(Host.Errors);
+            Assert.Equal(bid.clubidfrom, Player.GetClubID(listed));
+            Assert.True(PlayerData.GetOnLoan(listed));
+            Assert.Equal(clubID, Transfers.GetLoanPlayerParentClubID(listed));
         }
 
         [Fact]
