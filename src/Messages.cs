@@ -166,10 +166,11 @@ namespace cyberio
                 case 204:
                 case 205:
                 case MessageType.MESSAGE_TRANSFER_PLAYER_ACCEPT:
-                    // Transfers: { the other club, the player, the amount ... }
+                    // Transfers: { the other club, the player, the amount ... }; 201 of a loan (Transfers.acceptLoanBid) has no amount
                     values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
                     values["Player Name"] = Player.GetName(Convert.ToInt32(p[1]));
                     values["Amount"] = Helpers.GetValueText(Convert.ToDouble(p[2]), true);
+                    key += message.Type == 201 && Convert.ToInt32(p[2]) == TRANSFERTYPE.LOAN ? "-loan" : string.Empty;
                     break;
                 case 209:
                 case 231:
@@ -180,7 +181,33 @@ namespace cyberio
                     values["Club Name"] = Club.GetName(Convert.ToInt16(p[1]));
                     break;
                 case MessageType.MESSAGE_TRANSFER_REQUEST_DRAW_TAB:
+                case 212:
+                case MessageType.FirstTeamPlayerGiven:
+                case MSGTYPE.UNPICKEDRESPAWN:
+                    // { the player ... }
                     values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
+                    break;
+                case 233:
+                case 240:
+                case MSGTYPE.WITHDRAWPROPOSEWAGECONTRACT:
+                    // Loan bids and contract offers: { the other club, the player ... }
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[1]));
+                    break;
+                case 243:
+                    // A bid turned down: { the player, the club that turned it down, the bidding club }
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[1]));
+                    values["Bidding Club"] = Club.GetName(Convert.ToInt16(p[2]));
+                    break;
+                case MSGTYPE.RETIREMENTWARNING:
+                case MSGTYPE.CONTRACTEXPIRYWARNING:
+                    // { the club, (the season's end,) the players }
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    break;
+                case MessageType.show_team_of_the_month:
+                    // The month before the message, as Game.TeamOfTheMonth counts it (28 days back).
+                    values["Month"] = message.Date.AddSeconds(-2419200).ToString("MMMM yyyy");
                     break;
                 case MessageType.MESSAGE_TRANSFER_WINDOW_CLOSING:
                 case MessageType.MESSAGE_TRANSFER_WINDOW_OPENING:
