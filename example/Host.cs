@@ -274,6 +274,17 @@ namespace Example
                 for (int i = 1; i <= 5; i++) Child(stars, "Star" + i).AddComponent<Image>();
             });
 
+            // The team of the month and of the season: a pitch of eleven places, the keeper first, then four defenders,
+            // four midfielders and two forwards (ModalController.showTeamOfTheMonth, showTeamOfTheSeason). The month's
+            // prefab is named as the code finds its clone ("TeamoftheMonthModal(Clone)").
+            foreach (string modal in new[] { "TeamOfTheMonthModal", "TeamOfTheSeasonModal" })
+                EngineHost.Prefab("Modals/" + modal, go =>
+                {
+                    go.name = modal.Replace("OfTheMonth", "oftheMonth");
+                    GameObject pitch = EngineHost.Filled(Child(Child(go, "BottomPanel"), "Pitch"));
+                    for (int i = 0; i < 11; i++) Child(pitch, "Position" + i);
+                });
+
             // The mobile prefab's own references: the debug tools screen and the overlays it adds.
             GameObject debugTools = EngineHost.Prefab("PrefabControllerMobile/DebugTools", go => go.SetActive(false));
             GameObject sceneBackground = EngineHost.Prefab("PrefabControllerMobile/SceneBackground", go => go.AddComponent<Image>());
