@@ -177,8 +177,16 @@ namespace Game.Tests
             ContinueUntil(() => G.CurrentDate.Date > signed);
             Assert.Empty(Host.Errors);
             Assert.Contains(agent, Club.GetPlayers(clubID));
-            Assert.Contains(G.ManagedClub[0].messages, m => m.Type == RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.NewSigning
+            int question = G.ManagedClub[0].messages.FindIndex(m => m.Type == RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.NewSigning
                 && m.Text == "The press ask about the signing of " + Player.GetName(agent) + " by " + Club.GetName(clubID) + " on a free transfer.");
+            Assert.True(question >= 0);
+
+            // The manager answers it from the inbox: it leaves, counted among the season's questions answered.
+            Click("OverlayCanvas/TopBar/Home");
+            Click("GameCanvas/overviewScreen/InboxContainer/ScrollView/Content/Message" + question);
+            Click("OverlayCanvas/ModalPanel(Clone)/InboxMessageModal_19/BottomPanel/Message/ActionBtn");
+            Assert.DoesNotContain(G.ManagedClub[0].messages, m => m.Type == RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.NewSigning);
+            Assert.Equal(1, G.ManagedProfile.CareerHistory[clubID].seasonHistory[G.g_season.SeasonID].mediaQuestionsAnswered);
         }
 
         [Fact]
