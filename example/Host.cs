@@ -168,8 +168,7 @@ namespace Example
             EngineHost.Prefab("StartUpfiles/AudioController", go => go.AddComponent<AudioController>());
             EngineHost.Prefab("StartUpfiles/AdsController", go => go.AddComponent<AdsController>());
             EngineHost.Prefab("StartUpFiles/SplashLoadingScreenMobile_19", go => Child(Child(go, "LoadingPanel"), "Text").AddComponent<Text>());
-            // The modal panel holds the modals that the code opens: none is made by a lookup of one that is not open.
-            GameObject modalPanel = EngineHost.Prefab("ModalController/ModalPanel", go => { EngineHost.Filled(go); go.AddComponent<Image>(); go.AddComponent<Button>(); });
+            GameObject modalPanel = EngineHost.Prefab("ModalController/ModalPanel", go => { go.AddComponent<Image>(); go.AddComponent<Button>(); });
             EngineHost.Prefab("StartUpFiles/SaveLoadModal", go => go.AddComponent<SaveLoadScreen>());
             // The name field shows what is typed in its UsernameInput text (ModalController.ShowUsernameChangeModal).
             EngineHost.Prefab("StartUpFiles/ChangeNameModal", go =>

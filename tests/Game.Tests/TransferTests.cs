@@ -174,7 +174,7 @@ namespace Game.Tests
             OfferContract(clubID, agent);
             ContinueUntil(() => Player.GetClubID(agent) == clubID);
             DateTime signed = G.CurrentDate.Date;
-            ContinueUntil(() => G.CurrentDate.Date > signed);
+            ContinueUntil(() => G.CurrentDate.Date > signed && Host.Shown("OverlayCanvas/TopBar/Home"));
             Assert.Empty(Host.Errors);
             Assert.Contains(agent, Club.GetPlayers(clubID));
             int question = G.ManagedClub[0].messages.FindIndex(m => m.Type == RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.NewSigning

@@ -92,8 +92,8 @@ namespace UnityEngine
             {
                 Transform c = t.FindExisting(part);
                 // Missing children are made only under a placeholder (a path may reach one
-                // through real objects).
-                if (c == null && !t.go.placeholder) return null;
+                // through real objects), and never a clone: only Instantiate makes those.
+                if (c == null && (!t.go.placeholder || part.EndsWith("(Clone)"))) return null;
                 if (c == null)
                 {
                     // A list that the code fills (EngineHost.Filled) makes no missing entries.
