@@ -295,7 +295,7 @@ namespace Example
                 for (int i = 1; i <= 5; i++) Child(stars, "Star" + i).AddComponent<Image>();
             });
 
-            // The player search's range modals: their sliders run over the ranges that the code works in (ModalController.cs.cs:
+            // The player search's range modals: their sliders run over the ranges that the code works in (ModalController.cs:
             // the age from 15 to its "35+" top, the value in thousands to its 99999 top, the rating from 1 to 99).
             foreach (string[] range in new[] { new[] { "PlayerAgeModal", "Age", "15", "35" }, new[] { "PlayerValueModal", "Value", "0", "99999" }, new[] { "PlayerRatingModal", "Rating", "1", "99" } })
                 EngineHost.Prefab("Modals/" + range[0], go =>
@@ -307,6 +307,18 @@ namespace Example
                         slider.minValue = int.Parse(range[2]);
                         slider.maxValue = int.Parse(range[3]);
                     }
+                });
+
+            // The team of the month and of the season: a pitch of eleven places, the keeper first, then four defenders,
+            // four midfielders and two forwards (ModalController.showTeamOfTheMonth, showTeamOfTheSeason). The month's
+            // prefab is named as the code finds its clone ("TeamoftheMonthModal(Clone)").
+            foreach (string modal in new[] { "TeamOfTheMonthModal", "TeamOfTheSeasonModal" })
+                EngineHost.Prefab("Modals/" + modal, go =>
+                {
+                    go.name = modal.Replace("OfTheMonth", "oftheMonth");
+                    Child(go, "TopPanel");
+                    GameObject pitch = EngineHost.Filled(Child(Child(go, "BottomPanel"), "Pitch"));
+                    for (int i = 0; i < 11; i++) Child(pitch, "Position" + i);
                 });
 
             // The mobile prefab's own references: the debug tools screen and the overlays it adds.
