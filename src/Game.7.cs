@@ -728,10 +728,12 @@ public class Generator : MonoBehaviour
 				Game.instance.g_PlayerData_NextPlayerID++;
 			}
 			
+			// The name pack does not name him: he is named once, from the players of his country.
+			string[] name = GetPlayerName(g_PlayerData_NextPlayerIDDB, dob, club_countrydataid).Split(',');
 			Game.instance.g_PlayerData[g_PlayerData_NextPlayerIDDB] = new PlayerData(new string[]{
 				string.Empty,
-				string.Empty,
-				string.Empty,
+				name[0],
+				name[1],
 				PlayerData.GetPosition(playerid).ToString(),
 				PlayerData.GetPreferredPosition(playerid).ToString(),
 				club_countrydataid.ToString(),

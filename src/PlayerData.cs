@@ -148,26 +148,12 @@ namespace cyberio
 
         public static string GetForename(int playerID)
         {
-            return GetName(playerID)[0];
+            return Game.instance.g_PlayerData[playerID].Forename;
         }
 
         public static string GetSurname(int playerID)
         {
-            return GetName(playerID)[1];
-        }
-
-        /// <summary>
-        /// The name pack names the players of the data file. A respawned player, whom it does not name, takes a name
-        /// made from those of his country for his id and date of birth (Generator.GetPlayerName: "forename,surname,0").
-        /// </summary>
-        static string[] GetName(int playerID)
-        {
-            PlayerData data = Game.instance.g_PlayerData[playerID];
-            if (string.IsNullOrEmpty(data.Forename) && string.IsNullOrEmpty(data.Surname))
-            {
-                return Generator.GetPlayerName(playerID, data.DateOfBirth, data.CountryDataID).Split(',');
-            }
-            return new string[] { data.Forename, data.Surname };
+            return Game.instance.g_PlayerData[playerID].Surname;
         }
 
         public static short GetCountryDataID(int playerID)

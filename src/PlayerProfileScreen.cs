@@ -441,7 +441,7 @@ namespace cyberio {
 			Button assignBtn = playerActions [PlayerActions.GetCoachReport].GetComponent<Button> ();
 			int maximumCoachReportsInProgress = 3;
 
-			if (activeCoachAssignments >= maximumCoachReportsInProgress - 1) {
+			if (activeCoachAssignments >= maximumCoachReportsInProgress) {
 				assignBtn.onClick.AddListener (() => {
 					Helpers.ShowToast(Translation.TemplateReplace(Translation.GetText("coaching-report-maximum-allowed"), new Dictionary<string, string> {
 						{"n", maximumCoachReportsInProgress.ToString()}

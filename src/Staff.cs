@@ -17,6 +17,11 @@ namespace cyberio {
 		public int Rating;
 
 		public short ClubID;
+		/// <summary>
+		/// The name he is given when made (GenerateStaffForClub), from the players of his country.
+		/// </summary>
+		public string Forename;
+		public string Surname;
 
 		/*
 		 * Processes transfers and pays fees, etc at the end of each day
@@ -401,6 +406,10 @@ namespace cyberio {
 				
 				// sort out the attributes and expertise
 				SetCountryDataID (currentstaffid, staffcountrydataid);
+				// The generator returns "forename,surname"; the ticks passed are set from the staff id.
+				string[] nameparts = Generator.GetPlayerName (currentstaffid, new DateTime ((long)currentstaffid), staffcountrydataid).Split (new char[] { ',' });
+				Game.instance.g_staffdata [currentstaffid].Forename = nameparts [0];
+				Game.instance.g_staffdata [currentstaffid].Surname = nameparts [1];
 				// New staff members start with no club (0); callers assign the club afterwards.
 				SetClubID (currentstaffid, 0);
 				SetRating (currentstaffid, staffrating);
@@ -736,13 +745,10 @@ namespace cyberio {
 		}
 
 		/*
-		 * Gets a random staff name for a given staffid.
+		 * Gets the staff name for a given staffid.
 		 */
 		public static string GetName (int staffid) {
-			int countrydataid = GetCountryDataID (staffid);
-			// The generator returns "forename,surname"; the ticks passed are set from the staff
-			// id, so each id always gets the same name.
-			string[] nameparts = Generator.GetPlayerName (staffid, new DateTime ((long)staffid), countrydataid).Split (new char[] { ',' });
+			string[] nameparts = { GetForename (staffid), GetSurname (staffid) };
 			if (nameparts[0].Length == 0) {
 				Debug.LogError ("Staff::GetName() - Forename was length 0, Surname: '" + nameparts[1] + "' for staffid: " + staffid);
 				return staffid + " - UNKNOWN";
@@ -752,21 +758,17 @@ namespace cyberio {
 		}
 
 		/*
-		 * Gets a random staff name for a given staffid.
+		 * Gets the staff forename for a given staffid.
 		 */
 		public static string GetForename (int staffid) {
-			int countrydataid = GetCountryDataID (staffid);
-			string[] nameparts = Generator.GetPlayerName (staffid, new DateTime ((long)staffid), countrydataid).Split (new char[] { ',' });
-			return nameparts [0];
+			return Game.instance.g_staffdata [staffid].Forename;
 		}
 
 		/*
-		 * Gets a random staff surname for a given staffid.
+		 * Gets the staff surname for a given staffid.
 		 */
 		public static string GetSurname (int staffid) {
-			int countrydataid = GetCountryDataID (staffid);
-			string[] nameparts = Generator.GetPlayerName (staffid, new DateTime ((long)staffid), countrydataid).Split (new char[] { ',' });
-			return nameparts [1];
+			return Game.instance.g_staffdata [staffid].Surname;
 		}
 
 		/*

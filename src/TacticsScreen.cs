@@ -1166,7 +1166,8 @@ namespace cyberio
                 transform.Find("AutoPickButton").GetComponent<Button>().onClick.AddListener(delegate { AutoPickTeam(); });
             }
 
-            if (redraw)
+            // The lineup is taken on the screen's first draw too: a screen made but not yet shown has none.
+            if (redraw || firstDraw)
             {
                 InitTacticsScreen();
             }
