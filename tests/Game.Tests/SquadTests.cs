@@ -128,5 +128,28 @@ namespace Game.Tests
             Assert.Equal(Club.GetPlayers(clubID).Count - 1, ratings.Length);
             Assert.Empty(Host.Errors);
         }
+
+        [Fact]
+        public void AMoraleBoostBeforeTheTacticsScreenIsShownIsSaved()
+        {
+            EditServerState(state => state["Customers"][0]["Credits"] = 100);
+            short clubID = StartCareer();
+            // The tutorial makes the tactics screen without drawing it.
+            EngineHost.Run(() => UI.GetInstance().CheckForAndCreateScreenIfNeeded((int)Constants.Screens.TACTICS_SCREEN));
+            OpenScreen("Club");
+            int playerID = Club.GetPlayers(clubID).First();
+            int morale = cyberio.Game.instance.ManagedClub[0].PlayerStatus[playerID].morale;
+            Click("GameCanvas/squadScreen/SquadContainer/ScrollView/SquadPanel/Player" + playerID);
+            Click("OverlayCanvas/ModalPanel(Clone)/PlayerProfileModal(Clone)/BottomPanel/Container/ProfileContent/PlayerBio/BoostPanel/BoostMorale");
+            Click("OverlayCanvas/ModalPanel(Clone)/ConfirmModal(Clone)/BottomPanel/ConfirmBtn");
+            Assert.Empty(Host.Errors);
+
+            // The boost is in the save that Continue loads.
+            Host.Boot();
+            Click(StartScreen + "ContinuePanel/ContinueGameButton");
+            for (int i = 0; i < 60 && !Host.Shown("GameCanvas/overviewScreen/OverviewContainer2/Position"); i++) Host.Wait(0.5f);
+            Assert.Equal(Math.Min(10, morale + 2), cyberio.Game.instance.ManagedClub[0].PlayerStatus[playerID].morale);
+            Assert.Empty(Host.Errors);
+        }
     }
 }

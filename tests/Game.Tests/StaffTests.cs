@@ -227,6 +227,34 @@ namespace Game.Tests
             Assert.Empty(Host.Errors);
         }
 
+        [Fact]
+        public void RespawnedPlayersAndStaffKeepTheirNamesAcrossAMonthAndASave()
+        {
+            StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            game.ProcessMonthsRetirementsAndRespawns(Association.GetTopDivision(game.ManagedClub[0].AssociationID).SeasonOneStart);
+            int youngster = game.g_PlayerData.Keys.First(p => PlayerData.PlayerExists(p) && PlayerData.GetRespawned(p));
+            string name = Player.GetName(youngster, true), scout = Staff.GetName(0);
+            Assert.Equal(scout, Staff.GetName(0));
+
+            // The first of next month's day jobs: its retirements and respawns.
+            game.CurrentDate = game.CurrentDate.GetFirstOfMonthDate().AddMonths(1).AddHours(1);
+            EngineHost.Run(game.BringSeasonsUpToDate);
+            Assert.Equal(name, Player.GetName(youngster, true));
+            Assert.Equal(scout, Staff.GetName(0));
+
+            // Saved from the save modal, loaded by the start screen's Continue.
+            Click("OverlayCanvas/SideBar/Menu/Settings");
+            Click(Modal + "SettingsModal/BottomPanel/SettingsContents/Save/Button");
+            Click(Modal + "SaveLoadModal(Clone)/BottomPanel/ScrollView/Content/Slot0/Button");
+            Host.Boot();
+            Click(StartScreen + "ContinuePanel/ContinueGameButton");
+            for (int i = 0; i < 60 && !Host.Shown("GameCanvas/overviewScreen/OverviewContainer2/Position"); i++) Host.Wait(0.5f);
+            Assert.Equal(name, Player.GetName(youngster, true));
+            Assert.Equal(scout, Staff.GetName(0));
+            Assert.Empty(Host.Errors);
+        }
+
         const string Modal = "OverlayCanvas/ModalPanel(Clone)/";
 
         [Fact]
