@@ -228,6 +228,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThreeCoachReportsRunAtOnceAndAFourthIsRefused()
+        {
+            short clubID = StartCareer();
+            List<int> players = Club.GetPlayers(clubID).Take(4).ToList();
+            foreach (int playerID in players)
+            {
+                OpenProfile(playerID);
+                Click(Profile + "Container/ActionButtons/CoachReport");
+            }
+            Assert.Equal(players.Take(3), cyberio.Game.instance.g_coachReports.Keys);
+            Assert.Contains("GameCanvas/Toast/Text  \"You can only have 3 coach reports in progress at a time.\"", Host.Show());
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
         public void RespawnedPlayersAndStaffKeepTheirNamesAcrossAMonthAndASave()
         {
             StartCareer();
