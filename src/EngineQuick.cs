@@ -215,8 +215,8 @@ namespace cyberio
 			}
 
 			// A tie that must have a winner goes to penalties when level, as in the engine.
-			fixture.pen[0] = 0;
-			fixture.pen[1] = 0;
+			fixture.pen[0] = -1;
+			fixture.pen[1] = -1;
 			if (fixture.score[0] == fixture.score[1] && PenaltiesOnADraw(fixture))
 			{
 				ShootOut(fixture, random);

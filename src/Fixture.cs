@@ -14,7 +14,7 @@ namespace cyberio
         public int attendance;
         public int manofmatch;
         public byte[] score = new byte[2];
-        public byte[] pen = new byte[2];
+        public short[] pen = { -1, -1 };            // the shoot-out's kicks scored; -1 each: no shoot-out
         public byte[] possession = new byte[2];
         public byte[] shotsongoal = new byte[2];
         public byte[] shotsontarget = new byte[2];

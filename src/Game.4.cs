@@ -885,11 +885,19 @@ namespace cyberio
                 {
                     // need to check if its a second leg fixture
                     var secondleginfo = EngineQuick.IsContinentalSecondLeg(fixture);
-                    if (secondleginfo.isSecondLeg && secondleginfo.penaltiesRequired || secondleginfo.penaltiesRequired)
+                    if (secondleginfo.isSecondLeg && secondleginfo.penaltiesRequired || secondleginfo.penaltiesRequired
+                        || EngineQuick.IsContinentalFinal(fixture) && fixture.score[0] == fixture.score[1])
                     {
                         fixture.pen[0] = matchStats.teams["home"].shootout;
                         fixture.pen[1] = matchStats.teams["away"].shootout;
                     }
+                }
+
+                // a play-off tie that the match decides (LoadFixtureToSE), level
+                else if ((fixture.competitiontype == 7 || fixture.competitiontype == 8) && fixInfo.fixtureInfo.penalties && fixture.score[0] == fixture.score[1])
+                {
+                    fixture.pen[0] = matchStats.teams["home"].shootout;
+                    fixture.pen[1] = matchStats.teams["away"].shootout;
                 }
 
                 // Now handle 2 sides' player data

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace cyberio
 {
@@ -105,11 +106,13 @@ namespace cyberio
 		}
 
 		public cSoccerEngine soccerEngine;
-		public int period;								// 0 first half, 1 second half
+		public int period;								// 0 first half, 1 second half, 2 and 3 the halves of extra time
 		public float periodStart;						// sim time the current period kicked off
 		public bool finished;							// full time has been reached
 		public string kickOffTeam;						// the side that kicked off the match
 		public const float HALF_LENGTH = 45 * 60;		// seconds of play a half
+		public const float ET_HALF_LENGTH = 15 * 60;	// seconds of play a half of extra time
+		const int SHOOTOUT_GOAL = 1;					// the shoot-out's kicks are taken at the goal at +x
 		public List<cPlayerAnimation> playerAnimations = new List<cPlayerAnimation>();
 		// Per side: the tactics in force, and changes made since (not yet carried out).
 		Dictionary<string, List<cTactics>> tactics = new Dictionary<string, List<cTactics>>();
@@ -216,8 +219,9 @@ namespace cyberio
 
 		public double simTimeToMatchTime(float simTime)
 		{
-			// Seconds on the match clock: the period's 45 minutes, then its stoppage time.
-			return period * HALF_LENGTH + Math.Max(0, simTime - periodStart);
+			// Seconds on the match clock: the periods played before (45 minutes each, 15 in extra
+			// time), then the time into this one with its stoppage time.
+			return Math.Min(period, 2) * HALF_LENGTH + Math.Max(0, period - 2) * ET_HALF_LENGTH + Math.Max(0, simTime - periodStart);
 		}
 
 		public bool isSubState(int state)
@@ -448,7 +452,29 @@ namespace cyberio
 		{
 			return state < 100 && state != engineStates.GOAL && state != engineStates.KICK_OFF && state != engineStates.THROW_IN
 				&& state != engineStates.GOAL_KICK && state != engineStates.CORNER && state != engineStates.FREE_KICK && state != engineStates.PENALTY
-				&& state != engineStates.FIRST_HALF_END && state != engineStates.MATCH_END;
+				&& (state < engineStates.MATCH_END || state > engineStates.PENALTIES_END);
+		}
+
+		// the ends of the periods, the breaks between them and the shoot-out, where the clock does not run out
+		bool isBreak(int state)
+		{
+			return state >= engineStates.MATCH_END && state <= engineStates.PENALTIES_END || state >= engineStates.HALF_TIME && state <= engineStates.PRE_PENALTIES
+				|| state >= engineStates.SHOOTOUT_PREPARE && state <= engineStates.SHOOTOUT_CELEBRATE;
+		}
+
+		// The end of the period played: half time, or full time unless a tie still level (over
+		// both legs) goes on to extra time, to its half time, or to the shoot-out.
+		int periodEnd()
+		{
+			if (period == 0)
+				return engineStates.FIRST_HALF_END;
+			if (period == 2)
+				return engineStates.ET_FIRST_HALF_END;
+			if (matchStats.teams["home"].score + fixtureInfo.leg1AwayScore != matchStats.teams["away"].score + fixtureInfo.leg1HomeScore)
+				return engineStates.MATCH_END;
+			if (period == 1 && (fixtureInfo.extraTime || fixtureInfo.penalties))
+				return engineStates.SECOND_HALF_END;
+			return fixtureInfo.penalties ? engineStates.ET_SECOND_HALF_END : engineStates.MATCH_END;
 		}
 
 		// a state where nothing moves on its own for t seconds, then the next state as queued
@@ -527,7 +553,29 @@ namespace cyberio
 					return halfTime();
 				case engineStates.HALF_TIME:
 					return secondHalf();
+				case engineStates.SECOND_HALF_END:
+					return fullTimeLevel();
+				case engineStates.PRE_ET:
+					return extraTimeHalf(kickOffTeam);
+				case engineStates.ET_FIRST_HALF_END:
+					foreach (cTeam team in teams.Values)
+						team.changeEnds();
+					suggestTactics(seController == null ? "home" : seController.homeAway, "extraHalfTime");
+					return next(1f, engineStates.ET_HALF_TIME, null, teamInPlay, playerOnBall);
+				case engineStates.ET_HALF_TIME:
+					return extraTimeHalf(soccerEngine.otherTeam(kickOffTeam));
+				case engineStates.ET_SECOND_HALF_END:
+					return next(1f, engineStates.PRE_PENALTIES, null, teamInPlay, playerOnBall);
+				case engineStates.PRE_PENALTIES:
+					return prepareShootout();
+				case engineStates.SHOOTOUT_PREPARE:
+					return prepareShootoutKick();
+				case engineStates.SHOOTOUT_PENALTY:
+					return shootoutKick();
+				case engineStates.SHOOTOUT_IN_PLAY:
+					return shootoutKickTaken(info);
 				case engineStates.MATCH_END:
+				case engineStates.PENALTIES_END:
 					finished = true;
 					return holdState(1f);
 				case engineStates.SUB_START:
@@ -587,13 +635,13 @@ namespace cyberio
 			// Tactics changes are carried out at a stoppage; the halves end at one, too.
 			if (!isOpenPlay(engineState))
 				applyPendingTactics();
-			if (engineState != engineStates.FIRST_HALF_END && engineState != engineStates.MATCH_END && engineState != engineStates.HALF_TIME
+			if (!isBreak(engineState)
 				&& engineState != engineStates.GOAL && engineState != engineStates.GOAL_CELEBRATION && engineState != engineStates.KICK_OFF_PREPARE
-				&& time - periodStart >= HALF_LENGTH + referee.getStoppageTime(time, period))
+				&& time - periodStart >= (period < 2 ? HALF_LENGTH : ET_HALF_LENGTH) + referee.getStoppageTime(time, period))
 			{
 				nextEngineState = engineState;
 				nextEngineStateInfo = engineStateInfo;
-				engineState = period == 0 ? engineStates.FIRST_HALF_END : engineStates.MATCH_END;
+				engineState = periodEnd();
 				engineStateInfo = new Dictionary<string, object>();
 			}
 			referee.runState();
@@ -962,6 +1010,105 @@ namespace cyberio
 			periodStart = time;
 			setKickOff(soccerEngine.otherTeam(kickOffTeam));
 			return next(1f, engineStates.KICK_OFF_PREPARE, null, teamInPlay, playerOnBall);
+		}
+
+		// Full time in a tie still level: the ends change and the user may change tactics before
+		// extra time; with no extra time the shoot-out follows.
+		cPlayResult fullTimeLevel()
+		{
+			foreach (cTeam team in teams.Values)
+				team.changeEnds();
+			if (!fixtureInfo.extraTime)
+				return next(1f, engineStates.PRE_PENALTIES, null, teamInPlay, playerOnBall);
+			suggestTactics(seController == null ? "home" : seController.homeAway, "extraTime");
+			return next(1f, engineStates.PRE_ET, null, teamInPlay, playerOnBall);
+		}
+
+		// A half of extra time kicks off: the side that kicked off the match the first, the other
+		// the second.
+		cPlayResult extraTimeHalf(string side)
+		{
+			period++;
+			periodStart = time;
+			setKickOff(side);
+			return next(1f, engineStates.KICK_OFF_PREPARE, null, teamInPlay, playerOnBall);
+		}
+
+		// The shoot-out's takers by side, in the order they kick: the penalty taker, the others
+		// on the pitch by their penalties, the keeper last; then round again.
+		Dictionary<string, List<cPlayer>> shootoutTakers = new Dictionary<string, List<cPlayer>>();
+		int[] shootoutKicks = new int[2];				// kicks taken, [0] home and [1] away
+
+		// The players gather on the halfway line, each side's takers in order.
+		cPlayResult prepareShootout()
+		{
+			ball.player = null;
+			ball.move(new v3d(0, 0, 0));
+			float t = 2f;
+			foreach (cTeam team in teams.Values)
+			{
+				cPlayer keeper = team.teamPos[1];
+				List<cPlayer> order = team.teamPos.Values.Where(p => p != keeper)
+					.OrderByDescending(p => p.playerNum == team.inst.penaltytaker + 1).ThenByDescending(p => p.attributes.penalties).ToList();
+				order.Add(keeper);
+				shootoutTakers[team.homeAway] = order;
+				for (int i = 0; i < order.Count; i++)
+				{
+					order[i].removeRun();
+					t = Math.Max(t, order[i].move(new v3d(team.index == 0 ? -1 : 1, (i + 1) * 1.5f * (team.index == 0 ? -1 : 1), 0), 1, order[i].jogSpeed, 0, 0, 1));
+				}
+			}
+			adjustRunSpeeds(t);
+			return next(Math.Min(t, 8f), engineStates.SHOOTOUT_PREPARE, null, "home", shootoutTakers["home"][0].playerNum);
+		}
+
+		// The next kick, home first, at the goal at +x: the taker comes to the spot, the other
+		// side's keeper to his line and the taker's own keeper steps aside.
+		cPlayResult prepareShootoutKick()
+		{
+			string side = shootoutKicks[0] <= shootoutKicks[1] ? "home" : "away";
+			cTeam team = teams[side];
+			List<cPlayer> order = shootoutTakers[side];
+			cPlayer kicker = order[shootoutKicks[team.index] % order.Count];
+			cPlayer keeper = team.getOtherTeam().teamPos[1];
+			cPlayer ownKeeper = team.teamPos[1];
+			v3d spot = soccerEngine.places.penaltySpot[SHOOTOUT_GOAL > 0 ? 1 : 0];
+			ball.player = null;
+			ball.move(spot);
+			kicker.removeRun();
+			float t = kicker.move(spot, 1, kicker.jogSpeed, 0, 0, 1);
+			keeper.removeRun();
+			t = Math.Max(t, keeper.move(new v3d(cSoccerEngine.pitchHalfLength * SHOOTOUT_GOAL, 0, 0), 1, keeper.jogSpeed, 0, 0, 1));
+			if (ownKeeper != kicker)
+			{
+				ownKeeper.removeRun();
+				ownKeeper.move(new v3d((cSoccerEngine.pitchHalfLength - 16) * SHOOTOUT_GOAL, cSoccerEngine.pitchHalfWidth / 2, 0), 1, ownKeeper.jogSpeed, 0, 0, 1);
+			}
+			return next(Math.Min(8f, Math.Max(2f, t)), engineStates.SHOOTOUT_PENALTY, null, side, kicker.playerNum);
+		}
+
+		// The kick: in when the ball goes dead in the goal (as classifyDeadBall counts a goal).
+		cPlayResult shootoutKick()
+		{
+			cPlayResult res = onBall().shoot(new Dictionary<string, object> { { "specialType", (int)cSoccerEngine.specialShotTypes.PEN }, { "shootout", true }, { "goalDirection", SHOOTOUT_GOAL } });
+			Dictionary<string, object> info = res.engineStateInfo ?? new Dictionary<string, object>();
+			int[] boundary = info.ContainsKey("type") && info["type"] as string == "deadBall" ? (int[])info["boundaryInfo"] : null;
+			bool scored = boundary != null && boundary[0] == 2;
+			return next(res.t, engineStates.SHOOTOUT_IN_PLAY, new Dictionary<string, object> { { "scored", scored } }, teamInPlay, playerOnBall);
+		}
+
+		// The kick is counted; the shoot-out is over once one side cannot be caught in the five
+		// kicks each, or after a round of sudden death that one side won.
+		cPlayResult shootoutKickTaken(Dictionary<string, object> info)
+		{
+			cTeam team = teams[teamInPlay];
+			shootoutKicks[team.index]++;
+			if ((bool)info["scored"])
+				matchStats.teams[teamInPlay].shootout++;
+			int home = matchStats.teams["home"].shootout, away = matchStats.teams["away"].shootout;
+			bool decided = shootoutKicks[0] >= 5 && shootoutKicks[1] >= 5 ? shootoutKicks[0] == shootoutKicks[1] && home != away
+				: home > away + 5 - shootoutKicks[1] || away > home + 5 - shootoutKicks[0];
+			return next(2f, decided ? engineStates.PENALTIES_END : engineStates.SHOOTOUT_PREPARE, null, teamInPlay, playerOnBall);
 		}
 
 		// A tactics change queued by setTeamTactics is carried out: the instructions and the

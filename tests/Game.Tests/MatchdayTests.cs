@@ -140,7 +140,7 @@ namespace Game.Tests
                 }
                 else
                 {
-                    Assert.Equal(0, tie.pen[0] + tie.pen[1]);
+                    Assert.Equal(-2, tie.pen[0] + tie.pen[1]);
                 }
             }
             Assert.True(shootOuts > 0);
