@@ -75,7 +75,34 @@ namespace Game.Tests
             Assert.Equal(own.score[0] + own.score[1], own.goal.Count);
             Assert.Contains(stats.teams[side].sub, s => s.playerOff == 11 && s.playerOn == 12);
             Assert.NotEmpty(own.sub);
-            Assert.True(match.time - match.periodStart >= cMatch.HALF_LENGTH && match.period == 1);
+            Assert.True(match.simTimeToMatchTime(match.time) >= 2 * cMatch.HALF_LENGTH);
+            // The Shield final: the report's shoot-out line only where the tie was level after extra time.
+            Assert.Equal(own.score[0] == own.score[1], Host.Shown("GameCanvas/matchReportScreen/TopPanel/ScorePanel/pen"));
+        }
+
+        // A cup tie level at full time: the career's first match, the Shield final, played in a new engine from a seed
+        // whose match is 1-1 after 90 minutes and after extra time (the debug tools' next match, debugMatchEnd; the
+        // career's seed fixes the sides), goes to extra time and the shoot-out, which the away side wins 4-5 and so
+        // takes the Shield; the report shows the shoot-out.
+        [Fact]
+        public void ALevelCupTieGoesToExtraTimeAndPenalties()
+        {
+            short clubID = StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            game.Seed = 1;
+            game.Random.SetSeed(1);
+            Fixture final = game.GetNextFixture(clubID).fixture;
+            Cup shield = game.g_season.Cups.Single(c => c.Turn[0].Fixture.Contains(final));
+            SeController se = KickOff();
+            se.seed = 336;
+            se.debugMatchEnd();
+            SpeedThrough(se);
+
+            Assert.Equal(3, se.sm.match.period);
+            Assert.Equal(new byte[] { 1, 1 }, final.score);
+            Assert.Equal(new short[] { 4, 5 }, final.pen);
+            Assert.Equal(final.clubid[1], Assert.Single(shield.InCup));
+            Assert.Contains("GameCanvas/matchReportScreen/TopPanel/ScorePanel/pen/penscore  \"(4 - 5)\"\n", Host.Show());
         }
 
         // Injuries from the engine's table: with the match debug options' "Lots" every injury check of a foul is at
