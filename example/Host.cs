@@ -159,7 +159,14 @@ namespace Example
             });
             // The match overlay holds the last-five possession panel that SeController finds by name
             // (SeController.4.cs:230, at OverlayCanvasMatch/MatchOverlay/Last5Possesion in SeController.6.cs:182).
-            EngineHost.Prefab("UI/MatchOverlay", go => Child(go, "Last5Possesion"));
+            // The score panel's labels of the breaks show only while a break's tactics are open (SeController.ChangeView).
+            EngineHost.Prefab("UI/MatchOverlay", go =>
+            {
+                Child(go, "Last5Possesion");
+                GameObject scorePanel = Child(Child(go, "MatchDayTopPanel"), "ScorePanel");
+                foreach (string label in new[] { "HalfTimeString", "ExtraTimeString", "ExtraHalfTimeString" })
+                    Child(scorePanel, label).SetActive(false);
+            });
             // The match controls' speed slider steps through the match speeds (SeController.SetupMatchControls).
             EngineHost.Prefab("UI/MatchControls", go => Child(Child(Child(Child(go, "Panel"), "Contents"), "GameSpeed"), "Slider").AddComponent<Slider>().maxValue = 3);
             // The match day's tutorial panel (SeController.cs: "UI/Tutorial"), the match scene's kind.
