@@ -880,7 +880,7 @@ namespace cyberio
                     fixture.pen[1] = matchStats.teams["away"].shootout;
                 }
 
-                // only PK score & winner if 2nd leg PKs required & continental comp
+                // only PK score & winner if 2nd leg PKs required, or the final level, & continental comp
                 else if (fixture.competitiontype == 4)
                 {
                     // need to check if its a second leg fixture
