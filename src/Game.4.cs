@@ -880,16 +880,24 @@ namespace cyberio
                     fixture.pen[1] = matchStats.teams["away"].shootout;
                 }
 
-                // only PK score & winner if 2nd leg PKs required & continental comp
+                // only PK score & winner if 2nd leg PKs required, or the final level, & continental comp
                 else if (fixture.competitiontype == 4)
                 {
                     // need to check if its a second leg fixture
                     var secondleginfo = EngineQuick.IsContinentalSecondLeg(fixture);
-                    if (secondleginfo.isSecondLeg && secondleginfo.penaltiesRequired || secondleginfo.penaltiesRequired)
+                    if (secondleginfo.isSecondLeg && secondleginfo.penaltiesRequired || secondleginfo.penaltiesRequired
+                        || EngineQuick.IsContinentalFinal(fixture) && fixture.score[0] == fixture.score[1])
                     {
                         fixture.pen[0] = matchStats.teams["home"].shootout;
                         fixture.pen[1] = matchStats.teams["away"].shootout;
                     }
+                }
+
+                // a play-off tie that the match decides (LoadFixtureToSE), level
+                else if ((fixture.competitiontype == 7 || fixture.competitiontype == 8) && fixInfo.fixtureInfo.penalties && fixture.score[0] == fixture.score[1])
+                {
+                    fixture.pen[0] = matchStats.teams["home"].shootout;
+                    fixture.pen[1] = matchStats.teams["away"].shootout;
                 }
 
                 // Now handle 2 sides' player data
