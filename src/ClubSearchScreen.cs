@@ -720,7 +720,7 @@ public class ClubSearchScreen : MonoBehaviour
                  playerResult.transform.Find("POSImage").GetComponent<Image>().color = c;
                  playerResult.transform.Find("PlayerPos").GetComponent<Text>().color = c;
                  playerResult.transform.Find("PlayerPos").GetComponent<Text>().text = Helpers.GetPlayerPositionString(Player.GetPosition(playerID, true));
-                 playerResult.transform.Find("PlayerClub").GetComponent<Text>().text = Club.GetName(Player.GetClubID(playerID));
+                 playerResult.transform.Find("PlayerClub").GetComponent<Text>().text = Player.GetClubID(playerID) != Club.NOCLUB ? Club.GetName(Player.GetClubID(playerID)) : Translation.GetText("free-agent");
                  playerResult.transform.Find("PlayerName").GetComponent<Text>().text = Player.GetName(playerID);
                  playerResult.transform.Find("PlayerAge").GetComponent<Text>().text = Player.GetAge(playerID).ToString();
                  // The flag comes from the player's country code. It is a sprite, so the
@@ -770,7 +770,7 @@ public class ClubSearchScreen : MonoBehaviour
                 }
                 else if(ColumnName == "ClubName")
                 {
-                    resultsToOrder.Add(playerID, Club.GetName(Player.GetClubID(playerID)));
+                    resultsToOrder.Add(playerID, Player.GetClubID(playerID) != Club.NOCLUB ? Club.GetName(Player.GetClubID(playerID)) : Translation.GetText("free-agent"));
                 }
             j++;
             }
