@@ -99,6 +99,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FreeAgentSearchListsFreeAgents()
+        {
+            StartCareer();
+            if (Host.Shown(Modal + "LimitedTimeShopOffer(Clone)")) Click(Modal + "LimitedTimeShopOffer(Clone)/TopPanel/CloseBtn");
+            Click("OverlayCanvas/SideBar/Menu/Panel/Search");
+            Click(Search + "Container/Panel/PanelLeft/TransferStatusSearch/Button");
+            Click(Modal + "TransferStatusModal(Clone)/BottomPanel/ScrollView/Content/FreeAgent");
+            // One filter alone only shows a toast: the nationality of a free agent is the second.
+            int nat = cyberio.Game.instance.g_PlayerData.First(p => PlayerData.PlayerExists(p.Key) && p.Value.Status != 1 && Player.GetClubID(p.Key) == Club.NOCLUB && Player.GetAge(p.Key) < 37).Value.CountryDataID;
+            Click(Search + "Container/Panel/PanelLeft/NationalitySearch/Button");
+            Click(Modal + "CustomDropdownVerticalModal(Clone)/BottomPanel/ScrollView/Content/" + nat);
+            Click(Search + "SearchBtn");
+            Host.Wait(1f);
+            Assert.Empty(Host.Errors);
+
+            // Free agents have no club (Club.NOCLUB): each row names them so, and the club column sorts them.
+            List<string> shown = ShownNames();
+            Assert.NotEmpty(shown);
+            Assert.All(shown, name => Assert.Contains(cyberio.Game.instance.g_PlayerData.Keys, p => Player.GetName(p) == name && Player.GetClubID(p) == Club.NOCLUB && PlayerData.GetCountryDataID(p) == nat));
+            Assert.All(Host.Show().Split('\n').Where(l => l.Contains("/PlayerClub  ") && l.StartsWith(Search + "SearchResults/ResultsContainer/")), l => Assert.EndsWith("\"Free Agent\"", l));
+            Click(Search + "SearchResults/Header/PlayerClub");
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
         public void TransferListTabListsTheListedPlayers()
         {
             StartCareer();
