@@ -117,7 +117,10 @@ namespace cyberio
 
 		public static void scale(cRun run, float factor)
 		{
-			// Stretches the run in time: the same path taken factor times as long.
+			// Stretches the run in time: the same path taken factor times as long. A factor divided by a move's
+			// 0 (the player had already moved) is not a stretch, and the run is left as is.
+			if (float.IsNaN(factor) || float.IsInfinity(factor))
+				return;
 			foreach (cRunSection sec in run.sections)
 			{
 				sec.t *= factor;
