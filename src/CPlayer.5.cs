@@ -684,8 +684,9 @@ namespace cyberio
 			float distPerSec = ballControlSize / match.ball.movement.mass;
 			// This is the ball's rolling distance over run.stop with decay rate k, (1 - e^(-k·T))
 			// / k. kickSpeed is the speed that covers distRunToStop in that time. For example, k =
-			// 0.2 and T = 1 give about 0.906, so a 2-unit gap needs a speed of about 2.21.
-			float dRate = 2f * (1f - (float)System.Math.Pow((double)(float)System.Math.Exp(1d), -distPerSec * run.stop)) / (2f * distPerSec);
+			// 0.2 and T = 1 give about 0.906, so a 2-unit gap needs a speed of about 2.21. T has stopTime's floor
+			// of 0.01 (below): a dribble on the spot has a run of 0, and 0 / 0 kicked the ball to NaN.
+			float dRate = 2f * (1f - (float)System.Math.Pow((double)(float)System.Math.Exp(1d), -distPerSec * System.Math.Max(run.stop, 0.01f))) / (2f * distPerSec);
 			v3d diffP = v3d.sub(newPos, ballCurrPos, true);
 			diffP.vz = 0f;
 			float distRunToStop = v3d.length(diffP);
