@@ -94,7 +94,7 @@ namespace Game.Tests
             Fixture final = game.GetNextFixture(clubID).fixture;
             Cup shield = game.g_season.Cups.Single(c => c.Turn[0].Fixture.Contains(final));
             SeController se = KickOff();
-            se.seed = 336;
+            se.seed = 519;
             se.debugMatchEnd();
             SpeedThrough(se);
 
