@@ -89,7 +89,7 @@ namespace cyberio
         }
 
         // The manager's record of this season at the club, as his profile keeps it.
-        static SeasonHistory GetSeasonHistory(short clubID)
+        public static SeasonHistory GetSeasonHistory(short clubID)
         {
             ManagerProfile profile = Game.instance.ManagedProfile;
             CareerEntry career;

@@ -626,9 +626,8 @@ namespace cyberio
                 }
                 // The manager's record of the season at the club (ManagerProfile's reputation): a draw
                 // scores the opponent's rating, a win twice it, a loss nothing.
-                CareerEntry career;
-                SeasonHistory history;
-                if (fixture.competitiontype != Constants.CONST_LTYPE_FRIENDLY && instance.ManagedProfile.CareerHistory.TryGetValue(managedClubId, out career) && career.seasonHistory.TryGetValue(instance.g_season.SeasonID, out history))
+                SeasonHistory history = RandomEvent.GetSeasonHistory(managedClubId);
+                if (fixture.competitiontype != Constants.CONST_LTYPE_FRIENDLY && history != null)
                 {
                     int won = Math.Sign(fixture.score[friendlyIndex] - fixture.score[otherIndex]);
                     history.gamesPlayed++;
