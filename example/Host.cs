@@ -81,7 +81,7 @@ namespace Example
             Camera camera = Child(anchor, "GameCamera").AddComponent<Camera>();
             camera.gameObject.AddComponent<AudioListener>();
             camera.tag = "MainCamera";
-            GameObject canvas = new GameObject("OverlayCanvasMatch");
+            GameObject canvas = new GameObject("OverlayCanvasMatch", typeof(RectTransform));
             canvas.AddComponent<Canvas>();
             canvas.AddComponent<CanvasScaler>();
             GameObject spinner = Child(canvas, "LoadSpinner");
@@ -314,6 +314,18 @@ namespace Example
                         slider.minValue = int.Parse(range[2]);
                         slider.maxValue = int.Parse(range[3]);
                     }
+                });
+
+            // The tactics screens (the squad's and the match's): the team instructions' sliders hold the style less one
+            // (Tactics.cs: width, mentality, tackling and back line 1..5, tempo 1..3).
+            foreach (string screen in new[] { "Screens/tacticsScreen", "Screens/TacticsScreenMobile" })
+                EngineHost.Prefab(screen, go =>
+                {
+                    GameObject team = Child(Child(Child(go, "RightPanel"), "Instructions"), "TeamInstructions");
+                    GameObject general = Child(team, "GeneralInstructions"), defence = Child(team, "DefenceInstructions");
+                    foreach (GameObject slider in new[] { Child(general, "Width"), Child(general, "Mentality"), Child(defence, "Tackling"), Child(defence, "BackLine") })
+                        Child(slider, "Slider").AddComponent<Slider>().maxValue = 4;
+                    Child(Child(general, "Tempo"), "Slider").AddComponent<Slider>().maxValue = 2;
                 });
 
             // The team of the month and of the season: a pitch of eleven places, the keeper first, then four defenders,

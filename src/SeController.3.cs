@@ -580,6 +580,7 @@ namespace cyberio
                 playerSentOff = false;
                 sm.match.clearSuggestedTacticsChange();
                 tacticsScreen.confirmChanges = true;
+                tacticsScreen.ConfirmChanges();
             }
 
             // Both confirm and cancel finish by returning to the previous view, resuming play and

@@ -709,7 +709,7 @@ namespace cyberio
 			// Otherwise Find returns null and the access throws.
 			cardContainerUsed = team == "home" ? cardContainerHome.transform.Find(state + playerIx).gameObject : cardContainerAway.transform.Find(state + playerIx).gameObject;
 			TimeSpan t = TimeSpan.FromSeconds(sm.match.simTimeToMatchTime(time));
-			string ms = (t.Hours * 60 + t.Minutes).ToString();
+			string ms = (t.Hours * 60 + (t.Minutes + 1)).ToString();
 			// A second event for the same player is appended to the existing row rather than
 			// adding a new one.
 			cardContainerUsed.transform.Find("Player").GetComponent<Text>().text += ", " + ms;

@@ -1166,8 +1166,9 @@ namespace cyberio
                 transform.Find("AutoPickButton").GetComponent<Button>().onClick.AddListener(delegate { AutoPickTeam(); });
             }
 
-            // The lineup is taken on the screen's first draw too: a screen made but not yet shown has none.
-            if (redraw || firstDraw)
+            // The squad's lineup is taken on the screen's first draw too: a screen made but not yet shown has none. The
+            // match's is taken when the match makes the screen, and a Cancel's redraw keeps the confirmed one.
+            if (redraw || firstDraw && !isMatch)
             {
                 InitTacticsScreen();
             }

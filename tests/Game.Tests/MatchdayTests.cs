@@ -23,7 +23,7 @@ namespace Game.Tests
         // The Continue on show: the top bar's, or that of a screen that hides the bar (a draw, the match report).
         static readonly string[] ContinueBtns = { "OverlayCanvas/TopBar/ContinueBtn", "GameCanvas/cupDrawScreen/ContinueBtn", "GameCanvas/matchPreviewScreen/ContinueBtn", "GameCanvas/matchReportScreen/TopPanel/ContinueBtn" };
 
-        static void Continue()
+        internal static void Continue()
         {
             string button = ContinueBtns.FirstOrDefault(Host.Shown);
             Assert.True(button != null, Host.Show());

@@ -1,7 +1,10 @@
-// The tactics screen through the host's mouse: a substitute dragged onto a starter, a shirt tapped for its card.
+// The tactics screen through the host's mouse: a substitute dragged onto a starter, a shirt tapped for its card, the
+// team's instructions, and the match's substitutions.
 using System.Linq;
 using cyberio;
 using Example;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -34,6 +37,69 @@ namespace Game.Tests
             Click(Modal + "PlayerProfileModalCard(Clone)/BottomPanel/Roles/Role" + role);
             Assert.Empty(Host.Errors);
             Assert.Equal(role, tactics.inst.playerRoles[1]);
+        }
+
+        [Fact]
+        public void DrawingTheTacticsScreenKeepsTheTeamsInstructions()
+        {
+            StartCareer();
+            Click("OverlayCanvas/SideBar/Menu/Panel/Tactics");
+            cInstructions inst = cyberio.Game.instance.ManagedClub[0].currentTactics.inst;
+            Assert.Equal(new[] { 3, 3, 3, 3, 2 }, new[] { inst.width, inst.mentality, inst.tacklingstyle, inst.backline, inst.tempoid }.Select(v => (int)v));
+            // Each slider reaches both ends of its style.
+            Slider width = EngineHost.Find(Tactics + "RightPanel/Instructions/TeamInstructions/GeneralInstructions/Width/Slider").GetComponent<Slider>();
+            width.value = width.maxValue;
+            Assert.Equal(5, inst.width);
+            width.value = width.minValue;
+            Assert.Equal(1, inst.width);
+        }
+
+        [Fact]
+        public void AFourthSubstituteIsRefusedAfterACancel()
+        {
+            StartCareer();
+            for (int i = 0; i < 20 && SeController.instance == null; i++) MatchdayTests.Continue();
+            for (int i = 0; i < 10 && SeController.instance.sm == null; i++) Host.Wait(0.5f);
+            SeController se = SeController.instance;
+            const string Top = "OverlayCanvasMatch/MatchOverlay/MatchDayTopPanel/", Screen = "OverlayCanvasMatch/TacticsScreen/";
+            int[] lineUp = cyberio.Game.instance.ManagedClub[0].currentTactics.lineUp;
+            int[] starters = lineUp.Skip(1).Take(4).ToArray(), bench = lineUp.Skip(11).Take(7).Where(p => (Player.GetPosition(p) & 1) == 0).Take(4).ToArray();
+            System.Func<int, int, string> sub = (on, off) =>
+            {
+                Host.Drag(Screen + "RightPanel/SquadContainer/SubBench/Player" + on + "/PlayerShirt", Screen + "TacticPitch/Formation/Player" + off + "/PlayerShirt");
+                Host.Wait(1f);
+                return EngineHost.Find("OverlayCanvasMatch/Toast/Text").GetComponent<Text>().text;
+            };
+            // Confirm, then the match plays on until the engine has made the subs (at its next stoppage).
+            System.Action<int> confirm = subs =>
+            {
+                Click(Top + "TacticsControls/ConfirmBtn");
+                for (int i = 0; i < 60 && se.sm.matchStats.teams[se.homeAway].sub.Count < subs; i++) Host.Wait(1f);
+            };
+
+            Click(Top + "MatchControls/Play");
+            // One sub confirmed, then two together.
+            Click(Top + "MatchControls/Tactics");
+            sub(bench[0], starters[0]);
+            confirm(1);
+            Click(Top + "MatchControls/Tactics");
+            sub(bench[1], starters[1]);
+            sub(bench[2], starters[2]);
+            confirm(3);
+            // The player taken off can't come back; after a Cancel the three stay on and a fourth is refused.
+            Click(Top + "MatchControls/Tactics");
+            Assert.Equal("A player who has been substituted cannot come back on.", sub(starters[0], bench[0]));
+            Host.Drag(Screen + "TacticPitch/Formation/Player" + lineUp[5] + "/PlayerShirt", Screen + "TacticPitch/Formation/Player" + lineUp[6] + "/PlayerShirt");
+            Host.Wait(1f);
+            Click(Top + "TacticsControls/CancelBtn");
+            Click(Top + "MatchControls/Tactics");
+            Assert.Equal("You have used all your substitutes.", sub(bench[3], starters[3]));
+            Assert.All(bench.Take(3).Append(starters[3]), p => Assert.True(Host.Shown(Screen + "TacticPitch/Formation/Player" + p), Host.Show()));
+            confirm(3);
+
+            // The engine made the three.
+            Assert.Empty(Host.Errors);
+            Assert.Equal(bench.Take(3).OrderBy(p => p), se.sm.matchStats.teams[se.homeAway].sub.Select(s => se.sm.match.teams[se.homeAway].teamInfo.players[s.playerOn].id).OrderBy(p => p));
         }
     }
 }
