@@ -629,6 +629,7 @@ namespace cyberio
             if (Game.instance.tutorial.getEnableTutorial())
             {
                 Game.instance.tutorial.InitTutorial();
+                Game.instance.tutorial.DrawCurrentStage();
             }
 
         }

@@ -203,5 +203,30 @@ namespace Game.Tests
             Step(Stage.s2c);
             Assert.Empty(Host.Errors);
         }
+
+        [Fact]
+        public void ACareerSavedAtAnActionStageLoadsShowingItsPanelAndTheActionMovesItOn()
+        {
+            Tutorial.currentStage = Stage.s1a;
+            StartCareer();
+            Step(Stage.s1a, Panel + "Buttons/Button1");
+            // The career saved at s2f, the stage that waits for a formation to be chosen.
+            Tutorial.currentStage = Stage.s2f;
+            Click("OverlayCanvas/SideBar/Menu/Settings");
+            Click(Modal + "SettingsModal/BottomPanel/SettingsContents/Save/Button");
+            Click(Modal + "SaveLoadModal(Clone)/BottomPanel/ScrollView/Content/Slot0/Button");
+
+            Tutorial.currentStage = Stage.s1a;
+            Host.Boot();
+            Click(StartScreen + "ContinuePanel/ContinueGameButton");
+            for (int i = 0; i < 60 && !Host.Shown(Panel + "MainBody"); i++) Host.Wait(0.5f);
+            Assert.Contains(Panel + "MainBody  \"Choose a formation", Host.Show());
+            Step(Stage.s2f);
+            Click("OverlayCanvas/SideBar/Menu/Panel/Tactics");
+            Click("GameCanvas/tacticsScreen/TacticsSideTabs/FormationsButton");
+            Click("GameCanvas/tacticsScreen/RightPanel/Formations/FormationContent/ScrollView/FormationPanel/Formation 3");
+            Step(Stage.s2g);
+            Assert.Empty(Host.Errors);
+        }
     }
 }
