@@ -82,7 +82,7 @@ namespace Game.Tests
 
         // A cup tie level at full time: the career's first match, the Shield final, played in a new engine from a seed
         // whose match is 1-1 after 90 minutes and after extra time (the debug tools' next match, debugMatchEnd; the
-        // career's seed fixes the sides), goes to extra time and the shoot-out, which the away side wins 4-5 and so
+        // career's seed fixes the sides), goes to extra time and the shoot-out, which the away side wins 3-4 and so
         // takes the Shield; the report shows the shoot-out.
         [Fact]
         public void ALevelCupTieGoesToExtraTimeAndPenalties()
@@ -94,15 +94,15 @@ namespace Game.Tests
             Fixture final = game.GetNextFixture(clubID).fixture;
             Cup shield = game.g_season.Cups.Single(c => c.Turn[0].Fixture.Contains(final));
             SeController se = KickOff();
-            se.seed = 519;
+            se.seed = 532;
             se.debugMatchEnd();
             SpeedThrough(se);
 
             Assert.Equal(3, se.sm.match.period);
             Assert.Equal(new byte[] { 1, 1 }, final.score);
-            Assert.Equal(new short[] { 4, 5 }, final.pen);
+            Assert.Equal(new short[] { 3, 4 }, final.pen);
             Assert.Equal(final.clubid[1], Assert.Single(shield.InCup));
-            Assert.Contains("GameCanvas/matchReportScreen/TopPanel/ScorePanel/pen/penscore  \"(4 - 5)\"\n", Host.Show());
+            Assert.Contains("GameCanvas/matchReportScreen/TopPanel/ScorePanel/pen/penscore  \"(3 - 4)\"\n", Host.Show());
         }
 
         // Injuries from the engine's table: with the match debug options' "Lots" every injury check of a foul is at
