@@ -132,6 +132,17 @@ namespace cyberio
                 case 220:
                     values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
                     break;
+                case 11:
+                case MessageType.CLUB_SACKED:
+                case MessageType.CLUB_SACKED_CONTENT:
+                    // A job offer turned down, the sacking: { the club ... }
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    break;
+                case 22:
+                    // A credit spend on a player (PlayerProfileScreen): { what was bought, the player ... }
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[1]));
+                    key += "-" + FormatValue(p[0]);
+                    break;
                 case RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.LowBalance:
                     // { the club, its balance }
                     values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
@@ -172,27 +183,67 @@ namespace cyberio
                     values["Amount"] = Helpers.GetValueText(Convert.ToDouble(p[2]), true);
                     key += message.Type == 201 && Convert.ToInt32(p[2]) == TRANSFERTYPE.LOAN ? "-loan" : string.Empty;
                     break;
+                case 202:
+                    // A bid turned down (Transfers.rejectTransferBid): { the club that turned it down, the player, the amount, the reason, the bidding club (, the amount that might do) }
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[1]));
+                    values["Amount"] = Helpers.GetValueText(Convert.ToDouble(p[2]), true);
+                    values["Bidding Club"] = Club.GetName(Convert.ToInt16(p[4]));
+                    if (p.Length > 5 && Convert.ToDouble(p[5]) > 0)
+                    {
+                        values["Asking Amount"] = Helpers.GetValueText(Convert.ToDouble(p[5]), true);
+                        key += "-asking";
+                    }
+                    break;
+                case 211:
+                    // A contract offer turned down (Transfers.rejectContractOffer): { the player, the offering club, the reason, the wages wanted, the club he chose }
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[1]));
+                    values["Wages"] = Helpers.GetValueText(Convert.ToDouble(p[3]), true);
+                    values["Other Club"] = Club.GetName(Convert.ToInt16(p[4]));
+                    key += "-" + FormatValue(p[2]);
+                    break;
+                case 214:
+                    // The player turns down the move of an accepted bid: { the player, the bidding club, his club, the reason }
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
+                    values["Bidding Club"] = Club.GetName(Convert.ToInt16(p[1]));
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[2]));
+                    break;
+                case 228:
+                case 229:
+                case 230:
+                    // A signing of the managed club: { the club, the player, the selling club }
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[1]));
+                    values["Selling Club"] = Club.GetName(Convert.ToInt16(p[2]));
+                    break;
+                case 198:
                 case 209:
                 case 231:
                 case 232:
                 case MSGTYPE.RELEASEPLAYERFROMCLUB:
+                case MSGTYPE.RECALLFROMLOAN:
                     // Transfers: { the player, the club ... }; 231's loan ends at {2}
                     values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
                     values["Club Name"] = Club.GetName(Convert.ToInt16(p[1]));
                     break;
                 case MessageType.MESSAGE_TRANSFER_REQUEST_DRAW_TAB:
+                case 208:
                 case 212:
+                case 241:
                 case MessageType.FirstTeamPlayerGiven:
                 case MSGTYPE.UNPICKEDRESPAWN:
-                    // { the player ... }
+                    // { the player ... }; 241's move is on {1}
                     values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
                     break;
+                case 223:
                 case 233:
                 case 240:
                 case MSGTYPE.WITHDRAWPROPOSEWAGECONTRACT:
-                    // Loan bids and contract offers: { the other club, the player ... }
+                    // Loan bids, contract offers and bids for the managed club's players: { the other club, the player ... }; 223 with reason 14 was turned down by the managed club
                     values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
                     values["Player Name"] = Player.GetName(Convert.ToInt32(p[1]));
+                    key += message.Type == 223 && Convert.ToInt32(p[2]) == 14 ? "-14" : string.Empty;
                     break;
                 case 243:
                     // A bid turned down: { the player, the club that turned it down, the bidding club }
@@ -200,14 +251,33 @@ namespace cyberio
                     values["Club Name"] = Club.GetName(Convert.ToInt16(p[1]));
                     values["Bidding Club"] = Club.GetName(Convert.ToInt16(p[2]));
                     break;
+                case 235:
+                case 242:
+                    // A bid between other clubs, and a star's move: { the player, his club, the bidding club, the amount }
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[1]));
+                    values["Bidding Club"] = Club.GetName(Convert.ToInt16(p[2]));
+                    values["Amount"] = Helpers.GetValueText(Convert.ToDouble(p[3]), true);
+                    break;
                 case MSGTYPE.RETIREMENTWARNING:
                 case MSGTYPE.CONTRACTEXPIRYWARNING:
                     // { the club, (the season's end,) the players }
                     values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
                     break;
                 case MessageType.show_team_of_the_month:
+                case MessageType.show_player_of_the_month:
                     // The month before the message, as Game.TeamOfTheMonth counts it (28 days back).
                     values["Month"] = message.Date.AddSeconds(-2419200).ToString("MMMM yyyy");
+                    if (message.Type == MessageType.show_player_of_the_month)
+                    {
+                        // Game.BestPlayerOfTheMonth: { the best player of each league }
+                        List<string> players = new List<string>();
+                        foreach (BestPlayer best in ((BestPlayerDictionary)p[0]).List.Values)
+                        {
+                            players.Add(best.leagueName + ": " + Player.GetName(best.playerID) + " (" + Club.GetName(best.clubID) + ")");
+                        }
+                        values["Players"] = string.Join("\n", players);
+                    }
                     break;
                 case MessageType.MESSAGE_TRANSFER_WINDOW_CLOSING:
                 case MessageType.MESSAGE_TRANSFER_WINDOW_OPENING:

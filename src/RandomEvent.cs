@@ -74,15 +74,16 @@ namespace cyberio
 
         /// <summary>
         /// A media question of the inbox answered by the manager (its Respond button): it leaves the
-        /// inbox, and the season's count of questions answered goes up, which against those received
-        /// makes the manager's media confidence (ManagerProfile.CalculateMediaConfidence).
+        /// inbox, and the season's count of questions answered goes up against one received in it (a
+        /// question sent before the season's record was made was not counted), which against those
+        /// received makes the manager's media confidence (ManagerProfile.CalculateMediaConfidence).
         /// </summary>
         public static void AnswerMediaQuestion(Message message)
         {
             ManagedClub managedClub = Game.GetCurrentUserClub(Game.instance.g_currUser);
             managedClub.messages.Remove(message);
             SeasonHistory history = GetSeasonHistory(managedClub.ClubID);
-            if (history != null)
+            if (history != null && history.mediaQuestionsAnswered < history.mediaQuestionsReceived)
             {
                 history.mediaQuestionsAnswered++;
             }

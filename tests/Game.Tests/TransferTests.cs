@@ -88,6 +88,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LowBidIsTurnedDownInWords()
+        {
+            short clubID = StartCareer();
+            int target = RivalPlayer(clubID);
+            short seller = Player.GetClubID(target);
+            int fee = Player.GetValue(target, true, G.CurrentDate) / 4;
+
+            // A quarter of his value: the selling club turns it down, and the inbox row says so with the names and the fee.
+            Assert.True(Transfers.placeTransferBid(clubID, target, fee));
+            NextDay();
+            Message turnedDown = G.ManagedClub[0].messages.Single(m => m.Type == 202);
+            Assert.StartsWith(Club.GetName(seller) + " turned down the bid of " + Helpers.GetValueText(fee, true) + " from " + Club.GetName(clubID) + " for " + Player.GetName(target) + ".", turnedDown.Text);
+            Assert.DoesNotContain(G.ManagedClub[0].messages, m => m.Text.StartsWith("msg-"));
+        }
+
+        [Fact]
         public void BidAboveTheBudgetIsRefusedAtTheContract()
         {
             short clubID = StartCareer();
