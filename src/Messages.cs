@@ -189,7 +189,7 @@ namespace cyberio
                     values["Player Name"] = Player.GetName(Convert.ToInt32(p[1]));
                     values["Amount"] = Helpers.GetValueText(Convert.ToDouble(p[2]), true);
                     values["Bidding Club"] = Club.GetName(Convert.ToInt16(p[4]));
-                    if (p.Length > 5 && Convert.ToDouble(p[5]) > 0)
+                    if (p.Length > 5)
                     {
                         values["Asking Amount"] = Helpers.GetValueText(Convert.ToDouble(p[5]), true);
                         key += "-asking";

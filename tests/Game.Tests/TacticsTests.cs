@@ -1,5 +1,6 @@
 // The tactics screen through the host's mouse: a substitute dragged onto a starter, a shirt tapped for its card, the
 // team's instructions, and the match's substitutions.
+using System;
 using System.Linq;
 using cyberio;
 using Example;
@@ -64,14 +65,14 @@ namespace Game.Tests
             const string Top = "OverlayCanvasMatch/MatchOverlay/MatchDayTopPanel/", Screen = "OverlayCanvasMatch/TacticsScreen/";
             int[] lineUp = cyberio.Game.instance.ManagedClub[0].currentTactics.lineUp;
             int[] starters = lineUp.Skip(1).Take(4).ToArray(), bench = lineUp.Skip(11).Take(7).Where(p => (Player.GetPosition(p) & 1) == 0).Take(4).ToArray();
-            System.Func<int, int, string> sub = (on, off) =>
+            Func<int, int, string> sub = (on, off) =>
             {
                 Host.Drag(Screen + "RightPanel/SquadContainer/SubBench/Player" + on + "/PlayerShirt", Screen + "TacticPitch/Formation/Player" + off + "/PlayerShirt");
                 Host.Wait(1f);
                 return EngineHost.Find("OverlayCanvasMatch/Toast/Text").GetComponent<Text>().text;
             };
             // Confirm, then the match plays on until the engine has made the subs (at its next stoppage).
-            System.Action<int> confirm = subs =>
+            Action<int> confirm = subs =>
             {
                 Click(Top + "TacticsControls/ConfirmBtn");
                 for (int i = 0; i < 60 && se.sm.matchStats.teams[se.homeAway].sub.Count < subs; i++) Host.Wait(1f);
