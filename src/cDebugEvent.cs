@@ -2,7 +2,7 @@ namespace cyberio
 {
 	/// <summary>
 	/// A tactics change handed to the engine during a match (cMatch's debug history): the side's
-	/// tactics queued by setTeamTactics, or with no instructions the side's queued change cleared.
+	/// tactics queued by setTeamTactics, or with no instructions the screen left with no change.
 	/// </summary>
 	public class cDebugEvent
 	{

@@ -302,7 +302,10 @@ namespace cyberio
 
 		public void clearPendingTactics(string homeAway)
 		{
-			tactics[homeAway].RemoveAll(t => t.pending);
+			// The tactics screen is left with no change of this opening (Continue or Cancel). Its
+			// edits are made on a copy and queued only when confirmed, so nothing of this opening is
+			// queued: the changes confirmed at earlier openings stay, to be carried out at the next
+			// stoppage. The call is kept in the debug history.
 			debugHistory.Add(new cDebugEvent { time = time, side = homeAway });
 		}
 

@@ -79,10 +79,13 @@ namespace Game.Tests
             };
 
             Click(Top + "MatchControls/Play");
-            // One sub confirmed, then two together.
+            // One sub confirmed, the screen at once opened again and left with Continue: the engine still makes it.
             Click(Top + "MatchControls/Tactics");
             sub(bench[0], starters[0]);
+            Assert.Null(Host.Click(Top + "TacticsControls/ConfirmBtn"));
+            Assert.Null(Host.Click(Top + "MatchControls/Tactics"));
             confirm(1);
+            // Then two together.
             Click(Top + "MatchControls/Tactics");
             sub(bench[1], starters[1]);
             sub(bench[2], starters[2]);
