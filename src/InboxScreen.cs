@@ -48,11 +48,12 @@ namespace cyberio
             content.Find("Text").GetComponent<Text>().text = message.Text;
 
             // A bid for one of the club's players (message 203, Transfers.placeTransferBid) or a loan bid for one
-            // (233, Transfers.placeLoanBid) carries the label of its answer, and an accepted bid of the club (247,
-            // Transfers.acceptTransferBid) that of the contract talks: the button opens the player's profile at the
+            // (233, Transfers.placeLoanBid) carries the label of its answer, and an accepted bid or loan bid of the club
+            // (247, Transfers.acceptTransferBid; 208, Transfers.acceptLoanBid: posted with the action
+            // "MENU_player_drawtab") that of the contract talks: the button opens the player's profile at the
             // contract tab, where either goes on. A media question (RandomEvent.SendMediaQuestion) is answered here.
             Transform action = content.Find("ActionBtn");
-            bool drawTab = message.Type == MessageType.MESSAGE_TRANSFER_REQUEST_DRAW_TAB;
+            bool drawTab = message.Params.Length > 2 && "MENU_player_drawtab".Equals(message.Params[2]);
             bool mediaQuestion = message.Type >= RandomEvent.MEDIA_QUESTION_MESSAGE && message.Type <= RandomEvent.MEDIA_QUESTION_MESSAGE + (int)RandomEvent.QuestionType.NewSigning;
             string label = message.Type == 203 && message.Params.Length > 4 ? message.Params[4] as string : message.Type == 233 ? message.Params[2] as string
                 : drawTab ? message.Params[1] as string : mediaQuestion ? Translation.GetText("string-msg-respond-to-message") : null;

@@ -209,6 +209,21 @@ namespace cyberio
                     values["Bidding Club"] = Club.GetName(Convert.ToInt16(p[1]));
                     values["Club Name"] = Club.GetName(Convert.ToInt16(p[2]));
                     break;
+                case 222:
+                    // A bid of twice the player's value or more accepted (Transfers.rejectTransferBid): { the bidding club, the selling club, the amount, the player }
+                    values["Bidding Club"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[1]));
+                    values["Amount"] = Helpers.GetValueText(Convert.ToDouble(p[2]), true);
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[3]));
+                    break;
+                case 226:
+                case 227:
+                    // A transfer agreed for a later date, into or out of the managed club (Transfers.createPendingTransfer): { the club, the player, the other club, the date }
+                    values["Club Name"] = Club.GetName(Convert.ToInt16(p[0]));
+                    values["Player Name"] = Player.GetName(Convert.ToInt32(p[1]));
+                    values["Other Club"] = Club.GetName(Convert.ToInt16(p[2]));
+                    values["Date"] = FormatValue(p[3]);
+                    break;
                 case 228:
                 case 229:
                 case 230:
@@ -218,12 +233,14 @@ namespace cyberio
                     values["Selling Club"] = Club.GetName(Convert.ToInt16(p[2]));
                     break;
                 case 198:
+                case 199:
                 case 209:
                 case 231:
                 case 232:
                 case MSGTYPE.RELEASEPLAYERFROMCLUB:
                 case MSGTYPE.RECALLFROMLOAN:
-                    // Transfers: { the player, the club ... }; 231's loan ends at {2}
+                case MSGTYPE.CANCELCLAUSE:
+                    // Transfers: { the player, the club ... }; 231's loan ends at {2}, 199's new contract at {2}
                     values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
                     values["Club Name"] = Club.GetName(Convert.ToInt16(p[1]));
                     break;
@@ -246,7 +263,8 @@ namespace cyberio
                     key += message.Type == 223 && Convert.ToInt32(p[2]) == 14 ? "-14" : string.Empty;
                     break;
                 case 243:
-                    // A bid turned down: { the player, the club that turned it down, the bidding club }
+                case MSGTYPE.CONTRACTOFFERWITHDRAWN:
+                    // A bid turned down: { the player, the club that turned it down, the bidding club }; a contract offer withdrawn while pending (255): { the player, his club, the bidding club }
                     values["Player Name"] = Player.GetName(Convert.ToInt32(p[0]));
                     values["Club Name"] = Club.GetName(Convert.ToInt16(p[1]));
                     values["Bidding Club"] = Club.GetName(Convert.ToInt16(p[2]));

@@ -144,6 +144,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LoanTermsOpenTheContractTabAndAWithdrawnOfferReadsInWords()
+        {
+            short clubID = StartCareer();
+            int target = RivalPlayer(clubID);
+            short seller = Player.GetClubID(target);
+            int loaned = Club.GetPlayers(seller).First(p => p != target);
+            const string Profile = "OverlayCanvas/ModalPanel(Clone)/PlayerProfileModal(Clone)/";
+
+            // Twice his value: the selling club accepts on a later day, and his contract is to be agreed.
+            Assert.True(Transfers.placeTransferBid(clubID, target, Player.GetValue(target, true, G.CurrentDate) * 2));
+            TransferBid bid = Transfers.GetTransferBid(clubID, target);
+            for (int day = 0; day < 30 && bid.processed == BIDSTATUS.NONE; day++) NextDay();
+            Assert.Equal(BIDSTATUS.PENDING, bid.processed);
+
+            // The selling club accepts a loan bid (Transfers.acceptLoanBid): the terms message's button opens his contract tab.
+            Assert.True(Transfers.placeLoanBid(clubID, loaned, 0, 6));
+            Transfers.acceptLoanBid(Transfers.GetLoanBid(clubID, loaned));
+            EngineHost.Run(() => ModalController.Instance().CloseAllModals());
+            Click("OverlayCanvas/TopBar/Home");
+            Click("GameCanvas/overviewScreen/InboxContainer/ScrollView/Content/Message" + G.ManagedClub[0].messages.FindIndex(m => m.Type == 208));
+            Click("OverlayCanvas/ModalPanel(Clone)/InboxMessageModal_19/BottomPanel/Message/ActionBtn");
+            Assert.Equal(Player.GetName(loaned), EngineHost.Find(Profile + "TopPanel/Player Name").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.True(Host.Shown(Profile + "BottomPanel/Container/ContractContent/ContractInfo/Wages"));
+
+            // The contract offer to the other is withdrawn from his profile: its message names the clubs and the player, and no row reads "msg-".
+            EngineHost.Run(() => ModalController.Instance().CloseAllModals());
+            EngineHost.Run(() => ModalController.Instance().ShowPlayerProfileModal(target));
+            Host.Wait(1f);
+            Click(Profile + "BottomPanel/Container/ActionButtons/WithdrawBid");
+            Assert.Equal(Club.GetName(clubID) + " have withdrawn their contract offer to " + Player.GetName(target) + " of " + Club.GetName(seller) + ".", G.ManagedClub[0].messages.Last().Text);
+            Assert.DoesNotContain(G.ManagedClub[0].messages, m => m.Text.StartsWith("msg-"));
+        }
+
+        [Fact]
         public void ListedPlayerDrawsABidAndLeavesWhenItIsAccepted()
         {
             short clubID = StartCareer();
