@@ -229,6 +229,10 @@ namespace cyberio
             }
             DateTime expiry = Player.ConvertContractYearsToDate(contractYears, Game.instance.CurrentDate, Game.instance.g_ClubData[managedClub.ClubID].LeagueID);
             Transfers.confirmContractOffer(playerID, 0, weeklyWages, fee, contractYears, expiry, 0, 0);
+            // A new contract for one of the club's own players is renewed in place: the bid of -5
+            // (Transfers.acceptContractOffer; the profile's WithdrawContract withdraws it).
+            if (ownPlayer)
+                Transfers.instance.transferBids[Transfers.getUnprocessedBidIndex(playerID, managedClub.ClubID)].amount = -5;
             Helpers.ShowToast(Translation.GetText("offer-contract") + ": " + Player.GetName(playerID, false));
             negotiateContract.SetActive(false);
             ModalController.Instance().playerProfileScreen.HideOfferContractBtn();

@@ -698,8 +698,8 @@ namespace cyberio {
 					});
 				}
 			} else if (msgType == WithdrawType.STANDARDBID) {
-				// An amount of -5 marks a new contract offered to one of the club's own players, so it
-				// gets the cancel-clause message instead of the contract messages.
+				// An amount of -5 marks a release-clause bid, so it gets the cancel-clause message
+				// instead of the contract messages.
 				if (bid.amount == -5) {
 					Messages.Add (MSGTYPE.CANCELCLAUSE, new object[] { bid.playerid, clubId });
 				} else if (bid.processed == BIDSTATUS.PENDING) {

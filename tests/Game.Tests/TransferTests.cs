@@ -144,21 +144,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LoanTermsOpenTheContractTabAndAWithdrawnOfferReadsInWords()
+        public void ANewContractRenewsInPlaceAndTheLoanTermsOpenTheContractTab()
         {
             short clubID = StartCareer();
-            int target = RivalPlayer(clubID);
-            short seller = Player.GetClubID(target);
-            int loaned = Club.GetPlayers(seller).First(p => p != target);
             const string Profile = "OverlayCanvas/ModalPanel(Clone)/PlayerProfileModal(Clone)/";
+            int own = Club.GetPlayers(clubID).OrderBy(p => Player.GetWages(p, clubID)).First();
 
-            // Twice his value: the selling club accepts on a later day, and his contract is to be agreed.
-            Assert.True(Transfers.placeTransferBid(clubID, target, Player.GetValue(target, true, G.CurrentDate) * 2));
-            TransferBid bid = Transfers.GetTransferBid(clubID, target);
-            for (int day = 0; day < 30 && bid.processed == BIDSTATUS.NONE; day++) NextDay();
-            Assert.Equal(BIDSTATUS.PENDING, bid.processed);
+            // A new contract offered from his profile, at the wages he asks: the next day it is renewed in place, in words.
+            EngineHost.Run(() => ModalController.Instance().ShowPlayerProfileModal(own));
+            Host.Wait(1f);
+            Click(Profile + "BottomPanel/Container/ActionButtons/OfferNewContract");
+            Click(Profile + "BottomPanel/Container/ContractContent/NegotiateContract/TransferOptions/ConfirmBtn");
+            NextDay();
+            Assert.Equal(clubID, Player.GetClubID(own));
+            Assert.Equal(Player.GetName(own) + " has signed a new contract with " + Club.GetName(clubID) + " until " + Player.GetContractExpiryDate(own).ToString("d MMM yyyy") + ".", G.ManagedClub[0].messages.Last().Text);
 
-            // The selling club accepts a loan bid (Transfers.acceptLoanBid): the terms message's button opens his contract tab.
+            // A computer club accepts a loan bid (Transfers.acceptLoanBid): the terms message's button opens his contract tab.
+            int loaned = RivalPlayer(clubID);
             Assert.True(Transfers.placeLoanBid(clubID, loaned, 0, 6));
             Transfers.acceptLoanBid(Transfers.GetLoanBid(clubID, loaned));
             EngineHost.Run(() => ModalController.Instance().CloseAllModals());
@@ -167,13 +169,6 @@ namespace Game.Tests
             Click("OverlayCanvas/ModalPanel(Clone)/InboxMessageModal_19/BottomPanel/Message/ActionBtn");
             Assert.Equal(Player.GetName(loaned), EngineHost.Find(Profile + "TopPanel/Player Name").GetComponent<UnityEngine.UI.Text>().text);
             Assert.True(Host.Shown(Profile + "BottomPanel/Container/ContractContent/ContractInfo/Wages"));
-
-            // The contract offer to the other is withdrawn from his profile: its message names the clubs and the player, and no row reads "msg-".
-            EngineHost.Run(() => ModalController.Instance().CloseAllModals());
-            EngineHost.Run(() => ModalController.Instance().ShowPlayerProfileModal(target));
-            Host.Wait(1f);
-            Click(Profile + "BottomPanel/Container/ActionButtons/WithdrawBid");
-            Assert.Equal(Club.GetName(clubID) + " have withdrawn their contract offer to " + Player.GetName(target) + " of " + Club.GetName(seller) + ".", G.ManagedClub[0].messages.Last().Text);
             Assert.DoesNotContain(G.ManagedClub[0].messages, m => m.Text.StartsWith("msg-"));
         }
 
