@@ -144,6 +144,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ANewContractRenewsInPlaceAndTheLoanTermsOpenTheContractTab()
+        {
+            short clubID = StartCareer();
+            const string Profile = "OverlayCanvas/ModalPanel(Clone)/PlayerProfileModal(Clone)/";
+            int own = Club.GetPlayers(clubID).OrderBy(p => Player.GetWages(p, clubID)).First();
+
+            // A new contract offered from his profile, at the wages he asks: the next day it is renewed in place, in words.
+            EngineHost.Run(() => ModalController.Instance().ShowPlayerProfileModal(own));
+            Host.Wait(1f);
+            Click(Profile + "BottomPanel/Container/ActionButtons/OfferNewContract");
+            Click(Profile + "BottomPanel/Container/ContractContent/NegotiateContract/TransferOptions/ConfirmBtn");
+            NextDay();
+            Assert.Equal(clubID, Player.GetClubID(own));
+            Assert.Equal(Player.GetName(own) + " has signed a new contract with " + Club.GetName(clubID) + " until " + Player.GetContractExpiryDate(own).ToString("d MMM yyyy") + ".", G.ManagedClub[0].messages.Last().Text);
+
+            // A computer club accepts a loan bid (Transfers.acceptLoanBid): the terms message's button opens his contract tab.
+            int loaned = RivalPlayer(clubID);
+            Assert.True(Transfers.placeLoanBid(clubID, loaned, 0, 6));
+            Transfers.acceptLoanBid(Transfers.GetLoanBid(clubID, loaned));
+            EngineHost.Run(() => ModalController.Instance().CloseAllModals());
+            Click("OverlayCanvas/TopBar/Home");
+            Click("GameCanvas/overviewScreen/InboxContainer/ScrollView/Content/Message" + G.ManagedClub[0].messages.FindIndex(m => m.Type == 208));
+            Click("OverlayCanvas/ModalPanel(Clone)/InboxMessageModal_19/BottomPanel/Message/ActionBtn");
+            Assert.Equal(Player.GetName(loaned), EngineHost.Find(Profile + "TopPanel/Player Name").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.True(Host.Shown(Profile + "BottomPanel/Container/ContractContent/ContractInfo/Wages"));
+            Assert.DoesNotContain(G.ManagedClub[0].messages, m => m.Text.StartsWith("msg-"));
+        }
+
+        [Fact]
         public void ListedPlayerDrawsABidAndLeavesWhenItIsAccepted()
         {
             short clubID = StartCareer();
