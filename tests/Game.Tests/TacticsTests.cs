@@ -71,11 +71,12 @@ namespace Game.Tests
                 Host.Wait(1f);
                 return EngineHost.Find("OverlayCanvasMatch/Toast/Text").GetComponent<Text>().text;
             };
-            // Confirm, then the match plays on until the engine has made the subs (at its next stoppage).
+            // Confirm, then the match plays on until the engine has made the subs (at its next stoppage, which can be
+            // minutes of play away).
             Action<int> confirm = subs =>
             {
                 Click(Top + "TacticsControls/ConfirmBtn");
-                for (int i = 0; i < 60 && se.sm.matchStats.teams[se.homeAway].sub.Count < subs; i++) Host.Wait(1f);
+                for (int i = 0; i < 600 && se.sm.matchStats.teams[se.homeAway].sub.Count < subs; i++) Host.Wait(1f);
             };
 
             Click(Top + "MatchControls/Play");
