@@ -258,6 +258,7 @@ namespace cyberio
                 var kickVel = calcKick(receiveBallPos, passType, 0, null, 0.2f, 0.2f, true);
 
                 var interceptList = kickReciever.interceptPointGenSingle(kickVel, timeGap, 0, false);
+                if (interceptList == null) continue;
 
                 var ballPoints = interceptList.ballPoints;
                 var idxList = interceptList.idxList;
@@ -355,7 +356,7 @@ namespace cyberio
                 var kickVel = calcKickFromAngle(ydiff, playerOnBallPos, receivePos, 9.81f);
 
                 var interceptList = kickReceiver1.interceptPointGenSingle(kickVel, 1 / 30f);
-                if (interceptList.hit)
+                if (interceptList != null && interceptList.hit)
                 {
                     var ballPoints = interceptList.ballPoints;
                     var idxList = interceptList.idxList;
@@ -815,9 +816,9 @@ namespace cyberio
             // An opponent already within 1.5 rules it out, and at least one must stand within 4.5
             // of the point toward goal.
             if (pool.Count > 0) return;
-            var ballToGoal = v3d.sub(goalPos, localPos, true);
+            var ballToGoal = v3d.sub(goalPos, getPosition(), true);
             v3d.setLengthXY(ballToGoal, 4.5f, false);
-            v3d.add(ballToGoal, localPos, false);
+            v3d.add(ballToGoal, getPosition(), false);
             pool = opp.GetPlayersInCircle(ballToGoal, 4.5f);
             if (pool.Count == 0) return;
 
