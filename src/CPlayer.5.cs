@@ -440,7 +440,7 @@ namespace cyberio
 
 				if (penalty)
 				{
-					bestIndex = maxIndex - 1;
+					bestIndex = maxIndex > 0 ? idxList[maxIndex - 1] : -1;
 				}
 				else
 				{
@@ -785,7 +785,7 @@ namespace cyberio
 						instructions = tactics.inst;
 						tacklingstyle = instructions.tacklingstyle;
 
-						List<float> ycs = this.team.squad.getYCs(interceptPlayer.playerNum - 1);
+						List<float> ycs = interceptPlayer.team.squad.getYCs(interceptPlayer.playerNum - 1);
 						// If getYCs returns any entries, the interceptor's style drops by two, but
 						// never below 1.
 						if (ycs.Count > 0)
