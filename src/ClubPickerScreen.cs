@@ -372,14 +372,15 @@ namespace cyberio
 
 			UI.screens[(int)Screens.SELECT_A_COUNTRY].transform.Find("ConfirmBtn/Text").GetComponent<Text>().text = Translation.GetText("confirm");
 
-			// AddListener is called on every visit without removing the earlier ones, so repeated
-			// visits stack up duplicate handlers on Back and Confirm.
+			// AddListener is called on every visit; Back keeps the earlier handlers, while
+			// Confirm's are cleared first so only one handler runs.
 			UI.screens[(int)Screens.SELECT_A_COUNTRY].transform.Find("BackBtn").GetComponent<Button>().onClick.AddListener(() =>
 			{
 				UI.screens[(int)Screens.SELECT_A_COUNTRY].SetActive(false);
 				UI.screens[(int)Screens.START_SCREEN].SetActive(true);
 			});
 
+			UI.screens[(int)Screens.SELECT_A_COUNTRY].transform.Find("ConfirmBtn").GetComponent<Button>().onClick.RemoveAllListeners();
 			UI.screens[(int)Screens.SELECT_A_COUNTRY].transform.Find("ConfirmBtn").GetComponent<Button>().onClick.AddListener(() =>
 			{
 				if(countriesSelected.Count != 0) 
@@ -931,8 +932,8 @@ namespace cyberio
 				"SM2019_club_image_cache",
 				"https://logo-cdn.example/images/logos/clubs/"));
 
-			// The rating reads clubIndex, which may still point past the first club, so it can
-			// disagree with the club shown.
+			// The rating reads clubIndex, so it is set to the first club shown.
+			clubIndex = 0;
 			calculateStarRating(clubPickerPanel.transform.Find("StarRatingContainer").gameObject);
 
 			// Remove old listeners
