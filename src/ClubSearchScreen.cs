@@ -649,6 +649,8 @@ public class ClubSearchScreen : MonoBehaviour
         resultsHeader.transform.Find("PlayerName").GetComponent<Button>().onClick.RemoveAllListeners();
         resultsHeader.transform.Find("PlayerClub").GetComponent<Button>().onClick.RemoveAllListeners();
         resultsHeader.transform.Find("PlayerValue").GetComponent<Button>().onClick.RemoveAllListeners();
+        resultsHeader.transform.Find("PlayerAge").GetComponent<Button>().onClick.RemoveAllListeners();
+        resultsHeader.transform.Find("PlayerNation").GetComponent<Button>().onClick.RemoveAllListeners();
         // event listeners for results tables.
          resultsHeader.transform.Find("PlayerPos").GetComponent<Button>().onClick.AddListener(() =>
          {
@@ -761,6 +763,7 @@ public class ClubSearchScreen : MonoBehaviour
         {
             // Only the first thirty result entries are ranked, which matches the thirty-row limit
             // of the drawn table.
+            if (int.TryParse(Player.GetName(kvp.Key), out _)) continue; // no row is drawn for numeric names
             if(j < 30)
             { 
             int playerID = kvp.Key;
@@ -805,6 +808,7 @@ public class ClubSearchScreen : MonoBehaviour
         int j = 0;
         foreach(KeyValuePair<int,PlayerData> kvp in results)
         {
+            if (int.TryParse(Player.GetName(kvp.Key), out _)) continue; // no row is drawn for numeric names
             if(j < 30)
             {
             int playerID = kvp.Key;
