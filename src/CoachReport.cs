@@ -57,9 +57,8 @@ namespace cyberio
 
 		public void SetPotentialRating(int playerID, int prediction)
 		{
-			// Indexes results by player ID, not by list position, and ignores the prediction
-			// argument; g_coachReports must already hold the player.
-			Game.instance.g_coachReports[playerID].potentialRating = results[playerID].prediction;
+			// g_coachReports must already hold the player.
+			Game.instance.g_coachReports[playerID].potentialRating = prediction;
 		}
 
 		/// <summary>
