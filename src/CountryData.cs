@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 namespace cyberio
 {
@@ -58,10 +59,10 @@ namespace cyberio
 				Nationality = fields[3];
 				Continent = int.Parse(fields[4]);
 				Economy = int.Parse(fields[5]);
-				// float.Parse follows the current culture, so coordinates written with a '.'
-				// decimal separator depend on the thread culture where ',' is the decimal mark.
-				Latitude = float.Parse(fields[6]);
-				Longitude = float.Parse(fields[7]);
+				// Coordinates are parsed with the invariant culture, so a '.' decimal separator
+				// is read the same whatever the thread culture.
+				Latitude = float.Parse(fields[6], CultureInfo.InvariantCulture);
+				Longitude = float.Parse(fields[7], CultureInfo.InvariantCulture);
 				HomeColour1 = fields[14];
 				// Popular is decided by the country code alone. A code missing from this list is
 				// never popular, whatever its economy or continent. The list is rebuilt for every
