@@ -17,15 +17,15 @@ namespace cyberio
 		public int numFacebookInvitesReceived;
 
 		/// <summary>
-		/// Awake registers nothing into instance, so this getter returns a fresh component each
-		/// time it is null. Only the static members work without a scene object.
+		/// Awake registers nothing into instance, so this getter adds a component on a new
+		/// GameObject when none is stored, and keeps returning it while it exists.
 		/// </summary>
 		public static FacebookManager Instance
 		{ 
 			get {
 				if (instance == null)
 				{
-					instance = new FacebookManager();
+					instance = new GameObject("FacebookManager").AddComponent<FacebookManager>();
 				}
 
 				return instance;
@@ -300,6 +300,10 @@ namespace cyberio
 				}
 
 			}
+			else
+			{
+				UI.GetInstance().HideGenericLoading();
+			}
 		}
 
 		public static void ClaimFBReward()
@@ -322,8 +326,8 @@ namespace cyberio
 		}
 
 		/// <summary>
-		/// A loading overlay stays up until AwardFacebookLoginRewardCallback hides it. On failure,
-		/// only the success branch hides it.
+		/// A loading overlay stays up until AwardFacebookLoginRewardCallback hides it, on success
+		/// or failure.
 		/// </summary>
 		public static void AwardFacebookLoginReward (string emailAddress, int realEmail)
 		{
@@ -703,14 +707,13 @@ namespace cyberio
 					break;
 
 				case "CUP_QUAL_1":
-					// Index 2 is read as an int for the nationality and then as a short for the
-					// club, so both casts need the same boxed type.
-					clone[1] = CountryData.GetCupName((int)param[1], CountryData.GetNationality((int)param[2]));
+					// Index 2 holds a club id (a short); the nationality is that of its association.
+					clone[1] = CountryData.GetCupName((int)param[1], CountryData.GetNationality(Club.GetAssociationID((short)param[2])));
 					clone[2] = Club.GetName((short)param[2]);
 					break;
 
 				case "CUP_QUAL_2":
-					clone[1] = CountryData.GetCupName((int)param[1], CountryData.GetNationality((int)param[2]));
+					clone[1] = CountryData.GetCupName((int)param[1], CountryData.GetNationality(Club.GetAssociationID((short)param[2])));
 					clone[2] = Club.GetName((short)param[2]);
 					break;
 
