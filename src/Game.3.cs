@@ -418,7 +418,7 @@ namespace cyberio
 
 							// Players are spread over the month by id % 28. On the 5th, for
 							// example, ids 5, 33, 61 and so on are processed.
-							var players = Club.GetPlayers (ManagedClub [0].ClubID).Where (i => i % 28 == instance.CurrentDate.Day).ToList();
+							var players = Club.GetPlayers (ManagedClub [0].ClubID).Where (i => i % 28 == instance.CurrentDate.Day % 28).ToList();
 							Club.ProcessClubMorale (ManagedClub [0].ClubID, players);
 						}
 						break;
