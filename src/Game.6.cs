@@ -49,6 +49,8 @@ namespace cyberio
                 if (schedulefixtureset.Fixtures[i].possession[0] == 0) { // FIXTURE HASN'T BEEN PLAYED YET
                     if (schedulefixtureset.Fixtures[i].competitiontype == (int)CompetitionType.continental && !(bool)includeContinentalComps)
                         continue;
+                    if (Club.GetAssociationID(schedulefixtureset.Fixtures[i].clubid[0]) != associd && Club.GetAssociationID(schedulefixtureset.Fixtures[i].clubid[1]) != associd)
+                        continue;
 
                     return true;
                 }
@@ -583,6 +585,7 @@ namespace cyberio
             firstOfChosenMonth = firstOfChosenMonth.AddDays(-firstOfChosenMonth.Day);
 
             BestPlayerDictionary playerAverages = new BestPlayerDictionary();
+            BestPlayerDictionary youthAverages = new BestPlayerDictionary();
 
             if (!g_playersOfTheMonth.ContainsKey(month)) {
                 g_playersOfTheMonth.Add(month, new BestPlayerDictionary());
@@ -622,6 +625,9 @@ namespace cyberio
                                     b.clubID = cid;
                                     b.averagePoints = avp;
                                     b.leagueName = leagueName;
+                                    if (!youthAverages.ContainsKey(l.Division + l.AssocID))
+                                        youthAverages.Add(l.Division + l.AssocID, new BestPlayer());
+                                    youthAverages[l.Division + l.AssocID] = b;
                                     bestYoungPlayer = avp;
                                 }
                             } else {
@@ -645,6 +651,9 @@ namespace cyberio
                         }
                     }
                 }
+            }
+            if (youthAverages.Count() > 0) {
+                g_youthPlayersOfTheMonth[month] = youthAverages;
             }
             // With no qualifying player, the month keeps the empty entry added above and no
             // message is shown.
