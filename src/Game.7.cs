@@ -186,7 +186,7 @@ public partial class Game	: MonoBehaviour
 				availPlayers.Sort((int x, int y) => Player.GetRatingQuick(x, CurrentDate).CompareTo(Player.GetRatingQuick(y, CurrentDate)));
 				excludePlayers.Sort((int x, int y) => Player.GetRatingQuick(y, CurrentDate).CompareTo(Player.GetRatingQuick(x, CurrentDate)));
 
-				for (int k = 0; k < limit - numFirstTeamPlayers; k++) {
+				for (int k = 0; k < limit - numFirstTeamPlayers && k < availPlayers.Count && k < excludePlayers.Count; k++) {
 					Player.SetReserveTeam(availPlayers[k], false);
 					Player.SetFirstTeam(excludePlayers[k], false);
 				}
@@ -492,13 +492,13 @@ public partial class Game	: MonoBehaviour
 			{ "custId", custId },
 			{ "Value", perAccountValue }
 		};			
-		// The Total string payload still carries perSaveValue under Value, while the object
-		// payload carries perAccountValue.
+		// The Total string payload and the object payload both carry perAccountValue under
+		// Value.
 		eventVariablesStr = new Dictionary<string, string>() 
 		{ 
 			{ "custId", custId },
 			{ "SlotNum", Save.currentSlot.ToString() },
-			{ "Value", perSaveValue.ToString() }
+			{ "Value", perAccountValue.ToString() }
 		};
 		Dictionary<string, string> eventExtraData = new Dictionary<string, string>() { { "TotalValue", perAccountValue.ToString() }, { "SaveFileValue", perSaveValue.ToString() }, {"clubid", GetCurrentUserClubID().ToString()} };
 
