@@ -194,9 +194,8 @@ namespace cyberio
             Image starOn = RowClone.transform.Find("Star3").GetComponent<Image>();
             Image starHalf = RowClone.transform.Find("Star4").GetComponent<Image>();
             Image starOff = RowClone.transform.Find("Star5").GetComponent<Image>();
-            // double.Parse uses the current culture, so a rating such as "3.5" depends on the
-            // device's decimal separator.
-            double rating = double.Parse(dataPackRating) * 2f;
+            // The rating is parsed with the invariant culture, so "3.5" reads the same on any device.
+            double rating = double.Parse(dataPackRating, System.Globalization.CultureInfo.InvariantCulture) * 2f;
             // Worked example: a rating of "3.7" doubles to 7.4, rounds to 7 and halves to 3.5,
             // giving three full stars, one half star and one empty star.
             double numStars = (double)System.Math.Round(rating) / 2;
@@ -554,10 +553,22 @@ namespace cyberio
             cyberio.ManagedClub.Init(this.ManagedClub[g_currUser], managedClubDataId, null, null, true);
             instance.ManagedProfile.ResetConfidenceAndExpectations();
             // CareerHistory must already have an entry for oldClubID, otherwise the indexer
-            // throws. Adding managedClubDataId throws if the manager has managed that club before,
-            // because the key is a duplicate.
+            // throws. A return to a club managed before reopens its entry, keeping its seasons.
             instance.ManagedProfile.CareerHistory[oldClubID].EndDate = instance.CurrentDate;
-            instance.ManagedProfile.CareerHistory.Add(managedClubDataId, new CareerEntry(managedClubDataId, instance.CurrentDate, instance.g_season.SeasonID));
+            CareerEntry returning;
+            if (instance.ManagedProfile.CareerHistory.TryGetValue(managedClubDataId, out returning))
+            {
+                returning.StartDate = instance.CurrentDate;
+                returning.EndDate = DateTime.MinValue;
+                if (!returning.seasonHistory.ContainsKey(instance.g_season.SeasonID))
+                {
+                    returning.seasonHistory.Add(instance.g_season.SeasonID, new SeasonHistory());
+                }
+            }
+            else
+            {
+                instance.ManagedProfile.CareerHistory.Add(managedClubDataId, new CareerEntry(managedClubDataId, instance.CurrentDate, instance.g_season.SeasonID));
+            }
             AddTrophies();
 
             GameObject teamBadge = GameObject.Find("OverlayCanvas/TopBar/ClubLogo");
@@ -630,7 +641,11 @@ namespace cyberio
             if (clubID != 0)
             {
                 // careerList is still null when the manager has no history and no club. In that
-                // case a non-zero clubID makes this line throw.
+                // case a new list is started here.
+                if (careerList == null)
+                {
+                    careerList = new List<CareerEntry>();
+                }
                 int index = careerList.Count;
                 careerList.Add(new CareerEntry());
                 careerList[index].ClubID = clubID;
