@@ -529,7 +529,7 @@ namespace cyberio
 	    	if(_instance != null)
 	    		return _instance;
 	    	
-			_instance = new Help();		  
+			_instance = FindObjectOfType<Help>();
 			return _instance;
 		} 
 	}
