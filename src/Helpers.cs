@@ -2139,7 +2139,7 @@ namespace cyberio
                 }
             }
 
-            ratingChangeDetails = ratingChangeDetails.OrderByDescending(v => v.Value).ToDictionary(kv => kv.Key, kv => kv.Value);
+            ratingChangeDetails = ratingChangeDetails.OrderBy(v => v.Key).ToDictionary(kv => kv.Key, kv => kv.Value);
 
             oldrating = Player.GetRating(playerID);
 
