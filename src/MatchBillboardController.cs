@@ -97,7 +97,7 @@ namespace cyberio
                 int randomChance = chance.Next(0, 100);
 
                 chanceToShowOurAd = Game.instance.percentageOfMatchesToShowOurAds;
-                if (chanceToShowOurAd < randomChance)
+                if (randomChance < chanceToShowOurAd)
                 {
                     currentAdvertType = 1;
                 }
@@ -281,6 +281,11 @@ namespace cyberio
 
         private void ShowAdImage()
         {
+            if (nextAdIndex >= advertViews.Length)
+            {
+                Array.Resize(ref advertViews, nextAdIndex + 1);
+                Array.Resize(ref advertTimes, nextAdIndex + 1);
+            }
             advertViews[nextAdIndex]++;
             StartTransition();
         }
