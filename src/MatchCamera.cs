@@ -28,6 +28,7 @@ namespace cyberio {
 		Vector3 defaultCameraPos;
 
 		Quaternion defaultRotation;
+		bool defaultsRecorded = false;
 
 		Transform gimbalCameraTarget;
 		Vector3 viewportPoint;
@@ -159,10 +160,13 @@ namespace cyberio {
 		}
 
 		private void AssignCamera(){
-			// Defaults are recorded only by the call that finds the camera. A camera set
-			// beforehand keeps zero defaults.
+			// Defaults are recorded once, by the first call, whether the camera is found here
+			// or was set beforehand.
 			if (camera == null) {
 				camera = GetComponentInChildren<Camera> (true);
+			}
+			if (!defaultsRecorded) {
+				defaultsRecorded = true;
 				defaultCameraPos = camera.transform.localPosition;
 				defaultRotation = camera.transform.rotation;
 				defaultFOV = camera.fieldOfView;
