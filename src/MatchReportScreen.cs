@@ -60,6 +60,9 @@ namespace cyberio
 
         private List<int[]> matchEvents;
         private List<GameObject> activePlayers;
+        private List<GameObject> timelineMarkers = new List<GameObject>();
+        private List<UnityAction> tabCloseActions = new List<UnityAction>();
+        private List<EventTrigger> tabTriggers = new List<EventTrigger>();
 
         /// <summary>
         /// These values are the ids ShowMatchReportTab compares against.
@@ -701,6 +704,21 @@ GameObject attendance = MatchStats.transform.Find("MatchFactscontents").gameObje
             GameObject awayTeamEvents = timelineContainer.transform.Find("Timeline/AwayTeamEvents").gameObject;
             GameObject HomeHelperIncident = homeTeamEvents.transform.Find("HelperIncedent").gameObject;
             GameObject AwayHelperIncident = awayTeamEvents.transform.Find("HelperIncedent").gameObject;
+            foreach (GameObject marker in timelineMarkers) {
+                Destroy(marker);
+            }
+            timelineMarkers.Clear();
+            activePlayers.Clear();
+            foreach (UnityAction closeAction in tabCloseActions) {
+                HeaderTabs.transform.Find("HomeTeamTab").GetComponent<Button>().onClick.RemoveListener(closeAction);
+                HeaderTabs.transform.Find("AwayTeamTab").GetComponent<Button>().onClick.RemoveListener(closeAction);
+                HeaderTabs.transform.Find("MatchstatsTab").GetComponent<Button>().onClick.RemoveListener(closeAction);
+            }
+            tabCloseActions.Clear();
+            foreach (EventTrigger trigger in tabTriggers) {
+                Destroy(trigger);
+            }
+            tabTriggers.Clear();
             timelineContainer.transform.Find("Timeline/KO").GetComponent<Text>().text = Game.instance.IsChinaBuild ? Translation.GetText("mrbar-ko") : Translation.GetText("kick-off-abbr");
             timelineContainer.transform.Find("Timeline/HT").GetComponent<Text>().text = Game.instance.IsChinaBuild ? Translation.GetText("mrbar-ht") : Translation.GetText("half-time-abbr");
             timelineContainer.transform.Find("Timeline/FT").GetComponent<Text>().text = Game.instance.IsChinaBuild ? Translation.GetText("mrbar-ft") : Translation.GetText("full-time-abbr");
@@ -794,6 +812,7 @@ bool currentEvent = true;
                // set the time(minute of the event)
                matchEventTemp.transform.Find("IncedentTime").GetComponent<Text>().text = time.ToString();
                matchEventTemp.SetActive(true);
+               timelineMarkers.Add(matchEventTemp);
                
                // set the postion of the incidnet on the timeline bar for x position and x position is relative to the length of the timeline bar
 
@@ -864,15 +883,13 @@ bool currentEvent = true;
                     GameObject matchStatsTab =  HeaderTabs.transform.Find("MatchstatsTab").gameObject;
                     
 
-                    HeaderTabs.transform.Find("HomeTeamTab").GetComponent<Button>().onClick.AddListener(() => {
+                    UnityAction closeDetails = () => {
                         eventDetails.gameObject.SetActive(false);
-                    });
-                    HeaderTabs.transform.Find("AwayTeamTab").GetComponent<Button>().onClick.AddListener(() => {
-                        eventDetails.gameObject.SetActive(false);
-                    });
-                    HeaderTabs.transform.Find("MatchstatsTab").GetComponent<Button>().onClick.AddListener(() => {
-                        eventDetails.gameObject.SetActive(false);
-                    });
+                    };
+                    tabCloseActions.Add(closeDetails);
+                    HeaderTabs.transform.Find("HomeTeamTab").GetComponent<Button>().onClick.AddListener(closeDetails);
+                    HeaderTabs.transform.Find("AwayTeamTab").GetComponent<Button>().onClick.AddListener(closeDetails);
+                    HeaderTabs.transform.Find("MatchstatsTab").GetComponent<Button>().onClick.AddListener(closeDetails);
                     
                     
                     EventTrigger.Entry entryPointerEnter = new EventTrigger.Entry {
@@ -884,9 +901,15 @@ bool currentEvent = true;
 
 
                     
-                    homeTeamTab.AddComponent<EventTrigger>().triggers.Add(entryPointerEnter);
-                    awayTeamTab.AddComponent<EventTrigger>().triggers.Add(entryPointerEnter);
-                    matchStatsTab.AddComponent<EventTrigger>().triggers.Add(entryPointerEnter);
+                    EventTrigger homeTrigger = homeTeamTab.AddComponent<EventTrigger>();
+                    homeTrigger.triggers.Add(entryPointerEnter);
+                    tabTriggers.Add(homeTrigger);
+                    EventTrigger awayTrigger = awayTeamTab.AddComponent<EventTrigger>();
+                    awayTrigger.triggers.Add(entryPointerEnter);
+                    tabTriggers.Add(awayTrigger);
+                    EventTrigger statsTrigger = matchStatsTab.AddComponent<EventTrigger>();
+                    statsTrigger.triggers.Add(entryPointerEnter);
+                    tabTriggers.Add(statsTrigger);
 
 
                
@@ -914,6 +937,13 @@ bool currentEvent = true;
             
 
 
+            }
+            else
+            {
+                // A report drawn before on this screen may have shown ET and moved HT for extra time.
+                timelineContainer.transform.Find("Timeline/ET").gameObject.SetActive(false);
+                Vector3 htPos = timelineContainer.transform.Find("Timeline/HT").localPosition;
+                timelineContainer.transform.Find("Timeline/HT").localPosition = new Vector3(0f, htPos.y, htPos.z);
             }
             
             
