@@ -401,15 +401,18 @@ namespace cyberio {
 				}
 				else
 				{
-					// Equal third keys return -1, never 0, so this comparer is not consistent for
-					// equal entries.
+					// Equal third keys return 0.
 					if (a[2] < b[2])
 					{
 						return 1;
 					}
-					else
+					else if (a[2] > b[2])
 					{
 						return -1;
+					}
+					else
+					{
+						return 0;
 					}
 				}
 			}
@@ -846,8 +849,9 @@ namespace cyberio {
             // added, and the spare wage budget alone does not.
             if (managedClub.WageBudget + managedClub.TransferBudget >= (clubWages + playerWage) * 52 && managedClub.WageBudget - clubWages * 52 < playerWage * 52)
             {
-				Game.instance.ManagedClub[Game.instance.g_currUser].WageBudget += playerWage * 52;
-                Game.instance.ManagedClub[Game.instance.g_currUser].TransferBudget -= playerWage * 52;
+                double wageShortfall = (clubWages + playerWage) * 52 - managedClub.WageBudget;
+				Game.instance.ManagedClub[Game.instance.g_currUser].WageBudget += wageShortfall;
+                Game.instance.ManagedClub[Game.instance.g_currUser].TransferBudget -= wageShortfall;
                 RecalculateBudgets(managedClub);
                 double budgetRemaining = Game.instance.ManagedClub[Game.instance.g_currUser].WageBudget + Game.instance.ManagedClub[Game.instance.g_currUser].TransferBudget - Club.GetWages(Game.instance.ManagedClub[Game.instance.g_currUser].ClubID) * 52;
                 UI.GetInstance().bottomBar.transform.Find("CurrencyBar/ClubCash/TeamMoney").GetComponent<UnityEngine.UI.Text>().text = Helpers.GetValueText(budgetRemaining, true);
