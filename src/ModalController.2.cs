@@ -95,8 +95,7 @@ namespace cyberio
                 GameObject ConfirmModal = Resources.Load<GameObject>("ConfirmModal_Desktop");
                 GameObject confirmModal = DisplayModal(ConfirmModal, title);
 
-                // Only the desktop branch checks for a null modal. The other branch uses the
-                // result directly.
+                // Both branches return early when no modal is displayed.
                 if (confirmModal == null)
                 {
                     return;
@@ -121,6 +120,11 @@ namespace cyberio
                 // prefab.
                 GameObject ConfirmModal = Resources.Load<GameObject>("StartUpFiles/ConfirmModal");
                 GameObject confirmModal = DisplayModal(ConfirmModal, title);
+
+                if (confirmModal == null)
+                {
+                    return;
+                }
 
                 confirmModal.transform.Find("BottomPanel/ModalText").GetComponent<UnityEngine.UI.Text>().text = message;
                 confirmModal.transform.Find("BottomPanel/ConfirmBtn/Text").GetComponent<UnityEngine.UI.Text>().text = confirmBtnText == string.Empty ? Translation.GetText("confirm") : confirmBtnText;
@@ -279,6 +283,11 @@ namespace cyberio
                 ConfirmModal = null;
                 ConfirmModal = UI.GetInstance().LoadScreenFromAssetBundleOrResources(ref ConfirmModal, "NotificationModal", "Modals");
                 confirmModal = DisplayModal(ConfirmModal, title);
+
+                if (confirmModal == null)
+                {
+                    return;
+                }
 
                 confirmModal.transform.Find("BottomPanel/ModalText").GetComponent<UnityEngine.UI.Text>().text = message;
             }
