@@ -146,11 +146,11 @@ namespace cyberio
         public void showTeamOfTheMonth(BestTeamDictionary team, DateTime previousMonthDate)
         {
 
-            // 2419200 seconds is exactly 28 days, so the previous and next dates are found by
-            // stepping 28 days rather than by calendar month. From 31 January this gives 3 January
-            // for the previous step and 28 February for the next.
-            DateTime PreviousToMDate = previousMonthDate.AddSeconds(-2419200);
-            DateTime nextToMDate = previousMonthDate.AddSeconds(2419200);
+            // The previous and next dates are found by stepping one calendar month. From
+            // 31 January this gives 31 December for the previous step and 28 or 29 February for
+            // the next.
+            DateTime PreviousToMDate = previousMonthDate.AddMonths(-1);
+            DateTime nextToMDate = previousMonthDate.AddMonths(1);
             string locale = Helpers.GetLocale();
 
 
@@ -241,7 +241,7 @@ namespace cyberio
                 {
                     int prevMtoM = PreviousToMDate.Month;
                     // The delegate captures PreviousToMDate, so each click moves one further
-                    // 28-day step from the month being shown.
+                    // calendar month back from the month being shown.
                     showTeamOfTheMonth(Game.instance.g_TeamOfTheMonth[prevMtoM], PreviousToMDate);
                 });
             }
