@@ -195,6 +195,8 @@ namespace cyberio
             Debug.Log("88--8-8-8-8-8-8 - FacebookLeaderboardCallback() response.downloadHandler.text: " + response.text);
 
             GameObject friendsLeaderboardModal = GameObject.Find("FriendsLeaderboardModal(Clone)");
+            if (friendsLeaderboardModal == null)
+                return;
             var UserPanel = friendsLeaderboardModal.transform.Find("BottomPanel/LeaderboardContainer/ScrollView/UserPanel").gameObject;
             var playerRow = UserPanel.transform.Find("PlayerRow").gameObject;
             var mRes = SimpleJSON.JSON.Parse(response.text);
@@ -294,13 +296,12 @@ namespace cyberio
             prefab = Resources.Load<GameObject>(fbModalScenePath);
 
             GameObject go = DisplayModal(prefab, Translation.GetText("friends-leaderboard"));
+            if (go == null)
+                return;
             go.name = "FriendsLeaderboardModal(Clone)";
             go.transform.Find("BottomPanel/LoadingPanel/Text").GetComponent<Text>().text = Translation.GetText("loading");
 
             GetFacebookFriends();
-
-            if (go == null)
-                return;
 
             go.transform.Find("BottomPanel/LeaderboardContainer/Invitefriends/Box/Text").GetComponent<Text>().text = Translation.GetText("invite-friends");
             Button invite = go.transform.Find("BottomPanel/LeaderboardContainer/Invitefriends/Box").GetComponent<Button>();
@@ -332,6 +333,7 @@ namespace cyberio
 
             claimBtn.GetComponent<Button>().onClick.AddListener(() =>
             {
+                claimBtn.GetComponent<Button>().interactable = false;
                 string bundleName = "smc_fb_bundle_1";
                 Shop.GivePurchasedProduct(bundleName);
                 string requestID = game.acceptInviteData.requestID;
