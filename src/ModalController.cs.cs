@@ -61,12 +61,13 @@ namespace cyberio
 			Game.instance.Random.SetSeed(Game.instance.Seed);
 			disableModalPanelClosing = true;
 
-			// An early return here leaves the RNG seeded with Game.instance.Seed and
-			// disableModalPanelClosing still true, because the restore only runs at the end of the
-			// method.
+			// An early return here must put back the RNG seed and disableModalPanelClosing
+			// itself, because the main restore only runs at the end of the method.
 			GameObject modal = DisplayModal(modalPrefab, modalTitle);
 			if (modal == null)
 			{
+				disableModalPanelClosing = false;
+				Game.instance.Random.SetSeed(originalSeed);
 				return;
 			}
 
