@@ -169,7 +169,8 @@ namespace cyberio {
         private void SetMillions (InputField input) {
             if (input.text.Length > 0) {
                 // Empty input leaves millionsVal unchanged and only clears the field.
-                millionsVal = int.Parse(input.text);
+                // As with the other fields, only the last three typed characters are used.
+                millionsVal = int.Parse(input.text.Length > 3 ? input.text.Substring(input.text.Length - 3) : input.text);
                 UpdateMillions();
             }
             input.text = string.Empty;
