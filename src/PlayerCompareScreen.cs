@@ -61,6 +61,11 @@ namespace cyberio
 
             SetupStatTitles(attrs1.isKeeper);
 
+            for (int i = 0; i <= 7; i++)
+            {
+                playerCompareScreen.transform.Find("ComparisonContent/Stat" + i).gameObject.SetActive(true);
+            }
+
             if (attrs1.isKeeper || attrs2.isKeeper)
             {
                 playerCompareScreen.transform.Find("ComparisonContent/Stat" + 6).gameObject.SetActive(false);
