@@ -36,6 +36,7 @@ namespace cyberio {
 		Dictionary<int, Material> skinMaterials = new Dictionary<int, Material>();
 		Dictionary<int, MaterialPropertyBlock> hairPropertyBlocks = new Dictionary<int, MaterialPropertyBlock>();
 		Dictionary<int, MaterialPropertyBlock> scalpPropertyBlocks = new Dictionary<int, MaterialPropertyBlock>();
+		Dictionary<int, MaterialPropertyBlock> stubbleScalpPropertyBlocks = new Dictionary<int, MaterialPropertyBlock>();
 		Dictionary<int, Mesh> hairMeshes = new Dictionary<int, Mesh>();
 
 		public GameObject GeneratePlayer(SeFixtureInfo.SePlayerInfo playerInfo, SeController.PitchPlayerType playerType, SeController.PlayerVisuals visual){
@@ -143,7 +144,9 @@ namespace cyberio {
 				playerRoot.Find ("Root/Hips/Spine/Spine1/Neck/Head/Scalp").gameObject.SetActive (false);
 			} else {
 				//Player has hair. Show scalp and apply same colour.
-				if (!scalpPropertyBlocks.ContainsKey(data.hairColour)) {
+				bool stubbleScalp = data.hairStyle == SHAVED_HAIR || data.hairStyle == MOHICAN_HAIR;
+				Dictionary<int, MaterialPropertyBlock> scalpBlocks = stubbleScalp ? stubbleScalpPropertyBlocks : scalpPropertyBlocks;
+				if (!scalpBlocks.ContainsKey(data.hairColour)) {
 					Color hairColour = GetHairColour (data.hairColour);
 			
 					// Shaved and mohican scalps get alpha 0.6, so the scalp reads as stubble
@@ -155,11 +158,11 @@ namespace cyberio {
 					MaterialPropertyBlock block = new MaterialPropertyBlock ();
 					block.SetColor ("_InstancedColor", hairColour);
 			
-					scalpPropertyBlocks.Add (data.hairColour, block);
+					scalpBlocks.Add (data.hairColour, block);
 			
 					playerRoot.Find ("Root/Hips/Spine/Spine1/Neck/Head/Scalp").GetComponent<MeshRenderer> ().SetPropertyBlock (block);
 				} else {
-					playerRoot.Find ("Root/Hips/Spine/Spine1/Neck/Head/Scalp").GetComponent<MeshRenderer> ().SetPropertyBlock (scalpPropertyBlocks [data.hairColour]);
+					playerRoot.Find ("Root/Hips/Spine/Spine1/Neck/Head/Scalp").GetComponent<MeshRenderer> ().SetPropertyBlock (scalpBlocks [data.hairColour]);
 				}
 			}
 
