@@ -1756,6 +1756,10 @@ namespace cyberio {
 
 			SetupStatTitles (p1Attributes.isKeeper);
 
+			for (int i = 2; i <= 7; i++) {
+				comparisonContent.transform.Find ("ComparisonContent/Stat" + i).gameObject.SetActive (true);
+			}
+
 			if (p1Attributes.isKeeper || p2Attributes.isKeeper) {
 				comparisonContent.transform.Find ("ComparisonContent/Stat" + 6).gameObject.SetActive (false);
 				comparisonContent.transform.Find ("ComparisonContent/Stat" + 7).gameObject.SetActive (false);
@@ -1868,7 +1872,6 @@ namespace cyberio {
 						tabContent[PlayerTabs.Profile].transform.Find ("PlayerStatus/Injury/Injury/StartEffect").GetComponent<ParticleSystem> ().Play ();
 						tabContent[PlayerTabs.Profile].transform.Find ("PlayerStatus/Injury/Injury/AfterEffect").GetComponent<ParticleSystem> ().Play ();
 						InitBonusActionsMenu ();
-						UI.GetInstance ().squadScreen.DrawSquad (clubID);
 					} else {
 						ModalController.Instance().CloseModal();
 					}
