@@ -303,6 +303,7 @@ namespace cyberio
 
                 if (saveQueued)
                 {
+                    saveQueued = false;
                     SaveData(queuedSlot, queuedAnimation);
                 }
 
@@ -358,7 +359,12 @@ namespace cyberio
                 }
 
                 // Overwrites the local slot with the downloaded bytes as they are. A failed
-                // download still writes whatever bytes www returned.
+                // download leaves the local slot untouched.
+                if (www.error != null)
+                {
+                    return;
+                }
+
                 ES2.SaveRaw(wwwbytearray, localSaveFileName);
 
                 if (SaveStatus.ContainsKey(localSlotNum))
@@ -453,7 +459,7 @@ namespace cyberio
                 for (int i = 0; i < numSlots; i++)
                 {
                     // For each cloud slot, every local slot is compared against that slot's date.
-                    // With more than one cloud slot, Add hits an existing key and throws.
+                    // With more than one cloud slot, later cloud slots overwrite earlier statuses.
                     // Comparisons ignore which slot numbers match.
                     DateTime serverDate = DateTime.Parse(slotDataList[i]["SaveDate"].Value);
 
@@ -466,11 +472,11 @@ namespace cyberio
                         // save needs no download.
                         if (localSaveDate >= serverDate)
                         {
-                            SaveStatus.Add(slotNumber, SaveCloudStatus.UpToDate);
+                            SaveStatus[slotNumber] = SaveCloudStatus.UpToDate;
                         }
                         else if (localSaveDate < serverDate)
                         {
-                            SaveStatus.Add(slotNumber, SaveCloudStatus.OutOfDate);
+                            SaveStatus[slotNumber] = SaveCloudStatus.OutOfDate;
                         }
                     }
                 }
@@ -510,8 +516,7 @@ namespace cyberio
             Dictionary<int, SaveMetadata> slotToMetaData = GetSaveGameSlotMetadata();
             int numLocalSaveGames = slotToMetaData.Count;
 
-            // On a network error the loading overlay shown by CheckForAutoDownload is never
-            // hidden.
+            // On a network error the loading overlay shown by CheckForAutoDownload is hidden.
             if (!error)
             {
                 JSONNode result = JSON.Parse(response.text);
@@ -529,6 +534,10 @@ namespace cyberio
                 {
                     UI.GetInstance().HideGenericLoading();
                 }
+            }
+            else
+            {
+                UI.GetInstance().HideGenericLoading();
             }
         }
 
