@@ -704,21 +704,20 @@ namespace cyberio
 
         {
 
-          // Only rows after the first are looked at, and the index taken is the currentPosition of
-          // the row above the matched club, not the matched row itself.
-          if (seLiveTable[i].clubID == seLiveScores[index].homeClubID && i != 0)
+          // The index taken is the row of the matched club itself.
+          if (seLiveTable[i].clubID == seLiveScores[index].homeClubID)
 
           {
 
-            homeTeamIndex = seLiveTable[i - 1].currentPosition;
+            homeTeamIndex = i;
 
           }
 
-          if (seLiveTable[i].clubID == seLiveScores[index].awayClubID && i != 0)
+          if (seLiveTable[i].clubID == seLiveScores[index].awayClubID)
 
           {
 
-            awayTeamIndex = seLiveTable[i - 1].currentPosition;
+            awayTeamIndex = i;
 
           }
 
