@@ -423,6 +423,9 @@ namespace cyberio
 
 
 
+			var homeEntry = seLiveTable[IndexClub[0]];
+			var awayEntry = seLiveTable[IndexClub[1]];
+
 			//so now we need to order the list
 			seLiveTable = seLiveTable.OrderByDescending(value => value.currentPoints).ThenByDescending(value => value.currentGoalDifference).ToList();
 
@@ -460,9 +463,9 @@ namespace cyberio
 				listpos++;
 			}
 
-			// These flags are cleared using the indices found before the sort.
-			seLiveTable[IndexClub[0]].redraw = false;
-			seLiveTable[IndexClub[1]].redraw = false;
+			// These flags are cleared on the entries found before the sort.
+			homeEntry.redraw = false;
+			awayEntry.redraw = false;
 		}
 
 		//this function keeps track of the time and updates the UI accordingly
@@ -569,6 +572,9 @@ namespace cyberio
 
 
 
+			var homeEntry = seLiveTable[IndexClub[0]];
+			var awayEntry = seLiveTable[IndexClub[1]];
+
 			//so now we need to order the list
 			seLiveTable = seLiveTable.OrderByDescending(value => value.currentPoints).ThenByDescending(value => value.currentGoalDifference).ThenByDescending(value => value.clubName).ToList();
 
@@ -600,8 +606,8 @@ namespace cyberio
 				listpos++;
 			}
 
-			seLiveTable[IndexClub[0]].redraw = false;
-			seLiveTable[IndexClub[1]].redraw = false;
+			homeEntry.redraw = false;
+			awayEntry.redraw = false;
 		}
 
 		void DrawleaguePositionChange(GameObject currRow, int index, bool firstDraw) 
