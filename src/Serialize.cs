@@ -683,7 +683,7 @@ namespace cyberio
 
             // A ratio above 1 means the club is stronger than the side expected at its target
             // position, which lowers the points target.
-            float positionRatio = Club.GetAverageRatingPrecise(managedClubID) / Club.GetAverageRatingPrecise(currentLeague.ClubID[positionInLeagueExpected]);
+            float positionRatio = Club.GetAverageRatingPrecise(managedClubID) / Club.GetAverageRatingPrecise(currentLeague.ClubID[currentLeague.ClubIX[positionInLeagueExpected]]);
 
             // Target points are 3 per win plus 1 per draw for the club at the expected position,
             // divided by the strength ratio and truncated to an integer. If that club has no
@@ -698,11 +698,11 @@ namespace cyberio
             // of 40 points gives 0.5625 - 0.5 = 0.0625.
             result = (float)Math.Pow(result, 2) - 0.5f;
 
-            int leaguePlayedGames = currentLeague.GamesPld[positionInLeague];
+            int leaguePlayedGames = currentLeague.GamesPld[currentLeague.ClubIX[positionInLeague]];
             int seasonRounds = Game.instance.g_LeagueData[leagueDataID].NumRounds;
 
             // At the end of the season up the result
-            if (currentLeague.GamesPld[positionInLeague] >= (Game.instance.g_LeagueData[leagueDataID].NumTeams - 1) *
+            if (currentLeague.GamesPld[currentLeague.ClubIX[positionInLeague]] >= (Game.instance.g_LeagueData[leagueDataID].NumTeams - 1) *
                   Game.instance.g_LeagueData[leagueDataID].NumRounds / 2)
             {
                 positionInLeague++;
@@ -713,15 +713,15 @@ namespace cyberio
                 {
                     result += (result / 2);
                 }
-                else if (positionInLeague >= positionInLeagueExpected)
+                else if (positionInLeague <= positionInLeagueExpected)
                 {
                     result += (result / 4);
                 }
             }
-            else if(currentLeague.GamesPld[positionInLeague] >= (Game.instance.g_LeagueData[leagueDataID].NumTeams - 1) *
+            else if(currentLeague.GamesPld[currentLeague.ClubIX[positionInLeague]] >= (Game.instance.g_LeagueData[leagueDataID].NumTeams - 1) *
                  Game.instance.g_LeagueData[leagueDataID].NumRounds / 4)
             {
-                if (positionInLeague >= positionInLeagueExpected)
+                if (positionInLeague <= positionInLeagueExpected)
                     result += (result * 0.15f);
             }
 
