@@ -109,9 +109,9 @@ namespace cyberio
             }
 
             generatedStadiumPieces = CalculateEndCaps(generatedStadiumPieces);
-            // With forceRegen, even another club's layout replaces the local cache and clears the
+            // Only the local club's layout replaces the local cache and clears the
             // pending upgrade, seat counts and mowing pattern.
-            if (yourStadium || forceRegen)
+            if (yourStadium)
             {
                 Stadium.yourStadium = generatedStadiumPieces;
                 Game.instance.g_StadiumPieces = Stadium.yourStadium;
