@@ -298,6 +298,7 @@ namespace cyberio {
                 } else {
                     string buttonText = Translation.GetText ("facilities-upgrade");
                     if (pieces [i].pieceLevel == Stadium.MAX_STAND_LEVEL) {
+                        pieceTransform.GetComponent<Button> ().onClick.RemoveAllListeners ();
                         pieceTransform.Find ("UpgradeButton").gameObject.SetActive (false);
                     } else {
                         bool showUpgradeButton = true;
