@@ -113,7 +113,7 @@ namespace cyberio {
 					// State 9 is not reset here; CompleteTransferToClub moves the bid to 10, 11 or
 					// 12, which takes it out of this branch.
 					CompleteTransferToClub (bid.playerid, bid.clubidfrom);
-					if (userclubid == bid.clubidfrom) {
+					if (userclubid == bid.clubidfrom && bid.processed == 12) {
 						// Player left our club, so generate a replacement at our club
 						GenerateStaffForClub (bid.clubidto);
 						// Bid for a replacement for our club
@@ -1030,7 +1030,7 @@ namespace cyberio {
 				Message mess = messages [i];
 				// The index is not moved back after a delete, so the message after a deleted one
 				// is not checked.
-				if ((int)mess.Params [0] == staffid && mess.Type == 297) {
+				if (mess.Type == 297 && (int)mess.Params [0] == staffid) {
 					Messages.DeleteAtIndex (i);
 				}
 			}
