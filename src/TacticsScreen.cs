@@ -292,7 +292,7 @@ namespace cyberio
 
                                     if (tacticsPlayer.usedFor == TacticsUsage.ROLES)
                                     {
-                                        switch (tacticsPlayer.roleVal)
+                                        switch (playerToDrag.usedFor == TacticsUsage.LINEUP ? tacticsPlayer.roleVal : TacticsInstructionRole.NONE)
                                         {
                                             case TacticsInstructionRole.CAPTAIN:
                                                 {
