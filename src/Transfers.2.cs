@@ -592,6 +592,9 @@ namespace cyberio {
 
 				// player is transferred - make the transfer immediately
 				Transfer transfer = transferPlayer (bid.playerid, bid.clubidto, bid.clubidfrom, bid.amount, wagesPerWeek, expiry);
+				if (transfer == null) {
+					return;
+				}
 
 				// agree an offer message
 				Messages.Add (209, new object[]{
