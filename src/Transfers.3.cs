@@ -163,11 +163,12 @@ namespace cyberio {
             Int32 userclubid = Game.instance.ManagedClub[0].ClubID;
             DateTime currDate = Game.instance.CurrentDate;
             Dictionary<Int32, DateTime> processedPlayers = new Dictionary<Int32, DateTime>();
+            DateTime processedUntil = Transfers.GetInstance().g_pendingTransfersProcessedUntil;
             foreach (DateTime transferDate in Transfers.GetInstance().g_pendingTransfers.Keys) {
                 // Dates at or before the processed-until marker were handled on an earlier day,
                 // and future dates are not due yet. Both are skipped, so each date is processed
                 // once.
-                if ((transferDate <= Transfers.GetInstance().g_pendingTransfersProcessedUntil) ||
+                if ((transferDate <= processedUntil) ||
                     (transferDate > currDate)) {
                     continue;
                 }
@@ -320,7 +321,9 @@ namespace cyberio {
 
                     // The marker is advanced after each pending transfer of this date. Later days
                     // then skip this date even if the entries are still in the dictionary.
-                    Transfers.GetInstance().g_pendingTransfersProcessedUntil = transferDate;
+                    if (transferDate > Transfers.GetInstance().g_pendingTransfersProcessedUntil) {
+                        Transfers.GetInstance().g_pendingTransfersProcessedUntil = transferDate;
+                    }
                 }
             }
             // Removal is deferred until after the loop because removePendingTransfer changes
@@ -349,11 +352,11 @@ namespace cyberio {
         private static void removePendingTransfer(Int32 playerId, DateTime date) {
             List<DateTime> dayListForRemove = new List<DateTime>();
             Dictionary<DateTime, PendingTransferList> transfers = GetInstance().g_pendingTransfers;
-            // This stops at the first key after the date, which relies on the dictionary keys
-            // being enumerated in ascending date order.
+            // Keys after the date are skipped, whatever order the dictionary keys are
+            // enumerated in.
             foreach (DateTime key in transfers.Keys) {
                 if (key > date) {
-                    break;
+                    continue;
                 }
                 Int32 removeTransferIndex = -1;
                 if (key <= date) {
@@ -369,13 +372,14 @@ namespace cyberio {
                                 if (i == 1) {
                                     removeTransferIndex = k;
                                 } else {
-                                    transferItem.PlayersIn = transferItem.PlayersIn.Splice(j, 1);
+                                    transferItem.PlayersIn.Splice(j, 1);
+                                    break;
                                 }
                             }
                         }
                     }
                     if (removeTransferIndex != -1) {
-                        dayList = dayList.Splice(removeTransferIndex, 1);
+                        dayList.Splice(removeTransferIndex, 1);
                     }
                     // A day list left empty is collected and removed after the loop, because the
                     // dictionary is still being enumerated here.
@@ -496,7 +500,7 @@ namespace cyberio {
                                     rejectTransferBid(bid, 24);
                                 } else {
 
-                                    bool playerCanBeSoldWithoutReplacement = true;
+                                    bool playerCanBeSoldWithoutReplacement = false;
                                     bool playerImportantToRequestersTeam = false;
                                     int minPos = 0;
                                     // The position bits are reduced to one group mask (1, 126,
