@@ -428,10 +428,10 @@ namespace cyberio {
 			if (getUnprocessedBidIndex (playerId, UNMANAGEDID.INDEX) != UNMANAGEDID.INDEX) {
 				canApproach = false;
 			} else {
-				// Failing the retirement check only sets the return value to false. The approach
-				// code below still runs.
+				// Failing the retirement check returns false at once, so no approach is made.
 				if (Player.GetRetirementAge (playerId) - Player.GetApproxAge (playerId) < OTHER.MIN_RETIREMENT_REMAINING) {
 					canApproach = false;
+					return (canApproach);
 				}
 
 				int managedClubID = Game.instance.ManagedClub [0].ClubID;
