@@ -272,7 +272,6 @@ public partial class Transfers
 				Messages.Add(MessageType.MESSAGE_TRANSFERWINDOW_OPEN_CLOSED, new object[] {true, getCurrentTransferWindowEndDate((short)managedClubCountry), managedClubCountry});
 
 				ManagedClub.RecalculateBudgets(Game.instance.ManagedClub[Game.instance.g_currUser]);
-				Messages.Add(MessageType.MESSAGE_CLUB_WENT_BANKRUPT, new object[] {});
 			}
 		}
 	}
