@@ -38,7 +38,7 @@ namespace cyberio
 
         /// <summary>
         /// loggedIn is set straight after LogIn is started, before LoginComplete or LoginFailure
-        /// has run, so it only means a login was attempted.
+        /// has run, so it only means a login was attempted that has not failed.
         /// </summary>
         public static TwitterSession StartLogin()
         {
@@ -71,6 +71,7 @@ namespace cyberio
         public static void LoginFailure(ApiError error)
         {
             Debug.Log("code=" + error.code + " msg=" + error.message);
+            loggedIn = false;
         }
 
         /// <summary>
