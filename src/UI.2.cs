@@ -342,10 +342,15 @@ namespace cyberio
             IntGameBtn.gameObject.SetActive(false);
             // Listeners are cleared before new ones are added, because this method can run more
             // than once and the buttons would otherwise stack duplicate handlers. The social and
-            // news-feed buttons are not cleared here and get another listener on each call.
+            // news-feed buttons are cleared here as well.
             clubgamebtn.onClick.RemoveAllListeners();
             newGameBtn.onClick.RemoveAllListeners();
             loadGameBtn.onClick.RemoveAllListeners();
+            twitterbutton.onClick.RemoveAllListeners();
+            instagrambutton.onClick.RemoveAllListeners();
+            youtubebutton.onClick.RemoveAllListeners();
+            moregamesbutton.onClick.RemoveAllListeners();
+            newsfeedbutton.onClick.RemoveAllListeners();
 
             // overide the default on click for Club Career new Game
             newGameBtn.onClick.AddListener(() => { UI.GetInstance().StartNewGameRoutinesFromModalController(); });
