@@ -27,17 +27,20 @@ namespace cyberio
        IEnumerator StartConfirmedSavegameLoad(int recentSaveID) {
             string fileVersionType = GetSaveFileVersionType(recentSaveID);
             if (!AssetBundleController.CheckCachedVersionUpToDate("prefabs_19", false)) {
+                Coroutine downloadRoutine = null;
+                bool cancelled = false;
                 ModalController.Instance().CreateOKCancelModal(
                     "", 
                     "New game data needs to be downloaded before this save can be loaded. Continue?",
                 () => {
                     ShowClubPickerLoadingPanel();
-                    StartCoroutine(UI.GetInstance().GetAssetBundle());
+                    downloadRoutine = StartCoroutine(UI.GetInstance().GetAssetBundle());
                     ModalController.Instance().CloseModal();
                     Debug.Log("Download of asset bundles confirmed - user accepts its their responsibility to download over wifi");
                     return;
                 },
                 () => {
+                    cancelled = true;
                     ModalController.Instance().CloseAllModals();
                     Debug.LogError("Download of asset bundles rejected  - Exiting without Asset bundle download");
                     return;
@@ -47,10 +50,11 @@ namespace cyberio
                 true, 
                 false
                 );
-                // Suspends until the accept path's download sets prefabAssetBundle. If the player
-                // cancels it never becomes non-null, so this coroutine never reaches the save
-                // load.
-                yield return new WaitUntil(() => prefabAssetBundle != null);
+                // Suspends until the player chooses, then until the accept path's download ends.
+                // If the player cancels, the coroutine ends without reaching the save load.
+                yield return new WaitUntil(() => cancelled || downloadRoutine != null);
+                if (cancelled) yield break;
+                yield return downloadRoutine;
             }
             // Runs after the bundle check passes or the awaited download arrives, so the save
             // never loads against an out-of-date bundle.
