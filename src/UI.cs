@@ -635,8 +635,8 @@ namespace cyberio
         }
 
         /// <summary>
-        /// Desktop wiring. Only the continue button clears its listeners first; the others only
-        /// add, so calling this more than once adds repeated handlers.
+        /// Desktop wiring. Every button has its listeners removed before adding, so calling this
+        /// more than once does not add repeated handlers.
         /// </summary>
         void DesktopAddOverlayOnclicks()
         {
@@ -656,6 +656,7 @@ namespace cyberio
             GameObject clubpointsBtn = topBar.transform.Find("CurrencyBar/Clubpoints").gameObject;
 
             GameObject menuBackBtn = Menu.transform.Find("BackBtn").gameObject;
+            menuBackBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             menuBackBtn.GetComponent<Button>().onClick.AddListener(()=> {
                 BackButton();
             });
@@ -667,38 +668,47 @@ namespace cyberio
                 Game.instance.StartCoroutine(ContinueButtonClick(continueBtn));
             });
 
+            managerNameBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             managerNameBtn.GetComponent<Button>().onClick.AddListener(() =>{
                 ChangeScreen((int)Constants.Screen.MANAGER, ManagerScreen.ScreenTypes.Profile);
             });
 
           
 
+            progressBarBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             progressBarBtn.GetComponent<Button>().onClick.AddListener(() =>{
                 ChangeScreen((int)Constants.Screen.ACHIEVEMENTS);
             });
+            teamBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             teamBtn.GetComponent<Button>().onClick.AddListener(() =>{
                 ChangeScreen((int)Constants.Screen.MANAGER_OVERVIEW);
             });
+            pageBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             pageBtn.GetComponent<Button>().onClick.AddListener(() =>{
                 ChangeScreen((int)Constants.Screen.MANAGER_OVERVIEW);
             });
+            logoBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             logoBtn.GetComponent<Button>().onClick.AddListener(() =>{
                 ChangeScreen((int)Constants.Screen.MANAGER_OVERVIEW);
             });
+            calendarBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             calendarBtn.GetComponent<Button>().onClick.AddListener(() =>{
                 ChangeScreen((int)Constants.Screen.SCHEDULE);
             });
 
+            smCashBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             smCashBtn.GetComponent<Button>().onClick.AddListener(() =>
             {
                 ChangeScreen(1);
             });
 
+            smCreditBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             smCreditBtn.GetComponent<Button>().onClick.AddListener(() =>
             {
                 ChangeScreen((int)Constants.Screen.SHOP, ShopScreen.ScreenTypes.Credits);
             });
 
+            clubpointsBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             clubpointsBtn.GetComponent<Button>().onClick.AddListener(() =>
             {
                 ChangeScreen((int)Constants.Screen.SHOP, ShopScreen.ScreenTypes.Points);
