@@ -14,6 +14,7 @@ namespace cyberio
             // Ratings line up with arrayOfIDs by index; a missing player keeps rating 0 and sorts
             // to the front.
             int[] Ratings = new int[arrayOfIDs.Length];
+            int[] sortedIDs = (int[])arrayOfIDs.Clone();
             for (int i = 0; i < arrayOfIDs.Length; i++)
             {
                 if (PlayerData.PlayerExists(arrayOfIDs[i]))
@@ -34,27 +35,32 @@ namespace cyberio
 					    tempI = Ratings[i + 1];
 					    Ratings[i + 1] = Ratings[i];
 					    Ratings[i] = tempI;
+					    tempI = sortedIDs[i + 1];
+					    sortedIDs[i + 1] = sortedIDs[i];
+					    sortedIDs[i] = tempI;
 
                         Swapped = true;
 				    }
                     if (Ratings[i] == Ratings[i + 1])
                     {
                         // If both ratings are the same then sort by surname ascending
-                        tempI = String.Compare(PlayerData.GetSurname(Ratings[i]), PlayerData.GetSurname(Ratings[i + 1]));
+                        tempI = String.Compare(PlayerData.GetSurname(sortedIDs[i]), PlayerData.GetSurname(sortedIDs[i + 1]));
                         if (tempI == 1)
                         {
                             tempI = Ratings[i + 1];
                             Ratings[i + 1] = Ratings[i];
                             Ratings[i] = tempI;
+                            tempI = sortedIDs[i + 1];
+                            sortedIDs[i + 1] = sortedIDs[i];
+                            sortedIDs[i] = tempI;
                             Swapped = true;
                         }
                     }
                 }
 		    }
 		    while (Swapped);
-            // Returns the sorted ratings, not the IDs, because the swaps move only Ratings and the
-            // IDs are left in place.
-            return Ratings;
+            // Returns the sorted IDs, which are swapped together with Ratings.
+            return sortedIDs;
         }
 
         public static List<int> SortListDescending(List<int> listOfIDs)
@@ -369,7 +375,7 @@ namespace cyberio
         /// </summary>
         public Dictionary<int, double[]> ACADEMY_PLAYER_QUALITY_CHANCE = new Dictionary<int, double[]>
         {
-            {0, new double [] { 0.00625, 0.00125, 0.0025, 0.005, 0.01, 0.02} },
+            {0, new double [] { 0.000625, 0.00125, 0.0025, 0.005, 0.01, 0.02} },
             {1, new double [] { 0.001875, 0.00375, 0.0075, 0.015, 0.03, 0.06} },
             {2, new double [] { 0.005, 0.01, 0.02, 0.04, 0.08, 0.16} },
             {3, new double [] { 0.0075, 0.015, 0.03, 0.06, 0.12, 0.24} },
@@ -557,10 +563,8 @@ namespace cyberio
             for(int i = 0; i < ACADEMY_PLAYER_QUALITY_CHANCE.Count; i++)
             {
                 probabilities.Add(add + ACADEMY_PLAYER_QUALITY_CHANCE[i][level]);
-                // This adds the running total, not the raw probability, so each threshold grows
-                // faster than the plain cumulative sum. For example, at level 0 the thresholds are
-                // 0.00625, 0.0075, 0.01625, 0.03.
-                add += probabilities[i];
+                // This adds the raw probability, so each threshold is the plain cumulative sum.
+                add += ACADEMY_PLAYER_QUALITY_CHANCE[i][level];
             }
             var rand = Game.instance.Random.GetRand(0.0, 1.0);
             if(rand < probabilities[WORLD_CLASS_ACADEMY_PLAYER])
