@@ -572,7 +572,7 @@ p.vy = -(pos.vy);
 return p;
 }
 }
-public string ToString() {
+public override string ToString() {
 if (this == null) {
 return "null";
 }
