@@ -140,7 +140,7 @@ namespace cyberio
 			float wy = 39f;
 
 			float sectorX = (float)Math.Floor((double)(((x + wx) / wx) * 4));
-			sectorX = sectorX + (((float)Math.Floor((double)(y + wy)) / wy) * 3) * 8;
+			sectorX = sectorX + ((float)Math.Floor((double)(((y + wy) / wy) * 3))) * 8;
 
 			int s = 1 << (int)(sectorX);
 			return s;
@@ -161,7 +161,7 @@ namespace cyberio
 			int b = 0;
 			for (int i = (int)yFrom; i <= yTo; i++)
 			{
-				b += (h * i);
+				b += (h << (8 * i));
 			}
 
 			return b;
