@@ -105,7 +105,7 @@ namespace cyberio {
                 if (e.vy > goal.goalAABBside0[1].y - 0.1f)
                     e.vy = goal.goalAABBside0[1].y - 0.1f;
 
-                while (smallSafe++ < 20 && ((s.vx > 52 && cRun.lineSegVAABB(s, e, goal.goalAABBback)) ||
+                while (smallSafe++ < 20 && ((s.vx * goal.sign > 52 && cRun.lineSegVAABB(s, e, goal.goalAABBback)) ||
                     (s.vy > 0 && cRun.lineSegVAABB(s, e, goal.goalAABBside0)) ||
                     (s.vy < 0 && cRun.lineSegVAABB(s, e, goal.goalAABBside1)))) {
                     if ((goal.sign > 0 && s.vx < 52) || (goal.sign < 0 && s.vx > -52)) {
