@@ -160,7 +160,7 @@ namespace cyberio
                 {
                     // A positive value is passed on as controlTotal, so a harder save means a
                     // stiffer parry.
-                    result = this.keeperDeflectBall(staminaTotal, 0);
+                    result = this.keeperDeflectBall(staminaTotal, goalDir);
                 }
                 // In a shootout the other players are not repositioned.
                 if (!shootout)
@@ -823,7 +823,7 @@ namespace cyberio
             // animAmountToSkip raises animator speed for this frame only and is then cleared.
             if (animAmountToSkip > 0f)
             {
-	            currentVisual.playerAnimator.speed *= (1f + animAmountToSkip) / SeController.UnityDeltaTime;
+	            currentVisual.playerAnimator.speed *= 1f + animAmountToSkip / SeController.UnityDeltaTime;
 	            animAmountToSkip = 0f;
             }
             localRot.y = playerRotation;
