@@ -207,10 +207,10 @@ namespace cyberio
             float gkMargin = 52f;
             cPlayer.cTackleRes res = new cPlayer.cTackleRes{ winner = interceptPlayer, loser = opposingPlayer };
             float[] defAbilities = new float[]{0f, -0.13f, -0.07f, 0f, 0.07f, 0.13f};
-            cTactics tacticsInt = this.soccerEngine.match.getTeamTactics(this.team.homeAway, true);
+            cTactics tacticsInt = this.soccerEngine.match.getTeamTactics(opposingPlayer.team.homeAway, true);
             cInstructions inInt = tacticsInt.inst;
             int tackAbilInt = inInt.tacklingstyle;
-            // The style is read from this player's team tactics, while the yellow cards are read
+            // The style is read from opposingPlayer's team tactics, and the yellow cards are read
             // from opposingPlayer's squad.
             List<float> yellowsInt = opposingPlayer.team.squad.getYCs(opposingPlayer.playerNum - 1);
             if (yellowsInt.Count > 0)
