@@ -556,9 +556,10 @@ public partial class cPlayer {
 		
 		float h=0 ;
 		float v=0 ;
-		// Base aim, shot type and pressure come from getShotAim; this method adds the random
+		// Base aim, shot type, power and pressure come from getShotAim; this method adds the random
 		// error.
 		cPlayer.cShotAimRes cc = getShotAim(goalDirection,vToGoal,distToGoal,shotType);
+		kickPower = cc.speed;
 
 		v3d ballPitchPos = v3d.pitchPos(goalDirection,ballPos,true);
 		var dset = match.time - match.prevStateTime;
@@ -645,7 +646,7 @@ public partial class cPlayer {
 		if (soccerEngine.rand.Toss() == -1)
 			errorH = -errorH ;
 
-		var bcrScore = v3d.sub(cc.aimPos,vToGoal,true) ;
+		var bcrScore = v3d.sub(cc.aimPos,ballPos,true) ;
 		var pitchPos = v3d.rotateXY(bcrScore,errorH,true);
 		v3d.rotateXZ(pitchPos,errorV,false);
 
