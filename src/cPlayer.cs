@@ -250,7 +250,7 @@ namespace cyberio
 				{
 					return i;
 				}
-				float t = j * timeStep;
+				float t = j * timeStep - (this.independent ? this.run.stop : 0);
 				if (p * t >= dist)
 				{
 					float mind = 0, maxd = 0;
@@ -596,6 +596,10 @@ namespace cyberio
                                     for (int k = j + 1; k < pidx; k++)
                                     {
                                         cPlayer player_k = players[k];
+                                        if (player_k.team.homeAway == pruneUp || vRelPos.vz > headerMod[player_k.team.index])
+                                            continue;
+                                        if (player_k.teamPos == 1 && !soccerEngine.inPenaltyArea(vRelPos, -player_k.team.goalDirection) && !(player_k.GetPlayerRole() == Tactics.PlayerRoles.MODERN_KEEPER && player_k.team == player0.team && v3d.dist(vRelPos, new v3d(-XMAX * player_k.team.goalDirection, 0, 0)) < 20))
+                                            continue;
                                         float dk = v3d.dist(vRelPos, player_k.getPosition());
                                         if (player0.team == player_k.team)
                                         {
@@ -1055,7 +1059,7 @@ namespace cyberio
 	                this.startVelocity = new v3d(0, 0, 0);
 	                this.run = new cRun(this.startPosition, this.startVelocity, 0, null);
                 }
-	            if (this.indyType == indyTypes.CURSOR)
+	            else if (this.indyType == indyTypes.CURSOR)
 	            {
 	                this.startVelocity = new v3d(0, 0, 0);
 	                this.run = new cRun(this.startPosition, this.startVelocity, 0, null);
