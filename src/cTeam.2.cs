@@ -83,16 +83,16 @@ namespace cyberio {
                             int tp = pennum[pi];
                             // Team positions with no player assigned are skipped rather than
                             // failing the lookup.
-                            if (teamPos.ContainsKey(tp))
+                            if (team.teamPos.ContainsKey(tp))
                             {
-                                cPlayer p = teamPos[tp];
+                                cPlayer p = team.teamPos[tp];
                                 if (match.playerOnBall == p.playerNum) ok = true;
                             }
                         }
                     }
 
                     // Passes if any listed number matches the player on the ball.
-                    if (!ok) return false;
+                    if (!ok || match.teamInPlay != team.homeAway) return false;
                     break;
                 }
             }
@@ -163,6 +163,7 @@ namespace cyberio {
             options1.throwin = true;
 
             float time = formationToBallPos(pos, teamInPlay, options1);
+            maxTime = Mathf.Max(maxTime, time);
 
             // The opponents are given marking first and then laid out with the tighter options
             // below.
@@ -313,7 +314,7 @@ namespace cyberio {
                         p += vdFixScale;
 
                         // apply bezier quadratic
-                        float t = formation[i].x / pitchLength;
+                        float t = formation[i].x * p / pitchLength;
                         float invT = 1 - t;
 
                         newFormation[i] = new v2d(
