@@ -473,9 +473,9 @@ namespace cyberio
                                 if (defPos.vx < tempTrapLine)
                                 {
                                     float dist = v3d.distSquared(attPos, defPos);
-                                    // The trap line is only ever lowered, and the first qualifying
+                                    // The trap line is only ever raised, and the first qualifying
                                     // defender ends the search.
-                                    if (dist < 900 && offsideTrapLine > tempTrapLine)
+                                    if (dist < 900 && offsideTrapLine < tempTrapLine)
                                     {
 
                                         offsideTrapLine = tempTrapLine;
@@ -513,7 +513,7 @@ namespace cyberio
 					float stopTime = speed * speed / 6f + randDist;
 					// Stopping distance = speed^2 / 6 + randDist; at 6 m/s the player stops 6 m
 					// further along his velocity.
-					v3d pos = v3d.add(p.getPosition(0), v3d.scale(velocity, stopTime / speed,false),false);
+					v3d pos = v3d.add(p.getPosition(0), v3d.scale(velocity, speed > 0f ? stopTime / speed : 0f,false),false);
 					soccerEngine.match.clampToPitch(pos, -2);
 
                     time = p.move(pos, 1, 0f, 0f, 0f, 1f);
