@@ -84,8 +84,10 @@ namespace cyberio
             fixtureInfo.away = Game.LoadTeamToSE(instance.g_tm[1], "away", fixture);
             fixtureInfo.extraTime = false;
             fixtureInfo.penalties = false;
+            fixtureInfo.leg1HomeScore = fixtureInfo.leg1AwayScore = 0;
             if (fixture.competitiontype == 3)
             {
+                fixtureInfo.isLeg2 = false;
                 fixtureInfo.extraTime = true;
                 fixtureInfo.penalties = true;
             }
@@ -94,8 +96,7 @@ namespace cyberio
                 bool isContFinal = EngineQuick.IsContinentalFinal(fixture);
                 EngineQuick.ContinentalSecondLegDetails legDetails = EngineQuick.IsContinentalSecondLeg(fixture);
                 fixtureInfo.isLeg2 = legDetails.isSecondLeg;
-                // firstLegFix can be null. In that case the leg-1 scores keep their previous
-                // values.
+                // firstLegFix can be null. In that case the leg-1 scores stay 0.
                 if (legDetails.firstLegFix != null)
                 {
                     fixtureInfo.leg1HomeScore = legDetails.firstLegFix.score[0];
@@ -125,6 +126,7 @@ namespace cyberio
                 // instead so the engine can play the second leg.
                 bool lastLeg = playedFixtures.Count == 2;
                 bool finishedFirstLeg = playedFixtures.Count == 1;
+                fixtureInfo.isLeg2 = !lastLeg && finishedFirstLeg;
                 if (!lastLeg && finishedFirstLeg)
                 {
                     fixtureInfo.leg1HomeScore = playedFixtures[0].score[0];
@@ -138,7 +140,7 @@ namespace cyberio
             }
             else
             {
-                // isLeg2 is cleared only for competitions with no legs.
+                // Competitions with no legs are never a second leg.
                 fixtureInfo.isLeg2 = false;
             }
         }
@@ -452,7 +454,7 @@ namespace cyberio
                         instance.g_injuredPlayers.InjuryEnd[playerid].Add(date);
                         instance.g_injuredPlayers.InjuryType[playerid].Add(type);
                     }
-                    if (friendlyIndex != -1 && !replay && pids.Contains(playerid) && (instance.CurrentDate - fixturetime).Minutes < 180)
+                    if (friendlyIndex != -1 && !replay && pids.Contains(playerid) && (instance.CurrentDate - fixturetime).TotalMinutes < 180)
                     {
                         Messages.Add(105, new object[]
                         {
@@ -476,11 +478,14 @@ namespace cyberio
                         // 60 with 15 days gives 34 and is then reset.
                         if (status.fitness > 50)
                         {
-                            status.fitness -= 10;
-                            status.fitness -= (byte)(fixture.injury[j].length + 1);
-                            if (status.fitness < 40)
+                            int newFitness = status.fitness - 10 - (fixture.injury[j].length + 1);
+                            if (newFitness < 40)
                             {
                                 status.fitness = (byte)(40 + (instance.Random.GetRand() % 10));
+                            }
+                            else
+                            {
+                                status.fitness = (byte)newFitness;
                             }
                         }
                     }
@@ -536,7 +541,7 @@ namespace cyberio
                         }
                         instance.g_recentbans.Add(playerid2);
                     }
-                    if (friendlyIndex != -1 && pids.IndexOf(playerid2) != -1 && !replay && (instance.CurrentDate - fixturetime).Minutes < 180)
+                    if (friendlyIndex != -1 && pids.IndexOf(playerid2) != -1 && !replay && (instance.CurrentDate - fixturetime).TotalMinutes < 180)
                     {
                         Messages.Add(106, new object[]
                         {
@@ -548,7 +553,7 @@ namespace cyberio
                     }
                 }
             }
-            if (friendlyIndex != -1 && !replay && (instance.CurrentDate - fixturetime).Minutes < 180)
+            if (friendlyIndex != -1 && !replay && (instance.CurrentDate - fixturetime).TotalMinutes < 180)
             {
                 double gateReceipts;
                 double tvRevenue;
