@@ -552,10 +552,9 @@ namespace cyberio {
                     case 4: // Description
                         imageLoaderClone = GameObject.Instantiate(GetModalPrefab(infoRowText), rowPanel.transform, false);
                         imageLoaderClone.SetActive(true);
-                        // These lookups go through rowPanel, not the new clone, so they find the
-                        // first InfoTextPanel under the panel.
-                        infoImage = rowPanel.transform.Find("InfoTextPanel/InfoHeading/Image").GetComponent<Image>();
-                        loaderImage = rowPanel.transform.Find("InfoTextPanel/InfoHeading/LoaderImage").GetComponent<Image>();
+                        // These lookups go through the new clone, so they find this row's images.
+                        infoImage = imageLoaderClone.transform.Find("InfoHeading/Image").GetComponent<Image>();
+                        loaderImage = imageLoaderClone.transform.Find("InfoHeading/LoaderImage").GetComponent<Image>();
 
                         getLinkUrl = Game.instance.NewsFeedData[setPanelNumbers].LinkURL;
                         Transform imageLoaderCloneTransformThree = imageLoaderClone.transform;
@@ -615,8 +614,8 @@ namespace cyberio {
 
 			Game game = Game.instance;
 
-			GameObject modal = GameObject.Find("OverlayCanvas/ModalPanel(Clone)/InboxMessageModal_19(Clone)/BottomPanel").gameObject;
-			GameObject topPanel = GameObject.Find("OverlayCanvas/ModalPanel(Clone)/InboxMessageModal_19(Clone)/TopPanel").gameObject;
+			GameObject modal = GameObject.Find("OverlayCanvas/ModalPanel(Clone)/InboxMessageModal_19/BottomPanel").gameObject;
+			GameObject topPanel = GameObject.Find("OverlayCanvas/ModalPanel(Clone)/InboxMessageModal_19/TopPanel").gameObject;
 			
 			GameObject tabButtons = modal.transform.Find("TabButtons").gameObject;
 			GameObject newsfeedContainer = modal.transform.Find("NewsFeedContainer").gameObject;
@@ -654,6 +653,8 @@ namespace cyberio {
                 // Resets the paging window to at most three articles from the start.
                 currentMaxInfoPanels = Game.instance.NewsFeedData.Count > 3 ? 3 : Game.instance.NewsFeedData.Count;
                 currentNewsArticle = 0;
+
+                generateNewsFeed(dateTime, modal.transform.parent.gameObject);
 
             } else if (panelType == 1) { // message window
 
