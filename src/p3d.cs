@@ -930,7 +930,7 @@ namespace cyberio
 		          res.hitBoundary = false;
 		        }
 		        else {    
-		          v3d pPos = v3d.add(vs0, v3d.scale(v3d.sub(vs1, vs0, true), info.ratio, false), false);
+		          v3d pPos = v3d.add(vs0, v3d.scale(v3d.sub(vs1, vs0, true), info.ratio, false), true);
 		          // A boundary hit inside the mouth and under the bar is marked as hitting the
 		          // wall.
 		          if (Math.Abs(pPos.vy) < postRad && pPos.vz < halfGoalCrossZ) {
