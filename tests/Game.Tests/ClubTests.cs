@@ -103,6 +103,18 @@ namespace Game.Tests
             Assert.Equal(game.CurrentDate, game.ManagedProfile.CareerHistory[oldClub].EndDate);
             Assert.Equal(DateTime.MinValue, game.ManagedProfile.CareerHistory[newClub].EndDate);
             Assert.Contains("OverlayCanvas/TopBar/TeamName  \"" + Club.GetName(newClub) + "\"\n", Host.Show());
+
+            // An offer from the first club taken later reopens its entry, which keeps its seasons.
+            game.ManagedProfile.CareerHistory[oldClub].seasonHistory.Values.First().wins = 3;
+            jobs.currentClubs.Clear();
+            jobs.currentClubs[oldClub] = Club.GetAverageRating(newClub);
+            EngineHost.Run(() => ModalController.Instance().showJobOffersModal());
+            Host.Wait(1f);
+            Click(offer + "Button");
+            Assert.Empty(Host.Errors);
+            Assert.Equal(oldClub, cyberio.Game.GetCurrentUserClubID());
+            Assert.Equal(DateTime.MinValue, game.ManagedProfile.CareerHistory[oldClub].EndDate);
+            Assert.Equal(3, game.ManagedProfile.CareerHistory[oldClub].seasonHistory.Values.First().wins);
         }
 
         [Fact]

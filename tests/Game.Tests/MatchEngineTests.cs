@@ -125,6 +125,9 @@ namespace Game.Tests
                 Assert.True(Player.IsInjured(injury.playerid, game.CurrentDate));
             }
             Assert.True(Club.GetCurrentInjuryCount(clubID) >= own.injury.Count(i => Player.GetClubID(i.playerid) == clubID));
+            // A long injury takes the club's player's fitness down to 50 or below.
+            foreach (Injury injury in own.injury.Where(i => Player.GetClubID(i.playerid) == clubID))
+                Assert.InRange(Player.GetStatus(injury.playerid).fitness, 0, 50);
         }
 
         // The debug tools' engine state: saved mid-match, restored after play has moved on (the same state again),

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using cyberio;
 using Example;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -97,8 +98,10 @@ namespace Game.Tests
             Assert.Equal(1, Save.GetNumSaveSlots());
             Assert.Contains(SaveLoad + "ScrollView/Content/Slot0/Name  \"" + club + "\"\n", Host.Show());
 
-            // A cloud copy deleted is gone from the server's list too.
+            // A cloud copy deleted is gone from the server's list too; restoring it then leaves the local slot as it was.
             Click(SaveLoad + "CloudScrollView/Content/CloudSlot0/DeleteBtn");
+            EngineHost.Run(() => Save.GetFileFromCloud(0, 0));
+            Assert.Equal(club, Save.LoadMetaData(0).Name);
             Click(SaveLoad + "ScrollView/Content/Slot0/DeleteBtn");
             Assert.False(Host.Shown(SaveLoad + "CloudScrollView/Content/CloudSlot0"));
             Assert.Empty(Host.Errors);

@@ -74,8 +74,10 @@ namespace Game.Tests
                 && m.Text == Club.GetName(seller) + " accepted the bid of " + Helpers.GetValueText(fee, true) + " for " + Player.GetName(target) + ".");
             Assert.Equal(seller, Player.GetClubID(target));
 
-            // The window is open: he signs the contract on a later day and joins, and the fee is paid.
+            // The window is open: he signs the contract on a later day and joins, and the fee is paid. No club has gone
+            // bankrupt.
             Assert.False(Transfers.outsideTransferWindow((short)G.ManagedClub[0].AssociationID));
+            Assert.DoesNotContain(G.ManagedClub[0].messages, m => m.Type == MessageType.MESSAGE_CLUB_WENT_BANKRUPT);
             OfferContract(clubID, target);
             ContinueUntil(() => Player.GetClubID(target) != seller);
             Assert.Empty(Host.Errors);
