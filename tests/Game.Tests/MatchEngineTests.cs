@@ -81,7 +81,7 @@ namespace Game.Tests
         }
 
         // A cup tie level at full time: the career's first match, the Shield final, played in a new engine from a seed
-        // whose match is 1-1 after 90 minutes and after extra time (the debug tools' next match, debugMatchEnd; the
+        // whose match is 2-2 after 90 minutes and after extra time (the debug tools' next match, debugMatchEnd; the
         // career's seed fixes the sides), goes to extra time and the shoot-out, which the away side wins 3-4 and so
         // takes the Shield; the report shows the shoot-out.
         [Fact]
@@ -94,12 +94,12 @@ namespace Game.Tests
             Fixture final = game.GetNextFixture(clubID).fixture;
             Cup shield = game.g_season.Cups.Single(c => c.Turn[0].Fixture.Contains(final));
             SeController se = KickOff();
-            se.seed = 532;
+            se.seed = 124;
             se.debugMatchEnd();
             SpeedThrough(se);
 
             Assert.Equal(3, se.sm.match.period);
-            Assert.Equal(new byte[] { 1, 1 }, final.score);
+            Assert.Equal(new byte[] { 2, 2 }, final.score);
             Assert.Equal(new short[] { 3, 4 }, final.pen);
             Assert.Equal(final.clubid[1], Assert.Single(shield.InCup));
             Assert.Contains("GameCanvas/matchReportScreen/TopPanel/ScorePanel/pen/penscore  \"(3 - 4)\"\n", Host.Show());
