@@ -159,7 +159,7 @@ namespace Example
                 Unassigned(game, "ui", "tutorial");    // Game.Start finds them in the scene
             });
             // The match overlay holds the last-five possession panel that SeController finds by name
-            // (SeController.4.cs:230, at OverlayCanvasMatch/MatchOverlay/Last5Possesion in SeController.6.cs:182).
+            // (SeController.MatchViews.cs:230, at OverlayCanvasMatch/MatchOverlay/Last5Possesion in SeController.DebugPanel.cs:182).
             // The score panel's labels of the breaks show only while a break's tactics are open (SeController.ChangeView).
             EngineHost.Prefab("UI/MatchOverlay", go =>
             {

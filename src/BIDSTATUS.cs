@@ -1,14 +1,14 @@
 namespace cyberio
 {
     /// <summary>
-    /// Named values of TransferBid.processed and LoanBid.processed (Transfers.5.cs).
+    /// Named values of TransferBid.processed and LoanBid.processed (Transfers.ManagedClub.cs).
     /// </summary>
     public class BIDSTATUS
     {
         // A new bid: the state a bid is created in, which the other files test as 0.
         public const int NONE = 0;
         // A contract offer awaiting its answer: a free-agent bid with a contract starts at 1
-        // (Transfers.4.cs placeTransferBid), and 1 is the state Transfers.4.cs negotiates.
+        // (Transfers.PlacingBids.cs placeTransferBid), and 1 is the state Transfers.PlacingBids.cs negotiates.
         public const int PENDING = 1;
         // The selling club has accepted the bid (acceptTransferBid between other clubs, and the
         // "Sending club has accepted our bid" state of processTransferBids).

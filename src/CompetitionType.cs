@@ -2,7 +2,7 @@ namespace cyberio
 {
     public enum CompetitionType
     {
-        // Fixture.competitiontype 4 is the continental competitions (Game.4.cs PreFixture).
+        // Fixture.competitiontype 4 is the continental competitions (Game.Fixtures.cs PreFixture).
         continental = 4
     }
 }

@@ -1,7 +1,7 @@
 namespace cyberio
 {
     /// <summary>
-    /// Named message types for Messages.Add (Transfers.5.cs), numbered after the transfer
+    /// Named message types for Messages.Add (Transfers.ManagedClub.cs), numbered after the transfer
     /// messages that the callers pass as bare numbers.
     /// </summary>
     public class MSGTYPE

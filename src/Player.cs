@@ -504,7 +504,7 @@ namespace cyberio
         }
 
         /// <summary>
-        /// game.5.cs passes true after a match.
+        /// Game.PostFixture.cs passes true after a match.
         /// </summary>
         public static void ChangeMorale(int playerID, int change, bool afterMatch)
         {

@@ -6,7 +6,7 @@ namespace cyberio
     public class TRANSFERTYPE
     {
         /// <summary>
-        /// Amount -1 is a loan (Transfers.6.cs addTransferToHistory, Transfers.2.cs transferPlayer).
+        /// Amount -1 is a loan (Transfers.Respawns.cs addTransferToHistory, Transfers.AcceptAndReject.cs transferPlayer).
         /// </summary>
         public const int LOAN = -1;
         /// <summary>

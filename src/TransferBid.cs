@@ -17,7 +17,7 @@ namespace cyberio
         /// </summary>
         public short clubidto;
         /// <summary>
-        /// The fee; negative values mark special bids (Transfers.5.cs: -5 a release-clause bid).
+        /// The fee; negative values mark special bids (Transfers.ManagedClub.cs: -5 a release-clause bid).
         /// </summary>
         public int amount;
         public int previousOffer;
