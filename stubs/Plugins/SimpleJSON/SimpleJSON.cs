@@ -18,11 +18,11 @@ namespace SimpleJSON
             {
                 JSONNode node = Read(text, ref i);
                 SkipSpace(text, ref i);
-                return i >= text.Length ? node : new JSONValue(text.Trim(), false);
+                return i >= text.Length ? node : new JSONData(text.Trim(), false);
             }
             catch (FormatException)
             {
-                return new JSONValue(text.Trim(), false);
+                return new JSONData(text.Trim(), false);
             }
         }
 
@@ -70,12 +70,12 @@ namespace SimpleJSON
                     return arr;
                 }
             }
-            if (c == '"') return new JSONValue(ReadString(s, ref i), true);
+            if (c == '"') return new JSONData(ReadString(s, ref i), true);
             int start = i;
             while (i < s.Length && ",]} \t\r\n".IndexOf(s[i]) < 0) i++;
             string token = s.Substring(start, i - start);
             if (token.Length == 0) throw new FormatException("unexpected character in JSON");
-            return token == "null" ? new JSONValue(null, false) : new JSONValue(token, false);
+            return token == "null" ? new JSONData(null, false) : new JSONData(token, false);
         }
 
         static void Expect(string s, ref int i, char c)
@@ -135,8 +135,8 @@ namespace SimpleJSON
 
     public class JSONNode
     {
-        public virtual JSONNode this[string key] { get { return new JSONMissing(); } set { } }
-        public virtual JSONNode this[int index] { get { return new JSONMissing(); } set { } }
+        public virtual JSONNode this[string key] { get { return new JSONLazyCreator(); } set { } }
+        public virtual JSONNode this[int index] { get { return new JSONLazyCreator(); } set { } }
         public virtual string Value { get { return string.Empty; } set { } }
         public virtual int Count { get { return 0; } }
         public virtual IEnumerable<JSONNode> Childs { get { yield break; } }
@@ -172,13 +172,13 @@ namespace SimpleJSON
         public virtual void Add(JSONNode item) { }
 
         public static implicit operator string(JSONNode node) { return node == null ? null : node.Value; }
-        public static implicit operator JSONNode(string value) { return new JSONValue(value, true); }
+        public static implicit operator JSONNode(string value) { return new JSONData(value, true); }
 
         // A missing member compares equal to null, so callers can test node["key"] == null.
         public static bool operator ==(JSONNode a, object b)
         {
-            bool aNull = ReferenceEquals(a, null) || a is JSONMissing;
-            bool bNull = b == null || b is JSONMissing;
+            bool aNull = ReferenceEquals(a, null) || a is JSONLazyCreator;
+            bool bNull = b == null || b is JSONLazyCreator;
             if (aNull || bNull) return aNull && bNull;
             if (b is string) return a.Value == (string)b;
             return ReferenceEquals(a, b);
@@ -198,7 +198,7 @@ namespace SimpleJSON
             get
             {
                 foreach (var kv in items) if (kv.Key == key) return kv.Value;
-                return new JSONMissing();
+                return new JSONLazyCreator();
             }
             set
             {
@@ -210,7 +210,7 @@ namespace SimpleJSON
 
         public override JSONNode this[int index]
         {
-            get { return index >= 0 && index < items.Count ? items[index].Value : new JSONMissing(); }
+            get { return index >= 0 && index < items.Count ? items[index].Value : new JSONLazyCreator(); }
             set { items[index] = new KeyValuePair<string, JSONNode>(items[index].Key, value); }
         }
 
@@ -231,7 +231,7 @@ namespace SimpleJSON
 
         public override JSONNode this[int index]
         {
-            get { return index >= 0 && index < items.Count ? items[index] : new JSONMissing(); }
+            get { return index >= 0 && index < items.Count ? items[index] : new JSONLazyCreator(); }
             set { if (index >= 0 && index < items.Count) items[index] = value; else items.Add(value); }
         }
 
@@ -248,12 +248,12 @@ namespace SimpleJSON
     }
 
     // A string, number, true/false or null; quoted records whether it was written as a JSON string.
-    public class JSONValue : JSONNode
+    public class JSONData : JSONNode
     {
         string value;
         readonly bool quoted;
 
-        public JSONValue(string value, bool quoted)
+        public JSONData(string value, bool quoted)
         {
             this.value = value;
             this.quoted = quoted;
@@ -263,7 +263,7 @@ namespace SimpleJSON
         public override string ToString() { return value == null ? "null" : quoted ? JSON.Quote(value) : value; }
     }
 
-    public class JSONMissing : JSONNode
+    public class JSONLazyCreator : JSONNode
     {
         public override string ToString() { return string.Empty; }
     }
