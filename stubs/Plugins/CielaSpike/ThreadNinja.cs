@@ -58,8 +58,7 @@ namespace CielaSpike
 
         public static Coroutine StartCoroutineAsync(this MonoBehaviour behaviour, IEnumerator routine)
         {
-            Task task;
-            return behaviour.StartCoroutineAsync(routine, out task);
+            return behaviour.StartCoroutineAsync(routine, out _);
         }
     }
 }

@@ -74,15 +74,15 @@ public static class ES2
 
     public static void SaveRaw(byte[] bytes, string path)
     {
-        string file, tag;
-        Split(path, out file, out tag);
+        string file;
+        Split(path, out file, out _);
         File.WriteAllBytes(FullPath(file), bytes);
     }
 
     public static byte[] LoadRaw(string path)
     {
-        string file, tag;
-        Split(path, out file, out tag);
+        string file;
+        Split(path, out file, out _);
         return File.ReadAllBytes(FullPath(file));
     }
 

@@ -93,7 +93,7 @@ namespace UnityEngine
                 if (go.tf.parentTf != null) go.tf.parentTf.children.Remove(go.tf); else Roots.Remove(go);
                 foreach (Transform t in new List<Transform>(go.tf.Descendants())) t.go.destroyed = true;
             }
-            else if (obj is Transform tr) Debug.Emit("Destroying the transform component is not allowed.", "", LogType.Error);
+            else if (obj is Transform) Debug.Emit("Destroying the transform component is not allowed.", "", LogType.Error);
             else if (obj is Component c) { DestroyComponent(c); c.go.components.Remove(c); }
             else obj.destroyed = true;
         }
