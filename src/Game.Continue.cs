@@ -86,25 +86,25 @@ namespace cyberio
 				stopLooping = processMatchDay && Matchday.Process();
 					if (stopLooping)
 					{
-						// Order matters: a fresh matchday at 0 is moved to 1 before the 13 check,
-						// and resetting 13 to 0 after the 0 check keeps a finished matchday from
+						// Order matters: a fresh matchday at OFF is moved to FIXTURES before the FINISH check,
+						// and resetting FINISH to OFF after the OFF check keeps a finished matchday from
 						// restarting in the same pass.
-						if (g_matchday_flowpos == 0)
+						if (g_matchday_flowpos == MatchDay.FLOW_POS_OFF)
 						{
 							nextScreen = 4;
 							g_matchday_flowpos++;
 						}
-						if(g_matchday_flowpos == 13)
+						if(g_matchday_flowpos == MatchDay.FLOW_POS_FINISH)
 						{
 							nextScreen = 4;
-						    g_matchday_flowpos = 0;
+						    g_matchday_flowpos = MatchDay.FLOW_POS_OFF;
 							// The managed club's matchday is over: saved at the end of this Continue while Auto-Save is on.
 							if (PlayerPrefs.GetInt("Auto-Save") == 1)
 							{
 								SaveNextContinue = true;
 							}
 						}
-						if (g_matchday_flowpos == 12){
+						if (g_matchday_flowpos == MatchDay.FLOW_POS_BREAKOUT){
 							hourOfDay = hourOfDay + 2;
 						}
 					}
@@ -636,7 +636,7 @@ namespace cyberio
 			UI.GetInstance().ChangeScreen ();
 
 			if (tutorial.getEnableTutorial ()) {
-				if (tutorial.getWaitForMatch () && g_matchday_flowpos == 1 && tutorial.showPreMatchTutorial () ) {
+				if (tutorial.getWaitForMatch () && g_matchday_flowpos == MatchDay.FLOW_POS_FIXTURES && tutorial.showPreMatchTutorial () ) {
 					tutorial.DrawCurrentStage ();
 					tutorial.showTutorialOnNextContinue = false;
 				} else if (tutorial.shouldHideHighlights ()) {

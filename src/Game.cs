@@ -543,8 +543,8 @@ namespace cyberio
 
             instance.ManagedClub[instance.g_currUser].PlayerShortlist.Clear();
             
-            // This unlocks time only when the matchday flow is at step 12.
-            if(instance.g_matchday_flowpos == 12)
+            // This unlocks time only when the matchday flow is at its BREAKOUT step.
+            if(instance.g_matchday_flowpos == MatchDay.FLOW_POS_BREAKOUT)
             {
                 timeLocked = false;
             }
@@ -669,7 +669,7 @@ namespace cyberio
 
 
                     instance.timeLocked = false;
-                    instance.g_matchday_flowpos = 0;
+                    instance.g_matchday_flowpos = MatchDay.FLOW_POS_OFF;
                 }
                 else
                 {

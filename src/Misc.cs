@@ -691,7 +691,7 @@ namespace cyberio {
                 managedClub.TransferBudget = Economy.GetTransferBudget(clubID);
 	
 				Game.instance.g_matchday_nextfix = null;
-				Game.instance.g_matchday_flowpos = 0;
+				Game.instance.g_matchday_flowpos = MatchDay.FLOW_POS_OFF;
 			
 
 				// Set up messages to be shown 'later' when a Manager has been loaded.

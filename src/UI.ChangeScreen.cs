@@ -416,7 +416,7 @@ namespace cyberio
                     ChangeScreen(Game.instance.nextScreen);
                 }
             }
-            else if (Game.instance.g_matchday_flowpos == 0)
+            else if (Game.instance.g_matchday_flowpos == MatchDay.FLOW_POS_OFF)
             {
                 // false is passed as the options object. Screen 4 is also the one that clears the
                 // back history below.

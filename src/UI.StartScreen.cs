@@ -165,11 +165,11 @@ namespace cyberio
         {
             RandomEvent.MEDIA_QUESTION_SENT_TODAY = false;
 
-            // The spinner is shown only when the flow position is 0, 4 or 5. Position 6 and
-            // positions 1 to 3 run without it.
-            if (Game.instance.g_matchday_flowpos == 0 || Game.instance.g_matchday_flowpos >= 4)
+            // The spinner is shown only when the flow position is OFF or DAY and later.
+            // BRINGUPTODATE and FIXTURES to TACTICS run without it.
+            if (Game.instance.g_matchday_flowpos == MatchDay.FLOW_POS_OFF || Game.instance.g_matchday_flowpos >= MatchDay.FLOW_POS_DAY)
             {
-                if (Game.instance.g_matchday_flowpos != 6)
+                if (Game.instance.g_matchday_flowpos != MatchDay.FLOW_POS_BRINGUPTODATE)
                 {
                     overlayCanvas.transform.Find("LoadSpinner").gameObject.SetActive(true);
                     GameObject.Find("OverlayCanvas").transform.Find("LoadSpinner/LoadingPanel/Text").GetComponent<Text>().text = Translation.GetText("loading");
@@ -204,9 +204,9 @@ namespace cyberio
             yield return task.Wait();
             yield return new WaitForSeconds(1f);
 
-            // The interstitial is preloaded only after Continue leaves the flow at position 3 on
+            // The interstitial is preloaded only after Continue leaves the flow at TACTICS on
             // screen 14, and never on desktop.
-            if (Game.instance.g_matchday_flowpos == 3 && g_currentscreen == 14 && !(Game.isDesktop))
+            if (Game.instance.g_matchday_flowpos == MatchDay.FLOW_POS_TACTICS && g_currentscreen == 14 && !(Game.isDesktop))
             {
                 AdsController.Instance.LoadInterstitial();
             }
