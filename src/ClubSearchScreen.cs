@@ -53,7 +53,7 @@ public class ClubSearchScreen : MonoBehaviour
 
     public static void backToSearchScreen()
     {
-      GameObject searchScreen = UI.screens[6];
+      GameObject searchScreen = UI.screens[(int)Constants.Screens.SEARCH_SCREEN];
       GameObject container = searchScreen.transform.Find("Container").gameObject;
       container.SetActive(true);
       GameObject searchResults = searchScreen.transform.Find("SearchResults").gameObject;
@@ -69,7 +69,7 @@ public class ClubSearchScreen : MonoBehaviour
      
       Game game = Game.instance;
       GameObject overlayCanvas = GameObject.Find("OverlayCanvas");
-      GameObject searchScreen = UI.screens[6];
+      GameObject searchScreen = UI.screens[(int)Constants.Screens.SEARCH_SCREEN];
       GameObject container = searchScreen.transform.Find("Container").gameObject;
       GameObject Panel = container.transform.Find("Panel/PanelLeft").gameObject;
       GameObject Panel2 = container.transform.Find("Panel/PanelRight").gameObject;

@@ -30,8 +30,8 @@ namespace cyberio{
 		}
 
 		/// <summary>
-		/// A clubid of 0 means the managed club. It draws into screens[40], and any other club
-		/// draws into screens[39].
+		/// A clubid of 0 means the managed club. It draws into the CLUB_TRANSFERS_SCREEN, and any
+		/// other club draws into the UNMANAGED_TRANSFERS_SCREEN.
 		/// </summary>
 		public void DrawClubTransfers(short clubid = 0){
 			Game game = Game.instance;
@@ -40,9 +40,9 @@ namespace cyberio{
 			short cid = clubid == 0 ? game.ManagedClub[0].ClubID : clubid;
 
 			if(clubid==0){
-				clubTransfersScreen = UI.screens[40];
+				clubTransfersScreen = UI.screens[(int)Constants.Screens.CLUB_TRANSFERS_SCREEN];
 			}else{
-				clubTransfersScreen = UI.screens[39];
+				clubTransfersScreen = UI.screens[(int)Constants.Screens.UNMANAGED_TRANSFERS_SCREEN];
 			}
 
 			NavBar = clubTransfersScreen.transform.Find ("ClubTransferButtons").gameObject;

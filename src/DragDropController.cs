@@ -87,9 +87,9 @@ namespace cyberio
 
 
                         RaycastHit2D[] hitsTmp = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-                        // Drops are applied only on screen 13. Elsewhere the drill goes back to
+                        // Drops are applied only on the training screen. Elsewhere the drill goes back to
                         // its parent but keeps its dragged position.
-                        if (UI.GetInstance().g_currentscreen == 13)
+                        if (UI.GetInstance().g_currentscreen == (int)Constants.Screens.TRAINING_SCREEN)
                         {
                             // hitsTmp[1] is expected to be the slot under the dragged drill, which
                             // itself is expected to be hitsTmp[0].

@@ -249,16 +249,16 @@ namespace cyberio
 				UI.GetInstance().updateBottomBar();
 				UI.GetInstance().HideGenericLoading();
 
-				// Screen key 4 holds the Rewards/Slots buttons. These paths must match the prefab
+				// The overview screen holds the Rewards/Slots buttons. These paths must match the prefab
 				// names, or Find returns null.
-				if (UI.screens.ContainsKey(4))
+				if (UI.screens.ContainsKey((int)Constants.Screens.OVERVIEW_SCREEN))
 				{
-					UI.screens[4].transform.Find("Rewards/Slots/Facebook").gameObject.SetActive(false);
+					UI.screens[(int)Constants.Screens.OVERVIEW_SCREEN].transform.Find("Rewards/Slots/Facebook").gameObject.SetActive(false);
 					if (!Game.isDesktop)
 					{
-						UI.screens[4].transform.Find("Rewards/Slots/AddFriends").gameObject.SetActive(true);
+						UI.screens[(int)Constants.Screens.OVERVIEW_SCREEN].transform.Find("Rewards/Slots/AddFriends").gameObject.SetActive(true);
 					}
-					GameObject addFriendsButton = UI.screens[4].transform.Find("Rewards/Slots/AddFriends").gameObject;
+					GameObject addFriendsButton = UI.screens[(int)Constants.Screens.OVERVIEW_SCREEN].transform.Find("Rewards/Slots/AddFriends").gameObject;
 					addFriendsButton.transform.Find("Image/Title").GetComponent<Text>().text = Translation.GetText("friends-leaderboard");
 					// Listeners are cleared first so that repeated awards do not stack several
 					// invite handlers.
@@ -368,16 +368,16 @@ namespace cyberio
 			JSONNode CustomerSPData = reply["CustomerSPData"];
 			Game.instance.GiftsWaiting = Convert.ToInt32((string)CustomerSPData["GiftsWaiting"]);
 
-			if (UI.screens.ContainsKey(4))
+			if (UI.screens.ContainsKey((int)Constants.Screens.OVERVIEW_SCREEN))
 			{
-				UI.screens[4].transform.Find("Rewards/Slots/Facebook").gameObject.SetActive(false);
+				UI.screens[(int)Constants.Screens.OVERVIEW_SCREEN].transform.Find("Rewards/Slots/Facebook").gameObject.SetActive(false);
 
 				if (!Game.isDesktop)
 				{
-					UI.screens[4].transform.Find("Rewards/Slots/AddFriends").gameObject.SetActive(true);
+					UI.screens[(int)Constants.Screens.OVERVIEW_SCREEN].transform.Find("Rewards/Slots/AddFriends").gameObject.SetActive(true);
 				}
 
-				GameObject addFriendsButton = UI.screens[4].transform.Find("Rewards/Slots/AddFriends").gameObject;
+				GameObject addFriendsButton = UI.screens[(int)Constants.Screens.OVERVIEW_SCREEN].transform.Find("Rewards/Slots/AddFriends").gameObject;
 				addFriendsButton.transform.Find("Image/Title").GetComponent<Text>().text = Translation.GetText("friends-leaderboard");
 				addFriendsButton.GetComponent<Button>().onClick.RemoveAllListeners();
 				addFriendsButton.GetComponent<Button>().onClick.AddListener(delegate

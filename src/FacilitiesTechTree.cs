@@ -90,7 +90,7 @@ namespace cyberio
             {
                 ModalController.Instance().ShowConfirmModal(Translation.GetText("not-enough-club-points"), Translation.GetText("not-enough-club-points"), () =>
                 {
-                    UI.GetInstance().ChangeScreen(8, ShopScreen.ScreenTypes.Points);
+                    UI.GetInstance().ChangeScreen((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Points);
                     ModalController.Instance().CloseAllModals();
                 }, Translation.GetText("go-to-shop"));
                 return;

@@ -80,7 +80,7 @@ namespace cyberio
             // Listeners are cleared first, so redrawing the screen does not stack extra
             // ChangeScreen handlers on the button.
             buyNowButton.onClick.RemoveAllListeners();
-            buyNowButton.onClick.AddListener(() => UI.GetInstance().ChangeScreen(8, ShopScreen.ScreenTypes.Cash));
+            buyNowButton.onClick.AddListener(() => UI.GetInstance().ChangeScreen((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Cash));
             currentTab = FinanceTabs.Summary;
         }
 

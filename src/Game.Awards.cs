@@ -847,9 +847,9 @@ namespace cyberio
                 ui.topBar.gameObject.SetActive(true);
             }
             ReturningFromMatchday = false;
-            // Screen 35 is the match report. The continue button is enabled here, using a
+            // The continue button of the match report is enabled here, using a
             // different path on desktop and mobile.
-            GameObject matchReportScreen = UI.screens[35];
+            GameObject matchReportScreen = UI.screens[(int)Constants.Screens.MATCH_REPORT_SCREEN];
 
             if (!isDesktop) {
                 matchReportScreen.transform.Find("TopPanel/ContinueBtn").gameObject.SetActive(true);

@@ -91,12 +91,12 @@ namespace cyberio
 						// restarting in the same pass.
 						if (g_matchday_flowpos == MatchDay.FLOW_POS_OFF)
 						{
-							nextScreen = 4;
+							nextScreen = (int)Constants.Screens.OVERVIEW_SCREEN;
 							g_matchday_flowpos++;
 						}
 						if(g_matchday_flowpos == MatchDay.FLOW_POS_FINISH)
 						{
-							nextScreen = 4;
+							nextScreen = (int)Constants.Screens.OVERVIEW_SCREEN;
 						    g_matchday_flowpos = MatchDay.FLOW_POS_OFF;
 							// The managed club's matchday is over: saved at the end of this Continue while Auto-Save is on.
 							if (PlayerPrefs.GetInt("Auto-Save") == 1)
@@ -131,9 +131,9 @@ namespace cyberio
 
 
 				yield return Ninja.JumpToUnity;
-				if (UI.GetInstance().g_currentscreen == 36)
+				if (UI.GetInstance().g_currentscreen == (int)Constants.Screens.CUP_DRAW_SCREEN)
 				{
-					UI.GetInstance().CheckForAndCreateScreenIfNeeded(36);
+					UI.GetInstance().CheckForAndCreateScreenIfNeeded((int)Constants.Screens.CUP_DRAW_SCREEN);
 					if (UI.GetInstance().cupDrawScreen.compid != -1)
 					{
 						UI.GetInstance().cupDrawScreen.finishContinentalDraw();
@@ -208,7 +208,7 @@ namespace cyberio
 							//new cup/c1/c2 competition is ready to start
 
 							if (comp.startmonth == (currentMonth + 1) && CurrentDate.Day == startDay && comp.clubs.Contains(ManagedClub[g_currUser].ClubID) && comp.Status == ContinentalCompStatus.GroupStage) {
-								nextScreen = 36;
+								nextScreen = (int)Constants.Screens.CUP_DRAW_SCREEN;
 								competition = comp;
 								stopLooping = true;
 								// continue moves on to the next competition, so a later one can
@@ -220,7 +220,7 @@ namespace cyberio
 
 							if (comp.qualifiers != null && comp.qualifiers.InCup.Contains(ManagedClub[g_currUser].ClubID) && comp.Status == ContinentalCompStatus.AwaitingPlayoffDraw) {
 								comp.DrawPlayoffRound(g_season.SeasonID);
-								nextScreen = 36;
+								nextScreen = (int)Constants.Screens.CUP_DRAW_SCREEN;
 								comp.qualifiers.CurrentRound = 2;
 								cup = comp.qualifiers;
 								stopLooping = true;
@@ -340,7 +340,7 @@ namespace cyberio
 
 						if (stopLooping)
 						{
-							nextScreen = 4;					
+							nextScreen = (int)Constants.Screens.OVERVIEW_SCREEN;					
 						}
 						break;
 					case 7:
@@ -357,7 +357,7 @@ namespace cyberio
 
 						if (stopLooping)
 						{
-							nextScreen = 4;					
+							nextScreen = (int)Constants.Screens.OVERVIEW_SCREEN;					
 
 						}
 
@@ -370,7 +370,7 @@ namespace cyberio
 						yield return Ninja.JumpBack;
 						if (stopLooping)
 						{
-							nextScreen = 4;					
+							nextScreen = (int)Constants.Screens.OVERVIEW_SCREEN;					
 
 						}
 						break;
@@ -382,7 +382,7 @@ namespace cyberio
 
 						if (stopLooping || stopLooping2)
 						{
-							nextScreen = 4;					
+							nextScreen = (int)Constants.Screens.OVERVIEW_SCREEN;					
 						}
 
 						// The keys are copied with ToList because the loop writes back into the
@@ -455,7 +455,7 @@ namespace cyberio
 
 				        if (stopLooping || stopLooping2)
 				        {
-				            nextScreen = 4;
+				            nextScreen = (int)Constants.Screens.OVERVIEW_SCREEN;
 
 				        } 
 
@@ -490,7 +490,7 @@ namespace cyberio
 											// remain.
 											if (season.Cups[j].AssocID == ManagedClub[instance.g_currUser].AssociationID && season.Cups[j].InCup.Count > 2) {
 												stopLooping = true;
-												nextScreen = 36;	
+												nextScreen = (int)Constants.Screens.CUP_DRAW_SCREEN;	
 												cup = season.Cups[j];
 											}
 										}
@@ -530,7 +530,7 @@ namespace cyberio
 									// competition into its group stage.
 									if (c.clubs.Contains(ManagedClub[g_currUser].ClubID) && c.Status == ContinentalCompStatus.GroupStage)
 									{
-										nextScreen = 36;
+										nextScreen = (int)Constants.Screens.CUP_DRAW_SCREEN;
 										competition = c;
 										stopLooping = true;
 									}
@@ -576,7 +576,7 @@ namespace cyberio
 				if (ManagedClub[g_currUser].ClubID == 0 && CurrentDate.DayOfWeek == DayOfWeek.Saturday && CurrentDate.Hour == 12)
 				{
 					stopLooping = true;
-					nextScreen = 4;		
+					nextScreen = (int)Constants.Screens.OVERVIEW_SCREEN;		
 				}
 
 				// A locked pass ends the loop after a single step and skips the stadium check.

@@ -587,11 +587,11 @@ namespace cyberio
             Training.ResetTraining();
             Stadium.SetupStadium(-1, true);
             
-            UI.GetInstance().g_currentscreen = 4;
+            UI.GetInstance().g_currentscreen = (int)Constants.Screens.OVERVIEW_SCREEN;
             UI.GetInstance().UpdateTopBar();
             UI.GetInstance().updateBottomBar();
             UI.GetInstance().SetupNavBar();
-            UI.GetInstance().ChangeScreen(4, false);
+            UI.GetInstance().ChangeScreen((int)Constants.Screens.OVERVIEW_SCREEN, false);
             UI.GetInstance().HideSelectedSubMenu();
             
             this.ManagedClub[g_currUser].sacked = false;

@@ -475,7 +475,7 @@ namespace cyberio {
 				UI.GetInstance().updateBottomBar();
 				// The screen is refreshed before saving, and the save then includes the new
 				// balances, timers and gift count.
-				UI.GetInstance().ChangeScreen(4, false);
+				UI.GetInstance().ChangeScreen((int)Constants.Screens.OVERVIEW_SCREEN, false);
 
                 Save.SaveData(Save.currentSlot, true);
             } 

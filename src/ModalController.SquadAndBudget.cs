@@ -335,7 +335,7 @@ namespace cyberio {
             // handlers if the prefab instance already carries one.
             clubValueBtn.onClick.RemoveAllListeners();
             clubValueBtn.onClick.AddListener(() => {
-                UI.GetInstance().ChangeScreen(8, ShopScreen.ScreenTypes.Cash);
+                UI.GetInstance().ChangeScreen((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Cash);
                 CloseAllModals();
             });
             // The club and base budgets are captured once, when the modal opens. Later slider

@@ -839,7 +839,7 @@ namespace cyberio {
 			bonusActions [BonusActions.CashInjection].transform.Find ("Text").GetComponent<Text> ().text = Translation.GetText ("cash-injection");
 			cashInjectionBtn.onClick.AddListener (() =>
 				{
-					UI.GetInstance().ChangeScreen(8,ShopScreen.ScreenTypes.Cash);
+					UI.GetInstance().ChangeScreen((int)Constants.Screens.SHOP_SCREEN,ShopScreen.ScreenTypes.Cash);
 					ModalController.Instance().CloseAllModals();
 				}
 			);
@@ -1406,7 +1406,7 @@ namespace cyberio {
 				}
 			}
 
-			if (GameObject.Find ("scoutScreen") && UI.GetInstance().g_currentscreen != 20) {
+			if (GameObject.Find ("scoutScreen") && UI.GetInstance().g_currentscreen != (int)Constants.Screens.SCOUTS_SCREEN) {
 				GameObject.Find ("scoutScreen").SetActive (false);
 			}
 		}
@@ -1542,8 +1542,8 @@ namespace cyberio {
 				playerActions [PlayerActions.AddToTransferList].gameObject.SetActive (false);
 				playerActions [PlayerActions.RemoveFromTransferList].gameObject.SetActive (true);
 				DrawProfileContent (playerID);
-				if (UI.GetInstance().g_currentscreen == 9) {
-					UI.GetInstance().CheckForAndCreateScreenIfNeeded(9);
+				if (UI.GetInstance().g_currentscreen == (int)Constants.Screens.SQUAD_SCREEN) {
+					UI.GetInstance().CheckForAndCreateScreenIfNeeded((int)Constants.Screens.SQUAD_SCREEN);
 					UI.GetInstance().squadScreen.DrawSquad(clubID);
 					if(Player.GetStatus(playerID).firstTeam){
 						UI.GetInstance().squadScreen.setSquadTab("FirstTeamButton");
@@ -1563,8 +1563,8 @@ namespace cyberio {
 				playerActions [PlayerActions.AddToTransferList].gameObject.SetActive (true);
 				playerActions [PlayerActions.RemoveFromTransferList].gameObject.SetActive (false);
 				DrawProfileContent (playerID);
-				if (UI.GetInstance().g_currentscreen == 9) {
-					UI.GetInstance().CheckForAndCreateScreenIfNeeded(9);
+				if (UI.GetInstance().g_currentscreen == (int)Constants.Screens.SQUAD_SCREEN) {
+					UI.GetInstance().CheckForAndCreateScreenIfNeeded((int)Constants.Screens.SQUAD_SCREEN);
 					UI.GetInstance().squadScreen.DrawSquad(clubID);
 					if(Player.GetStatus(playerID).firstTeam){
 						UI.GetInstance().squadScreen.setSquadTab("FirstTeamButton");
@@ -1585,8 +1585,8 @@ namespace cyberio {
 				playerActions [PlayerActions.AddToLoanList].gameObject.SetActive (false);
 				playerActions [PlayerActions.RemoveFromLoanList].gameObject.SetActive (true);
 				DrawProfileContent (playerID);
-				if (UI.GetInstance().g_currentscreen == 9) {
-					UI.GetInstance().CheckForAndCreateScreenIfNeeded(9);
+				if (UI.GetInstance().g_currentscreen == (int)Constants.Screens.SQUAD_SCREEN) {
+					UI.GetInstance().CheckForAndCreateScreenIfNeeded((int)Constants.Screens.SQUAD_SCREEN);
 					UI.GetInstance().squadScreen.DrawSquad(clubID);
 					if(Player.GetStatus(playerID).firstTeam){
 						UI.GetInstance().squadScreen.setSquadTab("FirstTeamButton");
@@ -1604,8 +1604,8 @@ namespace cyberio {
 				playerActions [PlayerActions.AddToLoanList].gameObject.SetActive (true);
 				playerActions [PlayerActions.RemoveFromLoanList].gameObject.SetActive (false);
 				DrawProfileContent (playerID);
-				if (UI.GetInstance().g_currentscreen == 9) {
-					UI.GetInstance().CheckForAndCreateScreenIfNeeded(9);
+				if (UI.GetInstance().g_currentscreen == (int)Constants.Screens.SQUAD_SCREEN) {
+					UI.GetInstance().CheckForAndCreateScreenIfNeeded((int)Constants.Screens.SQUAD_SCREEN);
 					UI.GetInstance().squadScreen.DrawSquad(clubID);
 					if(Player.GetStatus(playerID).firstTeam){
 						UI.GetInstance().squadScreen.setSquadTab("FirstTeamButton");
@@ -1917,7 +1917,7 @@ namespace cyberio {
 
 		private static void ShowNotEnoughCreditsModal(){
 			ModalController.Instance().ShowConfirmModal(Translation.GetText("not-enough-credits"), Translation.GetText("not-enough-credits"), () => {
-				UI.GetInstance().ChangeScreen(8, ShopScreen.ScreenTypes.Credits);
+				UI.GetInstance().ChangeScreen((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Credits);
 				ModalController.Instance().CloseAllModals();
 			},Translation.GetText("go-to-shop"));
 		}

@@ -166,7 +166,7 @@ namespace cyberio {
                         this.selectedPlayerID = playerID;
                     }
                 }
-                if (this.currentScreen == 9 || this.currentScreen == 27) {
+                if (this.currentScreen == (int)Constants.Screens.SQUAD_SCREEN || this.currentScreen == (int)Constants.Screens.UNMANAGED_PLAYER_SCREEN) {
                     // Add throws on a duplicate key, so the dictionary must be cleared before each
                     // draw, as it is earlier in this method. A player listed twice in Squad would
                     // also throw here.
@@ -205,9 +205,9 @@ namespace cyberio {
             switch (this.currentScreen) {
 
                 //Squad screen
-                case 9:
+                case (int)Constants.Screens.SQUAD_SCREEN:
                 //players will select a player in their squad
-                case 27:
+                case (int)Constants.Screens.UNMANAGED_PLAYER_SCREEN:
                     generalHeader = screen.transform.Find("SquadContainer").transform.Find("PlayerGeneralHeaders").gameObject;
                     statsHeader = screen.transform.Find("SquadContainer").transform.Find("PlayerStatslHeader").gameObject;
                     attrHeader = screen.transform.Find("SquadContainer").transform.Find("PlayerAttrlHeader").gameObject;
@@ -217,8 +217,8 @@ namespace cyberio {
 
                     this.SetupHeadingToggleButtons();
                     this.SquadShowFirstTeam();
-                    if (this.currentScreen == 9) {
-                        // Only screen 9 applies the default position and rating sort on draw.
+                    if (this.currentScreen == (int)Constants.Screens.SQUAD_SCREEN) {
+                        // Only the squad screen applies the default position and rating sort on draw.
                         this.SquadSortRowsByPosRating(true);
                     }
                     break;
@@ -248,9 +248,9 @@ namespace cyberio {
 
             switch (currentScreen) {
                 //Squad screen
-                case 27:
+                case (int)Constants.Screens.UNMANAGED_PLAYER_SCREEN:
                 //player also has to select a player in their squad.
-                case 9:
+                case (int)Constants.Screens.SQUAD_SCREEN:
                     playerClone.transform.Find("PlayerContent/POSImage").GetComponent<Image>().color = posColor;
                     playerClone.transform.Find("PlayerContent/PlayerPos").GetComponent<Text>().color = posColor;
                     playerClone.transform.Find("PlayerContent/PlayerPos").GetComponent<Text>().text = Helpers.GetPlayerPositionString(Player.GetPosition(playerID, true));

@@ -324,9 +324,9 @@ namespace cyberio {
 			}
 			removePlayerFromInProgressList (bid.playerid);
 			GetInstance ().loanBids.Remove (bid);
-			// The overview is redrawn only for loans toward the managed club while screen 4 is
+			// The overview is redrawn only for loans toward the managed club while the overview screen is
 			// showing.
-			if (bid.clubidto == manclubid && UI.GetInstance ().g_currentscreen == 4) {
+			if (bid.clubidto == manclubid && UI.GetInstance ().g_currentscreen == (int)Constants.Screens.OVERVIEW_SCREEN) {
 				UI.GetInstance ().overviewScreen.DrawOverviewScreen (0);
 			}
 		}

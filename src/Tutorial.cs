@@ -459,9 +459,9 @@ namespace cyberio {
             GameObject nextFixtureHighlight;
             // The two layouts place these highlights under different parents.
             GameObject leagueTableHighlight;
-            // Screen 4 is created before its children are searched, as it is not there yet when
+            // The overview screen is created before its children are searched, as it is not there yet when
             // the game comes back from a match.
-            UI.GetInstance().CheckForAndCreateScreenIfNeeded(4);
+            UI.GetInstance().CheckForAndCreateScreenIfNeeded((int)Constants.Screens.OVERVIEW_SCREEN);
             if (!Game.isDesktop) {
                 nextFixtureHighlight = UI.GetInstance().overviewScreen.transform.Find("OverviewContainer/TutorialFixtureImage").gameObject;
                 leagueTableHighlight = UI.GetInstance().overviewScreen.transform.Find("OverviewContainer2/TutorialLeagueImage").gameObject;
@@ -489,9 +489,9 @@ namespace cyberio {
             GameObject squadButtonHighlight = UI.secondSideBars[UI.SecondSideBars.ClubTabs].transform.Find("SquadTab/TutorialSquadImage").gameObject;
             //--- TACTICS ---
             GameObject tacticsButtonHighlight = UI.secondSideBars[UI.SecondSideBars.ClubTabs].transform.Find("TacticsTab/TutorialTacticsImage").gameObject;
-            // Screen 14 is created before its children are searched, because a screen that does
+            // The tactics screen is created before its children are searched, because a screen that does
             // not yet exist has no transform to find.
-            UI.GetInstance().CheckForAndCreateScreenIfNeeded(14);
+            UI.GetInstance().CheckForAndCreateScreenIfNeeded((int)Constants.Screens.TACTICS_SCREEN);
             //--- SQUAD ---
             GameObject squadAttHighlight = UI.GetInstance().tacticsScreen.transform.Find("SquadContainer/TutorialAttImage").gameObject;
             // Defensive and attacking highlights share the squad container on both layouts.
@@ -523,22 +523,22 @@ namespace cyberio {
             GameObject facilitiesButtonHighlight = UI.GetInstance().sideBar.transform.Find("Menu/Panel/Facilities/TutorialFacilitiesImage").gameObject;
             //--- OVERVIEW ---
             GameObject facilitiesOverviewHighlight = UI.secondSideBars[UI.SecondSideBars.FacilitiesTabs].transform.Find("Overview/TutorialFacOverImage").gameObject;
-            // Screen 45 is created before its child is searched.
-            UI.GetInstance().CheckForAndCreateScreenIfNeeded(45);
+            // The facility overview screen is created before its child is searched.
+            UI.GetInstance().CheckForAndCreateScreenIfNeeded((int)Constants.Screens.FACILITY_OVERVIEW_SCREEN);
             //--- POINTS ---
             GameObject facilitiesPointsHighlight = UI.GetInstance().faciltiiesOverviewScreen.transform.Find("Container/ManagerHeading/TutorialPointsImage").gameObject;
             //--- TRAINING ---
             GameObject trainingHighlight = UI.secondSideBars[UI.SecondSideBars.FacilitiesTabs].transform.Find("Training/TutorialTacticsImage").gameObject;
-            // Screen 13 is created before its child is searched.
-            UI.GetInstance().CheckForAndCreateScreenIfNeeded(13);
+            // The training screen is created before its child is searched.
+            UI.GetInstance().CheckForAndCreateScreenIfNeeded((int)Constants.Screens.TRAINING_SCREEN);
             //--- TRANING DRILLS ---
             GameObject trainingDrillsHighlight = UI.GetInstance().trainingScreen.transform.Find("TrainingDrillsContainer/SlotInfo/BeginTrainingBtn/TutorialTrainingImage").gameObject;
             //--- STADIUM ---
             GameObject stadiumHighlight = UI.secondSideBars[UI.SecondSideBars.FacilitiesTabs].transform.Find("Stadium/TutorialStadiumImage").gameObject;
             //--- SCOUTING ---
             GameObject scoutingHighlight = UI.secondSideBars[UI.SecondSideBars.FacilitiesTabs].transform.Find("Scouting/TutorialScoutImage").gameObject;
-            // Screen 20 is created before its child is searched.
-            UI.GetInstance().CheckForAndCreateScreenIfNeeded(20);
+            // The scouts screen is created before its child is searched.
+            UI.GetInstance().CheckForAndCreateScreenIfNeeded((int)Constants.Screens.SCOUTS_SCREEN);
             //--- SCOUT ASSIGNMENTS ---
             GameObject scoutAssignmentHighlight = UI.GetInstance().scoutScreen.transform.Find("ScoutAssignments/Scouts/TutorialScoutImage").gameObject;
             //--- YOUTH ---
@@ -769,22 +769,22 @@ namespace cyberio {
                     UI.GetInstance().youthScreen.SwitchScreens(1);
                     break;
                 case Stage.s8c:
-                    UI.GetInstance().ChangeScreen(47, TransferScreen.ScreenTypes.LoanList);
+                    UI.GetInstance().ChangeScreen((int)Constants.Screens.TRANSFER_SCREEN, TransferScreen.ScreenTypes.LoanList);
                     break;
                 case Stage.s8d:
-                    UI.GetInstance().ChangeScreen(47, TransferScreen.ScreenTypes.ShortList);
+                    UI.GetInstance().ChangeScreen((int)Constants.Screens.TRANSFER_SCREEN, TransferScreen.ScreenTypes.ShortList);
                     break;
                 case Stage.s8e:
-                    UI.GetInstance().ChangeScreen(47, TransferScreen.ScreenTypes.AllTransfers);
+                    UI.GetInstance().ChangeScreen((int)Constants.Screens.TRANSFER_SCREEN, TransferScreen.ScreenTypes.AllTransfers);
                     break;
                 case Stage.s10c:
-                    UI.GetInstance().ChangeScreen(8, ShopScreen.ScreenTypes.Cash);
+                    UI.GetInstance().ChangeScreen((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Cash);
                     break;
                 case Stage.s10d:
-                    UI.GetInstance().ChangeScreen(8, ShopScreen.ScreenTypes.Points);
+                    UI.GetInstance().ChangeScreen((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Points);
                     break;
                 case Stage.s10e:
-                    UI.GetInstance().ChangeScreen(8, ShopScreen.ScreenTypes.Credits);
+                    UI.GetInstance().ChangeScreen((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Credits);
                     break;
             }
         }

@@ -418,9 +418,9 @@ namespace cyberio
             }
             else if (Game.instance.g_matchday_flowpos == MatchDay.FLOW_POS_OFF)
             {
-                // false is passed as the options object. Screen 4 is also the one that clears the
+                // false is passed as the options object. The overview screen is also the one that clears the
                 // back history below.
-                ChangeScreen(4, false);
+                ChangeScreen((int)Constants.Screens.OVERVIEW_SCREEN, false);
             }
         }
         public void ChangeScreen(int screenID, object opts)
@@ -495,8 +495,8 @@ namespace cyberio
             }
 
 
-            // Unless it is reached through the back button, screen 4 starts a fresh history.
-            if (screenID == 4)
+            // Unless it is reached through the back button, the overview screen starts a fresh history.
+            if (screenID == (int)Constants.Screens.OVERVIEW_SCREEN)
             {
                 if (!backBtnPressed) ClearStack();
             }

@@ -81,12 +81,12 @@ namespace cyberio
             var startPos = new Vector3(currentPos.x + (screenEnteringWidth + extraDistance) * (1), currentPos.y, 0); //Move offstage to the right
             screenEntering.transform.localPosition = startPos;
 
-			// Screens 9, 12 and 27 wait 0.6 s before sliding in, while every other screen waits
-			// 0.3 s.
+			// The squad, league tables and unmanaged player screens wait 0.6 s before sliding in,
+			// while every other screen waits 0.3 s.
 			switch (screenID) {
-				case 9:
-				case 12:
-				case 27:
+				case (int)Constants.Screens.SQUAD_SCREEN:
+				case (int)Constants.Screens.LEAGUE_TABLES_SCREEN:
+				case (int)Constants.Screens.UNMANAGED_PLAYER_SCREEN:
 					yield return new WaitForSeconds(0.6f);
 					break;
                 default:
@@ -186,13 +186,13 @@ namespace cyberio
                 continueButton.transform.Find("ButtonShine").gameObject.SetActive(false);
                 continueButton.transform.Find("Image").gameObject.SetActive(false);
             }
-            // On screen 13, when training can run, the spinner is hidden again so the training
+            // On the training screen, when training can run, the spinner is hidden again so the training
             // view stays visible.
-            if (g_currentscreen == 13 && Training.CanTrainingBeRun())
+            if (g_currentscreen == (int)Constants.Screens.TRAINING_SCREEN && Training.CanTrainingBeRun())
             {
                 overlayCanvas.transform.Find("LoadSpinner").gameObject.SetActive(false);
             }
-            if (Game.isDesktop && g_currentscreen == 43)
+            if (Game.isDesktop && g_currentscreen == (int)Constants.Screens.STADIUM_SCREEN)
             {
                 stadiumScreen.transform.Find("Stadiumbuilder").gameObject.SetActive(false);
             }
@@ -205,8 +205,8 @@ namespace cyberio
             yield return new WaitForSeconds(1f);
 
             // The interstitial is preloaded only after Continue leaves the flow at TACTICS on
-            // screen 14, and never on desktop.
-            if (Game.instance.g_matchday_flowpos == MatchDay.FLOW_POS_TACTICS && g_currentscreen == 14 && !(Game.isDesktop))
+            // the tactics screen, and never on desktop.
+            if (Game.instance.g_matchday_flowpos == MatchDay.FLOW_POS_TACTICS && g_currentscreen == (int)Constants.Screens.TACTICS_SCREEN && !(Game.isDesktop))
             {
                 AdsController.Instance.LoadInterstitial();
             }
@@ -293,9 +293,9 @@ namespace cyberio
                 //without this, the user gets submitted to an infinite loop, breaking the game
                 if (Game.instance.screenStack[lastItem + 1] == (int)Screen.MatchInfo)
                 {
-                    // Here the MatchInfo entry is not removed from the stack. The change to screen
-                    // 4 is left to handle the stack.
-                    ChangeScreen(4, false);
+                    // Here the MatchInfo entry is not removed from the stack. The change to the
+                    // overview screen is left to handle the stack.
+                    ChangeScreen((int)Constants.Screens.OVERVIEW_SCREEN, false);
                 }
                 else
                 {

@@ -527,7 +527,7 @@ namespace cyberio
                 SMCashBtn.onClick.RemoveAllListeners();
                 SMCashBtn.onClick.AddListener(() =>
                 {
-                    ChangeScreen(1);
+                    ChangeScreen((int)Constants.Screens.FINANCE_SCREEN);
                 });
                 
 
@@ -699,7 +699,7 @@ namespace cyberio
             smCashBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             smCashBtn.GetComponent<Button>().onClick.AddListener(() =>
             {
-                ChangeScreen(1);
+                ChangeScreen((int)Constants.Screens.FINANCE_SCREEN);
             });
 
             smCreditBtn.GetComponent<Button>().onClick.RemoveAllListeners();
