@@ -343,7 +343,7 @@ namespace cyberio
 				prefPosition = PlayerData.GetPreferredPosition (seFixInfo.fixtureInfo.home.players [i + 1].id);
 				// Bit 1 of the preferred position marks a goalkeeper. It selects the goalkeeper
 				// type, which affects both the kit colours and the animator setup.
-				isGoalkeeper = (prefPosition & 1) != 0;
+				isGoalkeeper = (prefPosition & Constants.CONST_POSITION_MASK_GK) != 0;
 
 				type = isGoalkeeper ? PitchPlayerType.HOME_GOALKEEPER : PitchPlayerType.HOME_PLAYER;
 
@@ -351,7 +351,7 @@ namespace cyberio
 				team1Players [i].playerObject.name = "PlayerModelHome" + i;
 
 				prefPosition = PlayerData.GetPreferredPosition (seFixInfo.fixtureInfo.away.players [i + 1].id);
-				isGoalkeeper = (prefPosition & 1) != 0;
+				isGoalkeeper = (prefPosition & Constants.CONST_POSITION_MASK_GK) != 0;
 
 				type = isGoalkeeper ? PitchPlayerType.AWAY_GOALKEEPER : PitchPlayerType.AWAY_PLAYER;
 

@@ -575,8 +575,8 @@ namespace cyberio
         /// </summary>
         bool PositionsCanSwap(int playerID1, int playerID2, int lineupIx1, int lineupIx2)
         {
-            bool sameIsGK = (Player.GetPosition(playerID1) & 1) != 0 && (Player.GetPosition(playerID2) & 1) != 0;
-            bool sameIsOutfield = (Player.GetPosition(playerID1) & 1) == 0 && (Player.GetPosition(playerID2) & 1) == 0;
+            bool sameIsGK = (Player.GetPosition(playerID1) & Constants.CONST_POSITION_MASK_GK) != 0 && (Player.GetPosition(playerID2) & Constants.CONST_POSITION_MASK_GK) != 0;
+            bool sameIsOutfield = (Player.GetPosition(playerID1) & Constants.CONST_POSITION_MASK_GK) == 0 && (Player.GetPosition(playerID2) & Constants.CONST_POSITION_MASK_GK) == 0;
             bool isSubs = (lineupIx1 > 10 || lineupIx1 == -1) && (lineupIx2 > 10 || lineupIx2 == -1);
             bool goalKeeperInSubs = false;
             if (!isSubs)
@@ -591,8 +591,8 @@ namespace cyberio
 
         bool PositionsCanSwapMatch(int playerID1, int playerID2)
         {
-            bool sameIsGK = (Player.GetPosition(playerID1) & 1) != 0 && (Player.GetPosition(playerID2) & 1) != 0;
-            bool sameIsOutfield = (Player.GetPosition(playerID1) & 1) == 0 && (Player.GetPosition(playerID2) & 1) == 0;
+            bool sameIsGK = (Player.GetPosition(playerID1) & Constants.CONST_POSITION_MASK_GK) != 0 && (Player.GetPosition(playerID2) & Constants.CONST_POSITION_MASK_GK) != 0;
+            bool sameIsOutfield = (Player.GetPosition(playerID1) & Constants.CONST_POSITION_MASK_GK) == 0 && (Player.GetPosition(playerID2) & Constants.CONST_POSITION_MASK_GK) == 0;
 
             return sameIsGK || sameIsOutfield;
         }
@@ -1078,7 +1078,7 @@ namespace cyberio
                 GameObject teamPlayer = type == SquadView.LineUp ? container.transform.GetChild(i).gameObject : container.transform.GetChild(j).gameObject;
                 int playerID = type != SquadView.Squad ? lineup[i] : playersNotInLineup[j];
                 int pos = PlayerData.GetPreferredPosition(playerID);
-                bool isGK = (pos & 1) != 0;
+                bool isGK = (pos & Constants.CONST_POSITION_MASK_GK) != 0;
                 PlayerAttributes playerAttributes = Attributes.GetAttributesForDisplay(playerID);
 
 
@@ -1456,7 +1456,7 @@ namespace cyberio
             else
                 tp.HideRoleArrow();
 
-            bool isGK = (pos & 1) != 0;
+            bool isGK = (pos & Constants.CONST_POSITION_MASK_GK) != 0;
             PlayerAttributes playerAttributes = Attributes.GetAttributesForDisplay(playerID);
             int countryDataId = PlayerData.GetCountryDataID(playerID);
 
@@ -1588,7 +1588,7 @@ namespace cyberio
             player.transform.Find("PlayerShirt/PlayerNameBox/TextVisual").GetComponent<Text>().text = name;
 
             int pos = PlayerData.GetPosition(player.playerID);
-            bool isGK = (pos & 1) != 0;
+            bool isGK = (pos & Constants.CONST_POSITION_MASK_GK) != 0;
 
             player.transform.Find("PlayerShirt").GetComponent<Image>().color = isGK ? Color.green : Helpers.HexToColour(Game.instance.g_ClubData[Game.instance.ManagedClub[Game.instance.g_currUser].ClubID].HomeColour1);
             player.transform.Find("PlayerShirt/Pos").gameObject.SetActive(false);

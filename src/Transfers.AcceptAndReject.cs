@@ -506,7 +506,7 @@ namespace cyberio {
 				// The first matching group decides the minimum: bit 1 needs 2, bits 2–8 need 5,
 				// bits 16–4096 need 5, and bits 8192–32768 need 4. A mask with bit 1 set therefore
 				// uses 2 even if other bits are set.
-				if ((positionMask & 1) != 0) {
+				if ((positionMask & Constants.CONST_POSITION_MASK_GK) != 0) {
 					minForPos = 2;
 				} else if ((positionMask & (2 | 4 | 8)) != 0) {
 					minForPos = 5;
@@ -639,7 +639,7 @@ namespace cyberio {
 				// For example, position 32 clears both warnings.
 				if (manclub.ScoutKeepersWarned || manclub.ScoutDefendersWarned || manclub.ScoutMidfieldersWarned || manclub.ScoutForwardsWarned) {
 					int position = Player.GetPosition(bid.playerid, false);
-					if ((position & 1) != 0) {
+					if ((position & Constants.CONST_POSITION_MASK_GK) != 0) {
 						manclub.ScoutKeepersWarned = false;
 					}
 					if ((position & (2 | 4 | 8 | 16 | 32 | 64)) != 0) {
@@ -702,7 +702,7 @@ namespace cyberio {
 				}
 				if (manclub.ScoutKeepersWarned || manclub.ScoutDefendersWarned || manclub.ScoutMidfieldersWarned || manclub.ScoutForwardsWarned) {
 					int position = Player.GetPosition(bid.playerid, false);
-					if ((position & 1) != 0) {
+					if ((position & Constants.CONST_POSITION_MASK_GK) != 0) {
 						manclub.ScoutKeepersWarned = false;
 					}
 					if ((position & (2 | 4 | 8 | 16 | 32 | 64)) != 0) {

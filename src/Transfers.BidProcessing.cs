@@ -503,17 +503,17 @@ namespace cyberio {
                                     bool playerCanBeSoldWithoutReplacement = false;
                                     bool playerImportantToRequestersTeam = false;
                                     int minPos = 0;
-                                    // The position bits are reduced to one group mask (1, 126,
-                                    // 8176 or 57344), checked in that order, so a player with
+                                    // The position bits are reduced to one group mask (GK, DEF,
+                                    // MID or FWD), checked in that order, so a player with
                                     // several positions counts in the first group that matches.
-                                    if ((bidPlayerPos & 1) != 0) {
-                                        minPos = 1;
-                                    } else if ((bidPlayerPos & 126) != 0) {
-                                        minPos = 126;
-                                    } else if ((bidPlayerPos & 8176) != 0) {
-                                        minPos = 8176;
+                                    if ((bidPlayerPos & Constants.CONST_POSITION_MASK_GK) != 0) {
+                                        minPos = Constants.CONST_POSITION_MASK_GK;
+                                    } else if ((bidPlayerPos & Constants.CONST_POSITION_MASK_DEF) != 0) {
+                                        minPos = Constants.CONST_POSITION_MASK_DEF;
+                                    } else if ((bidPlayerPos & Constants.CONST_POSITION_MASK_MID) != 0) {
+                                        minPos = Constants.CONST_POSITION_MASK_MID;
                                     } else {
-                                        minPos = 57344;
+                                        minPos = Constants.CONST_POSITION_MASK_FWD;
                                     }
                                     List<Int32> positionPlayers = Helpers.GetPlayersByPos(Club.GetPlayers(bid.clubidto), minPos, true);
                                     if (positionPlayers.Count > numberOfPlayersrequiredForPosition(bid.clubidto, bidPlayerPos)) {
@@ -798,7 +798,7 @@ namespace cyberio {
                             }
                         } else if (bid.clubidfrom == userclubid) {
                             bool onLoanList = isPlayerOnLoanList(bid.playerid);
-                            if (onLoanList || (Player.GetApproxAge(bid.playerid) > 33 && (Player.GetPosition(bid.playerid) & 1) == 0) || !Player.GetFirstTeam(bid.playerid)) {
+                            if (onLoanList || (Player.GetApproxAge(bid.playerid) > 33 && (Player.GetPosition(bid.playerid) & Constants.CONST_POSITION_MASK_GK) == 0) || !Player.GetFirstTeam(bid.playerid)) {
                                 if (Player.GetRetirementAge(bid.playerid) - Player.GetApproxAge(bid.playerid) >= 2) {
                                     if (playerOnBlackList(bid.playerid)) {
                                         bid.processed = 23;
@@ -952,37 +952,37 @@ namespace cyberio {
             // Selling is allowed only when the group has more players than this number.
             int clublevel = Club.GetReputation(clubid);
             if (clublevel == 20) { // big club
-                if ((position & 1) != 0) {
+                if ((position & Constants.CONST_POSITION_MASK_GK) != 0) {
                     return 3;
-                } else if ((position & 126) != 0) {
+                } else if ((position & Constants.CONST_POSITION_MASK_DEF) != 0) {
                     return 8;
-                } else if ((position & 8176) != 0) {
+                } else if ((position & Constants.CONST_POSITION_MASK_MID) != 0) {
                     return 9;
-                } else if ((position & 57344) != 0) {
+                } else if ((position & Constants.CONST_POSITION_MASK_FWD) != 0) {
                     return 6;
                 } else {
                     return 999999; //should not happen
                 }
             } else if (clublevel >= 13) { // big club
-                if ((position & 1) != 0) {
+                if ((position & Constants.CONST_POSITION_MASK_GK) != 0) {
                     return 2;
-                } else if ((position & 126) != 0) {
+                } else if ((position & Constants.CONST_POSITION_MASK_DEF) != 0) {
                     return 7;
-                } else if ((position & 8176) != 0) {
+                } else if ((position & Constants.CONST_POSITION_MASK_MID) != 0) {
                     return 7;
-                } else if ((position & 57344) != 0) {
+                } else if ((position & Constants.CONST_POSITION_MASK_FWD) != 0) {
                     return 4;
                 } else {
                     return 999999; //should not happen
                 }
             } else {
-                if ((position & 1) != 0) {
+                if ((position & Constants.CONST_POSITION_MASK_GK) != 0) {
                     return 1;
-                } else if ((position & 126) != 0) {
+                } else if ((position & Constants.CONST_POSITION_MASK_DEF) != 0) {
                     return 4;
-                } else if ((position & 8176) != 0) {
+                } else if ((position & Constants.CONST_POSITION_MASK_MID) != 0) {
                     return 4;
-                } else if ((position & 57344) != 0) {
+                } else if ((position & Constants.CONST_POSITION_MASK_FWD) != 0) {
                     return 2;
                 } else {
                     return 999999; //should not happen

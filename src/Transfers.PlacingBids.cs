@@ -230,13 +230,6 @@ namespace cyberio
         static List<int> getPlayersForClub(short clubId, List<short> clubList,
             Dictionary<short, RatingBanding> requiredBands, int maxPlayers) {
 
-            // Position bit masks: bit 0 is keeper, bits 1-6 defenders (126), bits 7-12 midfielders
-            // (8176) and bits 13-15 forwards (57344).
-            const int keeperPositions = 1;
-            const int defenderPositions = 126;
-            const int midfielderPositions = 8176;
-            const int forwardPositions = 57344;
-
             List<int> results = new List<int>();
             
             // A missing club returns null, not an empty list, so callers that read .Count directly
@@ -493,13 +486,13 @@ namespace cyberio
                                     // has a need.
                                     int playerPositions = PlayerData.GetPosition(targetClubPlayerId);
                                     if (
-                                        (playerPositions & keeperPositions) != 0 &&
+                                        (playerPositions & Constants.CONST_POSITION_MASK_GK) != 0 &&
                                         requiredBands[playerRatingQuickBand].numKeepers > 0)
                                     {
                                         potentialKeepers[playerRatingQuickBand].Add(targetClubPlayerId);
                                     }
                                     else if (
-                                        (playerPositions & defenderPositions) != 0 &&
+                                        (playerPositions & Constants.CONST_POSITION_MASK_DEF) != 0 &&
                                         requiredBands[playerRatingQuickBand].numDefenders > 0
                                     )
                                     {
@@ -511,7 +504,7 @@ namespace cyberio
                                         {
                                             potentialDefenders[playerRatingQuickBand].Add(targetClubPlayerId);
                                         }
-                                        else if (((int)clubProfile.needsPositionType & defenderPositions) == 0)
+                                        else if (((int)clubProfile.needsPositionType & Constants.CONST_POSITION_MASK_DEF) == 0)
                                         {
                                             potentialDefenders[playerRatingQuickBand].Add(targetClubPlayerId);
                                         }
@@ -521,7 +514,7 @@ namespace cyberio
                                         }
                                     }
                                     else if (
-                                        (playerPositions & midfielderPositions) != 0 &&
+                                        (playerPositions & Constants.CONST_POSITION_MASK_MID) != 0 &&
                                         requiredBands[playerRatingQuickBand].numMidfielders > 0
                                     )
                                     {
@@ -529,7 +522,7 @@ namespace cyberio
                                         {
                                             potentialMidfielders[playerRatingQuickBand].Add(targetClubPlayerId);
                                         }
-                                        else if (((int)clubProfile.needsPositionType & midfielderPositions) == 0)
+                                        else if (((int)clubProfile.needsPositionType & Constants.CONST_POSITION_MASK_MID) == 0)
                                         {
                                             potentialMidfielders[playerRatingQuickBand].Add(targetClubPlayerId);
                                         }
@@ -539,7 +532,7 @@ namespace cyberio
                                         }
                                     }
                                     else if (
-                                        (playerPositions & forwardPositions) != 0 &&
+                                        (playerPositions & Constants.CONST_POSITION_MASK_FWD) != 0 &&
                                         requiredBands[playerRatingQuickBand].numForwards > 0
                                     )
                                     {
@@ -547,7 +540,7 @@ namespace cyberio
                                         {
                                             potentialForwards[playerRatingQuickBand].Add(targetClubPlayerId);
                                         }
-                                        else if (((int)clubProfile.needsPositionType & forwardPositions) == 0)
+                                        else if (((int)clubProfile.needsPositionType & Constants.CONST_POSITION_MASK_FWD) == 0)
                                         {
                                             potentialForwards[playerRatingQuickBand].Add(targetClubPlayerId);
                                         }

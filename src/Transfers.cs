@@ -1124,7 +1124,7 @@ public partial class Transfers
 												// Check for matches with profile.
 												int playerRating = Player.GetRatingQuick(transferListPlayerId);
 												if (goalkeeperBelow &&
-												    (position & 1) != 0 &&
+												    (position & Constants.CONST_POSITION_MASK_GK) != 0 &&
 												    playerRating > profile.topKeeperRatingAverage &&
 												    playerRating < (int)(profile.topKeeperRatingAverage + 6))
 												{
@@ -1135,7 +1135,7 @@ public partial class Transfers
 													break;
 												}
 												else if (defenderBelow &&
-												         ((position & 126) != 0) &&
+												         ((position & Constants.CONST_POSITION_MASK_DEF) != 0) &&
 												         playerRating > profile.topDefenderRatingAverage &&
 												         playerRating < (int)(profile.topDefenderRatingAverage + 6))
 												{
@@ -1143,7 +1143,7 @@ public partial class Transfers
 													break;
 												}
 												else if (midfielderBelow &&
-												         ((position & 8176) != 0) &&
+												         ((position & Constants.CONST_POSITION_MASK_MID) != 0) &&
 												         playerRating > profile.topMidfielderRatingAverage &&
 												         playerRating < (int)(profile.topMidfielderRatingAverage + 6))
 												{
@@ -1151,7 +1151,7 @@ public partial class Transfers
 													break;
 												}
 												else if (attackerBelow &&
-												         ((position & 57344) != 0) &&
+												         ((position & Constants.CONST_POSITION_MASK_FWD) != 0) &&
 												         playerRating > profile.topForwardRatingAverage &&
 												         playerRating < (int)(profile.topForwardRatingAverage + 6))
 												{
