@@ -543,8 +543,8 @@ namespace cyberio
 
             instance.ManagedClub[instance.g_currUser].PlayerShortlist.Clear();
             
-            // This unlocks time only when the matchday flow is at step 12.
-            if(instance.g_matchday_flowpos == 12)
+            // This unlocks time only when the matchday flow is at its BREAKOUT step.
+            if(instance.g_matchday_flowpos == MatchDay.FLOW_POS_BREAKOUT)
             {
                 timeLocked = false;
             }
@@ -587,11 +587,11 @@ namespace cyberio
             Training.ResetTraining();
             Stadium.SetupStadium(-1, true);
             
-            UI.GetInstance().g_currentscreen = 4;
+            UI.GetInstance().g_currentscreen = (int)Constants.Screens.OVERVIEW_SCREEN;
             UI.GetInstance().UpdateTopBar();
             UI.GetInstance().updateBottomBar();
             UI.GetInstance().SetupNavBar();
-            UI.GetInstance().ChangeScreen(4, false);
+            UI.GetInstance().ChangeScreen((int)Constants.Screens.OVERVIEW_SCREEN, false);
             UI.GetInstance().HideSelectedSubMenu();
             
             this.ManagedClub[g_currUser].sacked = false;
@@ -669,7 +669,7 @@ namespace cyberio
 
 
                     instance.timeLocked = false;
-                    instance.g_matchday_flowpos = 0;
+                    instance.g_matchday_flowpos = MatchDay.FLOW_POS_OFF;
                 }
                 else
                 {
