@@ -74,10 +74,10 @@ namespace cyberio
             return GetName(playerID, true);
         }
 
-        public static string GetName(int playerID, bool flag)
+        public static string GetName(int playerID, bool fullName)
         {
-            // flag: the full name; otherwise the initial and surname, as the lists show it.
-            return flag ? (PlayerData.GetForename(playerID) + " " + PlayerData.GetSurname(playerID)).Trim() : GetShortName(playerID);
+            // fullName: the full name; otherwise the initial and surname, as the lists show it.
+            return fullName ? (PlayerData.GetForename(playerID) + " " + PlayerData.GetSurname(playerID)).Trim() : GetShortName(playerID);
         }
 
         public static string GetShortName(int playerID)
@@ -176,10 +176,10 @@ namespace cyberio
             return Data(playerID).Position;
         }
 
-        public static int GetPosition(int playerID, bool flag)
+        public static int GetPosition(int playerID, bool keyPositionOnly)
         {
-            // flag: the key (preferred) position; otherwise every position the player plays.
-            if (flag)
+            // keyPositionOnly: the key (preferred) position; otherwise every position the player plays.
+            if (keyPositionOnly)
             {
                 int preferred = Data(playerID).PreferredPosition;
                 return preferred != 0 ? preferred : CustomSort.GetBasePosition(Data(playerID).Position);
@@ -221,12 +221,12 @@ namespace cyberio
         /// <summary>
         /// Helpers.getPlayerRatingHistory passes (date, true, false).
         /// </summary>
-        public static byte GetRating(int playerID, DateTime date, bool flag1, bool flag2)
+        public static byte GetRating(int playerID, DateTime date, bool withoutRecordedChanges, bool useCachedRating)
         {
-            // flag1 leaves out the managed club's recorded changes (training), which the rating
-            // history adds on its own; flag2 takes today's cached rating where it applies.
+            // withoutRecordedChanges leaves out the managed club's recorded changes (training), which the rating
+            // history adds on its own; useCachedRating takes today's cached rating where it applies.
             PlayerData data = Data(playerID);
-            if (flag2 && date.Date == Game.instance.CurrentDate.Date && data.CacheRating != 0)
+            if (useCachedRating && date.Date == Game.instance.CurrentDate.Date && data.CacheRating != 0)
             {
                 return data.CacheRating;
             }
@@ -257,7 +257,7 @@ namespace cyberio
                 }
             }
 
-            if (!flag1)
+            if (!withoutRecordedChanges)
             {
                 ManagedRatingList changes;
                 if (Game.instance.g_PlayerData_ManagedRating.TryGetValue(playerID, out changes) && changes != null)
@@ -691,9 +691,9 @@ namespace cyberio
             return SetFirstTeam(playerID, true);
         }
 
-        public static bool SetFirstTeam(int playerID, bool flag)
+        public static bool SetFirstTeam(int playerID, bool enforceLimit)
         {
-            // Moves the player into the first team. flag keeps to its limit of 25 players (as
+            // Moves the player into the first team. enforceLimit keeps to its limit of 25 players (as
             // ManagedClub.Init fills it): false, and nothing moved, when it is full. The game's own
             // moves (squad checks, signings, respawns) pass false and always move him.
             PlayerStatusInfo status = GetStatus(playerID);
@@ -701,7 +701,7 @@ namespace cyberio
             {
                 return false;
             }
-            if (flag && !status.firstTeam)
+            if (enforceLimit && !status.firstTeam)
             {
                 int firstTeamCount = 0;
                 foreach (int id in Club.GetPlayers(Game.GetCurrentUserClubID()))
@@ -725,9 +725,9 @@ namespace cyberio
             return SetReserveTeam(playerID, true);
         }
 
-        public static bool SetReserveTeam(int playerID, bool flag)
+        public static bool SetReserveTeam(int playerID, bool keepFirstTeamMinimum)
         {
-            // Moves the player into the reserves. flag keeps the first team at its minimum
+            // Moves the player into the reserves. keepFirstTeamMinimum keeps the first team at its minimum
             // (checkMinFirstTeam): false, and nothing moved, when he is needed there. The game's
             // own moves pass false and always move him.
             PlayerStatusInfo status = GetStatus(playerID);
@@ -735,7 +735,7 @@ namespace cyberio
             {
                 return false;
             }
-            if (flag && status.firstTeam && CountFirstTeam(GetClubID(playerID)) <= Team.LINEUP_SIZE)
+            if (keepFirstTeamMinimum && status.firstTeam && CountFirstTeam(GetClubID(playerID)) <= Team.LINEUP_SIZE)
             {
                 return false;
             }
@@ -765,11 +765,11 @@ namespace cyberio
             return CountFirstTeam(clubID) >= Team.LINEUP_SIZE;
         }
 
-        public static bool MoveToReserveTeamNewPlayer(int playerID, bool flag)
+        public static bool MoveToReserveTeamNewPlayer(int playerID, bool keepFirstTeamMinimum)
         {
             // Makes room in a full first team for a new player (ModalController's squad modal):
-            // the player goes to the reserves (flag as in SetReserveTeam) and leaves the line-up.
-            if (!SetReserveTeam(playerID, flag))
+            // the player goes to the reserves (keepFirstTeamMinimum as in SetReserveTeam) and leaves the line-up.
+            if (!SetReserveTeam(playerID, keepFirstTeamMinimum))
             {
                 return false;
             }
@@ -791,11 +791,11 @@ namespace cyberio
             SwapDepartingPlayerFromLineup(playerID, false);
         }
 
-        public static void SwapDepartingPlayerFromLineup(int playerID, bool flag)
+        public static void SwapDepartingPlayerFromLineup(int playerID, bool hasLeftClub)
         {
             // The player leaves the managed club's line-up: his slot goes to the best rated fit
             // first-team player outside it, a keeper for a keeper where there is one, and the
-            // set-piece roles he held go with the slot. flag: he has left the club, so a reserve
+            // set-piece roles he held go with the slot. hasLeftClub: he has left the club, so a reserve
             // may come in when no first-team player is free. With nobody free the slot is left
             // empty (0), which the tactics screen fills by an auto-pick.
             cTactics tactics = Game.instance.ManagedClub[Game.instance.g_currUser].currentTactics;
@@ -813,7 +813,7 @@ namespace cyberio
                 {
                     continue;
                 }
-                if (!GetFirstTeam(id) && !flag)
+                if (!GetFirstTeam(id) && !hasLeftClub)
                 {
                     continue;
                 }
@@ -835,10 +835,10 @@ namespace cyberio
             if (inst.cornertakerrightid == playerID) inst.cornertakerrightid = best;
         }
 
-        public static void RemoveInvalidPlayersFromLineup(int playerID, bool flag)
+        public static void RemoveInvalidPlayersFromLineup(int playerID, bool hasLeftClub)
         {
             // The player has left (or is leaving) the managed club: out of its line-up.
-            SwapDepartingPlayerFromLineup(playerID, flag);
+            SwapDepartingPlayerFromLineup(playerID, hasLeftClub);
         }
 
         public static bool IsOnShortList(int playerID)

@@ -63,10 +63,10 @@ namespace cyberio
 		/// Starts a new flight now. The flags are preCalcSections' goal and side checks: a flight
 		/// not yet worked out, or one asked to check them, is worked out here.
 		/// </summary>
-		public void kick(p3d projectile, bool flag1 = false, bool flag2 = false)
+		public void kick(p3d projectile, bool checkGoal = false, bool checkSides = false)
 		{
-			if (projectile.numSections == 0 || flag1 || flag2)
-				projectile.preCalcSections(flag1, flag2);
+			if (projectile.numSections == 0 || checkGoal || checkSides)
+				projectile.preCalcSections(checkGoal, checkSides);
 			movement = projectile;
 			player = null;
 			startTime = soccerEngine.match.time;
