@@ -931,23 +931,23 @@ namespace cyberio
 		cPlayResult cardDecision(Dictionary<string, object> info)
 		{
 			string side = (string)info["team"];
-			int num = (int)info["playerNum"];
+			int playerNum = (int)info["playerNum"];
 			int cardState = (int)info["cardState"];
 			cTeam team = teams[side];
 			cTeamStats ts = matchStats.teams[side];
 			float clock = (float)simTimeToMatchTime(time);
-			cSquadPlayer sp = team.squad.players[num - 1];
+			cSquadPlayer sp = team.squad.players[playerNum - 1];
 			bool yellow = cardState == enums.tackleOutcome.YC || cardState == enums.tackleOutcome.YC_RC;
 			bool red = cardState == enums.tackleOutcome.RC || cardState == enums.tackleOutcome.YC_RC;
 			if (yellow)
 			{
 				sp.ycTimes.Add(time);
-				if (!ts.ycIDs.Contains(num))
+				if (!ts.ycIDs.Contains(playerNum))
 				{
-					ts.ycIDs.Add(num);
-					ts.ycInfo[num] = new List<float>();
+					ts.ycIDs.Add(playerNum);
+					ts.ycInfo[playerNum] = new List<float>();
 				}
-				ts.ycInfo[num].Add(clock);
+				ts.ycInfo[playerNum].Add(clock);
 				ts.yc++;
 				// a second booking is a sending off
 				if (sp.ycTimes.Count >= 2)
@@ -960,10 +960,10 @@ namespace cyberio
 			if (red && sp.sentOffTime < 0)
 			{
 				sp.sentOffTime = time;
-				ts.rcIDs.Add(num);
-				ts.rcInfo[num] = clock;
+				ts.rcIDs.Add(playerNum);
+				ts.rcInfo[playerNum] = clock;
 				ts.rc++;
-				team.sendOff(team.players[num]);
+				team.sendOff(team.players[playerNum]);
 				suggestTactics(side, "sendingOff");
 			}
 			referee.recordStoppage(time, 20, period);
@@ -975,24 +975,24 @@ namespace cyberio
 		cPlayResult injury(Dictionary<string, object> info)
 		{
 			string side = (string)info["team"];
-			int num = (int)info["playerNum"];
+			int playerNum = (int)info["playerNum"];
 			cTeam team = teams[side];
 			cTeamStats ts = matchStats.teams[side];
-			cSquadPlayer sp = team.squad.players[num - 1];
+			cSquadPlayer sp = team.squad.players[playerNum - 1];
 			sp.injuries.Add(new cInjuryData { t = time, inj = (int)info["injID"], injLen = (int)info["injLen"] });
-			if (!ts.injIDs.Contains(num))
+			if (!ts.injIDs.Contains(playerNum))
 			{
-				ts.injIDs.Add(num);
-				ts.injInfo[num] = new List<cInjInfo>();
+				ts.injIDs.Add(playerNum);
+				ts.injInfo[playerNum] = new List<cInjInfo>();
 			}
-			ts.injInfo[num].Add(new cInjInfo { time = (float)simTimeToMatchTime(time), injType = (int)info["injID"], injLen = (int)info["injLen"] });
+			ts.injInfo[playerNum].Add(new cInjInfo { time = (float)simTimeToMatchTime(time), injType = (int)info["injID"], injLen = (int)info["injLen"] });
 			float t = physio.runToFoulPos((v3d)info["foulPos"], 0) + 5f;
 			referee.recordStoppage(time, 60, period);
 			// The computer's side takes him off at once; the user is asked.
 			if (team.teamInfo.isAI || seController == null || side != seController.homeAway)
 			{
 				if (!team.squad.usedAllSubs())
-					team.autoSub(team.players[num], time);
+					team.autoSub(team.players[playerNum], time);
 			}
 			else
 				suggestTactics(side, "injury");
