@@ -143,18 +143,17 @@ namespace cyberio
             {
                 if (i == 0)
                 {
-                    // first piece, so extend left if stand to right is not 0
-                    StadiumPiece rightPiece = pieces[pieces.Length - 1];
+                    // first piece, so extend left if stand to left is not 0
+                    StadiumPiece leftPiece = pieces[pieces.Length - 1];
                     // Piece 0 wraps around: its left neighbour is the last piece, so the ring
                     // closes between indices 7 and 0.
-                    if (rightPiece.pieceLevel > 0 && !rightPiece.underConstruction)
+                    if (leftPiece.pieceLevel > 0 && !leftPiece.underConstruction)
                     {
                         pieces[i].leftCap = false;
                     }
 
-                    // Named leftPiece but this is index 1, and it clears the right cap.
-                    StadiumPiece leftPiece = pieces[i + 1];
-                    if (leftPiece.pieceLevel > 0 && !leftPiece.underConstruction)
+                    StadiumPiece rightPiece = pieces[i + 1];
+                    if (rightPiece.pieceLevel > 0 && !rightPiece.underConstruction)
                     {
                         pieces[i].rightCap = false;
                     }
