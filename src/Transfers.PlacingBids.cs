@@ -43,9 +43,9 @@ namespace cyberio
                 byte playersLeagueId = (byte)clubs_legacy[playerClubId].LeagueID;
                 partnerClubs = new List<short>();
 
-                // Despite the name, this list takes every eligible club in the player's own
+                // This list takes every eligible club in the player's own
                 // association, including clubs in the same league as the player.
-                List<short> sameAssocNotSameLeague = new List<short>();
+                List<short> sameAssocClubs = new List<short>();
 
                 // Loop over every possible club in the world.
                 for (short targetClubIdx = 1; targetClubIdx <= num_clubs; targetClubIdx++)
@@ -84,7 +84,7 @@ namespace cyberio
                         // shuffling, which gives domestic buyers priority over foreign ones.
                         if (clubAssocID == associd_i)
                         {
-                            sameAssocNotSameLeague.Add(targetClubIdx);
+                            sameAssocClubs.Add(targetClubIdx);
                         }
                         else 
                         {
@@ -95,11 +95,11 @@ namespace cyberio
                 
                 // Each group is shuffled on its own, so the order is random within a group while
                 // the domestic-first order stays.
-                sameAssocNotSameLeague.Shuffle();
+                sameAssocClubs.Shuffle();
                 partnerClubs.Shuffle();
             
                 // Combine all clubs, starting with clubs which have the same AssociationID as the player's club.
-                partnerClubs = Enumerable.Concat(sameAssocNotSameLeague, partnerClubs).ToList();
+                partnerClubs = Enumerable.Concat(sameAssocClubs, partnerClubs).ToList();
             }
 
             // AI club should not have it's own team in the partner clubs list.
