@@ -159,8 +159,7 @@ namespace cyberio
 			// The second section starts at foulTime, so the medic stops exactly at foulPos rather
 			// than overshooting along foulVel.
 			cRun.addSection(movement, foulTime, foulPos, new v3d(0f,0f,0f), null);	// when he gets to the foul, he stands still
-			var timeFromTunnel = foulTime;
-			return timeFromTunnel;
+			return foulTime;
 		} // runToFoulPos
 		
 		/// <summary>
@@ -178,8 +177,7 @@ namespace cyberio
 			v3d.normalize(nowToPos);
 			v3d.scale(nowToPos, speed);
 			movement = new cRun(now, nowToPos, 0, null);
-			var timeFromTunnel = walkTime;
-			return timeFromTunnel;
+			return walkTime;
 		} // withdrawFromPos
 
 		/// <summary>
