@@ -117,9 +117,9 @@ namespace cyberio
                 chunks = datachunks[12].Split('\x0002');
                 if (chunks.Length > 1)
                 {
-                    for (int numStadiums = 0; numStadiums < chunks.Length; numStadiums++)
+                    for (int i = 0; i < chunks.Length; i++)
                     {
-                        string[] stadiumData = chunks[numStadiums].Split('\x0003');
+                        string[] stadiumData = chunks[i].Split('\x0003');
                         if (this.g_StadiumDataIDLookup.ContainsKey(int.Parse(stadiumData[0])))
                         {
                             int newStadiumDataID = this.g_StadiumDataIDLookup[int.Parse(stadiumData[0])];
