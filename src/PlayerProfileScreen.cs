@@ -717,103 +717,103 @@ namespace cyberio {
 		}
 
 		private int getPlayerCreditValue(int playerid){ 
-			int num = Player.GetRating(playerid); 
-			int num2 = (int)Player.GetPotential(playerid); 
-			int num3 = Player.GetPotentialAge(playerid); 
-			int d = Player.GetAgeInMonths(playerid, Game.instance.CurrentDate); 
+			int rating = Player.GetRating(playerid); 
+			int potential = (int)Player.GetPotential(playerid); 
+			int potentialAge = Player.GetPotentialAge(playerid); 
+			int ageInMonths = Player.GetAgeInMonths(playerid, Game.instance.CurrentDate); 
 			int position = Player.GetPosition(playerid); 
-			int num4 = Player.GetPosition(playerid); 
+			int positionBits = Player.GetPosition(playerid); 
 
-			if (num2 > num && num3 * 12 > d) {
-				if (d / 12 < 22) {
-					float num5 = (float)((int)(num2 + num) / 2);
-					num = (int)System.Math.Ceiling((double)num5);
+			if (potential > rating && potentialAge * 12 > ageInMonths) {
+				if (ageInMonths / 12 < 22) {
+					float averageRating = (float)((int)(potential + rating) / 2);
+					rating = (int)System.Math.Ceiling((double)averageRating);
 				} else {
-					num = num2;
+					rating = potential;
 				}
 			}
-			int num6 = 2;
-			if((num4 & 57344) > 0){
-				num6 = 3;
+			int positionGroup = 2;
+			if((positionBits & 57344) > 0){
+				positionGroup = 3;
 			}
-			if((num4 & 7168) > 0){
-				num6 = 3;
+			if((positionBits & 7168) > 0){
+				positionGroup = 3;
 			}
-			if((num4 & 896) > 0){
-				num6 = 2;
+			if((positionBits & 896) > 0){
+				positionGroup = 2;
 			}
-			if((num4 & 112) > 0){
-				num6 = 2;
+			if((positionBits & 112) > 0){
+				positionGroup = 2;
 			}
-			if((num4 & 14) > 0){
-				num6 = 1;
+			if((positionBits & 14) > 0){
+				positionGroup = 1;
 			}
-			if((num4 & 1) > 0){
-				num6 = 0;
+			if((positionBits & 1) > 0){
+				positionGroup = 0;
 			}
 				
-			double num7;
-			double[] array = new double[]{ 0.8, 0.9, 0.9, 1.1}; 
-			double[] array3 = new double[]{ 0.001, 0.002, 0.002, 0.003}; 
-			int num9 = 264; 
-			if (num == 70) { 
-				num7 = 75.0;
-			} else if (num == 80) { 
-				num7 = 750.0;
-			} else if (num == 87) {
-				num7 = 5000.0;
-			} else if (num == 88) {
-				num7 = 7500.0;
-			} else if (num == 89) {
-				num7 = 10000.0;
-			} else if (num == 90) {
-				num7 = 15000.0;
+			double creditValue;
+			double[] groupFactor = new double[]{ 0.8, 0.9, 0.9, 1.1}; 
+			double[] groupDeclinePerMonth = new double[]{ 0.001, 0.002, 0.002, 0.003}; 
+			int declineStartMonths = 264; 
+			if (rating == 70) { 
+				creditValue = 75.0;
+			} else if (rating == 80) { 
+				creditValue = 750.0;
+			} else if (rating == 87) {
+				creditValue = 5000.0;
+			} else if (rating == 88) {
+				creditValue = 7500.0;
+			} else if (rating == 89) {
+				creditValue = 10000.0;
+			} else if (rating == 90) {
+				creditValue = 15000.0;
 			} else {
-				int num8 = num - 59; 
-				if (num8 > 34) { 
-					num8 -= 30; 
-					num7 = (double)(num8 * 10000); 
-				} else if (num8 > 30) { 
-					num8 -= 30; 
-					num7 = (double)(num8 * 10000); 
-				} else if (num8 > 28) { 
-					num8 -= 20; 
-					num7 = (double)(num8 * 1000); 
-				} else if (num8 > 20) { 
-					num8 -= 20; 
-					num7 = (double)(num8 * 500); 
-				} else if (num8 > 10) { 
-					num8 -= 10; 
-					num7 = (double)(num8 * 50); 
+				int ratingBand = rating - 59; 
+				if (ratingBand > 34) { 
+					ratingBand -= 30; 
+					creditValue = (double)(ratingBand * 10000); 
+				} else if (ratingBand > 30) { 
+					ratingBand -= 30; 
+					creditValue = (double)(ratingBand * 10000); 
+				} else if (ratingBand > 28) { 
+					ratingBand -= 20; 
+					creditValue = (double)(ratingBand * 1000); 
+				} else if (ratingBand > 20) { 
+					ratingBand -= 20; 
+					creditValue = (double)(ratingBand * 500); 
+				} else if (ratingBand > 10) { 
+					ratingBand -= 10; 
+					creditValue = (double)(ratingBand * 50); 
 				} else { 
-					num7 = (double)(num8 * 5); 
+					creditValue = (double)(ratingBand * 5); 
 				} 
 			} 
-			num7 *= array[num6]; 
-			int num10 = d - num9; 
-			if (num10 < 0) { 
-				num10 = 0; 
+			creditValue *= groupFactor[positionGroup]; 
+			int monthsPastDecline = ageInMonths - declineStartMonths; 
+			if (monthsPastDecline < 0) { 
+				monthsPastDecline = 0; 
 			} 
-			num7 *= 1.0 - array3[num6] * (double)num10; 
-			if (num6 == 0) {
-				num10 = d - 360; 
+			creditValue *= 1.0 - groupDeclinePerMonth[positionGroup] * (double)monthsPastDecline; 
+			if (positionGroup == 0) {
+				monthsPastDecline = ageInMonths - 360; 
 			} else {
-				num10 = d - 336; 
+				monthsPastDecline = ageInMonths - 336; 
 			}
-			if (num <= 92 && num10 > 0) { 
-				int num11 = num10 % 24; 
-				while (num10 > 24) { 
-					num7 /= 1.5; 
-					num10 -= 24; 
+			if (rating <= 92 && monthsPastDecline > 0) { 
+				int remainderMonths = monthsPastDecline % 24; 
+				while (monthsPastDecline > 24) { 
+					creditValue /= 1.5; 
+					monthsPastDecline -= 24; 
 				} 
-				num7 *= 1.0 - 0.01 * (double)num11; 
+				creditValue *= 1.0 - 0.01 * (double)remainderMonths; 
 			} 
-			num7 = System.Math.Floor(num7); 
-			num7 *= 1000.0; 
-			if (num7 < 1000.0) { 
-				num7 = 1000.0; 
+			creditValue = System.Math.Floor(creditValue); 
+			creditValue *= 1000.0; 
+			if (creditValue < 1000.0) { 
+				creditValue = 1000.0; 
 			} 
-			return (int)num7; 
+			return (int)creditValue; 
 		} 
 
 		public static void InitBonusActionsMenu(){
