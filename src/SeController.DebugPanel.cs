@@ -14,18 +14,18 @@ namespace cyberio
         {
             private void updateMatchStats()
             {
-                GameObject gameObject = GameObject.Find("OverlayCanvasMatch");
-                statsPanel = gameObject.transform.Find("OverviewMode/statsPanel/Stats").gameObject;
+                GameObject overlayCanvas = GameObject.Find("OverlayCanvasMatch");
+                statsPanel = overlayCanvas.transform.Find("OverviewMode/statsPanel/Stats").gameObject;
                 // Possession is shown as a share of the combined total. If the total is zero, both
                 // sides show 0% instead of dividing by zero.
-                float num = sm.matchStats.teams["home"].poss + sm.matchStats.teams["away"].poss;
-                float num2 = ((num != 0f) ? ((float)sm.matchStats.teams["home"].poss / num * 100f) : 0f);
-                float num3 = ((num != 0f) ? ((float)sm.matchStats.teams["away"].poss / num * 100f) : 0f);
+                float totalPossession = sm.matchStats.teams["home"].poss + sm.matchStats.teams["away"].poss;
+                float homePossessionPct = ((totalPossession != 0f) ? ((float)sm.matchStats.teams["home"].poss / totalPossession * 100f) : 0f);
+                float awayPossessionPct = ((totalPossession != 0f) ? ((float)sm.matchStats.teams["away"].poss / totalPossession * 100f) : 0f);
                 // The "n0" format rounds each percentage on its own, so the two figures shown may
                 // not add up to exactly 100.
-                statsPanel.transform.Find("Stat1/HomeText").GetComponent<Text>().text = num2.ToString("n0") + " % ";
-                statsPanel.transform.Find("Stat1/AwayText").GetComponent<Text>().text = num3.ToString("n0") + " % ";
-                updateStatsBarWidth(statsPanel.transform.Find("Stat1/StatBars").gameObject, num2, num3);
+                statsPanel.transform.Find("Stat1/HomeText").GetComponent<Text>().text = homePossessionPct.ToString("n0") + " % ";
+                statsPanel.transform.Find("Stat1/AwayText").GetComponent<Text>().text = awayPossessionPct.ToString("n0") + " % ";
+                updateStatsBarWidth(statsPanel.transform.Find("Stat1/StatBars").gameObject, homePossessionPct, awayPossessionPct);
                 statsPanel.transform.Find("Stat2/HomeText").GetComponent<Text>().text = sm.matchStats.teams["home"].shot.ToString();
                 statsPanel.transform.Find("Stat2/AwayText").GetComponent<Text>().text = sm.matchStats.teams["away"].shot.ToString();
                 updateStatsBarWidth(statsPanel.transform.Find("Stat2/StatBars").gameObject, sm.matchStats.teams["home"].shot, sm.matchStats.teams["away"].shot);
@@ -50,19 +50,19 @@ namespace cyberio
             /// </summary>
             private void UpdateCameraZoom()
             {
-                float num = (float)Screen.width / (float)Screen.height;
-                float num2 = 1.7777778f;
-                float num3 = 4f / 3f;
-                float num4 = (num - num2) / (num3 - num2);
-                float num5 = 4.4f + num4 * 1f;
+                float aspect = (float)Screen.width / (float)Screen.height;
+                float wideAspect = 1.7777778f;
+                float narrowAspect = 4f / 3f;
+                float zoomT = (aspect - wideAspect) / (narrowAspect - wideAspect);
+                float orthoSize = 4.4f + zoomT * 1f;
                 // narrowScreen is cleared only when the aspect ratio is more than 0.3 above 16:9,
                 // about 2.08 or wider. Nothing here ever sets it back to true.
-                if (num - num2 > 0.3f)
+                if (aspect - wideAspect > 0.3f)
                 {
                     narrowScreen = false;
                 }
 
-                GameObject.Find("SceneManager/CameraAnchor/GameCamera").GetComponent<Camera>().orthographicSize = num5;
+                GameObject.Find("SceneManager/CameraAnchor/GameCamera").GetComponent<Camera>().orthographicSize = orthoSize;
             }
 
             /// <summary>
@@ -73,30 +73,30 @@ namespace cyberio
             /// </summary>
             private void updateStatsBarWidth(GameObject statBar, float homeValue, float awayValue)
             {
-                RectTransform component = statBar.transform.Find("StatBarHome").GetComponent<RectTransform>();
-                RectTransform component2 = statBar.transform.Find("StatBarAway").GetComponent<RectTransform>();
+                RectTransform homeBar = statBar.transform.Find("StatBarHome").GetComponent<RectTransform>();
+                RectTransform awayBar = statBar.transform.Find("StatBarAway").GetComponent<RectTransform>();
                 float width = statBar.GetComponent<RectTransform>().rect.width;
                 // Division happens only in this branch, where both values are non-zero, so the sum
                 // can never be zero here.
                 if (homeValue != 0f && awayValue != 0f)
                 {
-                    component.sizeDelta = new Vector2(width * (homeValue / (homeValue + awayValue)) - 5f, component.sizeDelta.y);
-                    component2.sizeDelta = new Vector2(width * (awayValue / (homeValue + awayValue)) - 5f, component2.sizeDelta.y);
+                    homeBar.sizeDelta = new Vector2(width * (homeValue / (homeValue + awayValue)) - 5f, homeBar.sizeDelta.y);
+                    awayBar.sizeDelta = new Vector2(width * (awayValue / (homeValue + awayValue)) - 5f, awayBar.sizeDelta.y);
                 }
                 else if (homeValue == 0f && awayValue == 0f)
                 {
-                    component.sizeDelta = new Vector2(width / 2f - 5f, component.sizeDelta.y);
-                    component2.sizeDelta = new Vector2(width / 2f - 5f, component2.sizeDelta.y);
+                    homeBar.sizeDelta = new Vector2(width / 2f - 5f, homeBar.sizeDelta.y);
+                    awayBar.sizeDelta = new Vector2(width / 2f - 5f, awayBar.sizeDelta.y);
                 }
                 else if (homeValue == 0f)
                 {
-                    component.sizeDelta = new Vector2(width * 0.1f - 5f, component.sizeDelta.y);
-                    component2.sizeDelta = new Vector2(width * 0.9f - 5f, component2.sizeDelta.y);
+                    homeBar.sizeDelta = new Vector2(width * 0.1f - 5f, homeBar.sizeDelta.y);
+                    awayBar.sizeDelta = new Vector2(width * 0.9f - 5f, awayBar.sizeDelta.y);
                 }
                 else if (awayValue == 0f)
                 {
-                    component.sizeDelta = new Vector2(width * 0.9f - 5f, component.sizeDelta.y);
-                    component2.sizeDelta = new Vector2(width * 0.1f - 5f, component2.sizeDelta.y);
+                    homeBar.sizeDelta = new Vector2(width * 0.9f - 5f, homeBar.sizeDelta.y);
+                    awayBar.sizeDelta = new Vector2(width * 0.1f - 5f, awayBar.sizeDelta.y);
                 }
             }
 
@@ -316,54 +316,54 @@ namespace cyberio
                 WatchVarMultiline("Curr ESI : ", text);
                 WatchVar(string.Empty, string.Empty);
 
-                string text2 = string.Empty;
+                string nextEsiText = string.Empty;
                 if (match.nextEngineStateInfo != null)
                 {
                     foreach (KeyValuePair<string, object> item2 in match.nextEngineStateInfo)
                     {
-                        text2 += System.Environment.NewLine;
-                        text2 = text2 + "       -> " + item2.Key + "  :  ";
+                        nextEsiText += System.Environment.NewLine;
+                        nextEsiText = nextEsiText + "       -> " + item2.Key + "  :  ";
                         if (item2.Value is v3d)
                         {
-                            text2 += ((v3d)item2.Value).ToString();
+                            nextEsiText += ((v3d)item2.Value).ToString();
                         }
                         else
                         {
-                            text2 += item2.Value.ToString();
+                            nextEsiText += item2.Value.ToString();
                         }
                     }
                 }
                 else
                 {
-                    text2 = "null";
+                    nextEsiText = "null";
                 }
 
-                WatchVarMultiline("Next ESI : ", text2);
+                WatchVarMultiline("Next ESI : ", nextEsiText);
                 WatchVar(string.Empty, string.Empty);
 
-                string text3 = string.Empty;
+                string prevEsiText = string.Empty;
                 if (match.prevEngineStateInfo != null)
                 {
                     foreach (KeyValuePair<string, object> item3 in match.prevEngineStateInfo)
                     {
-                        text3 += System.Environment.NewLine;
-                        text3 = text3 + "       -> " + item3.Key + "  :  ";
+                        prevEsiText += System.Environment.NewLine;
+                        prevEsiText = prevEsiText + "       -> " + item3.Key + "  :  ";
                         if (item3.Value is v3d)
                         {
-                            text3 += ((v3d)item3.Value).ToString();
+                            prevEsiText += ((v3d)item3.Value).ToString();
                         }
                         else
                         {
-                            text3 += item3.Value.ToString();
+                            prevEsiText += item3.Value.ToString();
                         }
                     }
                 }
                 else
                 {
-                    text3 = "null";
+                    prevEsiText = "null";
                 }
 
-                WatchVarMultiline("Prev ESI : ", text3);
+                WatchVarMultiline("Prev ESI : ", prevEsiText);
             }
 
             /// <summary>
@@ -581,10 +581,10 @@ namespace cyberio
             {
                 pitchDebugPoint obj = new pitchDebugPoint(pos, new Color(0.8f, 0.8f, 0.0f));
                 UnityEngine.Object.Destroy(DrawDebugPoint(obj), timeVisible);
-                float num = 16f;
-                for (float num2 = 0f; num2 < Mathf.PI * 2f; num2 += Mathf.PI / num)
+                float steps = 16f;
+                for (float angle = 0f; angle < Mathf.PI * 2f; angle += Mathf.PI / steps)
                 {
-                    v3d pointOnCircle = GetPointOnCircle(pos, radius, 0.15f, num2);
+                    v3d pointOnCircle = GetPointOnCircle(pos, radius, 0.15f, angle);
                     obj = new pitchDebugPoint(pointOnCircle, new Color(0.2f, 1f, 0f));
                     UnityEngine.Object.Destroy(DrawDebugPoint(obj), timeVisible);
                 }
