@@ -28,35 +28,35 @@ namespace cyberio
             Game game = Game.instance;
 
             GameObject gameCanvas = UI.GetInstance().gameCanvas;
-            GameObject gameObject = gameCanvas.transform.Find("stadiumScreen").gameObject;
+            GameObject stadiumScreen = gameCanvas.transform.Find("stadiumScreen").gameObject;
 
-            GameObject treeContainer = gameObject.transform.Find("TreeContainer").gameObject;
+            GameObject treeContainer = stadiumScreen.transform.Find("TreeContainer").gameObject;
             GameObject trainingOptions = treeContainer.transform.Find("TrainingOptions").gameObject;
 
             // The tree is built only on the first call for this instance. Later calls reuse it, so
             // changes made after that first build are not redrawn here.
             if (!techTreeDrawn)
             {
-                DrawTechTree(gameObject, treeContainer, 0);
+                DrawTechTree(stadiumScreen, treeContainer, 0);
                 techTreeDrawn = true;
             }
 
             // stadium button
-            gameObject.transform.Find("ToggleButton").GetComponent<Button>().onClick.RemoveAllListeners();
+            stadiumScreen.transform.Find("ToggleButton").GetComponent<Button>().onClick.RemoveAllListeners();
             // Old listeners are removed first. Otherwise each redraw would add another
             // SwitchScreens handler, and one click would toggle twice, ending on the same view.
-            gameObject.transform.Find("ToggleButton").GetComponent<Button>().onClick.AddListener(delegate
+            stadiumScreen.transform.Find("ToggleButton").GetComponent<Button>().onClick.AddListener(delegate
             {
                 SwitchScreens();
             });
 
-            gameObject.transform.Find("Stadiumbuilder").GetComponent<StadiumBuilder>().SetupStadiumInfo();
+            stadiumScreen.transform.Find("Stadiumbuilder").GetComponent<StadiumBuilder>().SetupStadiumInfo();
 
-            gameObject.transform.Find("Stadiumbuilder/EditPanel/EditButton/EditButtonText").GetComponent<Text>().text = Translation.GetText("edit");
+            stadiumScreen.transform.Find("Stadiumbuilder/EditPanel/EditButton/EditButtonText").GetComponent<Text>().text = Translation.GetText("edit");
 
             // This runs after the builder setup so the label and image match whichever view is
             // currently active.
-            SetToggleButtonText(gameObject, treeContainer);
+            SetToggleButtonText(stadiumScreen, treeContainer);
 
             // reset image to chinese points
             if (Application.identifier.Contains("com.jallevik.sm2018"))
@@ -73,12 +73,12 @@ namespace cyberio
             SwitchScreens(2, true);
 
             GameObject gameCanvas = UI.GetInstance().gameCanvas;
-            GameObject gameObject = gameCanvas.transform.Find("unmanagedStadiumScreen").gameObject;
-            gameObject.transform.Find("ToggleButton").gameObject.SetActive(false);
-            gameObject.transform.Find("Stadiumbuilder/EditPanel").gameObject.SetActive(false);
+            GameObject unmanagedStadiumScreen = gameCanvas.transform.Find("unmanagedStadiumScreen").gameObject;
+            unmanagedStadiumScreen.transform.Find("ToggleButton").gameObject.SetActive(false);
+            unmanagedStadiumScreen.transform.Find("Stadiumbuilder/EditPanel").gameObject.SetActive(false);
 
-            gameObject.transform.Find("Stadiumbuilder").GetComponent<StadiumBuilder>().SetupStadiumInfo();
-            gameObject.transform.Find("Stadiumbuilder/PitchModelHolder").GetComponent<StadiumBuilderModel>().RequestStadiumRedraw();
+            unmanagedStadiumScreen.transform.Find("Stadiumbuilder").GetComponent<StadiumBuilder>().SetupStadiumInfo();
+            unmanagedStadiumScreen.transform.Find("Stadiumbuilder/PitchModelHolder").GetComponent<StadiumBuilderModel>().RequestStadiumRedraw();
         }
 
         /// <summary>
