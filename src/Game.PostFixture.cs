@@ -953,8 +953,8 @@ namespace cyberio
             DateTime date = Helpers.TruncateDate(thedate);
             DateTime dateTime = date.AddDays(1.0);
             FixtureSetList schedule = instance.g_season.Schedule.schedule;
-            int num = schedule.Count();
-            for (int i = 0; i < num; i++)
+            int setCount = schedule.Count();
+            for (int i = 0; i < setCount; i++)
             {
                 // Stopping at the first set on or after the next midnight relies on the schedule
                 // being sorted by date, earliest first.
@@ -987,8 +987,8 @@ namespace cyberio
             // returned.
             DateTime d = thedate.AddDays(-1.0);
             FixtureSetList schedule = instance.g_season.Schedule.schedule;
-            int num = schedule.Count();
-            for (int i = 0; i < num; i++)
+            int setCount = schedule.Count();
+            for (int i = 0; i < setCount; i++)
             {
                 if (schedule[i].Date >= d && schedule[i].Date <= thedate)
                 {

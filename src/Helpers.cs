@@ -1097,7 +1097,7 @@ namespace cyberio
         public static string GetPlayerPositionString(int position, bool acronym)
         {
             int pos = position;
-            int num = 0;
+            int positionCount = 0;
             List<string> posNames = new List<string>();
             List<string> fieldNames = new List<string>();
 
@@ -1112,7 +1112,7 @@ namespace cyberio
                 posNames.Add(Translation.GetText("string-pos-GK"));
                 fieldNames.Add(Translation.GetText("string-pos-Goalkeeper"));
                 sidesList.Add(string.Empty);
-                num++;
+                positionCount++;
             }
             else
             {
@@ -1147,7 +1147,7 @@ namespace cyberio
                     posNames.Add(posname);
                     sidesList.Add(sidesname);
                     fieldNames.Add(fieldname.Trim());
-                    num++;
+                    positionCount++;
                 }
 
                 if ((pos & (Constants.CONST_POSITION_BIT_R_DMID | Constants.CONST_POSITION_BIT_L_DMID |
@@ -1177,7 +1177,7 @@ namespace cyberio
                     posNames.Add(posname);
                     sidesList.Add(sidesname);
                     fieldNames.Add(fieldname.Trim());
-                    num++;
+                    positionCount++;
                 }
 
                 if ((pos & (Constants.CONST_POSITION_BIT_R_MID | Constants.CONST_POSITION_BIT_L_MID |
@@ -1207,7 +1207,7 @@ namespace cyberio
                     posNames.Add(posname);
                     sidesList.Add(sidesname);
                     fieldNames.Add(fieldname.Trim());
-                    num++;
+                    positionCount++;
                 }
 
                 if ((pos & (Constants.CONST_POSITION_BIT_R_AMID | Constants.CONST_POSITION_BIT_L_AMID |
@@ -1237,7 +1237,7 @@ namespace cyberio
                     posNames.Add(posname);
                     sidesList.Add(sidesname);
                     fieldNames.Add(fieldname.Trim());
-                    num++;
+                    positionCount++;
                 }
 
                 if ((pos & (Constants.CONST_POSITION_BIT_R_FWD | Constants.CONST_POSITION_BIT_L_FWD |
@@ -1267,7 +1267,7 @@ namespace cyberio
                     posNames.Add(posname);
                     sidesList.Add(sidesname);
                     fieldNames.Add(fieldname.Trim());
-                    num++;
+                    positionCount++;
                 }
             }
 
