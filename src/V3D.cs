@@ -421,7 +421,7 @@ public static float angleTo(v3d vec, v3d vVector) {
 // Cosine is clamped to [-1,1] so float rounding cannot push Acos to NaN; a zero-length input still
 // divides by zero.
 float cos = v3d.dot(vec, vVector) / (v3d.length(vec) * v3d.length(vVector));
-float angle = (float)Math.Acos((float)Math.Max(Math.Min(cos, 1), -1));
+float angle = (float)Math.Acos(Math.Max(Math.Min(cos, 1), -1));
 return angle;
 }
 /// <summary>

@@ -151,13 +151,13 @@ namespace cyberio
 			float wx = 52f;
 			float wy = 39f;
 
-			float xFrom = (float)Math.Floor(((float)(x0 + wx) / wx) * 4);
-			float xTo = (float)Math.Floor(((float)(x1 + wx) / wx) * 4);
+			float xFrom = (float)Math.Floor(((x0 + wx) / wx) * 4);
+			float xTo = (float)Math.Floor(((x1 + wx) / wx) * 4);
 			// Mask of the bits from xFrom up to xTo within the low eight bits.
 			int h = (255 << (int)(xFrom)) & (255 >> 7-(int)xTo);
 			
-			float yFrom = (float)Math.Floor((float)(y0 + wy)) / wy * 3;
-			float yTo = (float)Math.Floor((float)(y1 + wy)) / wy * 3;
+			float yFrom = (float)Math.Floor(y0 + wy) / wy * 3;
+			float yTo = (float)Math.Floor(y1 + wy) / wy * 3;
 			int b = 0;
 			for (int i = (int)yFrom; i <= yTo; i++)
 			{

@@ -812,7 +812,7 @@ namespace cyberio {
 
             kickDir.vz = 0;
             float fhzss = v3d.length(kickDir);
-            float ke = pf.mass / (float)pf.airFriction;
+            float ke = pf.mass / pf.airFriction;
             speed = (float)Math.Sqrt(kickDir.vx * kickDir.vx + kickDir.vy * kickDir.vy);
             // Under linear drag the ground distance is v·k·(1 − e^(−t/k)), with k = mass /
             // airFriction. Solving gives t = −k·ln(1 − d/(v·k)). If dorw ≤ 0 the target is out of

@@ -183,7 +183,7 @@ namespace cyberio
 					// This is the angle in degrees between the ball-to-goal vector and the x axis.
 					// Below 70° the curl follows the target side; steeper angles follow the ball's
 					// side.
-					float currDirAngle = (float)System.Math.Atan2(System.Math.Abs(tar.vy), System.Math.Abs(tar.vx)) / (float)Mathf.PI * 180f;
+					float currDirAngle = (float)System.Math.Atan2(System.Math.Abs(tar.vy), System.Math.Abs(tar.vx)) / Mathf.PI * 180f;
 					
 					if (currDirAngle < 70f)
 					{

@@ -177,7 +177,7 @@ public partial class cPlayer {
 			}
 
 			var absX = Math.Abs(vToGoal.vx) ;
-			float lineRatio = (float)(soccerEngine.rand.bellCurve(4)+0.5f) ;
+			float lineRatio = soccerEngine.rand.bellCurve(4)+0.5f ;
 			if (absX <= bp["maxDistTapIn"]) {
 				var ys = ballPos.vy ;
 				v3d fPos = places.frontPost[goalIndex] ;
@@ -210,18 +210,18 @@ public partial class cPlayer {
 					else
 						goalError=ballPos.vy;
 					shotType = SHOT_TYPES.ONE_TOUCH_2F;
-					kickPower = kickStats.strike.min + (float)lineRatio*(kickStats.strike.max - kickStats.strike.min);
+					kickPower = kickStats.strike.min + lineRatio*(kickStats.strike.max - kickStats.strike.min);
 				}
 			}
 
 			if (!usePost) {
 				if (distToGoal <= bp["maxDistPlaced"]) {
 					shotType = SHOT_TYPES.ONE_TOUCH_2F ;
-					kickPower = kickStats.strike.min + (float)lineRatio*(kickStats.strike.max - kickStats.strike.min);
+					kickPower = kickStats.strike.min + lineRatio*(kickStats.strike.max - kickStats.strike.min);
 				}
 				else {
 					shotType = SHOT_TYPES.ONE_TOUCH_3F ;
-					kickPower = kickStats.drive.min + (float)lineRatio*(kickStats.drive.max - kickStats.drive.min);
+					kickPower = kickStats.drive.min + lineRatio*(kickStats.drive.max - kickStats.drive.min);
 				}
 			}
 
@@ -441,7 +441,7 @@ public partial class cPlayer {
 			}
 
 			var absX = Math.Abs(vToGoal.vx) ;
-			float lineRatio = (float)(soccerEngine.rand.bellCurve(4)+0.5f) ;
+			float lineRatio = soccerEngine.rand.bellCurve(4)+0.5f ;
 			if (absX <= defines["maxDistTapIn"]) {
 				var ys = ballPos.vy ;
 				v3d fPos = places.frontPost[goalIndex] ;
@@ -470,18 +470,18 @@ public partial class cPlayer {
 					else
 						error=ballPos.vy;
 					shotType = SHOT_TYPES.ONE_TOUCH_2F;
-					kickPower = kickStats.strike.min + (float)lineRatio*(kickStats.strike.max - kickStats.strike.min);
+					kickPower = kickStats.strike.min + lineRatio*(kickStats.strike.max - kickStats.strike.min);
 				}
 			}
 
 			if (!usePost) {
 				if (distToGoal <= defines["maxDistPlaced"]) {
 					shotType = SHOT_TYPES.ONE_TOUCH_2F ;
-					kickPower = kickStats.strike.min + (float)lineRatio*(kickStats.strike.max - kickStats.strike.min);
+					kickPower = kickStats.strike.min + lineRatio*(kickStats.strike.max - kickStats.strike.min);
 				}
 				else {
 					shotType = SHOT_TYPES.ONE_TOUCH_3F ;
-					kickPower = kickStats.drive.min + (float)lineRatio*(kickStats.drive.max - kickStats.drive.min);
+					kickPower = kickStats.drive.min + lineRatio*(kickStats.drive.max - kickStats.drive.min);
 				}
 			}
 

@@ -114,7 +114,7 @@ namespace cyberio
 			
 			// Draws from the shared seeded soccerEngine.rand, so every call shifts later random
 			// outcomes.
-			float theta = (float)(soccerEngine.rand.Float()*Mathf.PI/2);
+			float theta = soccerEngine.rand.Float()*Mathf.PI/2;
 			v3d.rotateXY(endPos, theta, false);
 			return endPos;
 		}

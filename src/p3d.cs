@@ -194,7 +194,7 @@ namespace cyberio
 		      }
 		      // Landing time comes from the quadratic z0 + vz t + 0.5 g t^2 = 0 with g < 0. For z0
 		      // = 0, vz = 5 and g = -9.81 it gives 10/9.81, about 1.02 s.
-		      float timeBounce1 = (float)Math.Sqrt((float)(vz1*vz1 -2*thisForce*(vz0))) / thisForce;
+		      float timeBounce1 = (float)Math.Sqrt(vz1*vz1 -2*thisForce*(vz0)) / thisForce;
 		      totalTime = -vz1 / thisForce - timeBounce1;
 		    }
 		    // A negative square root argument or a zero speed can produce NaN; it is treated as no
@@ -247,7 +247,7 @@ namespace cyberio
 		            }
 		            // Later root of the height equation: the time the rising ball comes back down
 		            // through crossbar height, taken as a fraction of the flight time.
-		            float timeOut = (float)Math.Sqrt((float)(barVz*barVz + 2*barForce*plDist)) / barForce;
+		            float timeOut = (float)Math.Sqrt(barVz*barVz + 2*barForce*plDist) / barForce;
 		            float crossBarTime = (-barVz / barForce + timeOut) / totalTime;
 		            if (crossBarTime >= 0 && crossBarTime < lowestRatio) {
 		              v3d crossBarPoint = v3d.add(rayStart, v3d.scale(v3d.sub(vPos, rayStart, true), crossBarTime, false), true);
@@ -298,7 +298,7 @@ namespace cyberio
 		          float barForce = pathStep.vForce.vz;
 		          float barVz = pathStep.vInitVelocity.vz;
 		          float plDist = goalPlaneGuideV3D[6].vz - pathStep.vInitPosition.vz;
-		          float timeOut = (float)Math.Sqrt((float)(barVz*barVz + 2*barForce*plDist)) / barForce;
+		          float timeOut = (float)Math.Sqrt(barVz*barVz + 2*barForce*plDist) / barForce;
 		          // Earlier root: the first time the ball reaches crossbar height from below or
 		          // above.
 		          float crossBarTime = (-barVz / barForce - timeOut) / totalTime;
