@@ -198,7 +198,7 @@ namespace cyberio
             double rating = double.Parse(dataPackRating, System.Globalization.CultureInfo.InvariantCulture) * 2f;
             // Worked example: a rating of "3.7" doubles to 7.4, rounds to 7 and halves to 3.5,
             // giving three full stars, one half star and one empty star.
-            double numStars = (double)System.Math.Round(rating) / 2;
+            double numStars = System.Math.Round(rating) / 2;
 
             // Each pass uses up one star from numStars. A value of 1 or more gives a full star and
             // 0.5 gives a half star. Anything lower, including negatives left over from the

@@ -71,7 +71,7 @@ public class MatchCameraController : MonoBehaviour
 
 		//now work out the FOV of the overview camera
 
-		float aspectRatio = (float)(16f/9f);
+		float aspectRatio = 16f/9f;
 
 		// Runs unless the screen is wider than about 2.08:1. The overview camera's vertical FOV is
 		// treated as a 16:9 horizontal span and refitted to the TV camera's aspect. For example,

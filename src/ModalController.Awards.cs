@@ -454,7 +454,7 @@ namespace cyberio
 
             // The sign of the difference is dropped, so once the 24-hour window has passed the
             // display counts up again instead of stopping at zero.
-            float seconds = (int)Mathf.Abs(secondDiff);
+            float seconds = Mathf.Abs(secondDiff);
 
             float days = Mathf.Floor(seconds / (86400));
             seconds -= days * 86400;

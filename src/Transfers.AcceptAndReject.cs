@@ -488,8 +488,8 @@ namespace cyberio {
 			// Each club enters the big-transfer list once, and only for players rated above 92
 			// moving between two real clubs.
 			if (clubFromID != 0 && clubToID != 0 && Player.GetRatingQuick(playerID, curdate) > 92) {
-				if (g_bigTransferClubs.IndexOf ((short)clubToID) == -1) {
-					g_bigTransferClubs.Add ((short)clubToID);
+				if (g_bigTransferClubs.IndexOf (clubToID) == -1) {
+					g_bigTransferClubs.Add (clubToID);
 				}
 			}
 			// check the generation of players if nessesary for the clubFromID - aka refreshing the team should sign too many players or too few
