@@ -89,7 +89,7 @@ namespace Game.Tests
             string rows = Modal + "CustomDropdownVerticalModal(Clone)/BottomPanel/ScrollView/Content/";
 
             // Another club of the country's first league (which its club modal lists); the keeper's role (0, the reset value) ...
-            short other = cyberio.Game.instance.g_LeagueData.Values.First(l => l.AssociationID == assoc).ClubIDs.Select(c => (short)c).First(c => c != clubID);
+            short other = cyberio.Game.instance.g_LeagueData.Values.First(l => l.AssociationID == assoc).ClubIDs.First(c => c != clubID);
             AssertSearchLists(assoc, p => Player.GetClubID(p) == other, Search + "Container/Panel/PanelRight/ClubSearch/Button", rows + other);
             AssertSearchLists(assoc, p => PlayerData.GetDescription(p) == 0, Search + "Container/Panel/PanelRight/RoleSearch/Button", rows + "0");
             // ... and ratings of 70 to 72.
