@@ -576,8 +576,7 @@ public override string ToString() {
 if (this == null) {
 return "null";
 }
-string s = Math.Round(vx, 1) + ", " + Math.Round(vy, 1) + ", " + Math.Round(vz, 1) + "";
-return s;
+return Math.Round(vx, 1) + ", " + Math.Round(vy, 1) + ", " + Math.Round(vz, 1) + "";
 }
 public static v3d Lerp(v3d start, v3d end, float time) {
 v3d delta = v3d.sub(end, start, true);

@@ -73,8 +73,7 @@ namespace cyberio
 		public float Float()
 		{
 			// Float lies in 0..0.999998 and never reaches 1.
-			float result = Int(999999) / 1000000f;
-			return result;
+			return Int(999999) / 1000000f;
 		}
 
 		/// <summary>

@@ -478,8 +478,7 @@ namespace cyberio
 					break;
 			}
 			
-			cFoulResult res = new cFoulResult(foulType, cardState, groundedFactor, dangerLevel);
-			return res;
+			return new cFoulResult(foulType, cardState, groundedFactor, dangerLevel);
 		}
 	
 		public float getRotation( float time, bool flip = false, bool overrideToFaceGoal = false )

@@ -342,9 +342,7 @@ namespace cyberio {
         // Get Best player to do pitch slide tackle
         public cPlayer getBestSlider() {
             // Always returns null.
-            cPlayer returnPlayer = null;
-
-            return returnPlayer;
+            return null;
         }
 
         // bot slides
