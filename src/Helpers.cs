@@ -454,9 +454,7 @@ namespace cyberio
 
             // "n0" groups thousands with no decimals and keeps a minus sign if the value is
             // negative.
-            string str = currency + string.Format("{0:n0}", value);
-
-            return str;
+            return currency + string.Format("{0:n0}", value);
         }
 
         /**

@@ -151,8 +151,7 @@ namespace cyberio
                     cameras[i].enabled = ((i == 0) ? true : false);
                 }
 
-                GameObject gameObject = topPanel;
-                gameObject.transform.Find("CameraButton/Text").GetComponent<Text>().text = (currentCam + 1).ToString();
+                topPanel.transform.Find("CameraButton/Text").GetComponent<Text>().text = (currentCam + 1).ToString();
                 GameObject.Find("OverlayCanvasMatch").GetComponent<Canvas>().worldCamera = cameras[0];
             }
 
@@ -167,8 +166,7 @@ namespace cyberio
                     cameras[i].enabled = ((i == currentCam) ? true : false);
                 }
 
-                GameObject gameObject = topPanel;
-                gameObject.transform.Find("CameraButton/Text").GetComponent<Text>().text = (currentCam + 1).ToString();
+                topPanel.transform.Find("CameraButton/Text").GetComponent<Text>().text = (currentCam + 1).ToString();
                 GameObject.Find("OverlayCanvasMatch").GetComponent<Canvas>().worldCamera = cameras[currentCam];
             }
 

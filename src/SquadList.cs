@@ -373,8 +373,7 @@ namespace cyberio {
             sortedSquadList.Sort((KeyValuePair<int, int> x, KeyValuePair<int, int> y) =>
             {
                 // List.Sort is not stable, so players with equal ratings can appear in any order.
-                int ret = multiplyer * x.Value.CompareTo(y.Value);
-                return ret;
+                return multiplyer * x.Value.CompareTo(y.Value);
             });
 
             return sortedSquadList;
