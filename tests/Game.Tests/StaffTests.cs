@@ -1,4 +1,4 @@
-// Scouting, training, medical and facilities (issues 11 and 12): a career is started through the host as
+// Scouting, training, medical and facilities: a career is started through the host as
 // CareerTests does, then the daily jobs of Game.Continue and the screens' buttons are driven.
 using System;
 using System.Collections.Generic;
