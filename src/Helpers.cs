@@ -454,9 +454,7 @@ namespace cyberio
 
             // "n0" groups thousands with no decimals and keeps a minus sign if the value is
             // negative.
-            string str = currency + string.Format("{0:n0}", value);
-
-            return str;
+            return currency + string.Format("{0:n0}", value);
         }
 
         /**
@@ -1097,7 +1095,7 @@ namespace cyberio
         public static string GetPlayerPositionString(int position, bool acronym)
         {
             int pos = position;
-            int num = 0;
+            int positionCount = 0;
             List<string> posNames = new List<string>();
             List<string> fieldNames = new List<string>();
 
@@ -1112,7 +1110,7 @@ namespace cyberio
                 posNames.Add(Translation.GetText("string-pos-GK"));
                 fieldNames.Add(Translation.GetText("string-pos-Goalkeeper"));
                 sidesList.Add(string.Empty);
-                num++;
+                positionCount++;
             }
             else
             {
@@ -1147,7 +1145,7 @@ namespace cyberio
                     posNames.Add(posname);
                     sidesList.Add(sidesname);
                     fieldNames.Add(fieldname.Trim());
-                    num++;
+                    positionCount++;
                 }
 
                 if ((pos & (Constants.CONST_POSITION_BIT_R_DMID | Constants.CONST_POSITION_BIT_L_DMID |
@@ -1177,7 +1175,7 @@ namespace cyberio
                     posNames.Add(posname);
                     sidesList.Add(sidesname);
                     fieldNames.Add(fieldname.Trim());
-                    num++;
+                    positionCount++;
                 }
 
                 if ((pos & (Constants.CONST_POSITION_BIT_R_MID | Constants.CONST_POSITION_BIT_L_MID |
@@ -1207,7 +1205,7 @@ namespace cyberio
                     posNames.Add(posname);
                     sidesList.Add(sidesname);
                     fieldNames.Add(fieldname.Trim());
-                    num++;
+                    positionCount++;
                 }
 
                 if ((pos & (Constants.CONST_POSITION_BIT_R_AMID | Constants.CONST_POSITION_BIT_L_AMID |
@@ -1237,7 +1235,7 @@ namespace cyberio
                     posNames.Add(posname);
                     sidesList.Add(sidesname);
                     fieldNames.Add(fieldname.Trim());
-                    num++;
+                    positionCount++;
                 }
 
                 if ((pos & (Constants.CONST_POSITION_BIT_R_FWD | Constants.CONST_POSITION_BIT_L_FWD |
@@ -1267,7 +1265,7 @@ namespace cyberio
                     posNames.Add(posname);
                     sidesList.Add(sidesname);
                     fieldNames.Add(fieldname.Trim());
-                    num++;
+                    positionCount++;
                 }
             }
 
