@@ -413,14 +413,14 @@ namespace cyberio
             this.gotRotationFromVel = false;
             float result = 0f;
 
-            if (this.match.engineState == 251)
+            if (this.match.engineState == engineStates.KICKOFF_LINEUP_PAUSE)
             {
                 string otherSide = this.team.homeAway == "home" ? "away" : "home";
                 cTeam otherTeam = this.match.teams[otherSide];
                 int playerNum = otherTeam.getClosestPlayers(this.currentPitchPos)[0];
                 result = this.getRotationToFacePlayer(otherTeam.players[playerNum], time, flip);
             }
-            else if (this.match.engineState == 101)
+            else if (this.match.engineState == engineStates.KICK_OFF_PREPARE)
             {
                 result = this.getRotationToFaceBall(time, flip);
             }
@@ -428,32 +428,32 @@ namespace cyberio
             {
                 result = this.getRotationFromVel(time, flip);
             }
-            else if (this.teamPos == 1 && this.match.engineState >= 600 && this.startPosition.vx < 35f)
+            else if (this.teamPos == 1 && this.match.engineState >= engineStates.SHOOTOUT_PREPARE && this.startPosition.vx < 35f)
             {
                 result = this.getRotationFromVel(time, flip);
             }
             else if (this.isHoldingBall)
             {
-                if (this.match.engineState == 71 || this.match.engineState == 61 || (this.match.engineState == 60 && this.teamPos == 1))
+                if (this.match.engineState == engineStates.KEEPER_KICK_RUN_DOWN || this.match.engineState == engineStates.KEEPER_KICK_RUN_UP || (this.match.engineState == engineStates.KEEPER_KICK_PAUSE && this.teamPos == 1))
                 {
                     result = this.getRotationToFacePoint(SeController.centerSpotPos, time, flip);
                 } else {
                     result = this.getRotationFromVel(time, flip);
                 }
             }
-            else if (this.match.engineState == 70 && this.teamPos == 1)
+            else if (this.match.engineState == engineStates.GOAL_KICK_RUN_UP && this.teamPos == 1)
             {
                 result = this.getRotationToFaceBall(time, flip);
             }
-            else if (this.teamPos == 1 && this.match.engineState != 605 && this.match.engineState != 600 && this.match.engineState != 601 && this.match.engineState != 606 && this.match.engineState != 602)
+            else if (this.teamPos == 1 && this.match.engineState != engineStates.SHOOTOUT_IN_PLAY && this.match.engineState != engineStates.SHOOTOUT_PREPARE && this.match.engineState != engineStates.SHOOTOUT_BALL_RETURN && this.match.engineState != engineStates.SHOOTOUT_LOOP && this.match.engineState != engineStates.SHOOTOUT_RUN_DOWN)
             {
                 result = this.getRotationToFaceBall(time, flip);
             }
-            else if (this.match.engineState == 602)
+            else if (this.match.engineState == engineStates.SHOOTOUT_RUN_DOWN)
             {
                 result = this.getRotationToFaceBall(time, flip);
             }
-            else if (this.match.engineState == 2)
+            else if (this.match.engineState == engineStates.GOAL)
             {
                 cPlayerID[] array = (cPlayerID[])this.match.engineStateInfo["players"];
                 if (array[0].team == this.team.homeAway)
@@ -468,19 +468,19 @@ namespace cyberio
                     result = this.getRotationFromVel(time, flip);
                 }
             }
-            else if (this.match.engineState == 65 || this.match.engineState == 66 || this.match.engineState == 67 || this.match.engineState == 64 || this.match.engineState == 63 || this.match.engineState == 204 || this.match.engineState == 72)
+            else if (this.match.engineState == engineStates.FREE_KICK_RUN_UP || this.match.engineState == engineStates.FREE_KICK_PREPARE || this.match.engineState == engineStates.FREE_KICK_RUN_DOWN || this.match.engineState == engineStates.PENALTY_RUN_UP || this.match.engineState == engineStates.PENALTY_RUN_DOWN || this.match.engineState == engineStates.CORNER_RUN_UP || this.match.engineState == engineStates.CORNER_RUN_DOWN)
             {
                 result = this.getRotationToFaceBall(time, flip);
             }
-            else if (this.match.engineState == 504)
+            else if (this.match.engineState == engineStates.SUB_START)
             {
                 result = this.getRotationFromVel(time, flip);
             }
-            else if (this.match.engineState == 211 || this.match.engineState == 211)
+            else if (this.match.engineState == engineStates.HALF_END_DEPART || this.match.engineState == engineStates.HALF_END_DEPART)
             {
                 result = this.getRotationFromVel(time, flip);
             }
-            else if ((this.match.engineState == 305 || this.match.engineState == 301 || this.match.engineState == 302 || this.match.engineState == 307 || this.match.engineState == 306) && !this.isFouled)
+            else if ((this.match.engineState == engineStates.CARD_DECISION || this.match.engineState == engineStates.YELLOW_CARD || this.match.engineState == engineStates.RED_CARD || this.match.engineState == engineStates.SECOND_YELLOW_CARD || this.match.engineState == engineStates.NO_CARD) && !this.isFouled)
             {
                 result = this.getRotationToFaceReferee(time, flip);
             }
@@ -540,13 +540,13 @@ namespace cyberio
             v3d v;
             if (match.playerOnBall == this.playerNum && match.teamInPlay == this.team.homeAway)
             {
-                if (match.engineState == 71)
+                if (match.engineState == engineStates.KEEPER_KICK_RUN_DOWN)
                 {
                     v = new v3d(-52 * this.team.goalDirection, 0f, 0f);
                     v3d v2 = v3d.sub(v, this.startPosition, false);
                     return (float)System.Math.Atan2(v2.vy, v2.vx);
                 }
-                if (match.engineState == 7)
+                if (match.engineState == engineStates.THROW_IN)
                 {
                     return (float)System.Math.Atan2(this.startPosition.vy, 0.0);
                 }
