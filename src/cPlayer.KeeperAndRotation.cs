@@ -455,14 +455,14 @@ namespace cyberio
             }
             else if (this.match.engineState == engineStates.GOAL)
             {
-                cPlayerID[] array = (cPlayerID[])this.match.engineStateInfo["players"];
-                if (array[0].team == this.team.homeAway)
+                cPlayerID[] goalPlayers = (cPlayerID[])this.match.engineStateInfo["players"];
+                if (goalPlayers[0].team == this.team.homeAway)
                 {
-                    if (array[0].playerNum == this.playerNum)
+                    if (goalPlayers[0].playerNum == this.playerNum)
                     {
                         result = this.getRotationFromVel(time, flip);
                     } else {
-                        result = this.getRotationToFacePlayer(this.match.teams[array[0].team].players[array[0].playerNum], time, flip);
+                        result = this.getRotationToFacePlayer(this.match.teams[goalPlayers[0].team].players[goalPlayers[0].playerNum], time, flip);
                     }
                 } else {
                     result = this.getRotationFromVel(time, flip);
