@@ -667,7 +667,7 @@ namespace cyberio
             /// </summary>
             public bool IsValidPlayerLookState()
             {
-                if (match.engineState == 2 || match.engineState == 504 || match.engineState == 505 || match.engineState == 303 || match.engineState == 408 || match.engineState == 401 || match.engineState == 404 || match.engineState == 405 || match.engineState == 403 || match.engineState == 402 || match.engineState == 407 || match.engineState == 406 || match.engineState == 252 || match.engineState == 251 || match.engineState == 250 || match.engineState == 224 || match.engineState == 101 || match.engineState == 6)
+                if (match.engineState == engineStates.GOAL || match.engineState == engineStates.SUB_START || match.engineState == engineStates.SUB_END || match.engineState == engineStates.SENDING_OFF || match.engineState == engineStates.INJURY || match.engineState == engineStates.INJURY_ASSESS || match.engineState == engineStates.INJURY_MEDICS_ASSESS || match.engineState == engineStates.INJURY_NO_WITHDRAWAL || match.engineState == engineStates.INJURY_PHYSIO_ASSESS || match.engineState == engineStates.INJURY_PHYSIO_RUN_ON || match.engineState == engineStates.INJURY_TEMP_WITHDRAWAL || match.engineState == engineStates.INJURY_WITHDRAWAL || match.engineState == engineStates.KICKOFF_LINEUP_END || match.engineState == engineStates.KICKOFF_LINEUP_PAUSE || match.engineState == engineStates.KICKOFF_LINEUP_START || match.engineState == engineStates.KICKOFF_RETURN || match.engineState == engineStates.KICK_OFF_PREPARE || match.engineState == engineStates.KICK_OFF)
                 {
                     return false;
                 }

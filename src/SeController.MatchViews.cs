@@ -365,7 +365,7 @@ namespace cyberio {
     /// Only these two engine states count as a shootout.
     /// </summary>
     private Boolean CheckForShootout(Int32 state) {
-      return state == 600 || state == 605;
+      return state == engineStates.SHOOTOUT_PREPARE || state == engineStates.SHOOTOUT_IN_PLAY;
     }
 
     /// <summary>

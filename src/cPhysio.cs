@@ -211,9 +211,9 @@ namespace cyberio
 		public float getRotation(float time, bool flip=false, bool overrideToFaceGoal = false) {
 			var match = this.soccerEngine.match;
 			float rotate = 0f;
-			if (match.engineState == 402) {
+			if (match.engineState == engineStates.INJURY_PHYSIO_RUN_ON) {
 				rotate = this.getRotationFromVel(time, flip);											// run in the direction of velocity
-			} else if ((match.engineState == 403) || (match.engineState == 401)) {
+			} else if ((match.engineState == engineStates.INJURY_PHYSIO_ASSESS) || (match.engineState == engineStates.INJURY_ASSESS)) {
 				var team = (string)match.engineStateInfo["team"];
 				var playerNum = (int)match.engineStateInfo["playerNum"];
 				rotate = match.physio.getRotationToFacePlayer(match.teams[team].players[playerNum], time, true);					// face the player named in the engine state

@@ -438,7 +438,7 @@ namespace cyberio {
                     getBestPassScore(scores, maxScore);
                 }
 
-                if (match.engineState != 6 || scores.Count == 0) {
+                if (match.engineState != engineStates.KICK_OFF || scores.Count == 0) {
                     getLongBallScore(scores, specialShotType, maxScore);
                 }
             } else {

@@ -471,7 +471,7 @@ namespace cyberio
                     }
                 }
                 output.t = moveTime;
-                output.engineState = 1;
+                output.engineState = engineStates.PLAYER_IN_CONTROL;
                 output.engineStateInfo = engineStateInfo;
                 output.teamInPlay = teamInPlay;
                 output.action = action;
@@ -532,20 +532,20 @@ namespace cyberio
             if (result.isFoul > 0)
             {
                 output.t = 0.1f;
-                output.engineState = 1;
+                output.engineState = engineStates.PLAYER_IN_CONTROL;
                 output.engineStateInfo = new Dictionary<string, object>{{ "type", string.Empty }};
                 output.teamInPlay = interceptPlayer.team.homeAway;
                 output.action = 3;
                 output.playerOnBall = interceptPlayer.playerNum;
-                // The foul state is 106 inside the fouled team's penalty area and 205 elsewhere.
-                // The fields set above are replaced before the return.
+                // The foul state is PENALTY_PREPARE inside the fouled team's penalty area and
+                // FREE_KICK_PLAYER_SELECT elsewhere. The fields set above are replaced before the return.
                 if (this.soccerEngine.inPenaltyArea(pos, tackledPlayer.team.goalDirection))
                 {
-                    state = 106;
+                    state = engineStates.PENALTY_PREPARE;
                 }
                 else
                 {
-                    state = 205;
+                    state = engineStates.FREE_KICK_PLAYER_SELECT;
                 }
                 output.teamInPlay = fouledTeam.homeAway;
                 output.playerOnBall = match.prevPlayerOnBall;
@@ -580,11 +580,11 @@ namespace cyberio
                 cInjuryProps inj = new cInjuryProps{ playerNum = tackledPlayer.teamPos, playerHeight = tackledPlayer.attributes.height, height = 0.1f, danger = result.dangerLevel };
                 int foulEs = 0;
                 Dictionary<string, object> foulEsi = new Dictionary<string, object>();
-                // A card (305) wraps the free-kick state in kickState, and without a card the foul
-                // state is used directly.
+                // A card (CARD_DECISION) wraps the free-kick state in kickState, and without a card the
+                // foul state is used directly.
                 if (result.refState != 0)
                 {
-                    foulEs = 305;
+                    foulEs = engineStates.CARD_DECISION;
                     foulEsi = new Dictionary<string, object>{ { "type", "card" }, { "t", match.time }, { "foulPos", pos }, { "kickState", state }, { "cardState", result.cardState }, { "team", interceptPlayer.team.homeAway }, { "playerNum", interceptPlayer.playerNum }, { "fouledNum", tackledPlayer.playerNum } };
                     match.referee.runToFoulPos(pos, moveTime);
                 }
@@ -596,12 +596,12 @@ namespace cyberio
                     foulEsi.Add("foulPos", pos);
                 }
                 Dictionary<string, object> injury = interceptPlayer.checkForInjury(inj, tackledPlayer, interceptPlayer);
-                // An injury (401) carries the foul state inside foulEs and foulEsi, so the foul is
-                // resolved after the injury.
+                // An injury (INJURY_ASSESS) carries the foul state inside foulEs and foulEsi, so the foul
+                // is resolved after the injury.
                 if ((bool)injury["isInjured"])
                 {
                     tackledPlayer.injuryFreshness(0.05f + this.soccerEngine.rand.Float() * 0.05f);
-                    output.engineState = 401;
+                    output.engineState = engineStates.INJURY_ASSESS;
                     output.engineStateInfo = new Dictionary<string, object>{ { "type", "inj" }, { "injID", (int)injury["injID"] }, { "injLen", (int)injury["injLen"] }, { "foulPos", pos }, { "team", fouledTeam.homeAway }, { "playerNum", tackledPlayer.playerNum }, { "foulEs", foulEs }, { "foulEsi", foulEsi } };
                     match.AddPlayerAnimation(tackledPlayer, PlayerAnimation.FOULED, match.time);
                 }
@@ -670,7 +670,7 @@ namespace cyberio
                 {
                     output = new cPlayResult();
                     output.t = 0.01f;
-                    output.engineState = 205;
+                    output.engineState = engineStates.FREE_KICK_PLAYER_SELECT;
                     output.engineStateInfo = engineStateInfo;
                     output.teamInPlay = this.soccerEngine.otherTeam(this.team.homeAway);
                     output.playerOnBall = this.team.getOtherTeam().teamPos[1].playerNum;
@@ -771,7 +771,7 @@ namespace cyberio
                 else if (engineStateInfo.ContainsKey("type") && (string)engineStateInfo["type"] == "offside")
                 {
                     output.t = 0.01f;
-                    output.engineState = 205;
+                    output.engineState = engineStates.FREE_KICK_PLAYER_SELECT;
                     output.engineStateInfo = engineStateInfo;
                     output.teamInPlay = this.soccerEngine.otherTeam(this.team.homeAway);
                     output.playerOnBall = this.team.getOtherTeam().teamPos[1].playerNum;
@@ -1045,7 +1045,7 @@ namespace cyberio
             else
             {
                 output.t = initMoveTime;
-                output.engineState = 1;
+                output.engineState = engineStates.PLAYER_IN_CONTROL;
                 output.engineStateInfo = null;
                 output.teamInPlay = this.team.homeAway;
                 output.action = 12;

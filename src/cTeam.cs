@@ -44,8 +44,8 @@ namespace cyberio
             bool penReached = false;//so team knows when defence in attack and max progress reached
 
 			// vPos is still centre-relative here, so this means the ball is more than 30 m past
-			// halfway in open play (engine state 1).
-			if (vPos.vx > 30f && match.engineState == 1)
+			// halfway in open play (engineStates.PLAYER_IN_CONTROL).
+			if (vPos.vx > 30f && match.engineState == engineStates.PLAYER_IN_CONTROL)
 				penReached = true;
 			float maxLead =25f;//added to ball position to find most forward teams edge used in attack
 			float roam = (penReached == true) ? 25 : 5;//max movement forward and backwards allowed for defending team
@@ -65,7 +65,7 @@ namespace cyberio
 
                 if (backLine > 53)
                     backLine = 53;
-                else if (backLine < 30f && match.engineState != 102 && match.engineState != 107 && match.engineState != 7)
+                else if (backLine < 30f && match.engineState != engineStates.THROW_IN_PREPARE && match.engineState != engineStates.THROW_IN_RETRIEVE && match.engineState != engineStates.THROW_IN)
                     backLine = 30f;
 			}
 			else
@@ -604,9 +604,9 @@ namespace cyberio
 			cMatch match = soccerEngine.match;
 
 			int state = match.engineState;
-			// Travels are only kept in engine states 1, 16 and 13; in any other state all of them
-			// are cleared.
-			if ((state != 1 && state != 16&&state != 13))
+			// Travels are only kept in engine states PLAYER_IN_CONTROL, SLIDING_TACKLE and INTERCEPT; in
+			// any other state all of them are cleared.
+			if ((state != engineStates.PLAYER_IN_CONTROL && state != engineStates.SLIDING_TACKLE&&state != engineStates.INTERCEPT))
 			{
 				deleteTravels();
 				return; // travel doesn't work with the ball in dead play
