@@ -669,20 +669,20 @@ namespace cyberio
 
 			switch (state)
 			{
-				// State 301 is a yellow card and 302 a red; state 2 is a goal. Any other state
+				// The states are a yellow card, a red card and a goal. Any other state
 				// still shows the row, but with no name prefix or icon set.
-				case 301:
+				case engineStates.YELLOW_CARD:
 					// Row names are "yellow", "red" or "goal" plus playerIx. UpdateMatchEvents
 					// finds rows again by this name, so its state argument must be one of those
 					// prefixes.
 					cardContainerUsed.transform.name = "yellow" + playerIx;
 					cardContainerUsed.transform.Find("Image").GetComponent<Image>().sprite = yellowCard;
 					break;
-				case 302:
+				case engineStates.RED_CARD:
 					cardContainerUsed.transform.name = "red" + playerIx;
 					cardContainerUsed.transform.Find("Image").GetComponent<Image>().sprite = redCard;
 					break;
-				case 2:
+				case engineStates.GOAL:
 					// In this method goalType 300 marks an own goal and 2 a penalty.
 					// DrawLiveGoalEvent instead reads type 4 and type 1 from seLiveScores.
 					if (goalType == 300)
