@@ -533,7 +533,7 @@ namespace cyberio
 					ball.player = null;
 					if (to == null)
 						return thrower.freeKick("freeKickIndirect");
-					return thrower.pass(new Dictionary<string, object> { { "action", 1 }, { "kickReceiver", to.player }, { "kickType", soccerEngine.matchSetup.kick.place }, { "success", true } });
+					return thrower.pass(new Dictionary<string, object> { { "action", (int)cSoccerEngine.actions.PASS }, { "kickReceiver", to.player }, { "kickType", soccerEngine.matchSetup.kick.place }, { "success", true } });
 				}
 				case engineStates.GOAL_KICK_PREPARE:
 					return prepareGoalKick(info);

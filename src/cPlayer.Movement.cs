@@ -306,7 +306,7 @@ namespace cyberio {
                     var player = team.players[p];
 
                     actionOptions = new Dictionary<string, object> {
-                        { "action", 1 },
+                        { "action", (int)cSoccerEngine.actions.PASS },
                         { "kickReceiver", player },
                         { "kickType", soccerEngine.matchSetup.kick.place },
                         { "alongGround", true },
@@ -329,7 +329,7 @@ namespace cyberio {
                     var player = team.players[p];
 
                     actionOptions = new Dictionary<string, object> {
-                        { "action", 1 },
+                        { "action", (int)cSoccerEngine.actions.PASS },
                         { "kickReceiver", player },
                         { "kickType", soccerEngine.matchSetup.kick.place },
                         { "alongGround", true },
@@ -412,7 +412,7 @@ namespace cyberio {
                 }
 
                 return new Dictionary<string, object> {
-                    { "action", 11 },    // long ball action
+                    { "action", (int)cSoccerEngine.actions.LONG_BALL },    // long ball action
                     { "passPos", pos },
                     { "pruneUp",  "both" },
                     { "ability", 0 },
@@ -536,7 +536,7 @@ namespace cyberio {
             } else {
                 v3d direction = findBestDribble(false);
                 return new Dictionary<string, object> {
-                    { "action", 2 },    // dribble action
+                    { "action", (int)cSoccerEngine.actions.DRIBBLE },    // dribble action
                     { "direction", direction }
                 };
             }
@@ -567,11 +567,11 @@ namespace cyberio {
             Dictionary<string, object> options = scores[0].options;
 
             int action = (int)options["action"];
-            if (action == 11) {
+            if (action == (int)cSoccerEngine.actions.LONG_BALL) {
                 match.debugAction = "LONG_BALL";
                 options["pruneUp"] = "both";
                 actionResult = longBall(options);
-            } else if (action == 15) {
+            } else if (action == (int)cSoccerEngine.actions.SPACE_BALL) {
                 match.debugAction = "SPACE_BALL";
                 options.Add("pruneUp", team.homeAway);
                 // we need to add home and away pruning, for which we will add the home/away value to the options

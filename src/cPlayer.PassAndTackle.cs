@@ -141,8 +141,8 @@ namespace cyberio
             anim.targetPos = v3d.clone(kickTargetPos);
             match.AddPlayerAnimation(anim);
             bool goodPass = false;
-            // A pass is good only if it ends in action 1 with the kicking team still in play.
-            if (collInfo.action == 1 && collInfo.teamInPlay == this.team.homeAway)
+            // A pass is good only if it ends in action PASS with the kicking team still in play.
+            if (collInfo.action == (int)cSoccerEngine.actions.PASS && collInfo.teamInPlay == this.team.homeAway)
             {
                 goodPass = true;
             }
@@ -174,7 +174,7 @@ namespace cyberio
             match.ball.kick(projectile, false, false);
             cPlayResult collInfo = this.interceptFreeBallNew(projectile, 0.0333333f, string.Empty, true, true, null, false, false, false);
             bool goodPass = false;
-            if (collInfo.action == 1 && collInfo.teamInPlay == this.team.homeAway)
+            if (collInfo.action == (int)cSoccerEngine.actions.PASS && collInfo.teamInPlay == this.team.homeAway)
             {
                 goodPass = true;
             }
@@ -303,7 +303,7 @@ namespace cyberio
         {
             cPlayResult output = new cPlayResult();
             cMatch match = this.soccerEngine.match;
-            int action = 1;
+            int action = (int)cSoccerEngine.actions.PASS;
             cTeam myTeam = this.team;
             cTeam opponents = myTeam.getOtherTeam();
             List<cPlayer> validPlayers = new List<cPlayer>();
@@ -460,11 +460,11 @@ namespace cyberio
                     }
                     player1.appendRun(interceptPoint, 2, player0.maxSpeed(), moveTime, 0f, 1f);
                 }
-                // Possession moving to the other team turns the action into 4, and a contested
-                // change triggers a fifty-fifty foul check.
+                // Possession moving to the other team turns the action into INTERCEPT, and a
+                // contested change triggers a fifty-fifty foul check.
                 if (teamInPlay != this.team.homeAway)
                 {
-                    action = 4;
+                    action = (int)cSoccerEngine.actions.INTERCEPT;
                     if (player1 != null)
                     {
                         this.createFoulCheck(player1, player0, tackleTypes.FIFTY_FIFTY, engineStateInfo);
@@ -500,8 +500,8 @@ namespace cyberio
                     output.engineState = (int)result["engineState"];
                     output.engineStateInfo = (Dictionary<string, object>)result["engineStateInfo"];
                     output.teamInPlay = this.team.homeAway;
-                    // Action 7 marks a dead ball, with the kicker recorded on the ball.
-                    output.action = 7;
+                    // Action NONE marks a dead ball, with the kicker recorded on the ball.
+                    output.action = (int)cSoccerEngine.actions.NONE;
                     output.playerOnBall = this.playerNum;
                     return output;
                 }
@@ -535,7 +535,7 @@ namespace cyberio
                 output.engineState = engineStates.PLAYER_IN_CONTROL;
                 output.engineStateInfo = new Dictionary<string, object>{{ "type", string.Empty }};
                 output.teamInPlay = interceptPlayer.team.homeAway;
-                output.action = 3;
+                output.action = (int)cSoccerEngine.actions.TACKLE;
                 output.playerOnBall = interceptPlayer.playerNum;
                 // The foul state is PENALTY_PREPARE inside the fouled team's penalty area and
                 // FREE_KICK_PLAYER_SELECT elsewhere. The fields set above are replaced before the return.
@@ -615,7 +615,7 @@ namespace cyberio
                 options.speed = 4f;
                 interceptPlayer.formationsToPos(pos, fouledTeam.homeAway, options);
                 output.t = moveTime;
-                output.action = 9;
+                output.action = (int)cSoccerEngine.actions.FOUL;
                 output.teamInPlay = fouledTeam.homeAway;
                 // closest is the index that getClosePlayer returned, the same one used to index
                 // players above.
@@ -674,7 +674,7 @@ namespace cyberio
                     output.engineStateInfo = engineStateInfo;
                     output.teamInPlay = this.soccerEngine.otherTeam(this.team.homeAway);
                     output.playerOnBall = this.team.getOtherTeam().teamPos[1].playerNum;
-                    output.action = 18;
+                    output.action = (int)cSoccerEngine.actions.OFFSIDE;
                     return output;
                 }
             }
@@ -706,7 +706,7 @@ namespace cyberio
             if (Mathf.Abs(angle) > 1.5707964f)
             {
                 match.debugAction = "DRIBBLE";
-                Dictionary<string, object> info = new Dictionary<string, object>{ { "action", 2 }, { "direction", v3d.normalize(vec, false) } };
+                Dictionary<string, object> info = new Dictionary<string, object>{ { "action", (int)cSoccerEngine.actions.DRIBBLE }, { "direction", v3d.normalize(vec, false) } };
                 output = this.dribble(info);
                 // If the dribble loses the ball within 20 of x = -52 · goalDirection, the dribbler
                 // plays a long ball to a random spot at x -40..-30 and y 40..50. That spot is
@@ -727,7 +727,7 @@ namespace cyberio
                             corner.vx = -40f + this.soccerEngine.rand.Float() * 20f;
                         }
                         corner = v3d.pitchPos(this.team.goalDirection, corner, false);
-                        info = new Dictionary<string, object>{ { "action", 11 }, { "passPos", corner }, { "curl", this.getCrossCurl(corner) }, { "radius", 10f } };
+                        info = new Dictionary<string, object>{ { "action", (int)cSoccerEngine.actions.LONG_BALL }, { "passPos", corner }, { "curl", this.getCrossCurl(corner) }, { "radius", 10f } };
                         output = this.longBall(info);
                     }
                 }
@@ -775,17 +775,17 @@ namespace cyberio
                     output.engineStateInfo = engineStateInfo;
                     output.teamInPlay = this.soccerEngine.otherTeam(this.team.homeAway);
                     output.playerOnBall = this.team.getOtherTeam().teamPos[1].playerNum;
-                    output.action = 18;
+                    output.action = (int)cSoccerEngine.actions.OFFSIDE;
                     return output;
                 }
             }
             Dictionary<string, object> sa = this.selectAction(1, null);
             int action = (int)sa["action"];
-            if (action == 6)
+            if (action == (int)cSoccerEngine.actions.SHOOT)
             {
                 // A shot is checked against the direction of the point (52 · goalDirection, 0). A
                 // turn that is too sharp becomes a dribble instead.
-                output = this.checkFacing(6, new v3d(52 * this.team.goalDirection, 0f, 0f));
+                output = this.checkFacing((int)cSoccerEngine.actions.SHOOT, new v3d(52 * this.team.goalDirection, 0f, 0f));
                 if (output == null)
                 {
                     match.debugAction = "SHOOT";
@@ -796,24 +796,24 @@ namespace cyberio
                     }
                 }
             }
-            else if (action == 2)
+            else if (action == (int)cSoccerEngine.actions.DRIBBLE)
             {
                 match.debugAction = "DRIBBLE";
                 output = this.dribble(sa);
             }
-            else if (action == 8)
+            else if (action == (int)cSoccerEngine.actions.CONTROL)
             {
                 match.debugAction = "CONTROL";
                 output = this.control(sa);
             }
-            else if (action == 1)
+            else if (action == (int)cSoccerEngine.actions.PASS)
             {
                 match.debugAction = "PASS";
                 output = this.pass(sa);
             }
-            else if (action == 11)
+            else if (action == (int)cSoccerEngine.actions.LONG_BALL)
             {
-                output = this.checkFacing(11, (v3d)sa["passPos"]);
+                output = this.checkFacing((int)cSoccerEngine.actions.LONG_BALL, (v3d)sa["passPos"]);
                 if (output == null)
                 {
                     match.debugAction = "LONG_BALL";
@@ -829,9 +829,9 @@ namespace cyberio
                     }
                 }
             }
-            else if (action == 15)
+            else if (action == (int)cSoccerEngine.actions.SPACE_BALL)
             {
-                output = this.checkFacing(11, (v3d)sa["passPos"]);
+                output = this.checkFacing((int)cSoccerEngine.actions.LONG_BALL, (v3d)sa["passPos"]);
                 if (output == null)
                 {
                     match.debugAction = "SPACE_BALL";
@@ -850,17 +850,17 @@ namespace cyberio
                     }
                 }
             }
-            else if (action == 12)
+            else if (action == (int)cSoccerEngine.actions.HOLD_BALL)
             {
                 match.debugAction = "HOLD_BALL";
                 output = this.holdBall(sa);
             }
-            else if (action == 16)
+            else if (action == (int)cSoccerEngine.actions.STANDOFF)
             {
                 match.debugAction = "STANDOFF";
                 output = this.standoff(sa);
             }
-            else if (action == 14)
+            else if (action == (int)cSoccerEngine.actions.CATCH_BALL)
             {
                 match.debugAction = "CATCH_BALL";
                 output = this.keeperCatchBall(0, false);
@@ -892,7 +892,7 @@ namespace cyberio
             }
             cPlayResult output = this.longKick((v3d)info["passPos"], angle, (float)info["radius"], pruneUp, null, curl, false, distLimit, false);
             bool goodPass = false;
-            if (output.action == 1 && output.teamInPlay == this.team.homeAway)
+            if (output.action == (int)cSoccerEngine.actions.PASS && output.teamInPlay == this.team.homeAway)
             {
                 goodPass = true;
             }
@@ -1038,7 +1038,7 @@ namespace cyberio
                 output.engineState = (int)result["engineState"];
                 output.engineStateInfo = (Dictionary<string, object>)result["engineStateInfo"];
                 output.teamInPlay = this.team.homeAway;
-                output.action = 12;
+                output.action = (int)cSoccerEngine.actions.HOLD_BALL;
                 output.playerOnBall = this.playerNum;
                 return output;
             }
@@ -1048,7 +1048,7 @@ namespace cyberio
                 output.engineState = engineStates.PLAYER_IN_CONTROL;
                 output.engineStateInfo = null;
                 output.teamInPlay = this.team.homeAway;
-                output.action = 12;
+                output.action = (int)cSoccerEngine.actions.HOLD_BALL;
                 output.playerOnBall = this.playerNum;
                 return output;
             }

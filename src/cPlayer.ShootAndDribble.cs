@@ -49,7 +49,7 @@ namespace cyberio
 			cPlayer keeper = keeperTeam.teamPos[1];
             SeFixtureInfo.SePlayerInfo keeperAttributes = keeper.getCurrentAttributes();
 
-            int action = 6;
+            int action = (int)cSoccerEngine.actions.SHOOT;
 			int engineState = 0;
 			float shootT = 0f;
 			int specialType = 1;
@@ -105,7 +105,7 @@ namespace cyberio
                 float perc = (min - 0.2f) / 0.6f;
                 float w = 1f - perc * 0.8f;
 
-                if ((match.prevAction == 8) || (match.prevAction == 2) || (match.prevAction == 16) || (match.prevAction == 12))
+                if ((match.prevAction == (int)cSoccerEngine.actions.CONTROL) || (match.prevAction == (int)cSoccerEngine.actions.DRIBBLE) || (match.prevAction == (int)cSoccerEngine.actions.STANDOFF) || (match.prevAction == (int)cSoccerEngine.actions.HOLD_BALL))
                 {
                     w = 0.3f;
                 }
@@ -934,7 +934,7 @@ namespace cyberio
 			Dictionary<string, object> engineInfo = null;
 
 			// Control errors apply only after these previous actions; otherwise this returns null.
-			bool shouldTryRandomDirectionWhenOffside = match.prevAction == 6 || match.prevAction == 11 || match.prevAction == 4 || match.prevAction == 1;
+			bool shouldTryRandomDirectionWhenOffside = match.prevAction == (int)cSoccerEngine.actions.SHOOT || match.prevAction == (int)cSoccerEngine.actions.LONG_BALL || match.prevAction == (int)cSoccerEngine.actions.INTERCEPT || match.prevAction == (int)cSoccerEngine.actions.PASS;
 			
 			if (!shouldTryRandomDirectionWhenOffside)
 			{
@@ -1016,11 +1016,11 @@ namespace cyberio
 
 			float skill = 1f - attributes.control;
 
-			// t is the time since the last state, capped at 1, and forced to 1 after action 1, so
+			// t is the time since the last state, capped at 1, and forced to 1 after action PASS, so
 			// quick touches raise the error.
 			float t = match.time - match.prevStateTime;
 
-			if (match.prevAction == 1)
+			if (match.prevAction == (int)cSoccerEngine.actions.PASS)
 			{
 				t = 1f;
 			}

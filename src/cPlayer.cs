@@ -303,7 +303,7 @@ namespace cyberio
                 float d = v3d.dist(playerPos, posList[j]);
                 if (d < tolerance)
                 {
-                    return new cPlayResult { t = t, engineState = engineStates.SLIDING_TACKLE, engineStateInfo = null, teamInPlay = this.team.homeAway, action = 5, playerOnBall = this.playerNum };
+                    return new cPlayResult { t = t, engineState = engineStates.SLIDING_TACKLE, engineStateInfo = null, teamInPlay = this.team.homeAway, action = (int)cSoccerEngine.actions.INTERCEPT_DRIBBLE, playerOnBall = this.playerNum };
                 }
             }
 
