@@ -819,7 +819,7 @@ namespace cyberio
 			float t = setPiece(p, spot, null);
 			cPlayer keeper = team.getOtherTeam().teamPos[1];
 			keeper.removeRun();
-			keeper.move(new v3d(52 * team.goalDirection, 0, 0), 1, keeper.jogSpeed, 0, 0, 1);
+			keeper.move(new v3d(cSoccerEngine.pitchHalfLength * team.goalDirection, 0, 0), 1, keeper.jogSpeed, 0, 0, 1);
 			debugPens[team.index]++;
 			cPlayerID[] players = new cPlayerID[] { new cPlayerID(p.playerNum, side), new cPlayerID(p.playerNum, side) };
 			return next(t, engineStates.PENALTY, new Dictionary<string, object> { { "players", players } }, side, p.playerNum);

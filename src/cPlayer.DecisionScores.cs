@@ -37,8 +37,8 @@ namespace cyberio
             var inst = tactics.inst;
             var passingStyle = inst.passingstyleid;
             var attackingStyle = inst.attackingstyle;
-            var halfLength = 52f;
-            var halfWidth = 39f;
+            var halfLength = cSoccerEngine.pitchHalfLength;
+            var halfWidth = cSoccerEngine.pitchHalfWidth;
             var td = team.goalDirection;
 
             var localPos = v3d.pitchPos(td, playerOnBallPos);
@@ -438,7 +438,7 @@ namespace cyberio
             var team = this.team;
             var td = team.goalDirection;
 
-            var halfLength = 52f;
+            var halfLength = cSoccerEngine.pitchHalfLength;
             var playerPos = getPosition();
             // Candidates are teammates in the last 20 units before the opponent's goal line and
             // within 15 of the centre line.
@@ -544,8 +544,8 @@ namespace cyberio
             var inst = tactics.inst;
             var passingStyle = inst.passingstyleid;
             var td = team.goalDirection;
-            var halfLength = 52f;
-            var halfWidth = 39f;
+            var halfLength = cSoccerEngine.pitchHalfLength;
+            var halfWidth = cSoccerEngine.pitchHalfWidth;
             var playerOnBallPos = getPosition();
             var localPos = v3d.pitchPos(td, playerOnBallPos);
 
@@ -778,7 +778,7 @@ namespace cyberio
             var tactics = soccerEngine.match.getTeamTactics(team.homeAway);
             var inst = tactics.inst;
             var tempoId = inst.tempoid;
-            var halfLength = 52f;
+            var halfLength = cSoccerEngine.pitchHalfLength;
             var td = team.goalDirection;
             var match = soccerEngine.match;
             var opp = match.teams[soccerEngine.otherTeam(match.teamInPlay)];
@@ -829,7 +829,7 @@ namespace cyberio
             // check goal -> our goal line behind blocker
             if (blocker != null)
             {
-                var goalToBall = v3d.normalize(v3d.sub(new v3d(52 * td, 0f, 0), pos1, true));
+                var goalToBall = v3d.normalize(v3d.sub(new v3d(cSoccerEngine.pitchHalfLength * td, 0f, 0), pos1, true));
                 var goalToBlocker = v3d.normalize(v3d.sub(blocker.startPosition, pos1, true));
 
                 var angleDot = v3d.dot(goalToBall, goalToBlocker);
@@ -947,7 +947,7 @@ namespace cyberio
         public void clampToPenaltyArea(v3d point, float delta)
         {
             var dims = soccerEngine.matchSetup.dimensions;
-            var halfLength = 52f;
+            var halfLength = cSoccerEngine.pitchHalfLength;
             // Clamps x to the penalty-area edge less delta. With a depth of 16 and delta 1, x
             // stops at -37.
             var lowX = dims.penaltyarea.x - halfLength - delta;
@@ -961,8 +961,8 @@ namespace cyberio
 
         public cPlayResult keeperCatchBall(int goalDir = 0, Boolean deflect = false)
         {
-            var halfLength = 52f;
-            var halfWidth = 39f;
+            var halfLength = cSoccerEngine.pitchHalfLength;
+            var halfWidth = cSoccerEngine.pitchHalfWidth;
 
             cPlayResult results = null;
             var match = soccerEngine.match;

@@ -57,7 +57,7 @@ namespace cyberio
                 // Extends the parry line to the goal line at x = -52 to find where it would cross.
                 // The 3.8 limit is a little over half the 7.32 goal width, so it catches parries
                 // that would go into or just past the posts.
-                float py = (-52f - pitchPos.vx) * retVel.vy / retVel.vx;
+                float py = (-cSoccerEngine.pitchHalfLength - pitchPos.vx) * retVel.vy / retVel.vx;
                 float diff = System.Math.Abs(py + pitchPos.vy);
                 if (diff < 3.8f)
                 {
@@ -326,8 +326,8 @@ namespace cyberio
             }
             float goalWidth = 7.32f;
             float goalHeight = 2.44f;
-            v3d vectorToLeftPost   = v3d.sub(new v3d(52f * goalDirection, goalWidth / 2 * goalDirection, 0f), ballPos, false);
-            v3d vectorToRightPost  = v3d.sub(new v3d(52f * goalDirection, goalWidth / (-2f) * goalDirection, 0f), ballPos, false);
+            v3d vectorToLeftPost   = v3d.sub(new v3d(cSoccerEngine.pitchHalfLength * goalDirection, goalWidth / 2 * goalDirection, 0f), ballPos, false);
+            v3d vectorToRightPost  = v3d.sub(new v3d(cSoccerEngine.pitchHalfLength * goalDirection, goalWidth / (-2f) * goalDirection, 0f), ballPos, false);
             float angleToRight = (float)System.Math.Atan2(vectorToRightPost.vx, vectorToRightPost.vy);
             float angleToLeft  = (float)System.Math.Atan2(vectorToLeftPost.vx , vectorToLeftPost.vy);
             // Angle between the posts as seen from the ball. Multiplied by the angle up to the
@@ -542,7 +542,7 @@ namespace cyberio
             {
                 if (match.engineState == engineStates.KEEPER_KICK_RUN_DOWN)
                 {
-                    v = new v3d(-52 * this.team.goalDirection, 0f, 0f);
+                    v = new v3d(-cSoccerEngine.pitchHalfLength * this.team.goalDirection, 0f, 0f);
                     v3d v2 = v3d.sub(v, this.startPosition, false);
                     return (float)System.Math.Atan2(v2.vy, v2.vx);
                 }
@@ -608,7 +608,7 @@ namespace cyberio
             {
 	            addition = 1.5707964f;
             }
-            float goalX = 52f * (yourGoal ? this.team.goalDirection : match.teams[this.team.homeAway == "home" ? "away" : "home"].goalDirection);
+            float goalX = cSoccerEngine.pitchHalfLength * (yourGoal ? this.team.goalDirection : match.teams[this.team.homeAway == "home" ? "away" : "home"].goalDirection);
             v3d v = new v3d(goalX, 0f, 0f);
             v3d v2 = v3d.sub(v, this.startPosition, false);
             float angle = (float)System.Math.Atan2(v2.vy, v2.vx);
@@ -757,12 +757,12 @@ namespace cyberio
                 {
                     ball2DPos.x = Mathf.Abs(match.ball.currentPos.vx);
                     ball2DPos.y = Mathf.Abs(match.ball.currentPos.vy);
-                    if (ball2DPos.x < 52f && ball2DPos.y < 39f)
+                    if (ball2DPos.x < cSoccerEngine.pitchHalfLength && ball2DPos.y < cSoccerEngine.pitchHalfWidth)
                     {
                         // Pressure is 1 at the goal-line end on the centre line and falls to 0 at
                         // midfield or at the touchline. For example, a ball at x 26, y 0 gives
                         // 0.5.
-                        goalkeeperPressure = ball2DPos.x / 52f * (1f - ball2DPos.y / 39f);
+                        goalkeeperPressure = ball2DPos.x / cSoccerEngine.pitchHalfLength * (1f - ball2DPos.y / cSoccerEngine.pitchHalfWidth);
                     }
                 }
 
@@ -867,7 +867,7 @@ namespace cyberio
             float y = 3.51f * this.soccerEngine.rand.Toss(0.5f);
             float min2 = 1.5f;
             float z = min2 + this.soccerEngine.rand.Float() * (2.44f - min2);
-            v3d pitchTargetFrom = new v3d(52f * goalDirection, y, z);
+            v3d pitchTargetFrom = new v3d(cSoccerEngine.pitchHalfLength * goalDirection, y, z);
             // Drive speed lies between the kick's drive min and max, weighted by a bell-curve roll
             // offset by 0.5.
             float t = this.soccerEngine.rand.bellCurve(4) + 0.5f;

@@ -63,7 +63,7 @@ namespace cyberio {
             } else if (startInside && !endInside) {
                 // A start inside the goal first walks straight out to the goal line (x = ±52),
                 // keeping its y, before the detour round the frame is planned.
-                v3d emerge = new v3d(52 * goal.sign, s.vy, 0);
+                v3d emerge = new v3d(cSoccerEngine.pitchHalfLength * goal.sign, s.vy, 0);
                 run = cMovement.moveBySpeed(s, emerge, speed, startVelocity, maxAccel());
                 s = emerge;
             }
@@ -105,10 +105,10 @@ namespace cyberio {
                 if (e.vy > goal.goalAABBside0[1].y - 0.1f)
                     e.vy = goal.goalAABBside0[1].y - 0.1f;
 
-                while (smallSafe++ < 20 && ((s.vx * goal.sign > 52 && cRun.lineSegVAABB(s, e, goal.goalAABBback)) ||
+                while (smallSafe++ < 20 && ((s.vx * goal.sign > cSoccerEngine.pitchHalfLength && cRun.lineSegVAABB(s, e, goal.goalAABBback)) ||
                     (s.vy > 0 && cRun.lineSegVAABB(s, e, goal.goalAABBside0)) ||
                     (s.vy < 0 && cRun.lineSegVAABB(s, e, goal.goalAABBside1)))) {
-                    if ((goal.sign > 0 && s.vx < 52) || (goal.sign < 0 && s.vx > -52)) {
+                    if ((goal.sign > 0 && s.vx < cSoccerEngine.pitchHalfLength) || (goal.sign < 0 && s.vx > -cSoccerEngine.pitchHalfLength)) {
                         if (s.vy > 0) {
                             result = cRun.getAABBEdge(s, e, goal.goalAABBside0, -goal.sign);
                         } else {
@@ -140,7 +140,7 @@ namespace cyberio {
         public float move(v3d v, int transition = 0, float exactSpeed = 9f, float time = 0f, float stopAtEnd = 0f, float accelMul = 1f) {
             // Half the pitch length. The goal detour is checked only when either end of the move
             // lies beyond a goal line.
-            float pitchWidth = 104f / 2f;
+            float pitchWidth = cSoccerEngine.pitchLength / 2f;
             v3d s = v3d.flattenZ(startPosition);
             v3d e = v3d.flattenZ(v, true);
             float ret = time;
@@ -353,7 +353,7 @@ namespace cyberio {
             cTeam team = this.team;
             int goalDirection = team.goalDirection;
 
-            float pitchX = 52f;
+            float pitchX = cSoccerEngine.pitchHalfLength;
             v3d node = new v3d(pitchX * goalDirection, 0, 0);
 
             v3d ball = soccerEngine.match.ball.getPosition(0);
@@ -588,8 +588,8 @@ namespace cyberio {
         // creativity finds the most open direction amongst all friendly players nearby as well (player does nutmeg/ lets the player go by)
         public v3d findBestDribble(bool creativity = false) {
             cMatch match = soccerEngine.match;
-            float pitchLength = 104f;
-            float pitchWidth = 78f;
+            float pitchLength = cSoccerEngine.pitchLength;
+            float pitchWidth = cSoccerEngine.pitchWidth;
             float pitchX = pitchLength * 0.5f;
             float pitchY = pitchWidth * 0.5f;
             int goalDirection = team.goalDirection;
@@ -695,7 +695,7 @@ namespace cyberio {
 
         public v3d findBestControl() {
             cMatch match = soccerEngine.match;
-            float pitchLength = 104f;
+            float pitchLength = cSoccerEngine.pitchLength;
             float pitchX = pitchLength / 2;
             int goalDirection = team.goalDirection;
             v3d pos = v3d.pitchPos(goalDirection, getPosition(0f));

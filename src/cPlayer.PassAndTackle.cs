@@ -204,7 +204,7 @@ namespace cyberio
             float tackLower = 0.5f;
             float tackUpper = 0.25f;
             float tackMargin = 28f;
-            float gkMargin = 52f;
+            float gkMargin = cSoccerEngine.pitchHalfLength;
             cPlayer.cTackleRes res = new cPlayer.cTackleRes{ winner = interceptPlayer, loser = opposingPlayer };
             float[] defAbilities = new float[]{0f, -0.13f, -0.07f, 0f, 0.07f, 0.13f};
             cTactics tacticsInt = this.soccerEngine.match.getTeamTactics(opposingPlayer.team.homeAway, true);
@@ -715,7 +715,7 @@ namespace cyberio
                 if (output.teamInPlay != this.team.homeAway)
                 {
                     v3d pos = this.getPosition(0f);
-                    if (v3d.dist(pos, new v3d(-52f * this.team.goalDirection, 0f, 0f)) < 20f)
+                    if (v3d.dist(pos, new v3d(-cSoccerEngine.pitchHalfLength * this.team.goalDirection, 0f, 0f)) < 20f)
                     {
                         v3d corner = new v3d(-40f + this.soccerEngine.rand.Float() * 10f, 40f + this.soccerEngine.rand.Float() * 10f, 0f);
                         if (pos.vy * this.team.goalDirection < 0f)
@@ -785,7 +785,7 @@ namespace cyberio
             {
                 // A shot is checked against the direction of the point (52 · goalDirection, 0). A
                 // turn that is too sharp becomes a dribble instead.
-                output = this.checkFacing((int)cSoccerEngine.actions.SHOOT, new v3d(52 * this.team.goalDirection, 0f, 0f));
+                output = this.checkFacing((int)cSoccerEngine.actions.SHOOT, new v3d(cSoccerEngine.pitchHalfLength * this.team.goalDirection, 0f, 0f));
                 if (output == null)
                 {
                     match.debugAction = "SHOOT";
@@ -921,7 +921,7 @@ namespace cyberio
             v3d kickAt = ball.getPosition(0f);
             cPlayResult output = null;
             v3d vTargEr = v3d.add(vTarget, this.soccerEngine.rand.randXY(this.soccerEngine.rand.Float() * radius), true);
-            if (Math.Abs(vTargEr.vx) > 52f)
+            if (Math.Abs(vTargEr.vx) > cSoccerEngine.pitchHalfLength)
             {
                 // When the error pushes the target past the goal line (|x| > 52), x is mirrored
                 // about the intended target: 2·vTarget.vx - vx. For example, a target at 50 that
@@ -930,7 +930,7 @@ namespace cyberio
             }
             if (clampWidth)
             {
-                float maxW = 39f;
+                float maxW = cSoccerEngine.pitchHalfWidth;
                 if (vTargEr.vy > maxW)
                 {
                     // Targets outside ±39 in width are pulled in to ±38.

@@ -143,11 +143,11 @@ namespace cyberio
 					// A forced miss uses x = 52·goalDirection. Either the aimed y is kept at
 					// height 2.52–3.02, or y is 3.8–4.3 at height 0–3. The side is then flipped at
 					// random.
-					pos = new v3d(52 * goalDirection, pos.vy, 2.52f + soccerEngine.rand.Float() * 0.5f);
+					pos = new v3d(cSoccerEngine.pitchHalfLength * goalDirection, pos.vy, 2.52f + soccerEngine.rand.Float() * 0.5f);
 				}
 				else
 				{
-					pos = new v3d(52 * goalDirection, 3.8f + soccerEngine.rand.Float() * 0.5f, soccerEngine.rand.Float() * 3f);
+					pos = new v3d(cSoccerEngine.pitchHalfLength * goalDirection, 3.8f + soccerEngine.rand.Float() * 0.5f, soccerEngine.rand.Float() * 3f);
 				}
 
 				if (soccerEngine.rand.Float() > 0.5f)
@@ -927,7 +927,7 @@ namespace cyberio
 			int goalDirection = this.team.goalDirection;
 			float goalLineX = cSoccerEngine.GOAL_X;
 
-			float goalY = 39f;
+			float goalY = cSoccerEngine.pitchHalfWidth;
 			v3d goPos = new v3d(goalLineX * -goalDirection, 0f, 0f);
 			v3d tPos = ball.getPosition(0f);
 

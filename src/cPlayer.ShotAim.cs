@@ -11,7 +11,7 @@ public partial class cPlayer {
 		cPlayer blockerPlayer = (cPlayer)info["blocker"] ;
 		float time = (float)info["time"] ;
 		v3d blockPos = (v3d)info["pos"] ;
-		float goalX = 52 ;
+		float goalX = cSoccerEngine.pitchHalfLength ;
 		v3d goalOnLine = new v3d(goalX * team.goalDirection,0,0) ;
 
 		// Direction from the dribbler to the centre of the attacked goal line.
@@ -46,7 +46,7 @@ public partial class cPlayer {
 	/// length set.
 	/// </summary>
 	public v3d blockPos(v3d vPoint,float dist=2.5f) {
-		v3d vBlockPos = new v3d(52*-team.goalDirection,0,0) ;
+		v3d vBlockPos = new v3d(cSoccerEngine.pitchHalfLength*-team.goalDirection,0,0) ;
 		v3d vToPoint = v3d.sub(vBlockPos,vPoint,true) ;
 
 		v3d.setLengthXY(vToPoint,dist,false) ;

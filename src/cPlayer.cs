@@ -454,8 +454,8 @@ namespace cyberio
             bool playerInTimeRange0 = false;
             int pidx = players.Count;
 
-            float XMAX = 52f;
-            float YMAX = 39f;
+            float XMAX = cSoccerEngine.pitchHalfLength;
+            float YMAX = cSoccerEngine.pitchHalfWidth;
             float HOL = meConst.GetPlayerHeight(currentVisual) + 0.50f;
             bool wasOut = false;
             if (Math.Abs(vRelPos.vx) > XMAX || Math.Abs(vRelPos.vy) > YMAX)
@@ -673,8 +673,8 @@ namespace cyberio
 		    v3d.copy(vRelPos, posList[0]);
 		    ball.posListLength = 1;
 
-            float XMAX = 52f;
-            float YMAX = 39f;
+            float XMAX = cSoccerEngine.pitchHalfLength;
+            float YMAX = cSoccerEngine.pitchHalfWidth;
             float HOL = meConst.GetPlayerHeight(currentVisual) + 0.50f;
 		    bool wasOut = false;
 		    if (Math.Abs(vRelPos.vx) > XMAX || Math.Abs(vRelPos.vy) > YMAX)

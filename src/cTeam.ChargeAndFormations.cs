@@ -204,8 +204,8 @@ namespace cyberio {
         public v2d[] formationToOwnHalf(v2d[] formation) {
             cMatch match = soccerEngine.match;
 
-            float pitchLength = 104;
-            float pitchWidth = 78;
+            float pitchLength = cSoccerEngine.pitchLength;
+            float pitchWidth = cSoccerEngine.pitchWidth;
 
             // opponent in this half of field
             cMatchSetup.cDimensions d = soccerEngine.matchSetup.dimensions;
@@ -227,7 +227,7 @@ namespace cyberio {
             if ((from == "percent") && (to == "metres")) {
                 // Percent to metres on a 104 by 78 pitch; 50,50 maps to 52,39. Any other unit pair
                 // returns null.
-                return new v2d(coord.x / (float)100 * (float)104, coord.y / (float)100 * (float)78);
+                return new v2d(coord.x / (float)100 * cSoccerEngine.pitchLength, coord.y / (float)100 * cSoccerEngine.pitchWidth);
             }
 
             return null;
@@ -255,8 +255,8 @@ namespace cyberio {
 
             int mentality = inst.mentality;
 
-            float pitchLength = 104;
-            float pitchWidth = 78;
+            float pitchLength = cSoccerEngine.pitchLength;
+            float pitchWidth = cSoccerEngine.pitchWidth;
 
             float halfLength = pitchLength / 2;
             float halfWidth = pitchWidth / 2;

@@ -19,8 +19,8 @@ namespace cyberio
 		{
 			// work out the formation edges
 			cMatch match = soccerEngine.match;
-			float xMetres = 104;
-			float yMetres = 78;
+			float xMetres = cSoccerEngine.pitchLength;
+			float yMetres = cSoccerEngine.pitchWidth;
 			// actual field extents rather than ball limits
 			float halfX = xMetres / 2;
 			float halfY = yMetres / 2;
@@ -553,7 +553,7 @@ namespace cyberio
 				// afterGoalmouthDeadball is a signed end: the restart spot is x = 52 times it. The
 				// special case ends once the ball is more than 25 m from that spot or a player has
 				// it.
-				v3d adBallPos = new v3d(52 * match.afterGoalmouthDeadball, 0, 0);
+				v3d adBallPos = new v3d(cSoccerEngine.pitchHalfLength * match.afterGoalmouthDeadball, 0, 0);
 				if (v3d.dist(adBallPos, ballPos) > 25f ||	match.ball.player != null	)
 				{
 					match.afterGoalmouthDeadball = 0;
@@ -686,8 +686,8 @@ namespace cyberio
 
 			cMatch match = soccerEngine.match;
 			int direction = this.goalDirection;
-			float xMetres = 104, halfX = xMetres / 2;
-			float yMetres = 78, halfY = yMetres / 2;
+			float xMetres = cSoccerEngine.pitchLength, halfX = xMetres / 2;
+			float yMetres = cSoccerEngine.pitchWidth, halfY = yMetres / 2;
 			cMatchSetup.cDimensions dims = soccerEngine.matchSetup.dimensions;
 			float penBox = dims.penaltyarea.x;
 			float minimumMove = 0.1f;
@@ -748,8 +748,8 @@ namespace cyberio
 			float targetTime = options.maxTime;
 			
 			// find relative position
-			float xRelative = (vPitchPos.vx + 52) / 104;
-			float yRelative = vPitchPos.vy / 78;
+			float xRelative = (vPitchPos.vx + cSoccerEngine.pitchHalfLength) / cSoccerEngine.pitchLength;
+			float yRelative = vPitchPos.vy / cSoccerEngine.pitchWidth;
 
 			v2d[] f = formationToPos(vPitchPos, teamInPlay, options.biasMod);
 			cPlayer player = null;
@@ -1022,8 +1022,8 @@ namespace cyberio
 
 			cMatch match = soccerEngine.match;
 			int direction = this.goalDirection;
-            float xMetres = 104, halfX = xMetres / 2; //actual field extents
-			float yMetres = 78, halfY = yMetres / 2;
+            float xMetres = cSoccerEngine.pitchLength, halfX = xMetres / 2; //actual field extents
+			float yMetres = cSoccerEngine.pitchWidth, halfY = yMetres / 2;
 			cMatchSetup.cDimensions dims = soccerEngine.matchSetup.dimensions;
 			float penBox = dims.penaltyarea.x;
 			float minimumMove = 0.1f;
@@ -1033,7 +1033,7 @@ namespace cyberio
 			bool markGoalee = false;
 			v3d vKeeper = new v3d(0, 0, 0);
 			// No offside limit at these restarts; only the goal line caps x.
-			float maxX = 52;
+			float maxX = cSoccerEngine.pitchHalfLength;
 								 // path of the ball carrier, if any
 			v3d vBall = v3d.flattenZ(vBallLocation, true);
 
@@ -1065,8 +1065,8 @@ namespace cyberio
 			float targetTime = options.maxTime;
 			
 			// find relative position
-			float xRelative = (vPitchPos.vx + 52) / 104;
-			float yRelative = vPitchPos.vy / 78;
+			float xRelative = (vPitchPos.vx + cSoccerEngine.pitchHalfLength) / cSoccerEngine.pitchLength;
+			float yRelative = vPitchPos.vy / cSoccerEngine.pitchWidth;
 
 			v2d[] formationPos = formationToPos(vPitchPos, teamInPlay, options.biasMod);
 			// The goal-mouth point at the end of this restart.
