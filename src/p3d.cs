@@ -90,8 +90,8 @@ namespace cyberio
 		  float lowestRatio = 1f;
 		  float goalBounceRatio = -1f;
 		  float lastTime = 0f;
-		  float halfGoalWidth = 52.0f;
-		  float halfGoalHeight = 39.0f;
+		  float halfGoalWidth = cSoccerEngine.pitchHalfLength;
+		  float halfGoalHeight = cSoccerEngine.pitchHalfWidth;
 		  // check the side line, in case ball has an initial position near
 		  // the sideline
 		  if (Math.Abs(this.vInitPosition.vx) > (halfGoalWidth - 0.25f) && this.vInitPosition.vx * this.vInitVelocity.vx > 0.0f
@@ -751,8 +751,8 @@ namespace cyberio
 		/// </summary>
 		public v3d[] genPoints(cBall ball, float time, float timeStep, bool ignoreSideline = false) {
 		  time += timeStep;
-		  float halfGoalWidth = 52.0f;
-		  float halfGoalHeight = 39.0f;
+		  float halfGoalWidth = cSoccerEngine.pitchHalfLength;
+		  float halfGoalHeight = cSoccerEngine.pitchHalfWidth;
 		  float t = timeStep;
 		  v3d[] points = ball.posList;
 		  v3d vPos = new v3d(0f, 0f, 0f);
@@ -774,8 +774,8 @@ namespace cyberio
 		/// index 0 when there are none.
 		/// </summary>
 		public static List<int> prunePoints(v3d[] ballPoints, int steps, bool ignoreSideline = false) {
-		  float halfGoalWidth = 52.0f;
-		  float halfGoalHeight = 39.0f;
+		  float halfGoalWidth = cSoccerEngine.pitchHalfLength;
+		  float halfGoalHeight = cSoccerEngine.pitchHalfWidth;
 		  List<int> res = new List<int>();
 		  float zDist = 2.2f;
 		  for (int i = 1; i < steps; i++) {
@@ -798,8 +798,8 @@ namespace cyberio
 		/// </summary>
 		public static cCollisionInfo collidePoints(v3d[] ballPoints, cBall ball, int steps, bool checkPosts, float timeStep = 1.0f/30,  float baseTime = 0f) {
 		  // dimensions of the goal
-		  float halfGoalWidth = 52.0f;
-		  float halfGoalHeight = 39.0f;
+		  float halfGoalWidth = cSoccerEngine.pitchHalfLength;
+		  float halfGoalHeight = cSoccerEngine.pitchHalfWidth;
 		  float halfGoalCrossZ = 2.44f;
 		  float postRad = 3.66f;
 		  float sphereRadiusTollerance = 0.15f; // toloerate smaller sphere so nothing gets through the cracks
