@@ -289,7 +289,7 @@ namespace cyberio {
             Dictionary<string, object> actionOptions = null;
 
             if (type == "freeKickIndirect") {
-                actionOptions = selectAction(2, ignorePlayers);
+                actionOptions = selectAction(cPlayer.SHOT_FREEKICK, ignorePlayers);
 
                 actionOptions.Add("freeKick", true);
 
@@ -340,7 +340,7 @@ namespace cyberio {
                 }
             } else if (type == "freeKickDirect") {
                 actionOptions = new Dictionary<string, object> {
-                    { "specialType", 2 },
+                    { "specialType", cPlayer.SHOT_FREEKICK },
                     { "ignorePlayers", ignorePlayers }
                 };
                 result = shoot(actionOptions);
@@ -420,7 +420,7 @@ namespace cyberio {
                 };
             }
             // Ball control is never offered on free kicks or to the keeper.
-            if (specialShotType != 2 && teamPos != 1) {
+            if (specialShotType != cPlayer.SHOT_FREEKICK && teamPos != 1) {
                 var control = checkBallControl();
 
                 if (control != null) {
@@ -429,7 +429,7 @@ namespace cyberio {
             }
 
             // special case for less rest period on free kick
-            if (specialShotType == 2) {
+            if (specialShotType == cPlayer.SHOT_FREEKICK) {
                 // On free kicks, short and back passes are considered only within 5 m past halfway
                 // or at random 20% of the time. A long ball is added if none was found or outside
                 // engine state 6.

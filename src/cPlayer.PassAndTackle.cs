@@ -779,7 +779,7 @@ namespace cyberio
                     return output;
                 }
             }
-            Dictionary<string, object> sa = this.selectAction(1, null);
+            Dictionary<string, object> sa = this.selectAction((int)cSoccerEngine.specialShotTypes.OPEN_PLAY, null);
             int action = (int)sa["action"];
             if (action == (int)cSoccerEngine.actions.SHOOT)
             {

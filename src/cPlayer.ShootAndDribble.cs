@@ -52,14 +52,14 @@ namespace cyberio
             int action = (int)cSoccerEngine.actions.SHOOT;
 			int engineState = 0;
 			float shootT = 0f;
-			int specialType = 1;
+			int specialType = (int)cSoccerEngine.specialShotTypes.OPEN_PLAY;
 			
 			if (options.ContainsKey("specialType"))
 			{
 				specialType = (int)options["specialType"];
 			}
 			
-			bool penalty = options.ContainsKey("specialType") && (int)options["specialType"] == 3;
+			bool penalty = options.ContainsKey("specialType") && (int)options["specialType"] == cPlayer.SHOT_PENALTY;
 			
 			float goalLineX = cSoccerEngine.GOAL_X;
 
@@ -89,7 +89,7 @@ namespace cyberio
             cPlayer.cShotAimRes selres = null;
             v3d pos = null;
 
-            if (specialType != 2)
+            if (specialType != cPlayer.SHOT_FREEKICK)
 			{
                 selres = this.selectShotAim(goalDirection, tar, distToGoal, shotType, specialType, shootout);
                 v3d off = v3d.sub(selres.pos, selres.aimPos, true);
