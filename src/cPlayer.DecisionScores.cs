@@ -1027,7 +1027,7 @@ namespace cyberio
             }
             else
             {
-                updateForm(1);
+                updateForm((int)cSoccerEngine.formPlayerTypes.keeper);
 
                 results = new cPlayResult
                 {

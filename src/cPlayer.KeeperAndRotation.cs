@@ -86,7 +86,7 @@ namespace cyberio
             retVel = v3d.pitchPos(goalDirection, retVel);
             p3d clippedShotPath = this.calcFreeBall(retVel, 9.81f, null);
             match.ball.kick(clippedShotPath);
-            this.updateForm(1);
+            this.updateForm((int)cSoccerEngine.formPlayerTypes.keeper);
             cPlayResult result = this.interceptFreeBallNew(clippedShotPath, 0.0333333f, string.Empty, true, true, null, false, false, false);
             return result;
         }

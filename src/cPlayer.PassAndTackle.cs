@@ -146,7 +146,7 @@ namespace cyberio
             {
                 goodPass = true;
             }
-            this.updateForm(3, goodPass, 1f, 0.3f, 0.3f);
+            this.updateForm((int)cSoccerEngine.formPlayerTypes.midfield, goodPass, 1f, 0.3f, 0.3f);
             if (goodPass)
             {
                 // Offside is checked only on a good pass. An offside result returns before the
@@ -182,7 +182,7 @@ namespace cyberio
             anim.power = 0f;
             anim.targetPos = v3d.clone(passPos);
             match.AddPlayerAnimation(anim);
-            this.updateForm(3, goodPass, 1f, 0.5f, 0.5f);
+            this.updateForm((int)cSoccerEngine.formPlayerTypes.midfield, goodPass, 1f, 0.5f, 0.5f);
             if (goodPass)
             {
                 cPlayResult checkOffside = this.team.checkOffsideNew(this, collInfo.playerOnBall, collInfo.teamInPlay, collInfo.t);
@@ -900,7 +900,7 @@ namespace cyberio
             anim.power = 1f;
             anim.targetPos = v3d.clone((v3d)info["passPos"]);
             this.soccerEngine.match.AddPlayerAnimation(anim);
-            this.updateForm(3, goodPass, 1f, 0.5f, 0.5f);
+            this.updateForm((int)cSoccerEngine.formPlayerTypes.midfield, goodPass, 1f, 0.5f, 0.5f);
             // Unlike pass, offside is checked on every long ball, whether or not it is good.
             // subAction replaces the action only after that check.
             cPlayResult checkOffside = this.team.checkOffsideNew(this, output.playerOnBall, output.teamInPlay, output.t);
