@@ -533,7 +533,7 @@ namespace cyberio
 					ball.player = null;
 					if (to == null)
 						return thrower.freeKick("freeKickIndirect");
-					return thrower.pass(new Dictionary<string, object> { { "action", 1 }, { "kickReceiver", to.player }, { "kickType", soccerEngine.matchSetup.kick.place }, { "success", true } });
+					return thrower.pass(new Dictionary<string, object> { { "action", (int)cSoccerEngine.actions.PASS }, { "kickReceiver", to.player }, { "kickType", soccerEngine.matchSetup.kick.place }, { "success", true } });
 				}
 				case engineStates.GOAL_KICK_PREPARE:
 					return prepareGoalKick(info);
@@ -819,7 +819,7 @@ namespace cyberio
 			float t = setPiece(p, spot, null);
 			cPlayer keeper = team.getOtherTeam().teamPos[1];
 			keeper.removeRun();
-			keeper.move(new v3d(52 * team.goalDirection, 0, 0), 1, keeper.jogSpeed, 0, 0, 1);
+			keeper.move(new v3d(cSoccerEngine.pitchHalfLength * team.goalDirection, 0, 0), 1, keeper.jogSpeed, 0, 0, 1);
 			debugPens[team.index]++;
 			cPlayerID[] players = new cPlayerID[] { new cPlayerID(p.playerNum, side), new cPlayerID(p.playerNum, side) };
 			return next(t, engineStates.PENALTY, new Dictionary<string, object> { { "players", players } }, side, p.playerNum);

@@ -57,7 +57,7 @@ namespace cyberio
                 // Extends the parry line to the goal line at x = -52 to find where it would cross.
                 // The 3.8 limit is a little over half the 7.32 goal width, so it catches parries
                 // that would go into or just past the posts.
-                float py = (-52f - pitchPos.vx) * retVel.vy / retVel.vx;
+                float py = (-cSoccerEngine.pitchHalfLength - pitchPos.vx) * retVel.vy / retVel.vx;
                 float diff = System.Math.Abs(py + pitchPos.vy);
                 if (diff < 3.8f)
                 {
@@ -86,7 +86,7 @@ namespace cyberio
             retVel = v3d.pitchPos(goalDirection, retVel);
             p3d clippedShotPath = this.calcFreeBall(retVel, 9.81f, null);
             match.ball.kick(clippedShotPath);
-            this.updateForm(1);
+            this.updateForm((int)cSoccerEngine.formPlayerTypes.keeper);
             cPlayResult result = this.interceptFreeBallNew(clippedShotPath, 0.0333333f, string.Empty, true, true, null, false, false, false);
             return result;
         }
@@ -326,8 +326,8 @@ namespace cyberio
             }
             float goalWidth = 7.32f;
             float goalHeight = 2.44f;
-            v3d vectorToLeftPost   = v3d.sub(new v3d(52f * goalDirection, goalWidth / 2 * goalDirection, 0f), ballPos, false);
-            v3d vectorToRightPost  = v3d.sub(new v3d(52f * goalDirection, goalWidth / (-2f) * goalDirection, 0f), ballPos, false);
+            v3d vectorToLeftPost   = v3d.sub(new v3d(cSoccerEngine.pitchHalfLength * goalDirection, goalWidth / 2 * goalDirection, 0f), ballPos, false);
+            v3d vectorToRightPost  = v3d.sub(new v3d(cSoccerEngine.pitchHalfLength * goalDirection, goalWidth / (-2f) * goalDirection, 0f), ballPos, false);
             float angleToRight = (float)System.Math.Atan2(vectorToRightPost.vx, vectorToRightPost.vy);
             float angleToLeft  = (float)System.Math.Atan2(vectorToLeftPost.vx , vectorToLeftPost.vy);
             // Angle between the posts as seen from the ball. Multiplied by the angle up to the
@@ -413,14 +413,14 @@ namespace cyberio
             this.gotRotationFromVel = false;
             float result = 0f;
 
-            if (this.match.engineState == 251)
+            if (this.match.engineState == engineStates.KICKOFF_LINEUP_PAUSE)
             {
                 string otherSide = this.team.homeAway == "home" ? "away" : "home";
                 cTeam otherTeam = this.match.teams[otherSide];
                 int playerNum = otherTeam.getClosestPlayers(this.currentPitchPos)[0];
                 result = this.getRotationToFacePlayer(otherTeam.players[playerNum], time, flip);
             }
-            else if (this.match.engineState == 101)
+            else if (this.match.engineState == engineStates.KICK_OFF_PREPARE)
             {
                 result = this.getRotationToFaceBall(time, flip);
             }
@@ -428,59 +428,59 @@ namespace cyberio
             {
                 result = this.getRotationFromVel(time, flip);
             }
-            else if (this.teamPos == 1 && this.match.engineState >= 600 && this.startPosition.vx < 35f)
+            else if (this.teamPos == 1 && this.match.engineState >= engineStates.SHOOTOUT_PREPARE && this.startPosition.vx < 35f)
             {
                 result = this.getRotationFromVel(time, flip);
             }
             else if (this.isHoldingBall)
             {
-                if (this.match.engineState == 71 || this.match.engineState == 61 || (this.match.engineState == 60 && this.teamPos == 1))
+                if (this.match.engineState == engineStates.KEEPER_KICK_RUN_DOWN || this.match.engineState == engineStates.KEEPER_KICK_RUN_UP || (this.match.engineState == engineStates.KEEPER_KICK_PAUSE && this.teamPos == 1))
                 {
                     result = this.getRotationToFacePoint(SeController.centerSpotPos, time, flip);
                 } else {
                     result = this.getRotationFromVel(time, flip);
                 }
             }
-            else if (this.match.engineState == 70 && this.teamPos == 1)
+            else if (this.match.engineState == engineStates.GOAL_KICK_RUN_UP && this.teamPos == 1)
             {
                 result = this.getRotationToFaceBall(time, flip);
             }
-            else if (this.teamPos == 1 && this.match.engineState != 605 && this.match.engineState != 600 && this.match.engineState != 601 && this.match.engineState != 606 && this.match.engineState != 602)
+            else if (this.teamPos == 1 && this.match.engineState != engineStates.SHOOTOUT_IN_PLAY && this.match.engineState != engineStates.SHOOTOUT_PREPARE && this.match.engineState != engineStates.SHOOTOUT_BALL_RETURN && this.match.engineState != engineStates.SHOOTOUT_LOOP && this.match.engineState != engineStates.SHOOTOUT_RUN_DOWN)
             {
                 result = this.getRotationToFaceBall(time, flip);
             }
-            else if (this.match.engineState == 602)
+            else if (this.match.engineState == engineStates.SHOOTOUT_RUN_DOWN)
             {
                 result = this.getRotationToFaceBall(time, flip);
             }
-            else if (this.match.engineState == 2)
+            else if (this.match.engineState == engineStates.GOAL)
             {
-                cPlayerID[] array = (cPlayerID[])this.match.engineStateInfo["players"];
-                if (array[0].team == this.team.homeAway)
+                cPlayerID[] goalPlayers = (cPlayerID[])this.match.engineStateInfo["players"];
+                if (goalPlayers[0].team == this.team.homeAway)
                 {
-                    if (array[0].playerNum == this.playerNum)
+                    if (goalPlayers[0].playerNum == this.playerNum)
                     {
                         result = this.getRotationFromVel(time, flip);
                     } else {
-                        result = this.getRotationToFacePlayer(this.match.teams[array[0].team].players[array[0].playerNum], time, flip);
+                        result = this.getRotationToFacePlayer(this.match.teams[goalPlayers[0].team].players[goalPlayers[0].playerNum], time, flip);
                     }
                 } else {
                     result = this.getRotationFromVel(time, flip);
                 }
             }
-            else if (this.match.engineState == 65 || this.match.engineState == 66 || this.match.engineState == 67 || this.match.engineState == 64 || this.match.engineState == 63 || this.match.engineState == 204 || this.match.engineState == 72)
+            else if (this.match.engineState == engineStates.FREE_KICK_RUN_UP || this.match.engineState == engineStates.FREE_KICK_PREPARE || this.match.engineState == engineStates.FREE_KICK_RUN_DOWN || this.match.engineState == engineStates.PENALTY_RUN_UP || this.match.engineState == engineStates.PENALTY_RUN_DOWN || this.match.engineState == engineStates.CORNER_RUN_UP || this.match.engineState == engineStates.CORNER_RUN_DOWN)
             {
                 result = this.getRotationToFaceBall(time, flip);
             }
-            else if (this.match.engineState == 504)
+            else if (this.match.engineState == engineStates.SUB_START)
             {
                 result = this.getRotationFromVel(time, flip);
             }
-            else if (this.match.engineState == 211 || this.match.engineState == 211)
+            else if (this.match.engineState == engineStates.HALF_END_DEPART || this.match.engineState == engineStates.HALF_END_DEPART)
             {
                 result = this.getRotationFromVel(time, flip);
             }
-            else if ((this.match.engineState == 305 || this.match.engineState == 301 || this.match.engineState == 302 || this.match.engineState == 307 || this.match.engineState == 306) && !this.isFouled)
+            else if ((this.match.engineState == engineStates.CARD_DECISION || this.match.engineState == engineStates.YELLOW_CARD || this.match.engineState == engineStates.RED_CARD || this.match.engineState == engineStates.SECOND_YELLOW_CARD || this.match.engineState == engineStates.NO_CARD) && !this.isFouled)
             {
                 result = this.getRotationToFaceReferee(time, flip);
             }
@@ -540,13 +540,13 @@ namespace cyberio
             v3d v;
             if (match.playerOnBall == this.playerNum && match.teamInPlay == this.team.homeAway)
             {
-                if (match.engineState == 71)
+                if (match.engineState == engineStates.KEEPER_KICK_RUN_DOWN)
                 {
-                    v = new v3d(-52 * this.team.goalDirection, 0f, 0f);
+                    v = new v3d(-cSoccerEngine.pitchHalfLength * this.team.goalDirection, 0f, 0f);
                     v3d v2 = v3d.sub(v, this.startPosition, false);
                     return (float)System.Math.Atan2(v2.vy, v2.vx);
                 }
-                if (match.engineState == 7)
+                if (match.engineState == engineStates.THROW_IN)
                 {
                     return (float)System.Math.Atan2(this.startPosition.vy, 0.0);
                 }
@@ -608,7 +608,7 @@ namespace cyberio
             {
 	            addition = 1.5707964f;
             }
-            float goalX = 52f * (yourGoal ? this.team.goalDirection : match.teams[this.team.homeAway == "home" ? "away" : "home"].goalDirection);
+            float goalX = cSoccerEngine.pitchHalfLength * (yourGoal ? this.team.goalDirection : match.teams[this.team.homeAway == "home" ? "away" : "home"].goalDirection);
             v3d v = new v3d(goalX, 0f, 0f);
             v3d v2 = v3d.sub(v, this.startPosition, false);
             float angle = (float)System.Math.Atan2(v2.vy, v2.vx);
@@ -757,12 +757,12 @@ namespace cyberio
                 {
                     ball2DPos.x = Mathf.Abs(match.ball.currentPos.vx);
                     ball2DPos.y = Mathf.Abs(match.ball.currentPos.vy);
-                    if (ball2DPos.x < 52f && ball2DPos.y < 39f)
+                    if (ball2DPos.x < cSoccerEngine.pitchHalfLength && ball2DPos.y < cSoccerEngine.pitchHalfWidth)
                     {
                         // Pressure is 1 at the goal-line end on the centre line and falls to 0 at
                         // midfield or at the touchline. For example, a ball at x 26, y 0 gives
                         // 0.5.
-                        goalkeeperPressure = ball2DPos.x / 52f * (1f - ball2DPos.y / 39f);
+                        goalkeeperPressure = ball2DPos.x / cSoccerEngine.pitchHalfLength * (1f - ball2DPos.y / cSoccerEngine.pitchHalfWidth);
                     }
                 }
 
@@ -867,7 +867,7 @@ namespace cyberio
             float y = 3.51f * this.soccerEngine.rand.Toss(0.5f);
             float min2 = 1.5f;
             float z = min2 + this.soccerEngine.rand.Float() * (2.44f - min2);
-            v3d pitchTargetFrom = new v3d(52f * goalDirection, y, z);
+            v3d pitchTargetFrom = new v3d(cSoccerEngine.pitchHalfLength * goalDirection, y, z);
             // Drive speed lies between the kick's drive min and max, weighted by a bell-curve roll
             // offset by 0.5.
             float t = this.soccerEngine.rand.bellCurve(4) + 0.5f;

@@ -63,7 +63,7 @@ namespace cyberio {
             } else if (startInside && !endInside) {
                 // A start inside the goal first walks straight out to the goal line (x = ±52),
                 // keeping its y, before the detour round the frame is planned.
-                v3d emerge = new v3d(52 * goal.sign, s.vy, 0);
+                v3d emerge = new v3d(cSoccerEngine.pitchHalfLength * goal.sign, s.vy, 0);
                 run = cMovement.moveBySpeed(s, emerge, speed, startVelocity, maxAccel());
                 s = emerge;
             }
@@ -105,10 +105,10 @@ namespace cyberio {
                 if (e.vy > goal.goalAABBside0[1].y - 0.1f)
                     e.vy = goal.goalAABBside0[1].y - 0.1f;
 
-                while (smallSafe++ < 20 && ((s.vx * goal.sign > 52 && cRun.lineSegVAABB(s, e, goal.goalAABBback)) ||
+                while (smallSafe++ < 20 && ((s.vx * goal.sign > cSoccerEngine.pitchHalfLength && cRun.lineSegVAABB(s, e, goal.goalAABBback)) ||
                     (s.vy > 0 && cRun.lineSegVAABB(s, e, goal.goalAABBside0)) ||
                     (s.vy < 0 && cRun.lineSegVAABB(s, e, goal.goalAABBside1)))) {
-                    if ((goal.sign > 0 && s.vx < 52) || (goal.sign < 0 && s.vx > -52)) {
+                    if ((goal.sign > 0 && s.vx < cSoccerEngine.pitchHalfLength) || (goal.sign < 0 && s.vx > -cSoccerEngine.pitchHalfLength)) {
                         if (s.vy > 0) {
                             result = cRun.getAABBEdge(s, e, goal.goalAABBside0, -goal.sign);
                         } else {
@@ -140,7 +140,7 @@ namespace cyberio {
         public float move(v3d v, int transition = 0, float exactSpeed = 9f, float time = 0f, float stopAtEnd = 0f, float accelMul = 1f) {
             // Half the pitch length. The goal detour is checked only when either end of the move
             // lies beyond a goal line.
-            float pitchWidth = 104f / 2f;
+            float pitchWidth = cSoccerEngine.pitchLength / 2f;
             v3d s = v3d.flattenZ(startPosition);
             v3d e = v3d.flattenZ(v, true);
             float ret = time;
@@ -289,7 +289,7 @@ namespace cyberio {
             Dictionary<string, object> actionOptions = null;
 
             if (type == "freeKickIndirect") {
-                actionOptions = selectAction(2, ignorePlayers);
+                actionOptions = selectAction(cPlayer.SHOT_FREEKICK, ignorePlayers);
 
                 actionOptions.Add("freeKick", true);
 
@@ -306,7 +306,7 @@ namespace cyberio {
                     var player = team.players[p];
 
                     actionOptions = new Dictionary<string, object> {
-                        { "action", 1 },
+                        { "action", (int)cSoccerEngine.actions.PASS },
                         { "kickReceiver", player },
                         { "kickType", soccerEngine.matchSetup.kick.place },
                         { "alongGround", true },
@@ -329,7 +329,7 @@ namespace cyberio {
                     var player = team.players[p];
 
                     actionOptions = new Dictionary<string, object> {
-                        { "action", 1 },
+                        { "action", (int)cSoccerEngine.actions.PASS },
                         { "kickReceiver", player },
                         { "kickType", soccerEngine.matchSetup.kick.place },
                         { "alongGround", true },
@@ -340,7 +340,7 @@ namespace cyberio {
                 }
             } else if (type == "freeKickDirect") {
                 actionOptions = new Dictionary<string, object> {
-                    { "specialType", 2 },
+                    { "specialType", cPlayer.SHOT_FREEKICK },
                     { "ignorePlayers", ignorePlayers }
                 };
                 result = shoot(actionOptions);
@@ -353,7 +353,7 @@ namespace cyberio {
             cTeam team = this.team;
             int goalDirection = team.goalDirection;
 
-            float pitchX = 52f;
+            float pitchX = cSoccerEngine.pitchHalfLength;
             v3d node = new v3d(pitchX * goalDirection, 0, 0);
 
             v3d ball = soccerEngine.match.ball.getPosition(0);
@@ -412,7 +412,7 @@ namespace cyberio {
                 }
 
                 return new Dictionary<string, object> {
-                    { "action", 11 },    // long ball action
+                    { "action", (int)cSoccerEngine.actions.LONG_BALL },    // long ball action
                     { "passPos", pos },
                     { "pruneUp",  "both" },
                     { "ability", 0 },
@@ -420,7 +420,7 @@ namespace cyberio {
                 };
             }
             // Ball control is never offered on free kicks or to the keeper.
-            if (specialShotType != 2 && teamPos != 1) {
+            if (specialShotType != cPlayer.SHOT_FREEKICK && teamPos != 1) {
                 var control = checkBallControl();
 
                 if (control != null) {
@@ -429,7 +429,7 @@ namespace cyberio {
             }
 
             // special case for less rest period on free kick
-            if (specialShotType == 2) {
+            if (specialShotType == cPlayer.SHOT_FREEKICK) {
                 // On free kicks, short and back passes are considered only within 5 m past halfway
                 // or at random 20% of the time. A long ball is added if none was found or outside
                 // engine state 6.
@@ -438,7 +438,7 @@ namespace cyberio {
                     getBestPassScore(scores, maxScore);
                 }
 
-                if (match.engineState != 6 || scores.Count == 0) {
+                if (match.engineState != engineStates.KICK_OFF || scores.Count == 0) {
                     getLongBallScore(scores, specialShotType, maxScore);
                 }
             } else {
@@ -536,7 +536,7 @@ namespace cyberio {
             } else {
                 v3d direction = findBestDribble(false);
                 return new Dictionary<string, object> {
-                    { "action", 2 },    // dribble action
+                    { "action", (int)cSoccerEngine.actions.DRIBBLE },    // dribble action
                     { "direction", direction }
                 };
             }
@@ -567,11 +567,11 @@ namespace cyberio {
             Dictionary<string, object> options = scores[0].options;
 
             int action = (int)options["action"];
-            if (action == 11) {
+            if (action == (int)cSoccerEngine.actions.LONG_BALL) {
                 match.debugAction = "LONG_BALL";
                 options["pruneUp"] = "both";
                 actionResult = longBall(options);
-            } else if (action == 15) {
+            } else if (action == (int)cSoccerEngine.actions.SPACE_BALL) {
                 match.debugAction = "SPACE_BALL";
                 options.Add("pruneUp", team.homeAway);
                 // we need to add home and away pruning, for which we will add the home/away value to the options
@@ -588,8 +588,8 @@ namespace cyberio {
         // creativity finds the most open direction amongst all friendly players nearby as well (player does nutmeg/ lets the player go by)
         public v3d findBestDribble(bool creativity = false) {
             cMatch match = soccerEngine.match;
-            float pitchLength = 104f;
-            float pitchWidth = 78f;
+            float pitchLength = cSoccerEngine.pitchLength;
+            float pitchWidth = cSoccerEngine.pitchWidth;
             float pitchX = pitchLength * 0.5f;
             float pitchY = pitchWidth * 0.5f;
             int goalDirection = team.goalDirection;
@@ -695,7 +695,7 @@ namespace cyberio {
 
         public v3d findBestControl() {
             cMatch match = soccerEngine.match;
-            float pitchLength = 104f;
+            float pitchLength = cSoccerEngine.pitchLength;
             float pitchX = pitchLength / 2;
             int goalDirection = team.goalDirection;
             v3d pos = v3d.pitchPos(goalDirection, getPosition(0f));

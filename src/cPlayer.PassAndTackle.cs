@@ -141,12 +141,12 @@ namespace cyberio
             anim.targetPos = v3d.clone(kickTargetPos);
             match.AddPlayerAnimation(anim);
             bool goodPass = false;
-            // A pass is good only if it ends in action 1 with the kicking team still in play.
-            if (collInfo.action == 1 && collInfo.teamInPlay == this.team.homeAway)
+            // A pass is good only if it ends in action PASS with the kicking team still in play.
+            if (collInfo.action == (int)cSoccerEngine.actions.PASS && collInfo.teamInPlay == this.team.homeAway)
             {
                 goodPass = true;
             }
-            this.updateForm(3, goodPass, 1f, 0.3f, 0.3f);
+            this.updateForm((int)cSoccerEngine.formPlayerTypes.midfield, goodPass, 1f, 0.3f, 0.3f);
             if (goodPass)
             {
                 // Offside is checked only on a good pass. An offside result returns before the
@@ -174,7 +174,7 @@ namespace cyberio
             match.ball.kick(projectile, false, false);
             cPlayResult collInfo = this.interceptFreeBallNew(projectile, 0.0333333f, string.Empty, true, true, null, false, false, false);
             bool goodPass = false;
-            if (collInfo.action == 1 && collInfo.teamInPlay == this.team.homeAway)
+            if (collInfo.action == (int)cSoccerEngine.actions.PASS && collInfo.teamInPlay == this.team.homeAway)
             {
                 goodPass = true;
             }
@@ -182,7 +182,7 @@ namespace cyberio
             anim.power = 0f;
             anim.targetPos = v3d.clone(passPos);
             match.AddPlayerAnimation(anim);
-            this.updateForm(3, goodPass, 1f, 0.5f, 0.5f);
+            this.updateForm((int)cSoccerEngine.formPlayerTypes.midfield, goodPass, 1f, 0.5f, 0.5f);
             if (goodPass)
             {
                 cPlayResult checkOffside = this.team.checkOffsideNew(this, collInfo.playerOnBall, collInfo.teamInPlay, collInfo.t);
@@ -204,7 +204,7 @@ namespace cyberio
             float tackLower = 0.5f;
             float tackUpper = 0.25f;
             float tackMargin = 28f;
-            float gkMargin = 52f;
+            float gkMargin = cSoccerEngine.pitchHalfLength;
             cPlayer.cTackleRes res = new cPlayer.cTackleRes{ winner = interceptPlayer, loser = opposingPlayer };
             float[] defAbilities = new float[]{0f, -0.13f, -0.07f, 0f, 0.07f, 0.13f};
             cTactics tacticsInt = this.soccerEngine.match.getTeamTactics(opposingPlayer.team.homeAway, true);
@@ -303,7 +303,7 @@ namespace cyberio
         {
             cPlayResult output = new cPlayResult();
             cMatch match = this.soccerEngine.match;
-            int action = 1;
+            int action = (int)cSoccerEngine.actions.PASS;
             cTeam myTeam = this.team;
             cTeam opponents = myTeam.getOtherTeam();
             List<cPlayer> validPlayers = new List<cPlayer>();
@@ -460,18 +460,18 @@ namespace cyberio
                     }
                     player1.appendRun(interceptPoint, 2, player0.maxSpeed(), moveTime, 0f, 1f);
                 }
-                // Possession moving to the other team turns the action into 4, and a contested
-                // change triggers a fifty-fifty foul check.
+                // Possession moving to the other team turns the action into INTERCEPT, and a
+                // contested change triggers a fifty-fifty foul check.
                 if (teamInPlay != this.team.homeAway)
                 {
-                    action = 4;
+                    action = (int)cSoccerEngine.actions.INTERCEPT;
                     if (player1 != null)
                     {
                         this.createFoulCheck(player1, player0, tackleTypes.FIFTY_FIFTY, engineStateInfo);
                     }
                 }
                 output.t = moveTime;
-                output.engineState = 1;
+                output.engineState = engineStates.PLAYER_IN_CONTROL;
                 output.engineStateInfo = engineStateInfo;
                 output.teamInPlay = teamInPlay;
                 output.action = action;
@@ -500,8 +500,8 @@ namespace cyberio
                     output.engineState = (int)result["engineState"];
                     output.engineStateInfo = (Dictionary<string, object>)result["engineStateInfo"];
                     output.teamInPlay = this.team.homeAway;
-                    // Action 7 marks a dead ball, with the kicker recorded on the ball.
-                    output.action = 7;
+                    // Action NONE marks a dead ball, with the kicker recorded on the ball.
+                    output.action = (int)cSoccerEngine.actions.NONE;
                     output.playerOnBall = this.playerNum;
                     return output;
                 }
@@ -532,20 +532,20 @@ namespace cyberio
             if (result.isFoul > 0)
             {
                 output.t = 0.1f;
-                output.engineState = 1;
+                output.engineState = engineStates.PLAYER_IN_CONTROL;
                 output.engineStateInfo = new Dictionary<string, object>{{ "type", string.Empty }};
                 output.teamInPlay = interceptPlayer.team.homeAway;
-                output.action = 3;
+                output.action = (int)cSoccerEngine.actions.TACKLE;
                 output.playerOnBall = interceptPlayer.playerNum;
-                // The foul state is 106 inside the fouled team's penalty area and 205 elsewhere.
-                // The fields set above are replaced before the return.
+                // The foul state is PENALTY_PREPARE inside the fouled team's penalty area and
+                // FREE_KICK_PLAYER_SELECT elsewhere. The fields set above are replaced before the return.
                 if (this.soccerEngine.inPenaltyArea(pos, tackledPlayer.team.goalDirection))
                 {
-                    state = 106;
+                    state = engineStates.PENALTY_PREPARE;
                 }
                 else
                 {
-                    state = 205;
+                    state = engineStates.FREE_KICK_PLAYER_SELECT;
                 }
                 output.teamInPlay = fouledTeam.homeAway;
                 output.playerOnBall = match.prevPlayerOnBall;
@@ -580,11 +580,11 @@ namespace cyberio
                 cInjuryProps inj = new cInjuryProps{ playerNum = tackledPlayer.teamPos, playerHeight = tackledPlayer.attributes.height, height = 0.1f, danger = result.dangerLevel };
                 int foulEs = 0;
                 Dictionary<string, object> foulEsi = new Dictionary<string, object>();
-                // A card (305) wraps the free-kick state in kickState, and without a card the foul
-                // state is used directly.
+                // A card (CARD_DECISION) wraps the free-kick state in kickState, and without a card the
+                // foul state is used directly.
                 if (result.refState != 0)
                 {
-                    foulEs = 305;
+                    foulEs = engineStates.CARD_DECISION;
                     foulEsi = new Dictionary<string, object>{ { "type", "card" }, { "t", match.time }, { "foulPos", pos }, { "kickState", state }, { "cardState", result.cardState }, { "team", interceptPlayer.team.homeAway }, { "playerNum", interceptPlayer.playerNum }, { "fouledNum", tackledPlayer.playerNum } };
                     match.referee.runToFoulPos(pos, moveTime);
                 }
@@ -596,12 +596,12 @@ namespace cyberio
                     foulEsi.Add("foulPos", pos);
                 }
                 Dictionary<string, object> injury = interceptPlayer.checkForInjury(inj, tackledPlayer, interceptPlayer);
-                // An injury (401) carries the foul state inside foulEs and foulEsi, so the foul is
-                // resolved after the injury.
+                // An injury (INJURY_ASSESS) carries the foul state inside foulEs and foulEsi, so the foul
+                // is resolved after the injury.
                 if ((bool)injury["isInjured"])
                 {
                     tackledPlayer.injuryFreshness(0.05f + this.soccerEngine.rand.Float() * 0.05f);
-                    output.engineState = 401;
+                    output.engineState = engineStates.INJURY_ASSESS;
                     output.engineStateInfo = new Dictionary<string, object>{ { "type", "inj" }, { "injID", (int)injury["injID"] }, { "injLen", (int)injury["injLen"] }, { "foulPos", pos }, { "team", fouledTeam.homeAway }, { "playerNum", tackledPlayer.playerNum }, { "foulEs", foulEs }, { "foulEsi", foulEsi } };
                     match.AddPlayerAnimation(tackledPlayer, PlayerAnimation.FOULED, match.time);
                 }
@@ -615,7 +615,7 @@ namespace cyberio
                 options.speed = 4f;
                 interceptPlayer.formationsToPos(pos, fouledTeam.homeAway, options);
                 output.t = moveTime;
-                output.action = 9;
+                output.action = (int)cSoccerEngine.actions.FOUL;
                 output.teamInPlay = fouledTeam.homeAway;
                 // closest is the index that getClosePlayer returned, the same one used to index
                 // players above.
@@ -670,11 +670,11 @@ namespace cyberio
                 {
                     output = new cPlayResult();
                     output.t = 0.01f;
-                    output.engineState = 205;
+                    output.engineState = engineStates.FREE_KICK_PLAYER_SELECT;
                     output.engineStateInfo = engineStateInfo;
                     output.teamInPlay = this.soccerEngine.otherTeam(this.team.homeAway);
                     output.playerOnBall = this.team.getOtherTeam().teamPos[1].playerNum;
-                    output.action = 18;
+                    output.action = (int)cSoccerEngine.actions.OFFSIDE;
                     return output;
                 }
             }
@@ -706,7 +706,7 @@ namespace cyberio
             if (Mathf.Abs(angle) > 1.5707964f)
             {
                 match.debugAction = "DRIBBLE";
-                Dictionary<string, object> info = new Dictionary<string, object>{ { "action", 2 }, { "direction", v3d.normalize(vec, false) } };
+                Dictionary<string, object> info = new Dictionary<string, object>{ { "action", (int)cSoccerEngine.actions.DRIBBLE }, { "direction", v3d.normalize(vec, false) } };
                 output = this.dribble(info);
                 // If the dribble loses the ball within 20 of x = -52 · goalDirection, the dribbler
                 // plays a long ball to a random spot at x -40..-30 and y 40..50. That spot is
@@ -715,7 +715,7 @@ namespace cyberio
                 if (output.teamInPlay != this.team.homeAway)
                 {
                     v3d pos = this.getPosition(0f);
-                    if (v3d.dist(pos, new v3d(-52f * this.team.goalDirection, 0f, 0f)) < 20f)
+                    if (v3d.dist(pos, new v3d(-cSoccerEngine.pitchHalfLength * this.team.goalDirection, 0f, 0f)) < 20f)
                     {
                         v3d corner = new v3d(-40f + this.soccerEngine.rand.Float() * 10f, 40f + this.soccerEngine.rand.Float() * 10f, 0f);
                         if (pos.vy * this.team.goalDirection < 0f)
@@ -727,7 +727,7 @@ namespace cyberio
                             corner.vx = -40f + this.soccerEngine.rand.Float() * 20f;
                         }
                         corner = v3d.pitchPos(this.team.goalDirection, corner, false);
-                        info = new Dictionary<string, object>{ { "action", 11 }, { "passPos", corner }, { "curl", this.getCrossCurl(corner) }, { "radius", 10f } };
+                        info = new Dictionary<string, object>{ { "action", (int)cSoccerEngine.actions.LONG_BALL }, { "passPos", corner }, { "curl", this.getCrossCurl(corner) }, { "radius", 10f } };
                         output = this.longBall(info);
                     }
                 }
@@ -771,21 +771,21 @@ namespace cyberio
                 else if (engineStateInfo.ContainsKey("type") && (string)engineStateInfo["type"] == "offside")
                 {
                     output.t = 0.01f;
-                    output.engineState = 205;
+                    output.engineState = engineStates.FREE_KICK_PLAYER_SELECT;
                     output.engineStateInfo = engineStateInfo;
                     output.teamInPlay = this.soccerEngine.otherTeam(this.team.homeAway);
                     output.playerOnBall = this.team.getOtherTeam().teamPos[1].playerNum;
-                    output.action = 18;
+                    output.action = (int)cSoccerEngine.actions.OFFSIDE;
                     return output;
                 }
             }
-            Dictionary<string, object> sa = this.selectAction(1, null);
+            Dictionary<string, object> sa = this.selectAction((int)cSoccerEngine.specialShotTypes.OPEN_PLAY, null);
             int action = (int)sa["action"];
-            if (action == 6)
+            if (action == (int)cSoccerEngine.actions.SHOOT)
             {
                 // A shot is checked against the direction of the point (52 · goalDirection, 0). A
                 // turn that is too sharp becomes a dribble instead.
-                output = this.checkFacing(6, new v3d(52 * this.team.goalDirection, 0f, 0f));
+                output = this.checkFacing((int)cSoccerEngine.actions.SHOOT, new v3d(cSoccerEngine.pitchHalfLength * this.team.goalDirection, 0f, 0f));
                 if (output == null)
                 {
                     match.debugAction = "SHOOT";
@@ -796,24 +796,24 @@ namespace cyberio
                     }
                 }
             }
-            else if (action == 2)
+            else if (action == (int)cSoccerEngine.actions.DRIBBLE)
             {
                 match.debugAction = "DRIBBLE";
                 output = this.dribble(sa);
             }
-            else if (action == 8)
+            else if (action == (int)cSoccerEngine.actions.CONTROL)
             {
                 match.debugAction = "CONTROL";
                 output = this.control(sa);
             }
-            else if (action == 1)
+            else if (action == (int)cSoccerEngine.actions.PASS)
             {
                 match.debugAction = "PASS";
                 output = this.pass(sa);
             }
-            else if (action == 11)
+            else if (action == (int)cSoccerEngine.actions.LONG_BALL)
             {
-                output = this.checkFacing(11, (v3d)sa["passPos"]);
+                output = this.checkFacing((int)cSoccerEngine.actions.LONG_BALL, (v3d)sa["passPos"]);
                 if (output == null)
                 {
                     match.debugAction = "LONG_BALL";
@@ -829,9 +829,9 @@ namespace cyberio
                     }
                 }
             }
-            else if (action == 15)
+            else if (action == (int)cSoccerEngine.actions.SPACE_BALL)
             {
-                output = this.checkFacing(11, (v3d)sa["passPos"]);
+                output = this.checkFacing((int)cSoccerEngine.actions.LONG_BALL, (v3d)sa["passPos"]);
                 if (output == null)
                 {
                     match.debugAction = "SPACE_BALL";
@@ -850,17 +850,17 @@ namespace cyberio
                     }
                 }
             }
-            else if (action == 12)
+            else if (action == (int)cSoccerEngine.actions.HOLD_BALL)
             {
                 match.debugAction = "HOLD_BALL";
                 output = this.holdBall(sa);
             }
-            else if (action == 16)
+            else if (action == (int)cSoccerEngine.actions.STANDOFF)
             {
                 match.debugAction = "STANDOFF";
                 output = this.standoff(sa);
             }
-            else if (action == 14)
+            else if (action == (int)cSoccerEngine.actions.CATCH_BALL)
             {
                 match.debugAction = "CATCH_BALL";
                 output = this.keeperCatchBall(0, false);
@@ -892,7 +892,7 @@ namespace cyberio
             }
             cPlayResult output = this.longKick((v3d)info["passPos"], angle, (float)info["radius"], pruneUp, null, curl, false, distLimit, false);
             bool goodPass = false;
-            if (output.action == 1 && output.teamInPlay == this.team.homeAway)
+            if (output.action == (int)cSoccerEngine.actions.PASS && output.teamInPlay == this.team.homeAway)
             {
                 goodPass = true;
             }
@@ -900,7 +900,7 @@ namespace cyberio
             anim.power = 1f;
             anim.targetPos = v3d.clone((v3d)info["passPos"]);
             this.soccerEngine.match.AddPlayerAnimation(anim);
-            this.updateForm(3, goodPass, 1f, 0.5f, 0.5f);
+            this.updateForm((int)cSoccerEngine.formPlayerTypes.midfield, goodPass, 1f, 0.5f, 0.5f);
             // Unlike pass, offside is checked on every long ball, whether or not it is good.
             // subAction replaces the action only after that check.
             cPlayResult checkOffside = this.team.checkOffsideNew(this, output.playerOnBall, output.teamInPlay, output.t);
@@ -921,7 +921,7 @@ namespace cyberio
             v3d kickAt = ball.getPosition(0f);
             cPlayResult output = null;
             v3d vTargEr = v3d.add(vTarget, this.soccerEngine.rand.randXY(this.soccerEngine.rand.Float() * radius), true);
-            if (Math.Abs(vTargEr.vx) > 52f)
+            if (Math.Abs(vTargEr.vx) > cSoccerEngine.pitchHalfLength)
             {
                 // When the error pushes the target past the goal line (|x| > 52), x is mirrored
                 // about the intended target: 2·vTarget.vx - vx. For example, a target at 50 that
@@ -930,7 +930,7 @@ namespace cyberio
             }
             if (clampWidth)
             {
-                float maxW = 39f;
+                float maxW = cSoccerEngine.pitchHalfWidth;
                 if (vTargEr.vy > maxW)
                 {
                     // Targets outside ±39 in width are pulled in to ±38.
@@ -1038,17 +1038,17 @@ namespace cyberio
                 output.engineState = (int)result["engineState"];
                 output.engineStateInfo = (Dictionary<string, object>)result["engineStateInfo"];
                 output.teamInPlay = this.team.homeAway;
-                output.action = 12;
+                output.action = (int)cSoccerEngine.actions.HOLD_BALL;
                 output.playerOnBall = this.playerNum;
                 return output;
             }
             else
             {
                 output.t = initMoveTime;
-                output.engineState = 1;
+                output.engineState = engineStates.PLAYER_IN_CONTROL;
                 output.engineStateInfo = null;
                 output.teamInPlay = this.team.homeAway;
-                output.action = 12;
+                output.action = (int)cSoccerEngine.actions.HOLD_BALL;
                 output.playerOnBall = this.playerNum;
                 return output;
             }

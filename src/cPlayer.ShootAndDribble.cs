@@ -49,17 +49,17 @@ namespace cyberio
 			cPlayer keeper = keeperTeam.teamPos[1];
             SeFixtureInfo.SePlayerInfo keeperAttributes = keeper.getCurrentAttributes();
 
-            int action = 6;
+            int action = (int)cSoccerEngine.actions.SHOOT;
 			int engineState = 0;
 			float shootT = 0f;
-			int specialType = 1;
+			int specialType = (int)cSoccerEngine.specialShotTypes.OPEN_PLAY;
 			
 			if (options.ContainsKey("specialType"))
 			{
 				specialType = (int)options["specialType"];
 			}
 			
-			bool penalty = options.ContainsKey("specialType") && (int)options["specialType"] == 3;
+			bool penalty = options.ContainsKey("specialType") && (int)options["specialType"] == cPlayer.SHOT_PENALTY;
 			
 			float goalLineX = cSoccerEngine.GOAL_X;
 
@@ -89,7 +89,7 @@ namespace cyberio
             cPlayer.cShotAimRes selres = null;
             v3d pos = null;
 
-            if (specialType != 2)
+            if (specialType != cPlayer.SHOT_FREEKICK)
 			{
                 selres = this.selectShotAim(goalDirection, tar, distToGoal, shotType, specialType, shootout);
                 v3d off = v3d.sub(selres.pos, selres.aimPos, true);
@@ -105,7 +105,7 @@ namespace cyberio
                 float perc = (min - 0.2f) / 0.6f;
                 float w = 1f - perc * 0.8f;
 
-                if ((match.prevAction == 8) || (match.prevAction == 2) || (match.prevAction == 16) || (match.prevAction == 12))
+                if ((match.prevAction == (int)cSoccerEngine.actions.CONTROL) || (match.prevAction == (int)cSoccerEngine.actions.DRIBBLE) || (match.prevAction == (int)cSoccerEngine.actions.STANDOFF) || (match.prevAction == (int)cSoccerEngine.actions.HOLD_BALL))
                 {
                     w = 0.3f;
                 }
@@ -143,11 +143,11 @@ namespace cyberio
 					// A forced miss uses x = 52·goalDirection. Either the aimed y is kept at
 					// height 2.52–3.02, or y is 3.8–4.3 at height 0–3. The side is then flipped at
 					// random.
-					pos = new v3d(52 * goalDirection, pos.vy, 2.52f + soccerEngine.rand.Float() * 0.5f);
+					pos = new v3d(cSoccerEngine.pitchHalfLength * goalDirection, pos.vy, 2.52f + soccerEngine.rand.Float() * 0.5f);
 				}
 				else
 				{
-					pos = new v3d(52 * goalDirection, 3.8f + soccerEngine.rand.Float() * 0.5f, soccerEngine.rand.Float() * 3f);
+					pos = new v3d(cSoccerEngine.pitchHalfLength * goalDirection, 3.8f + soccerEngine.rand.Float() * 0.5f, soccerEngine.rand.Float() * 3f);
 				}
 
 				if (soccerEngine.rand.Float() > 0.5f)
@@ -927,14 +927,14 @@ namespace cyberio
 			int goalDirection = this.team.goalDirection;
 			float goalLineX = cSoccerEngine.GOAL_X;
 
-			float goalY = 39f;
+			float goalY = cSoccerEngine.pitchHalfWidth;
 			v3d goPos = new v3d(goalLineX * -goalDirection, 0f, 0f);
 			v3d tPos = ball.getPosition(0f);
 
 			Dictionary<string, object> engineInfo = null;
 
 			// Control errors apply only after these previous actions; otherwise this returns null.
-			bool shouldTryRandomDirectionWhenOffside = match.prevAction == 6 || match.prevAction == 11 || match.prevAction == 4 || match.prevAction == 1;
+			bool shouldTryRandomDirectionWhenOffside = match.prevAction == (int)cSoccerEngine.actions.SHOOT || match.prevAction == (int)cSoccerEngine.actions.LONG_BALL || match.prevAction == (int)cSoccerEngine.actions.INTERCEPT || match.prevAction == (int)cSoccerEngine.actions.PASS;
 			
 			if (!shouldTryRandomDirectionWhenOffside)
 			{
@@ -1016,11 +1016,11 @@ namespace cyberio
 
 			float skill = 1f - attributes.control;
 
-			// t is the time since the last state, capped at 1, and forced to 1 after action 1, so
+			// t is the time since the last state, capped at 1, and forced to 1 after action PASS, so
 			// quick touches raise the error.
 			float t = match.time - match.prevStateTime;
 
-			if (match.prevAction == 1)
+			if (match.prevAction == (int)cSoccerEngine.actions.PASS)
 			{
 				t = 1f;
 			}

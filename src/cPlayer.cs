@@ -303,7 +303,7 @@ namespace cyberio
                 float d = v3d.dist(playerPos, posList[j]);
                 if (d < tolerance)
                 {
-                    return new cPlayResult { t = t, engineState = 16, engineStateInfo = null, teamInPlay = this.team.homeAway, action = 5, playerOnBall = this.playerNum };
+                    return new cPlayResult { t = t, engineState = engineStates.SLIDING_TACKLE, engineStateInfo = null, teamInPlay = this.team.homeAway, action = (int)cSoccerEngine.actions.INTERCEPT_DRIBBLE, playerOnBall = this.playerNum };
                 }
             }
 
@@ -454,8 +454,8 @@ namespace cyberio
             bool playerInTimeRange0 = false;
             int pidx = players.Count;
 
-            float XMAX = 52f;
-            float YMAX = 39f;
+            float XMAX = cSoccerEngine.pitchHalfLength;
+            float YMAX = cSoccerEngine.pitchHalfWidth;
             float HOL = meConst.GetPlayerHeight(currentVisual) + 0.50f;
             bool wasOut = false;
             if (Math.Abs(vRelPos.vx) > XMAX || Math.Abs(vRelPos.vy) > YMAX)
@@ -673,8 +673,8 @@ namespace cyberio
 		    v3d.copy(vRelPos, posList[0]);
 		    ball.posListLength = 1;
 
-            float XMAX = 52f;
-            float YMAX = 39f;
+            float XMAX = cSoccerEngine.pitchHalfLength;
+            float YMAX = cSoccerEngine.pitchHalfWidth;
             float HOL = meConst.GetPlayerHeight(currentVisual) + 0.50f;
 		    bool wasOut = false;
 		    if (Math.Abs(vRelPos.vx) > XMAX || Math.Abs(vRelPos.vy) > YMAX)

@@ -19,8 +19,8 @@ namespace cyberio
 		{
 			// work out the formation edges
 			cMatch match = soccerEngine.match;
-			float xMetres = 104;
-			float yMetres = 78;
+			float xMetres = cSoccerEngine.pitchLength;
+			float yMetres = cSoccerEngine.pitchWidth;
 			// actual field extents rather than ball limits
 			float halfX = xMetres / 2;
 			float halfY = yMetres / 2;
@@ -44,8 +44,8 @@ namespace cyberio
             bool penReached = false;//so team knows when defence in attack and max progress reached
 
 			// vPos is still centre-relative here, so this means the ball is more than 30 m past
-			// halfway in open play (engine state 1).
-			if (vPos.vx > 30f && match.engineState == 1)
+			// halfway in open play (engineStates.PLAYER_IN_CONTROL).
+			if (vPos.vx > 30f && match.engineState == engineStates.PLAYER_IN_CONTROL)
 				penReached = true;
 			float maxLead =25f;//added to ball position to find most forward teams edge used in attack
 			float roam = (penReached == true) ? 25 : 5;//max movement forward and backwards allowed for defending team
@@ -65,7 +65,7 @@ namespace cyberio
 
                 if (backLine > 53)
                     backLine = 53;
-                else if (backLine < 30f && match.engineState != 102 && match.engineState != 107 && match.engineState != 7)
+                else if (backLine < 30f && match.engineState != engineStates.THROW_IN_PREPARE && match.engineState != engineStates.THROW_IN_RETRIEVE && match.engineState != engineStates.THROW_IN)
                     backLine = 30f;
 			}
 			else
@@ -553,7 +553,7 @@ namespace cyberio
 				// afterGoalmouthDeadball is a signed end: the restart spot is x = 52 times it. The
 				// special case ends once the ball is more than 25 m from that spot or a player has
 				// it.
-				v3d adBallPos = new v3d(52 * match.afterGoalmouthDeadball, 0, 0);
+				v3d adBallPos = new v3d(cSoccerEngine.pitchHalfLength * match.afterGoalmouthDeadball, 0, 0);
 				if (v3d.dist(adBallPos, ballPos) > 25f ||	match.ball.player != null	)
 				{
 					match.afterGoalmouthDeadball = 0;
@@ -604,9 +604,9 @@ namespace cyberio
 			cMatch match = soccerEngine.match;
 
 			int state = match.engineState;
-			// Travels are only kept in engine states 1, 16 and 13; in any other state all of them
-			// are cleared.
-			if ((state != 1 && state != 16&&state != 13))
+			// Travels are only kept in engine states PLAYER_IN_CONTROL, SLIDING_TACKLE and INTERCEPT; in
+			// any other state all of them are cleared.
+			if ((state != engineStates.PLAYER_IN_CONTROL && state != engineStates.SLIDING_TACKLE&&state != engineStates.INTERCEPT))
 			{
 				deleteTravels();
 				return; // travel doesn't work with the ball in dead play
@@ -686,8 +686,8 @@ namespace cyberio
 
 			cMatch match = soccerEngine.match;
 			int direction = this.goalDirection;
-			float xMetres = 104, halfX = xMetres / 2;
-			float yMetres = 78, halfY = yMetres / 2;
+			float xMetres = cSoccerEngine.pitchLength, halfX = xMetres / 2;
+			float yMetres = cSoccerEngine.pitchWidth, halfY = yMetres / 2;
 			cMatchSetup.cDimensions dims = soccerEngine.matchSetup.dimensions;
 			float penBox = dims.penaltyarea.x;
 			float minimumMove = 0.1f;
@@ -748,8 +748,8 @@ namespace cyberio
 			float targetTime = options.maxTime;
 			
 			// find relative position
-			float xRelative = (vPitchPos.vx + 52) / 104;
-			float yRelative = vPitchPos.vy / 78;
+			float xRelative = (vPitchPos.vx + cSoccerEngine.pitchHalfLength) / cSoccerEngine.pitchLength;
+			float yRelative = vPitchPos.vy / cSoccerEngine.pitchWidth;
 
 			v2d[] f = formationToPos(vPitchPos, teamInPlay, options.biasMod);
 			cPlayer player = null;
@@ -1022,8 +1022,8 @@ namespace cyberio
 
 			cMatch match = soccerEngine.match;
 			int direction = this.goalDirection;
-            float xMetres = 104, halfX = xMetres / 2; //actual field extents
-			float yMetres = 78, halfY = yMetres / 2;
+            float xMetres = cSoccerEngine.pitchLength, halfX = xMetres / 2; //actual field extents
+			float yMetres = cSoccerEngine.pitchWidth, halfY = yMetres / 2;
 			cMatchSetup.cDimensions dims = soccerEngine.matchSetup.dimensions;
 			float penBox = dims.penaltyarea.x;
 			float minimumMove = 0.1f;
@@ -1033,7 +1033,7 @@ namespace cyberio
 			bool markGoalee = false;
 			v3d vKeeper = new v3d(0, 0, 0);
 			// No offside limit at these restarts; only the goal line caps x.
-			float maxX = 52;
+			float maxX = cSoccerEngine.pitchHalfLength;
 								 // path of the ball carrier, if any
 			v3d vBall = v3d.flattenZ(vBallLocation, true);
 
@@ -1065,8 +1065,8 @@ namespace cyberio
 			float targetTime = options.maxTime;
 			
 			// find relative position
-			float xRelative = (vPitchPos.vx + 52) / 104;
-			float yRelative = vPitchPos.vy / 78;
+			float xRelative = (vPitchPos.vx + cSoccerEngine.pitchHalfLength) / cSoccerEngine.pitchLength;
+			float yRelative = vPitchPos.vy / cSoccerEngine.pitchWidth;
 
 			v2d[] formationPos = formationToPos(vPitchPos, teamInPlay, options.biasMod);
 			// The goal-mouth point at the end of this restart.
