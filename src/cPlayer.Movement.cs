@@ -140,7 +140,7 @@ namespace cyberio {
         public float move(v3d v, int transition = 0, float exactSpeed = 9f, float time = 0f, float stopAtEnd = 0f, float accelMul = 1f) {
             // Half the pitch length. The goal detour is checked only when either end of the move
             // lies beyond a goal line.
-            float pitchWidth = cSoccerEngine.pitchLength / 2f;
+            float halfPitchLength = cSoccerEngine.pitchLength / 2f;
             v3d s = v3d.flattenZ(startPosition);
             v3d e = v3d.flattenZ(v, true);
             float ret = time;
@@ -148,20 +148,20 @@ namespace cyberio {
             if (playerMoved == false) {
                 if (transition > 0) {
                     if (transition == 1) {
-                        if ((s.vx > pitchWidth || e.vx > pitchWidth) && cRun.lineSegVAABB(s, e, cMatch.instance.goals[1].goalAABBwhole)) {
+                        if ((s.vx > halfPitchLength || e.vx > halfPitchLength) && cRun.lineSegVAABB(s, e, cMatch.instance.goals[1].goalAABBwhole)) {
                             r = avoidGoal(cMatch.instance.goals[1], s, e, exactSpeed);
-                        } else if ((s.vx < -pitchWidth || e.vx < -pitchWidth) && cRun.lineSegVAABB(s, e, cMatch.instance.goals[0].goalAABBwhole)) {
+                        } else if ((s.vx < -halfPitchLength || e.vx < -halfPitchLength) && cRun.lineSegVAABB(s, e, cMatch.instance.goals[0].goalAABBwhole)) {
                             r = avoidGoal(cMatch.instance.goals[0], s, e, exactSpeed);
                         } else {
                             r = cMovement.moveBySpeed(s, e, exactSpeed, startVelocity, maxAccel() * accelMul);
                         }
                     } else {
-                        if ((s.vx > pitchWidth || e.vx > pitchWidth) && cRun.lineSegVAABB(s, e, cMatch.instance.goals[1].goalAABBwhole)) {
+                        if ((s.vx > halfPitchLength || e.vx > halfPitchLength) && cRun.lineSegVAABB(s, e, cMatch.instance.goals[1].goalAABBwhole)) {
                             r = avoidGoal(cMatch.instance.goals[1], s, e, exactSpeed);
                             // The detour is built at its own speed, so it is stretched to last
                             // `time`. For example, a 3 s detour with time 2 is scaled by 0.667.
                             cRun.scale(r, time / r.stop);
-                        } else if ((s.vx < -pitchWidth || e.vx < -pitchWidth) && cRun.lineSegVAABB(s, e, cMatch.instance.goals[0].goalAABBwhole)) {
+                        } else if ((s.vx < -halfPitchLength || e.vx < -halfPitchLength) && cRun.lineSegVAABB(s, e, cMatch.instance.goals[0].goalAABBwhole)) {
                             r = avoidGoal(cMatch.instance.goals[0], s, e, exactSpeed);
                             cRun.scale(r, time / r.stop);
                         } else {

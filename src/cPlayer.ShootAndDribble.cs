@@ -927,7 +927,7 @@ namespace cyberio
 			int goalDirection = this.team.goalDirection;
 			float goalLineX = cSoccerEngine.GOAL_X;
 
-			float goalY = cSoccerEngine.pitchHalfWidth;
+			float halfPitchWidth = cSoccerEngine.pitchHalfWidth;
 			v3d goPos = new v3d(goalLineX * -goalDirection, 0f, 0f);
 			v3d tPos = ball.getPosition(0f);
 
@@ -1034,7 +1034,7 @@ namespace cyberio
 			{
 				// For example, relative speed 20 (percent 1), t = 0.5 and control 0.5 give
 				// 1·1·1.25 - 0.2 = 1.05, which is capped to 0.1. Because of that cap, the branch
-				// test below depends only on how close |y| is to goalY.
+				// test below depends only on how close |y| is to halfPitchWidth.
 				float errorProb = (speedPercent * (1.5f - t)) * (1f + skill * errorK) - 0.2f;
 
 				if (errorProb <= 0f)
@@ -1049,7 +1049,7 @@ namespace cyberio
 
 				float error = errorProb;
 
-				if (errorProb < 0.3f && (goalY - System.Math.Abs(tPos.vy)) > 10f)
+				if (errorProb < 0.3f && (halfPitchWidth - System.Math.Abs(tPos.vy)) > 10f)
 				{
 					vel = this.findBestControl();
 					
@@ -1096,7 +1096,7 @@ namespace cyberio
 					error = 0.5f;
 				}
 
-				if (headerErrorProb < 0.3f && (goalY - System.Math.Abs(tPos.vy)) > 10f)
+				if (headerErrorProb < 0.3f && (halfPitchWidth - System.Math.Abs(tPos.vy)) > 10f)
 				{
 					vel = this.findBestControl();
 					v3d.add(vel, this.soccerEngine.rand.randXY(this.soccerEngine.rand.Float() * headerErrorProb), false);

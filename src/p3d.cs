@@ -90,12 +90,12 @@ namespace cyberio
 		  float lowestRatio = 1f;
 		  float goalBounceRatio = -1f;
 		  float lastTime = 0f;
-		  float halfGoalWidth = cSoccerEngine.pitchHalfLength;
-		  float halfGoalHeight = cSoccerEngine.pitchHalfWidth;
+		  float halfPitchLength = cSoccerEngine.pitchHalfLength;
+		  float halfPitchWidth = cSoccerEngine.pitchHalfWidth;
 		  // check the side line, in case ball has an initial position near
 		  // the sideline
-		  if (Math.Abs(this.vInitPosition.vx) > (halfGoalWidth - 0.25f) && this.vInitPosition.vx * this.vInitVelocity.vx > 0.0f
-		    || Math.Abs(this.vInitPosition.vy) > (halfGoalHeight - 0.25f) && this.vInitPosition.vy * this.vInitVelocity.vy > 0.0f
+		  if (Math.Abs(this.vInitPosition.vx) > (halfPitchLength - 0.25f) && this.vInitPosition.vx * this.vInitVelocity.vx > 0.0f
+		    || Math.Abs(this.vInitPosition.vy) > (halfPitchWidth - 0.25f) && this.vInitPosition.vy * this.vInitVelocity.vy > 0.0f
 		  ) {
 		      checkGoal = true;
 		      checkSides = true;
@@ -127,7 +127,7 @@ namespace cyberio
 		  v3d hitPos = null;
 		  float ballRadiusTollerance = 0.01f;
 		  float halfGoalMouth = 3.66f;
-		  float goalX = halfGoalWidth;
+		  float goalX = halfPitchLength;
 		  float goalZ = 2.44f;
 		  
 		 /*
@@ -224,7 +224,7 @@ namespace cyberio
 		            v3d plNorm = goalPlaneGuideV3D[goalIdx * 2 + 1];
 		            cVecFloat goalPlaneCollide = this.intersectGoalPlane(rayStart, vPos, pPos, plNorm);
 		            if (goalPlaneCollide != null && goalPlaneCollide.t < lowestRatio
-		              && Math.Abs(goalPlaneCollide.pos.vx) > halfGoalWidth) {
+		              && Math.Abs(goalPlaneCollide.pos.vx) > halfPitchLength) {
 		              lowestRatio = goalPlaneCollide.t;
 		              goalPlaneNorm = plNorm;
 		              hitPos = goalPlaneCollide.pos;
@@ -251,7 +251,7 @@ namespace cyberio
 		            float crossBarTime = (-barVz / barForce + timeOut) / totalTime;
 		            if (crossBarTime >= 0 && crossBarTime < lowestRatio) {
 		              v3d crossBarPoint = v3d.add(rayStart, v3d.scale(v3d.sub(vPos, rayStart, true), crossBarTime, false), true);
-		              if (Math.Abs(crossBarPoint.vx) > halfGoalWidth && Math.Abs(crossBarPoint.vy) <= halfGoalMouth) {
+		              if (Math.Abs(crossBarPoint.vx) > halfPitchLength && Math.Abs(crossBarPoint.vy) <= halfGoalMouth) {
 		                crossBarPoint.vz = goalZ;
 		                lowestRatio = crossBarTime;
 		                goalPlaneNorm = new v3d(0,0,-1);
@@ -304,7 +304,7 @@ namespace cyberio
 		          float crossBarTime = (-barVz / barForce - timeOut) / totalTime;
 		          if (crossBarTime >= 0 && crossBarTime > lowestRatio && crossBarTime < lowestEnd ) {
 		            v3d crossBarPoint = v3d.add(rayStart, v3d.scale(v3d.sub(vPos, rayStart, true), crossBarTime, false), true);
-		            if (Math.Abs(crossBarPoint.vx) > halfGoalWidth && Math.Abs(crossBarPoint.vx) <  Math.Abs(goalPlaneGuideV3D[0].vx)
+		            if (Math.Abs(crossBarPoint.vx) > halfPitchLength && Math.Abs(crossBarPoint.vx) <  Math.Abs(goalPlaneGuideV3D[0].vx)
 		              && Math.Abs(crossBarPoint.vy) <= halfGoalMouth) {
 		              crossBarPoint.vz = goalZ;
 		              lowestRatio = crossBarTime;
@@ -335,14 +335,14 @@ namespace cyberio
 		    // check to see if the ball goes out of bounds
 		    if (checkSides && totalTime > 0 && lowestRatio == 1f) {
 		      v3d end =  pathStep.position(totalTime);
-		      if (Mathf.Abs(end.vx) > halfGoalWidth || Mathf.Abs(end.vy) > halfGoalHeight) {
+		      if (Mathf.Abs(end.vx) > halfPitchLength || Mathf.Abs(end.vy) > halfPitchWidth) {
 		        // Each pair of rows is a point on a line 3.7 m past the pitch edge and the inward
 		        // normal of that line.
 		        float[,] sidePlanes = new float[,] {
 		          {goalX + 3.7f, 0, 0}, { -1, 0, 0}, // right line -x
 		          {-goalX - 3.7f, 0, 0}, { 1, 0, 0}, // left line +x
-		          {0, -halfGoalHeight - 3.7f, 0}, { 0, 1, 0}, // bottom line +y
-		          {0, halfGoalHeight + 3.7f, 0}, { 0, -1, 0} // top line -y
+		          {0, -halfPitchWidth - 3.7f, 0}, { 0, 1, 0}, // bottom line +y
+		          {0, halfPitchWidth + 3.7f, 0}, { 0, -1, 0} // top line -y
 		        };
 		        if (tookGoal) {
 		          reachedEnd = true;
@@ -751,8 +751,8 @@ namespace cyberio
 		/// </summary>
 		public v3d[] genPoints(cBall ball, float time, float timeStep, bool ignoreSideline = false) {
 		  time += timeStep;
-		  float halfGoalWidth = cSoccerEngine.pitchHalfLength;
-		  float halfGoalHeight = cSoccerEngine.pitchHalfWidth;
+		  float halfPitchLength = cSoccerEngine.pitchHalfLength;
+		  float halfPitchWidth = cSoccerEngine.pitchHalfWidth;
 		  float t = timeStep;
 		  v3d[] points = ball.posList;
 		  v3d vPos = new v3d(0f, 0f, 0f);
@@ -761,7 +761,7 @@ namespace cyberio
 		  while (t <= time) {
 		    vPos = this.position(t, vPos);
 		    v3d.copy(vPos, points[idx++]);
-		    if (ignoreSideline == false && (Math.Abs(vPos.vx) > halfGoalWidth || Math.Abs(vPos.vy) > halfGoalHeight)) {
+		    if (ignoreSideline == false && (Math.Abs(vPos.vx) > halfPitchLength || Math.Abs(vPos.vy) > halfPitchWidth)) {
 		      break;
 		    }
 		    t += timeStep;
@@ -774,13 +774,13 @@ namespace cyberio
 		/// index 0 when there are none.
 		/// </summary>
 		public static List<int> prunePoints(v3d[] ballPoints, int steps, bool ignoreSideline = false) {
-		  float halfGoalWidth = cSoccerEngine.pitchHalfLength;
-		  float halfGoalHeight = cSoccerEngine.pitchHalfWidth;
+		  float halfPitchLength = cSoccerEngine.pitchHalfLength;
+		  float halfPitchWidth = cSoccerEngine.pitchHalfWidth;
 		  List<int> res = new List<int>();
 		  float zDist = 2.2f;
 		  for (int i = 1; i < steps; i++) {
 		    v3d pos = ballPoints[i];
-		    if (ignoreSideline == false && (Math.Abs(pos.vx) > halfGoalWidth || Math.Abs(pos.vy) > halfGoalHeight)) {
+		    if (ignoreSideline == false && (Math.Abs(pos.vx) > halfPitchLength || Math.Abs(pos.vy) > halfPitchWidth)) {
 		      break;
 		    }
 		    if (pos.vz < zDist) {
@@ -798,8 +798,8 @@ namespace cyberio
 		/// </summary>
 		public static cCollisionInfo collidePoints(v3d[] ballPoints, cBall ball, int steps, bool checkPosts, float timeStep = 1.0f/30,  float baseTime = 0f) {
 		  // dimensions of the goal
-		  float halfGoalWidth = cSoccerEngine.pitchHalfLength;
-		  float halfGoalHeight = cSoccerEngine.pitchHalfWidth;
+		  float halfPitchLength = cSoccerEngine.pitchHalfLength;
+		  float halfPitchWidth = cSoccerEngine.pitchHalfWidth;
 		  float halfGoalCrossZ = 2.44f;
 		  float postRad = 3.66f;
 		  float sphereRadiusTollerance = 0.15f; // toloerate smaller sphere so nothing gets through the cracks
@@ -814,8 +814,8 @@ namespace cyberio
 		    if (checkPosts) {
 		       // postSide runs 1 then -1, covering the goal at each end.
 		       for (int postSide = 1; postSide > -2; postSide -= 2) {
-		        float bottomX = halfGoalWidth * postSide - sphereRadiusTollerance;
-		        float topX = halfGoalWidth * postSide + sphereRadiusTollerance;
+		        float bottomX = halfPitchLength * postSide - sphereRadiusTollerance;
+		        float topX = halfPitchLength * postSide + sphereRadiusTollerance;
 		        // Quick reject: both samples lie together on one outer side of the post box.
 		        if (vs1.vx > topX && vs0.vx > topX) {
 		          continue;
@@ -834,7 +834,7 @@ namespace cyberio
 		        if (vs1.vz >= halfGoalCrossZ + sphereRadiusTollerance && vs0.vz >= halfGoalCrossZ + sphereRadiusTollerance) {
 		          continue;
 		        }
-		        v3d cPost = new v3d(halfGoalWidth * postSide, postRad, halfGoalCrossZ);
+		        v3d cPost = new v3d(halfPitchLength * postSide, postRad, halfGoalCrossZ);
 		        if (vs1.vz > halfGoalCrossZ - sphereRadiusTollerance || vs0.vz > halfGoalCrossZ - sphereRadiusTollerance) {
 		          // check the crossbar
 		          sweptSphereVAxis(vs0, vs1, cPost, 1, rad2, info, 2); // axis y = 1
@@ -853,10 +853,10 @@ namespace cyberio
 		      }
 		    }
 		    // check the bounderies
-		    if (vs1.vx > halfGoalWidth) {
+		    if (vs1.vx > halfPitchLength) {
 		      float diff = vs1.vx - vs0.vx;
 		      if (diff > 0) {
-		        float ratio = (halfGoalWidth - vs0.vx) / diff;
+		        float ratio = (halfPitchLength - vs0.vx) / diff;
 		        if (ratio < 0) {
 		          ratio = 0;
 		        }
@@ -868,10 +868,10 @@ namespace cyberio
 		        }
 		      }
 		    }
-		    else if (vs1.vx < -halfGoalWidth) {
+		    else if (vs1.vx < -halfPitchLength) {
 		      float diff = vs1.vx - vs0.vx;
 		      if (diff < 0) {
-		        float ratio = (-halfGoalWidth - vs0.vx) / diff;
+		        float ratio = (-halfPitchLength - vs0.vx) / diff;
 		        if (ratio < 0) {
 		          ratio = 0;
 		        }
@@ -883,10 +883,10 @@ namespace cyberio
 		        }
 		      }
 		    }
-		    if (vs1.vy > halfGoalHeight) {
+		    if (vs1.vy > halfPitchWidth) {
 		      float diff = vs1.vy - vs0.vy;
 		      if (diff > 0) {
-		        float ratio = (halfGoalHeight - vs0.vy) / diff;
+		        float ratio = (halfPitchWidth - vs0.vy) / diff;
 		        if (ratio < info.ratio) {
 		          info.ratio = ratio;
 		          boundaryInfo = new int[] {1, 1};
@@ -895,10 +895,10 @@ namespace cyberio
 		        }
 		      }
 		    }
-		    else if (vs1.vy < -halfGoalHeight) {
+		    else if (vs1.vy < -halfPitchWidth) {
 		      float diff = vs1.vy - vs0.vy;
 		      if (diff < 0) {
-		        float ratio = (-halfGoalHeight - vs0.vy) / diff;
+		        float ratio = (-halfPitchWidth - vs0.vy) / diff;
 		        if (ratio < info.ratio) {
 		          info.ratio = ratio;
 		          boundaryInfo = new int[] {1, 0};
