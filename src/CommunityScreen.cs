@@ -29,7 +29,7 @@ namespace cyberio{
 			GameObject OverCanvas = GameObject.Find ("OverlayCanvas");
 			GameObject SideBar = OverCanvas.transform.Find ("SideBar").gameObject;
 			GameObject CommunityTabs = SideBar.transform.Find ("CommunityTabs").gameObject;
-			GameObject CommunityScreen = UI.screens [51];
+			GameObject CommunityScreen = UI.screens [(int)Constants.Screens.COMMUNITY_SCREEN];
 			GameObject Container = CommunityScreen.transform.Find ("Container").gameObject;
 			GameObject TitlePanel = Container.transform.Find ("TitlePanel").gameObject;
 			GameObject SearchResults = CommunityScreen.transform.Find ("SearchResults").gameObject;
@@ -103,7 +103,7 @@ namespace cyberio{
 		{
 			Game game = Game.instance;
 
-			GameObject communityScreen = UI.screens [51];
+			GameObject communityScreen = UI.screens [(int)Constants.Screens.COMMUNITY_SCREEN];
 			GameObject searchResults = communityScreen.transform.Find ("SearchResults").gameObject;
 			GameObject Content = searchResults.transform.Find ("ResultsContainer/ScrollView/Panel").gameObject;
 			GameObject ForumRow = Content.transform.Find ("ForumRow").gameObject;

@@ -49,7 +49,7 @@ namespace cyberio
 				// Inspector stay.
 				homeBut.onClick.RemoveAllListeners ();
 				homeBut.onClick.AddListener (delegate {
-					ChangeScreen (4, false);
+					ChangeScreen ((int)Constants.Screens.OVERVIEW_SCREEN, false);
 				});
 				// Listeners run in the order they were added, so the screen changes before the
 				// submenu is hidden.
@@ -63,25 +63,25 @@ namespace cyberio
 				var clubBut = MenuNav.transform.Find ("Panel/Club").GetComponent<Button> ();
 				clubBut.onClick.RemoveAllListeners ();
 				clubBut.onClick.AddListener (delegate {
-					ChangeScreen (9, false);
+					ChangeScreen ((int)Constants.Screens.SQUAD_SCREEN, false);
 				});
 
 				Button tacticsBut = MenuNav.transform.Find ("Panel/Tactics").GetComponent<Button> ();
 				tacticsBut.onClick.RemoveAllListeners ();
 				tacticsBut.onClick.AddListener (delegate {
-					ChangeScreen (14, false);
+					ChangeScreen ((int)Constants.Screens.TACTICS_SCREEN, false);
 				});
 
 				var facBut = MenuNav.transform.Find ("Panel/Facilities").GetComponent<Button> ();
 				facBut.onClick.RemoveAllListeners ();
 				facBut.onClick.AddListener (delegate {
-					ChangeScreen (45);
+					ChangeScreen ((int)Constants.Screens.FACILITY_OVERVIEW_SCREEN);
 				});
 
 				var compBut = MenuNav.transform.Find ("Panel/Competitions").GetComponent<Button> ();
 				compBut.onClick.RemoveAllListeners ();
 				compBut.onClick.AddListener (delegate {
-					ChangeScreen (12);
+					ChangeScreen ((int)Constants.Screens.LEAGUE_TABLES_SCREEN);
 					// The club and league are looked up on each click, so this follows the user's
 					// current club rather than the one at setup.
 					ChangeCompMenuToMatchCountry (
@@ -92,14 +92,14 @@ namespace cyberio
 				var transBut = MenuNav.transform.Find ("Panel/Transfers").GetComponent<Button> ();
 				transBut.onClick.RemoveAllListeners ();
 				transBut.onClick.AddListener (delegate {
-					ChangeScreen (47, TransferScreen.ScreenTypes.TransferList);
+					ChangeScreen ((int)Constants.Screens.TRANSFER_SCREEN, TransferScreen.ScreenTypes.TransferList);
 
 				});
 
 				var shopBut = MenuNav.transform.Find ("Panel/Shop").GetComponent<Button> ();
 				shopBut.onClick.RemoveAllListeners ();
 				shopBut.onClick.AddListener (delegate {
-					ChangeScreen (8, ShopScreen.ScreenTypes.Bundles);
+					ChangeScreen ((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Bundles);
 
 				});
 
@@ -113,7 +113,7 @@ namespace cyberio
 						commBut.transform.Find ("Text").GetComponent<Text> ().text = Translation.GetText ("community-page-heading");
 						commBut.onClick.RemoveAllListeners ();
 						commBut.onClick.AddListener (delegate {
-							ChangeScreen (51);
+							ChangeScreen ((int)Constants.Screens.COMMUNITY_SCREEN);
 						});
 					} else {
 						// The regional build hides the button rather than leaving it visible with
@@ -137,7 +137,7 @@ namespace cyberio
 				var searchBut = MenuNav.transform.Find ("Panel/Search").GetComponent<Button> ();
 				searchBut.onClick.RemoveAllListeners ();
 				searchBut.onClick.AddListener (delegate {
-					ChangeScreen (6);
+					ChangeScreen ((int)Constants.Screens.SEARCH_SCREEN);
 					ClubSearchScreen.resetSearch ();
 				});
 
@@ -147,31 +147,31 @@ namespace cyberio
 				var squadBut = SideBar.transform.Find ("ClubTabs/SquadTab").GetComponent<Button> ();
 				squadBut.onClick.RemoveAllListeners ();
 				squadBut.onClick.AddListener (delegate {
-					ChangeScreen (9);
+					ChangeScreen ((int)Constants.Screens.SQUAD_SCREEN);
 				});
 
 				var scheduleBut = SideBar.transform.Find ("ClubTabs/ScheduleTab").GetComponent<Button> ();
 				scheduleBut.onClick.RemoveAllListeners ();
 				scheduleBut.onClick.AddListener (delegate {
-					ChangeScreen (11);
+					ChangeScreen ((int)Constants.Screens.SCHEDULE_SCREEN);
 				});
 
 				var financeBut = SideBar.transform.Find ("ClubTabs/FinanceTab").GetComponent<Button> ();
 				financeBut.onClick.RemoveAllListeners ();
 				financeBut.onClick.AddListener (delegate {
-					ChangeScreen (1);
+					ChangeScreen ((int)Constants.Screens.FINANCE_SCREEN);
 				});
 
 				var transfersBut = SideBar.transform.Find ("ClubTabs/ClubTransfersTab").GetComponent<Button> ();
 				transfersBut.onClick.RemoveAllListeners ();
 				transfersBut.onClick.AddListener (delegate {
-					ChangeScreen (40);
+					ChangeScreen ((int)Constants.Screens.CLUB_TRANSFERS_SCREEN);
 				});
 
 				var managerBut = SideBar.transform.Find ("ClubTabs/ManagerTab").GetComponent<Button> ();
 				managerBut.onClick.RemoveAllListeners ();
 				managerBut.onClick.AddListener (delegate {
-					ChangeScreen (15, ManagerScreen.ScreenTypes.Profile);
+					ChangeScreen ((int)Constants.Screens.MANAGER_SCREEN, ManagerScreen.ScreenTypes.Profile);
 				});
 
 
@@ -182,7 +182,7 @@ namespace cyberio
 				var facilityOverview = SideBar.transform.Find ("FacilitiesTabs/Overview").GetComponent<Button> ();
 				facilityOverview.onClick.RemoveAllListeners ();
 				facilityOverview.onClick.AddListener (delegate {
-					ChangeScreen (45);
+					ChangeScreen ((int)Constants.Screens.FACILITY_OVERVIEW_SCREEN);
 				});
 
 				var facilityTrainingBut = SideBar.transform.Find ("FacilitiesTabs/Training").GetComponent<Button> ();
@@ -190,25 +190,25 @@ namespace cyberio
 				facilityTrainingBut.onClick.AddListener (delegate {
 					// The facility tabs all pass forceScreen as OVERVIEW, so each one opens on its
 					// overview view.
-					ChangeScreen (13, new FacilityScreenStackOpts(){forceScreen = FacilityScreen.Type.OVERVIEW});
+					ChangeScreen ((int)Constants.Screens.TRAINING_SCREEN, new FacilityScreenStackOpts(){forceScreen = FacilityScreen.Type.OVERVIEW});
 				});
 
 				var facilityScoutBut = SideBar.transform.Find ("FacilitiesTabs/Scouting").GetComponent<Button> ();
 				facilityScoutBut.onClick.RemoveAllListeners ();
 				facilityScoutBut.onClick.AddListener (delegate {
-					ChangeScreen (20, new FacilityScreenStackOpts(){forceScreen =FacilityScreen.Type.OVERVIEW});
+					ChangeScreen ((int)Constants.Screens.SCOUTS_SCREEN, new FacilityScreenStackOpts(){forceScreen =FacilityScreen.Type.OVERVIEW});
 				});
 
 				var facilityYouthBut = SideBar.transform.Find ("FacilitiesTabs/Youth").GetComponent<Button> ();
 				facilityYouthBut.onClick.RemoveAllListeners ();
 				facilityYouthBut.onClick.AddListener (delegate {
-					ChangeScreen (41, new FacilityScreenStackOpts(){forceScreen = FacilityScreen.Type.OVERVIEW});
+					ChangeScreen ((int)Constants.Screens.YOUTH_ACADEMY_SCREEN, new FacilityScreenStackOpts(){forceScreen = FacilityScreen.Type.OVERVIEW});
 				});
 
 				var facilityStadiumBut = SideBar.transform.Find ("FacilitiesTabs/Stadium").GetComponent<Button> ();
 				facilityStadiumBut.onClick.RemoveAllListeners ();
 				facilityStadiumBut.onClick.AddListener (delegate {
-					ChangeScreen (43, new FacilityScreenStackOpts(){forceScreen = FacilityScreen.Type.OVERVIEW});
+					ChangeScreen ((int)Constants.Screens.STADIUM_SCREEN, new FacilityScreenStackOpts(){forceScreen = FacilityScreen.Type.OVERVIEW});
 				});
 
 
@@ -218,39 +218,39 @@ namespace cyberio
 				var Bundles = SideBar.transform.Find ("ShopTabs/Bundles").GetComponent<Button> ();
 				Bundles.onClick.RemoveAllListeners ();
 				Bundles.onClick.AddListener (delegate {
-					ChangeScreen (8, ShopScreen.ScreenTypes.Bundles);
+					ChangeScreen ((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Bundles);
 				});
 
 				var Cash = SideBar.transform.Find ("ShopTabs/Cash").GetComponent<Button> ();
 				Cash.onClick.RemoveAllListeners ();
 				Cash.onClick.AddListener (delegate {
-					ChangeScreen (8, ShopScreen.ScreenTypes.Cash);
+					ChangeScreen ((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Cash);
 				});
 
 				var Shop = SideBar.transform.Find ("ShopTabs/Overview").GetComponent<Button> ();
 				Shop.onClick.RemoveAllListeners ();
 				Shop.onClick.AddListener (delegate {
-					ChangeScreen (8, ShopScreen.ScreenTypes.Front);
+					ChangeScreen ((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Front);
 				});
 
 				var PointsShop = SideBar.transform.Find ("ShopTabs/Points").GetComponent<Button> ();
 				PointsShop.onClick.RemoveAllListeners ();
 				PointsShop.onClick.AddListener (delegate {
-					ChangeScreen (8, ShopScreen.ScreenTypes.Points);
+					ChangeScreen ((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Points);
 				});
 
 
 				var Credits = SideBar.transform.Find ("ShopTabs/Credits").GetComponent<Button> ();
 				Credits.onClick.RemoveAllListeners ();
 				Credits.onClick.AddListener (delegate {
-					ChangeScreen (8, ShopScreen.ScreenTypes.Credits);
+					ChangeScreen ((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Credits);
 				});
 
 
 				var Spotlight = SideBar.transform.Find ("ShopTabs/Spotlight").GetComponent<Button> ();
 				Spotlight.onClick.RemoveAllListeners ();
 				Spotlight.onClick.AddListener (delegate {
-					ChangeScreen (8, ShopScreen.ScreenTypes.Spotlight);
+					ChangeScreen ((int)Constants.Screens.SHOP_SCREEN, ShopScreen.ScreenTypes.Spotlight);
 				});
 
 				// Only the Cash and Points tab icons are swapped. The other tabs keep their
@@ -279,7 +279,7 @@ namespace cyberio
 				search.onClick.AddListener (delegate {
 					// This does the same as the Search menu button above: it changes screen, then
 					// resets the search.
-					ChangeScreen (6);
+					ChangeScreen ((int)Constants.Screens.SEARCH_SCREEN);
 					ClubSearchScreen.resetSearch ();
 				});
 
@@ -287,7 +287,7 @@ namespace cyberio
 				var searchWorld = SideBar.transform.Find ("SearchTabs/SearchWorld").GetComponent<Button> ();
 				searchWorld.onClick.RemoveAllListeners ();
 				searchWorld.onClick.AddListener (delegate {
-					ChangeScreen (5);
+					ChangeScreen ((int)Constants.Screens.RECIVE_OFFERS_SCREEN);
 				});
 
 				var searchClub = SideBar.transform.Find ("SearchTabs/SearchClub").GetComponent<Button> ();
@@ -295,7 +295,7 @@ namespace cyberio
 				SideBar.transform.Find ("SearchTabs/SearchClub/Text").GetComponent<Text> ().text = Translation.GetText ("club") + " " + Translation.GetText ("search");
 				searchClub.onClick.RemoveAllListeners ();		
 				searchClub.onClick.AddListener (delegate {
-					ChangeScreen (50);
+					ChangeScreen ((int)Constants.Screens.USER_SEARCH_SCREEN);
 					SearchClubScreen.resetSearch();
 				});
 
@@ -304,30 +304,30 @@ namespace cyberio
 				var allTransfers = SideBar.transform.Find ("TransfersTabs/AllTransfers").GetComponent<Button> ();
 				allTransfers.onClick.RemoveAllListeners ();
 				allTransfers.onClick.AddListener (delegate {
-					ChangeScreen (47, TransferScreen.ScreenTypes.AllTransfers);
+					ChangeScreen ((int)Constants.Screens.TRANSFER_SCREEN, TransferScreen.ScreenTypes.AllTransfers);
 				});
 
 				var transferList = SideBar.transform.Find ("TransfersTabs/TransferList").GetComponent<Button> ();
 				transferList.onClick.RemoveAllListeners ();
 				transferList.onClick.AddListener (delegate {
-					ChangeScreen (47, TransferScreen.ScreenTypes.TransferList);
+					ChangeScreen ((int)Constants.Screens.TRANSFER_SCREEN, TransferScreen.ScreenTypes.TransferList);
 				});
 
 				var loanList = SideBar.transform.Find ("TransfersTabs/LoanList").GetComponent<Button> ();
 				loanList.onClick.RemoveAllListeners ();
 				loanList.onClick.AddListener (delegate {
-					ChangeScreen (47, TransferScreen.ScreenTypes.LoanList);
+					ChangeScreen ((int)Constants.Screens.TRANSFER_SCREEN, TransferScreen.ScreenTypes.LoanList);
 				});
 
 				var shortList = SideBar.transform.Find ("TransfersTabs/ShortList").GetComponent<Button> ();
 				shortList.onClick.RemoveAllListeners ();
 				shortList.onClick.AddListener (delegate {
-					ChangeScreen (47, TransferScreen.ScreenTypes.ShortList);
+					ChangeScreen ((int)Constants.Screens.TRANSFER_SCREEN, TransferScreen.ScreenTypes.ShortList);
 				});
 				var freeTransfer = SideBar.transform.Find ("TransfersTabs/FreeTransfer").GetComponent<Button> ();
 				freeTransfer.onClick.RemoveAllListeners ();
 				freeTransfer.onClick.AddListener (delegate {
-					ChangeScreen (47, TransferScreen.ScreenTypes.FreeTransferList);
+					ChangeScreen ((int)Constants.Screens.TRANSFER_SCREEN, TransferScreen.ScreenTypes.FreeTransferList);
 				});
 
 				// This label is set after the listener is wired. It replaces whatever text the
