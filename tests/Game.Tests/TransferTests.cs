@@ -183,6 +183,10 @@ namespace Game.Tests
             NextDay();
             int listed = Club.GetPlayers(clubID).OrderBy(p => Player.GetRatingQuick(p)).Skip(12).First();
             Assert.True(Transfers.AddToTransferList(listed));
+            // A listed player draws a bid on a daily roll of one in seven (Transfers.processManagedClubTransferListedPlayers),
+            // and some careers roll none in 30 days: the game's generator is reseeded so the days' rolls don't depend on
+            // the career's seed.
+            G.Random.SetSeed(1);
             double balance = G.ManagedClub[0].Balance;
 
             TransferBid bid = null;
