@@ -429,11 +429,11 @@ namespace cyberio
 
                 if ((fixture.clubid[0] == instance.ManagedClub[instance.g_currUser].ClubID) || (fixture.clubid[1] == instance.ManagedClub[instance.g_currUser].ClubID))
                 {
-                    managedMatch = false;
+                    managedMatch = true;
                 }
                 else
                 {
-                    managedMatch = true;
+                    managedMatch = false;
                 }
                 // Type 4 fixtures always use rotation 1 and fatigue 0 for both sides, and type 5
                 // fixtures rotation 0 and fatigue 2.
