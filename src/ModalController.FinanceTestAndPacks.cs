@@ -375,6 +375,9 @@ namespace cyberio {
 
 				switch (data["Reward"].AsInt) {
 					case 1:
+                        // The credit balance is set from the server's total rather than by adding
+                        // the reward locally.
+                        Game.instance.SaveSMCreditValue(System.Convert.ToInt32((string)customdata["Credits"]));
 						if (activeModal != null) {
 							if (Game.instance.VIP == 1) {
 								activeModal.transform.Find("BottomPanel/Panel/Credits").gameObject.SetActive(true);
@@ -389,9 +392,6 @@ namespace cyberio {
 								activeModal.transform.Find("BottomPanel/Panel/Credits").gameObject.SetActive(true);
 								activeModal.transform.Find("BottomPanel/Panel/Credits/Text").GetComponent<Text>().text = "+" + (string)data["credits"];
 							}
-                            // The credit balance is set from the server's total rather than by
-                            // adding the reward locally.
-                            Game.instance.SaveSMCreditValue(System.Convert.ToInt32((string)customdata["Credits"]));
                             eventName += "-cred";
                             amount = customdata["Credits"].ToString();
 						}
@@ -430,18 +430,14 @@ namespace cyberio {
 						if (Game.instance.VIP == 1) {
 							cash = (Game.instance.GetCashAmount(40000000L) / 25f);
 						}
-						// Unlike club points, cash is only credited when a modal is open to show
-						// it.
+						// Balance, transfer budget and this balance sheet's other income all rise
+						// by the same amount before the budgets are recalculated from them.
+						Game.instance.ManagedClub[Game.instance.g_currUser].Balance += cash;
+						Game.instance.ManagedClub[Game.instance.g_currUser].TransferBudget += cash;
+						Game.instance.ManagedClub[Game.instance.g_currUser].BalanceSheet[Game.instance.ManagedClub[Game.instance.g_currUser].CurrentBalanceSheet].OtherIncome += cash;
+						ManagedClub.RecalculateBudgets(Game.instance.ManagedClub[Game.instance.g_currUser]);
 						if (activeModal != null)
                         {
-							// Balance, transfer budget and this balance sheet's other income all
-							// rise by the same amount before the budgets are recalculated from
-							// them.
-							Game.instance.ManagedClub[Game.instance.g_currUser].Balance += cash;
-							Game.instance.ManagedClub[Game.instance.g_currUser].TransferBudget += cash;
-							Game.instance.ManagedClub[Game.instance.g_currUser].BalanceSheet[Game.instance.ManagedClub[Game.instance.g_currUser].CurrentBalanceSheet].OtherIncome += cash;
-							ManagedClub.RecalculateBudgets(Game.instance.ManagedClub[Game.instance.g_currUser]);
-
 							if (Game.instance.VIP == 1) {
 								activeModal.transform.Find("BottomPanel/Panel/Cash").gameObject.SetActive(true);
 								activeModal.transform.Find("BottomPanel/Panel/Cash/Text").GetComponent<Text>().text = "+" + (Helpers.GetValueText(cash / 2f, true));

@@ -101,6 +101,34 @@ namespace Game.Tests
             Assert.Empty(Host.Errors);
         }
 
+        // The free pack's reward is the club's even when the modal is closed before the server answers: credits,
+        // a club point or cash, whichever the server rolls. A few packs, for the roll.
+        [Fact]
+        public void FreePackRewardComesWhenItsModalIsClosedFirst()
+        {
+            StartCareer();
+            cyberio.Game game = cyberio.Game.instance;
+            cyberio.ManagedClub club = game.ManagedClub[game.g_currUser];
+            if (Host.Shown(Modal)) Click(Modal + "LimitedTimeShopOffer(Clone)/TopPanel/CloseBtn");
+            for (int i = 0; i < 6; i++)
+            {
+                if (i > 0)
+                {
+                    EditServerState(state => state["Customers"][0]["FreePackDate"] = 0);
+                    game.freePackDate = 0;
+                    Host.Wait(10f);
+                }
+                int credits = game.SMCredits, points = game.ClubPoints;
+                double balance = club.Balance;
+                Assert.Null(Host.Click("GameCanvas/overviewScreen/Rewards/Slots/FreePack"));
+                UnityEngine.EngineHost.Run(() => cyberio.ModalController.Instance().CloseAllModals());
+                Host.Wait(1f);
+                Assert.False(Host.Shown(Modal));
+                Assert.True(game.SMCredits > credits || game.ClubPoints > points || club.Balance > balance, "no reward in pack " + i);
+            }
+            Assert.Empty(Host.Errors);
+        }
+
         static string Line(string shown, string path)
         {
             return shown.Split('\n').First(l => l.StartsWith(path + "  ")).Split('"')[1];
