@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -148,7 +149,7 @@ namespace cyberio
         private int debugToolsKeyCount = 0;
         private int debugToolsKeyRequired = 100;
 
-        public readonly Queue<Action> executeOnMainThread = new Queue<Action>();
+        public readonly ConcurrentQueue<Action> executeOnMainThread = new ConcurrentQueue<Action>();
 
         int showTabs;
 
@@ -312,9 +313,10 @@ namespace cyberio
         {
             // Drains actions queued from other threads so they run on Unity's main thread; actions
             // added while draining also run this frame.
-            while (executeOnMainThread.Count > 0)
+            Action action;
+            while (executeOnMainThread.TryDequeue(out action))
             {
-                executeOnMainThread.Dequeue()();
+                action();
             }
             // One-time overlay setup after entering the game: inGame is cleared below so it runs
             // once per time it is set.
