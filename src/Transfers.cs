@@ -277,8 +277,8 @@ public partial class Transfers
 	}
 
 	/// <summary>
-	/// Returns the start of the first stored window in the current year. It only returns a date
-	/// when two windows exist, otherwise it returns DateTime.MinValue.
+	/// Returns the start of the second stored window, the mid-season one, in the current year. It
+	/// only returns a date when two windows exist, otherwise it returns DateTime.MinValue.
 	/// </summary>
 	public static DateTime GetMidSeasonTransferWindowDate(DateTime currentDate, short assocId)
 	{
@@ -291,7 +291,7 @@ public partial class Transfers
 					int numWindows = g_transferWindows[assocId].Count;
 					if (numWindows > 1)
 					{
-						int index = 0;
+						int index = 1;
 
 						return new DateTime(currentDate.Year, g_transferWindows[assocId][index].startMonth, g_transferWindows[assocId][index].startDay);
 					}
