@@ -625,9 +625,9 @@ namespace cyberio
                                     b.clubID = cid;
                                     b.averagePoints = avp;
                                     b.leagueName = leagueName;
-                                    if (!youthAverages.ContainsKey(l.Division + l.AssocID))
-                                        youthAverages.Add(l.Division + l.AssocID, new BestPlayer());
-                                    youthAverages[l.Division + l.AssocID] = b;
+                                    if (!youthAverages.ContainsKey(l.LeagueDataID))
+                                        youthAverages.Add(l.LeagueDataID, new BestPlayer());
+                                    youthAverages[l.LeagueDataID] = b;
                                     bestYoungPlayer = avp;
                                 }
                             } else {
@@ -640,11 +640,10 @@ namespace cyberio
                                     b.clubID = cid;
                                     b.averagePoints = bestPlayerPoints;
                                     b.leagueName = leagueName;
-                                    // The key is the sum of division and association id, with one
-                                    // winner per key across all leagues.
-                                    if (!playerAverages.ContainsKey(l.Division + l.AssocID))
-                                        playerAverages.Add(l.Division + l.AssocID, new BestPlayer());
-                                    playerAverages[l.Division + l.AssocID] = b;
+                                    // The key is the league, with one winner per league.
+                                    if (!playerAverages.ContainsKey(l.LeagueDataID))
+                                        playerAverages.Add(l.LeagueDataID, new BestPlayer());
+                                    playerAverages[l.LeagueDataID] = b;
                                     bestAgedPlayer = bestPlayerPoints;
                                 }
                             }
