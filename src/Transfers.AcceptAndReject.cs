@@ -839,7 +839,7 @@ namespace cyberio {
 			loanEndDate.AddHours(9); // attempt to make the deals always happen at same time in the day (usually first thing Sunday morning after season end)
 			
 			if (transfer.Date == DateTime.MinValue && loanEndDate.Year == currentYear) {
-				loanEndDate.AddYears (1);
+				loanEndDate = loanEndDate.AddYears (1);
 			}
 
 			transfer.LoanEndDate = loanEndDate;
